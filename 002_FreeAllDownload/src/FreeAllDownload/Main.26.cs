@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Net.NetworkInformation;
+using System.Net;
+using System.IO;
+using System.Threading;
+using AlnoZa.Utils;
+using AlnoZa.Presets;
+using AlnoZa.AppFxApi;
+using AlnoZa.AppFx;
+using HashTableDictionary = System.Collections.Generic.Dictionary<string, object>;
+
+namespace FreeAllDownload
+{
+	public partial class Main : BrareniaMain
+	{
+		// --------------------------------------------------------------------
+		private void CheckForUpdates(object e) {
+			DynUpdateNotifier notifier = new DynUpdateNotifier();
+			notifier.mainForm = this;
+			if (Log != null) Log.Debug ("runCheckingAVG: start");
+			notifier.silent = (bool)e;
+
+			String sUpdateDirectory = DownloadUpdateDirectory ();
+			if (string.IsNullOrEmpty (sUpdateDirectory))
+				return;
+
+			String sVersionsToCheck = null;
+			int iHashIndex = sUpdateDirectory.IndexOf ('#');
+			if (iHashIndex != -1) {
+				sVersionsToCheck = sUpdateDirectory.Substring (0, iHashIndex);
+				String sSavedDynUpdate = null;
+				try {
+					sSavedDynUpdate = Regedit.ReadString (false, "SOFTWARE\\AlnoZa\\FreeAllDownload", "DynUpdate", null);
+				} catch {
+				}
+				String sDynUpdate = sUpdateDirectory.Substring (iHashIndex + 1);
+				if (sDynUpdate != sSavedDynUpdate) {
+					lock (stateHandle) {
+						Regedit.WriteValue (false, "SOFTWARE\\AlnoZa\\FreeAllDownload", "DynUpdate", sDynUpdate);
+						this.Invoke (new MethodInvoker (notifier.ShowDynUpdateMessage));
+					}
+				}
+			}
+
+			int iSepIndex = sVersionsToCheck.IndexOf ("|");
+			String sMinVersion = null;
+			String sNewAvgVersion = null;
+			if (iSepIndex != -1)
+				sMinVersion = sVersionsToCheck.Substring (0, iSepIndex);
+			if (iSepIndex < sVersionsToCheck.Length)
+				sNewAvgVersion = sVersionsToCheck.Substring (iSepIndex + 1);
+
+			String sCurAvgVersion = Regedit.ReadString(true, Programs.BRARENIA_REG_ROOT, "" + Programs.RVN.Version, "");
+			Version curAvgVersion = ParseVersion (sCurAvgVersion);
+			if (curAvgVersion == null)
+				return;
+			Version minSupportingVersion = ParseVersion (sMinVersion);
+			if (minSupportingVersion == null)
+				return;
+			bool isBelowMinVersion = curAvgVersion.CompareTo (minSupportingVersion) < 0;
+			if (Log != null) {
+				Log.Debug ("runCheckingAVG: cur version is " + sCurAvgVersion);
+				Log.Debug ("runCheckingAVG: minSupportingVersion is " + sMinVersion);
+			}
+
+			String sSharedDir = Regedit.ReadString (true, Programs.BRARENIA_REG_ROOT, "" + Programs.RVN.SharedDir, "");
+			String runningExePath = sSharedDir + "FreeYT\\FreeYT.exe";
+			String sRunningExeVersion = null;
+			try {
+				sRunningExeVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo (runningExePath).FileVersion;
+			} catch (Exception ex) {
+				Log.Error("startDownloadButton_Click: error: " + ex.ToString());
+			}
+			Version runningExeVersion = ParseVersion (sRunningExeVersion);
+			if (runningExeVersion == null)
+				return;
+			Version newAvgVersion = ParseVersion (sNewAvgVersion);
+			if (newAvgVersion == null)
+				return;
+			bool isOutdated = runningExeVersion.CompareTo (newAvgVersion) < 0;
+			if (Log != null) {
+				Log.Debug ("runCheckingAVG: runningExeVersion is " + sRunningExeVersion);
+				Log.Debug ("runCheckingAVG: versDl: " + sNewAvgVersion);
+			}
+
+			if (isBelowMinVersion)
+				this.Invoke (new MethodInvoker (OpenUpdatePage));
+			stopSignal.Set ();
+
+			if (string.IsNullOrEmpty (sNewAvgVersion))
+				return;
+			if (!isOutdated)
+				return;
+
+			ExitPromptHandler exitPrompt = new ExitPromptHandler();
+			exitPrompt.notifier = notifier;
+			String sDownloadPath = Path.Combine (FileUtils.GetBrareniaPath (FileUtils.BrareniaFolderType.AppData), updateFileName);
+			try {
+				using (WebClient wc = new WebClient ()) {
+					WebProxy wp = GetWebProxy ();
+					if (wp != null)
+						wc.Proxy = wp;
+					wc.DownloadFile (BrareniaUrls.UpdateDirectoryUrl + "FreeYT-21.exe", sDownloadPath);
+				}
+			} catch (Exception ex) {
+				Log.Error("CheckVersions.CheckNewVersion: error: " + ex.ToString());
+				return;
+			}
+			exitPrompt.retCode = MoveFileWithRetry (sDownloadPath, runningExePath, true);
+			if (exitPrompt.retCode != 0)
+				this.Invoke (new MethodInvoker (exitPrompt.Run));
+		}
+
+		private void SelectPreset(int sortedComboPresetIdx)
+		{
+			Preset curComboPreset = presets.Presets[sortedComboPresetIdx];
+			if (appExtender is DummyExtender)
+			{
+				presetComboBox.SelectedIndex = presetComboBox.Items.Count > sortedComboPresetIdx + 1 ? sortedComboPresetIdx + 1 : 0;
+				return;
+			}
+
+			int categoryIndex = presets.Categories.IndexOf(curComboPreset.Category);
+			if (categoryIndex >= 0)
+			{
+				int presetIndex = GetPresetsInCategory(categoryIndex).IndexOf(curComboPreset);
+				GetProvider().set(AlnoZa.AppFxApi.Defs.PN.LastCategoryIndex.ToString(), categoryIndex);
+				if (presetIndex >= 0)
+				{
+					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.LastPresetIndex.ToString(), presetIndex);
+				}
+			}
+
+			appExtender.DoAction(AlnoZa.AppFxApi.Defs.ACT.OnPresetChanged, this, presets, null, null);
+		}
+
+		private IList<Preset> GetPresetsInCategory(int categoryIndex) 
+		{
+			if (BrareniaMain.Log.IsTraceEnabled)
+			{
+				BrareniaMain.Log.Trace("Main.filterPresetsByCategory:");
+			}
+			
+			IList<Preset> listC = new List<Preset>();
+			
+			string cName = presets.Categories[categoryIndex];
+			foreach (Preset preset in presets.Presets)
+			{
+				if (preset.Category == cName)
+				{
+					listC.Add(preset);
+				}
+			}
+			
+			return listC;
+		}
+
+		private void ProcessCommandLine()
+		{
+			cancelButton.Enabled = false;
+			actionButton.Enabled = false;
+			SysUtils.DisableClickSounds();
+
+			UpdateProxySettings();
+
+			Thread adsThread = new Thread(AdsHelper.getAdsParams);
+			adsThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
+			adsThread.Start();
+
+			selectionState.Load();
+			if (selectionState.PopularItems == null)
+			{
+				selectionState.PopularItems = LoadPopularItems();
+			}
+			PopulatePopularMenu(selectionState.PopularItems);
+
+			downloadView.Refresh();
+
+			if (CommandLineHelper.ReadCmdArgs())
+			{
+				if (CommandLineHelper.PresetDIndex > 0 && presetCollection.Presets.Length <= CommandLineHelper.PresetDIndex)
+				{
+					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString(), CommandLineHelper.PresetDIndex-1);
+				}
+				else if (!GetProvider().containsKey(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString()))
+				{
+					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString(), presetCollection.DefaultPreset);
+				}
+
+				if (CommandLineHelper.PresetCIndex > 0)
+				{
+					if (presets.Presets.Length <= CommandLineHelper.PresetCIndex)
+					{
+						SelectPreset(CommandLineHelper.PresetCIndex-1);
+					}
+				}
+				else if (CommandLineHelper.PresetCIndex == 0 && appExtender is DummyExtender)
+				{
+					presetComboBox.SelectedIndex = 0;
+				}
+
+				if (!string.IsNullOrEmpty(CommandLineHelper.OutputDir))
+				{
+					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), CommandLineHelper.OutputDir);
+					BrareniaMain.Log.Debug("Main: output folder from command line: " + CommandLineHelper.OutputDir);
+				}
+			}
+
+			bool isReadSavedUrls = GetProvider().getBool(SettingKey.AskToPastePlaylist.ToString());
+			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), false);
+			if (!string.IsNullOrEmpty(CommandLineHelper.Urls))
+			{
+				AddToQueue(CommandLineHelper.Urls, true, false, true, false, false);
+			}
+			if (!string.IsNullOrEmpty(CommandLineHelper.UrlsFilePath))
+			{
+				ProcessUrl(CommandLineHelper.UrlsFilePath, true, false);
+			}
+			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), isReadSavedUrls);
+
+			if (GetProvider().getBool(SettingKey.SaveHistory.ToString()))
+			{
+				ApplyRefreshState(string.IsNullOrEmpty(CommandLineHelper.Urls) && string.IsNullOrEmpty(CommandLineHelper.UrlsFilePath));
+			}
+
+			cancelButton.Enabled = true;
+			cancelButton.Focus();
+			PrepareMainView();
+			ApplySavedSettings();
+
+			if (GetProvider().getBool(AlnoZa.AppFxApi.Defs.PN.AutoPasteUrl.ToString()) && Clipboard.ContainsText())
+			{
+				AddToQueue(Clipboard.GetText(), true, false, true, false, false);
+			}
+
+			if (GetProvider().getBool(SettingKey.NotifyAboutRunningAvg.ToString()) && AlnoZa.Utils.Functions.checkForAVG())
+			{
+				ShowRunningAvgPrompt();
+				if (GetProvider().getBool(SettingKey.LimitDownloadTo3threads.ToString()))
+				{
+					GetProvider().set(SettingKey.NumberOfConnections.ToString(), NR_OF_CONNECTIONS_IF_AVG_RUNNING);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using AlnoZa.Presets;
+using AlnoZa.Controls;
+using System.Resources;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
+using AlnoZa.VideoUtils;
+using AlnoZa.AppFxApi;
+
+namespace FreeAllDownload
+{
+    public partial class Main : DvsMain
+    {
+        /// <summary>
+        /// Looks the preset up in the combo's current list first. If it is missing there, its
+        /// category is selected so the list can be repopulated, and then it is looked up again.
+        /// </summary>
+        private void SelectPreset(Preset e)
+        {
+            int m = -1;
+
+            m = IndexOfPreset(e);
+
+            if (m == -1)
+            {
+                m = presets.Presets.IndexOf(e);
+
+                // A preset unknown to the preset collection leaves the current selection
+                // unchanged.
+                if (m == -1)
+                {
+                    return;
+                }
+
+                presetComboBox.SelectedIndex = presetComboBox.Items.IndexOf(e.Category);
+
+                m = IndexOfPreset(e);
+            }
+
+            presetComboBox.SelectedIndex = m;
+
+            presetComboBox.Refresh();
+        }
+
+        /// <summary>
+        /// Moves every selected row up one place. Only the first selected row is tested against the
+        /// top, on the assumption that SelectedItems runs top to bottom. With an empty selection
+        /// nothing moves, but the view is still refreshed.
+        /// </summary>
+        private void MoveSelectedUp(Object e, EventArgs m)
+        {
+            int o = 0;
+
+            lock (stateHandle)
+            {
+                if (downloadView.SelectedItems.Count != 0)
+                {
+                    o = downloadView.Items.IndexOf(downloadView.SelectedItems[0]);
+
+                    // The first row already sits at index 0, so moving it would push it past the
+                    // top. The rows stay where they are.
+                    if (o < 1)
+                    {
+                        downloadView.Refresh();
+                        return;
+                    }
+                }
+
+                // Moving from the top down keeps the selected rows in their relative order.
+                for (int x = 0; x < downloadView.SelectedItems.Count; x++)
+                {
+                    downloadView.Items.Move(downloadView.SelectedItems[x], -1);
+                }
+            }
+
+            downloadView.Refresh(true);
+        }
+
+        private void MoveSelectedDown(Object e, EventArgs m)
+        {
+            int o = 0;
+
+            lock (stateHandle)
+            {
+                // Mirror of MoveSelectedUp. The last selected row is tested against the bottom.
+                // With 5 rows, an index above 3 means it is already last.
+                if (downloadView.SelectedItems.Count != 0)
+                {
+                    o = downloadView.Items.IndexOf(downloadView.SelectedItems[downloadView.SelectedItems.Count - 1]);
+
+                    if (o > (downloadView.Items.Count - 2))
+                    {
+                        downloadView.Refresh();
+                        return;
+                    }
+                }
+
+                // Goes bottom up so a moved row never takes the place of a selected row that has
+                // not been moved yet.
+                for (int x = downloadView.SelectedItems.Count - 1; x >= 0; x--)
+                {
+                    downloadView.Items.Move(downloadView.SelectedItems[x], 1);
+                }
+            }
+
+            downloadView.Refresh(true);
+        }
+
+        private void RedetectSelected(Object e, EventArgs m)
+        {
+            // Only Ready, single items are queued for re-detection. Other states and multi-items
+            // are skipped without notice.
+            foreach (DliItem openItem in downloadView.SelectedItems)
+            {
+                if (openItem.State != DliItem.ItemState.Ready)
+                {
+                    continue;
+                }
+                else if (openItem.IsMultiItem)
+                {
+                    continue;
+                }
+
+                EnsureVideoDownloadHelper().AddTask(openItem, VideoDownloadHelper.Mode.ReDetect, 0);
+            }
+        }
+
+        private void SaveAutoDownloadSetting(Object e, EventArgs m)
+        {
+            GetProvider().set(Main.SettingKey.AutoDownload.ToString(), autoDownloadMenuItem.Checked);
+        }
+
+        private void SaveSkipDownloadingSetting(Object e, EventArgs m)
+        {
+            GetProvider().set(Main.SettingKey.SkipDownloading.ToString(), OngrPZsTm5.Checked);
+        }
+
+        private void SaveShutDownSetting(Object e, EventArgs m)
+        {
+            GetProvider().set(Defs.PN.ShutDown.ToString(), shutDownMenuItem.Checked);
+        }
+
+        private void BrowseOutputFolder(Object e, EventArgs m)
+        {
+            FolderBrowserDialog o = new FolderBrowserDialog();
+
+            String x = null;
+
+            o.SelectedPath = getOutputFolder();
+
+            if (o.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+
+            // The chosen folder is saved only when the verified path matches it, ignoring case and
+            // a trailing backslash. "C:\Music\" and "c:\music" count as equal. Any other result
+            // leaves the setting untouched.
+            x = AlnoZa.Utils.FileUtils.VerifyOutputFolder(o.SelectedPath, GetProvider().getString(Defs.PN.OutputFolder.ToString()));
+
+            if (String.Compare(x.TrimEnd('\\'), o.SelectedPath.TrimEnd('\\'), true) == 0)
+            {
+                GetProvider().set(Defs.PN.OutputFolder.ToString(), x);
+
+                ApplyOutputFolder(null, x);
+            }
+        }
+
+        private void CheckForUpdates(Object e, EventArgs m)
+        {
+            updateChecker.checkForUpdate(true,true);
+        }
+
+        /// <summary>
+        /// Builds the guide address from the site root, the guides part and the program name with
+        /// spaces turned into dashes, so "My App" becomes "My-App". The http prefix is taken off
+        /// before the culture formatting and put back afterwards.
+        /// </summary>
+        private void OpenOnlineGuide()
+        {
+            String e = null, m = null;
+            String[] o = new String[5];
+
+            e = DvsUrls.CompanyWwwRootUrlLangTemplate;
+
+            if (e.StartsWith(DvsUrls.kHttpPrefix))
+            {
+                e = e.Remove(0, DvsUrls.kHttpPrefix.Length);
+            }
+
+            m = e;
+
+            o[0] = m;
+            o[1] = "?";
+            o[2] = DvsUrls.GuidesUrlPart;
+            o[3] = Programs.GetHumanName(Id).Replace(' ', '-');
+            o[4] = "/";
+
+            e = String.Concat(o);
+
+            e = DvsUrls.kHttpPrefix + LocaleUtils.FormatDvsStringWithCultureID(e, false, 0, false).Replace(AlnoZa.Utils.DvsUrls.kHttpPrefix, AlnoZa.Utils.DvsUrls.kHttpsPrefix);
+
+            // A non-zero result means the browser could not be opened, and that is only logged.
+            if (NetUtils.OpenUrlInBrowser(e) != 0)
+            {
+                DvsMain.Log.Error("Can\'t open " + e + ", due to unexpected url format");
+            }
+        }
+
+        private void OnGuideClicked(Object e, EventArgs m)
+        {
+            OpenOnlineGuide();
+        }
+
+        /// <summary>
+        /// Brings the check marks in line with the stored settings each time the menu opens, so
+        /// changes made elsewhere show up.
+        /// </summary>
+        private void UpdateMenuChecks(Object e, EventArgs m)
+        {
+            autoDownloadMenuItem.Checked = GetProvider().getBool(Main.SettingKey.AutoDownload.ToString());
+
+            shutDownMenuItem.Checked = GetProvider().getBool(Defs.PN.ShutDown.ToString());
+
+            downloadSubtitlesMenuItem.Checked = GetProvider().getBool(Main.SettingKey.DownloadSubtitles.ToString());
+
+            fullDetectionMenuItem.Checked = GetProvider().getBool(Main.SettingKey.FullDetection.ToString());
+
+            OngrPZsTm5.Checked = GetProvider().getBool(Main.SettingKey.SkipDownloading.ToString());
+        }
+
+        private void OpenStore(Object e, EventArgs m)
+        {
+            if (NetUtils.OpenStoreUrl() != 0)
+            {
+                DvsMain.Log.Error("Can\'t open store url");
+            }
+        }
+
+        private void OpenFeedbackPage(Object e, EventArgs m)
+        {
+            this.OpenAboutDialog("showAbout.html", false, false, false, false, false);
+        }
+
+        private void ResetRefreshState(Object e, EventArgs m)
+        {
+            MinimizeToTray = false;
+
+            Application.Exit();
+        }
+
+        private void OpenOutputFolder(Object e, EventArgs m)
+        {
+            AlnoZa.Utils.FileUtils.OpenDirectory(getOutputFolder());
+        }
+
+        private void UpdateMenuState(Object e, EventArgs m)
+        {
+            activationMenuItem.Enabled = !m_bActivated;
+
+            activationMenuItem.Checked = m_bActivated;
+
+            activateMenuItem.Visible = !m_bActivated;
+
+            // Clear all is offered only while the queue holds at least one item.
+            clearAllMenuItem.Enabled = (downloadView.Items.Count > 0);
+        }
+
+        private void StartSelectedItems(Object e, EventArgs m)
+        {
+            foreach (DliItem openItem in downloadView.SelectedItems)
+            {
+                StopDownloadingItem(openItem);
+            }
+        }
+
+        private void StopSelectedItems(Object e, EventArgs m)
+        {
+            foreach (DliItem openItem in downloadView.SelectedItems)
+            {
+                ResumePausedItem(openItem);
+            }
+        }
+
+        private Boolean HasCompletedItems()
+        {
+            // True as soon as any selected item is Completed. An empty selection gives false.
+            foreach (DliItem openItem in downloadView.SelectedItems)
+            {
+                if (openItem.State == DliItem.ItemState.Completed)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private void UpdateActionMenuState(Object e, EventArgs m)
+        {
+            // The selection state has to be recomputed before the move items read CanMoveUp and
+            // CanMoveDown.
+            RefreshSelectionState();
+
+            selectAllMenuItem.Enabled = HasPendingItems();
+
+            removeSelectedMenuItem.Enabled = (downloadView.SelectedItems.Count > 0);
+
+            moveDownMenuItem.Enabled = selectionState.CanMoveDown;
+
+            moveUpMenuItem.Enabled = selectionState.CanMoveUp;
+        }
+
+        private void OnDropDownClosing(Object e, ToolStripDropDownClosingEventArgs m)
+        {
+            downloadView.NotifyParentEvent(Dl2View.ParentEvent.Activated);
+        }
+    }
+}

@@ -1,0 +1,1461 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using AlnoZa.Controls;
+
+namespace FreeAllDownload
+{
+    public partial class Main : DvsMain
+    {
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Main));
+            System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle = new System.Windows.Forms.DataGridViewCellStyle();
+            this.itemContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.addPresetItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.openFolderItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.retryItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sharedCommandItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sharedCommandItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.removeItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.stopItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deletePresetItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.moveUpItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.moveSelectedUpItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.moveSelectedDownItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator4 = new System.Windows.Forms.ToolStripSeparator();
+            this.editPresetItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.playItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator5 = new System.Windows.Forms.ToolStripSeparator();
+            this.startItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.presetsMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator6 = new System.Windows.Forms.ToolStripSeparator();
+            this.editTagsItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.openOutputItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.formatsMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator7 = new System.Windows.Forms.ToolStripSeparator();
+            this.noOpItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.contextCommandItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.itemSeparator8 = new System.Windows.Forms.ToolStripSeparator();
+            this.copyUrlItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.refreshItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.reloadItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.startAllItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.spareMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
+            this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            this.theToolTip = new System.Windows.Forms.ToolTip(this.components);
+            this.contextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.gridColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.gridColumn7 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.pollTimer = new System.Windows.Forms.Timer(this.components);
+            this.historyTimer = new System.Windows.Forms.Timer(this.components);
+            this.refreshTimer2 = new System.Windows.Forms.Timer(this.components);
+            this.statsIconButton = new AlnoZa.Controls.IconButton();
+            this.folderIconButton = new AlnoZa.Controls.IconButton();
+            this.infoIconButton = new AlnoZa.Controls.IconButton();
+            this.contentPanel2 = new System.Windows.Forms.Panel();
+            this.accountLinkLabel = new System.Windows.Forms.LinkLabel();
+            this.infoLinkLabel = new System.Windows.Forms.LinkLabel();
+            this.siteLabel = new System.Windows.Forms.Label();
+            this.actionButton2 = new AlnoZa.Controls.IconButton();
+            this.statusLabel = new System.Windows.Forms.Label();
+            this.hintLabel = new System.Windows.Forms.Label();
+            this.companyLink = new System.Windows.Forms.LinkLabel();
+            this.cancelButton = new System.Windows.Forms.Button();
+            this.mainMenu = new System.Windows.Forms.MenuStrip();
+            this.fileMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.openOutputFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.feedbackMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.openFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.importListMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.clearAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.activationMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.activateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileSeparator4 = new System.Windows.Forms.ToolStripSeparator();
+            this.resetMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.startMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.stopMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.sharedCommandMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sharedCommandMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.removeSelectedMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.selectAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.moveUpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.moveDownMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.actionsSeparator4 = new System.Windows.Forms.ToolStripSeparator();
+            this.extraActionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editTagsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.convertMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sitesMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem24 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem25 = new System.Windows.Forms.ToolStripMenuItem();
+            this.extraSiteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem28 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem29 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem26 = new System.Windows.Forms.ToolStripMenuItem();
+            this.sitesSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.siteMenuItem01 = new System.Windows.Forms.ToolStripMenuItem();
+            this.weeklyTopMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.billboardTopMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem03 = new System.Windows.Forms.ToolStripMenuItem();
+            this.sitesSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.siteMenuItem05 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem04 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem06 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem08 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem07 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem09 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem10 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem11 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem12 = new System.Windows.Forms.ToolStripMenuItem();
+            this.sitesSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.siteMenuItem14 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem13 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem15 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem16 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem17 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem19 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem20 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem21 = new System.Windows.Forms.ToolStripMenuItem();
+            this.siteMenuItem22 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuSeparator = new System.Windows.Forms.ToolStripSeparator();
+            this.emptyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.settingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.autoDownloadMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.skipDownloadingMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.fullDetectionMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.downloadSubtitlesMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.shutDownMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.outputFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.optionsSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.languageMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.troubleshooterMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.guideMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.companyPageMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpSeparator2 = new System.Windows.Forms.ToolStripSeparator();
+            this.homePageMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpSeparator3 = new System.Windows.Forms.ToolStripSeparator();
+            this.statisticsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpSeparator4 = new System.Windows.Forms.ToolStripSeparator();
+            this.checkUpdatesMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpSeparator5 = new System.Windows.Forms.ToolStripSeparator();
+            this.supportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.reportLogMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sysReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpNavigateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.presetComboBox = new System.Windows.Forms.ComboBox();
+            this.actionButton = new System.Windows.Forms.Button();
+            this.actionButton3 = new System.Windows.Forms.Button();
+            this.downloadView = new AlnoZa.Controls.Dl2View();
+            this.bannerTimer = new System.Windows.Forms.Timer(this.components);
+            this.TrayIcon = new System.Windows.Forms.NotifyIcon(this.components);
+            this.trayContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.trayMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.contentPanel = new System.Windows.Forms.Panel();
+            this.bannerContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.bannerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpLinkLabel = new System.Windows.Forms.LinkLabel();
+            this.logoBox = new System.Windows.Forms.PictureBox();
+            this.productLabel = new System.Windows.Forms.Label();
+            this.downloadProgressBar = new AlnoZa.Controls.AdvancedProgressBar();
+            this.updateStatusLabel = new System.Windows.Forms.Label();
+            this.retryTimer = new System.Windows.Forms.Timer(this.components);
+            this.itemContextMenu.SuspendLayout();
+            this.contentPanel2.SuspendLayout();
+            this.mainMenu.SuspendLayout();
+            this.trayContextMenu.SuspendLayout();
+            this.contentPanel.SuspendLayout();
+            this.bannerContextMenu.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.logoBox)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // itemContextMenu
+            // 
+            this.itemContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.addPresetItem,
+            this.itemSeparator1,
+            this.openFolderItem,
+            this.retryItem,
+            this.sharedCommandItem,
+            this.sharedCommandItem2,
+            this.itemSeparator2,
+            this.removeItem,
+            this.stopItem,
+            this.deletePresetItem,
+            this.moveUpItem,
+            this.itemSeparator3,
+            this.moveSelectedUpItem,
+            this.moveSelectedDownItem,
+            this.itemSeparator4,
+            this.editPresetItem,
+            this.playItem,
+            this.itemSeparator5,
+            this.startItem,
+            this.presetsMenu,
+            this.itemSeparator6,
+            this.editTagsItem,
+            this.openOutputItem,
+            this.formatsMenu,
+            this.itemSeparator7,
+            this.noOpItem,
+            this.contextCommandItem,
+            this.itemSeparator8,
+            this.copyUrlItem,
+            this.refreshItem,
+            this.reloadItem,
+            this.startAllItem});
+            this.itemContextMenu.Name = DebugMessages.StringTable.GetString(31004);
+            resources.ApplyResources(this.itemContextMenu, DebugMessages.StringTable.GetString(31034));
+            this.itemContextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.OnItemContextMenuOpening);
+            this.itemContextMenu.Opened += new System.EventHandler(this.OnSettingsClicked);
+            // 
+            // addPresetItem
+            // 
+            this.addPresetItem.Name = DebugMessages.StringTable.GetString(31062);
+            resources.ApplyResources(this.addPresetItem, DebugMessages.StringTable.GetString(31088));
+            this.addPresetItem.Click += new System.EventHandler(this.OpenOutputFolder2);
+            // 
+            // itemSeparator1
+            // 
+            this.itemSeparator1.Name = DebugMessages.StringTable.GetString(31114);
+            resources.ApplyResources(this.itemSeparator1, DebugMessages.StringTable.GetString(31144));
+            // 
+            // openFolderItem
+            // 
+            this.openFolderItem.Name = "knFohb1sxa";
+            resources.ApplyResources(this.openFolderItem, "knFohb1sxa");
+            this.openFolderItem.Click += new System.EventHandler(this.OnCopyUrlsClicked);
+            // 
+            // retryItem
+            // 
+            this.retryItem.Name = DebugMessages.StringTable.GetString(31234);
+            resources.ApplyResources(this.retryItem, DebugMessages.StringTable.GetString(31284));
+            this.retryItem.Click += new System.EventHandler(this.OnRetryRequested);
+            // 
+            // sharedCommandItem
+            // 
+            this.sharedCommandItem.Name = DebugMessages.StringTable.GetString(31334);
+            resources.ApplyResources(this.sharedCommandItem, DebugMessages.StringTable.GetString(31360));
+            this.sharedCommandItem.Click += new System.EventHandler(this.OnSharedCommandClick);
+            // 
+            // sharedCommandItem2
+            // 
+            this.sharedCommandItem2.Name = DebugMessages.StringTable.GetString(31386);
+            resources.ApplyResources(this.sharedCommandItem2, DebugMessages.StringTable.GetString(31414));
+            this.sharedCommandItem2.Click += new System.EventHandler(this.OnSharedCommandClick2);
+            // 
+            // itemSeparator2
+            // 
+            this.itemSeparator2.Name = DebugMessages.StringTable.GetString(31442);
+            resources.ApplyResources(this.itemSeparator2, DebugMessages.StringTable.GetString(31472));
+            // 
+            // removeItem
+            // 
+            this.removeItem.Name = "s4noFGg7Gl";
+            resources.ApplyResources(this.removeItem, "s4noFGg7Gl");
+            this.removeItem.Click += new System.EventHandler(this.OnCopyTitlesClicked);
+            // 
+            // stopItem
+            // 
+            this.stopItem.Name = DebugMessages.StringTable.GetString(31558);
+            resources.ApplyResources(this.stopItem, DebugMessages.StringTable.GetString(31586));
+            this.stopItem.Click += new System.EventHandler(this.EditSelectedTitle);
+            // 
+            // deletePresetItem
+            // 
+            this.deletePresetItem.Name = "yLAojZg311";
+            resources.ApplyResources(this.deletePresetItem, "yLAojZg311");
+            this.deletePresetItem.Click += new System.EventHandler(this.OnCopyLinksClicked);
+            // 
+            // moveUpItem
+            // 
+            this.moveUpItem.Name = "LtuoNmC7na";
+            resources.ApplyResources(this.moveUpItem, "LtuoNmC7na");
+            this.moveUpItem.Click += new System.EventHandler(this.OnOpenInBrowserClicked);
+            // 
+            // itemSeparator3
+            // 
+            this.itemSeparator3.Name = DebugMessages.StringTable.GetString(31710);
+            resources.ApplyResources(this.itemSeparator3, DebugMessages.StringTable.GetString(31752));
+            // 
+            // moveSelectedUpItem
+            // 
+            this.moveSelectedUpItem.Name = "TZXrSTTBuA";
+            resources.ApplyResources(this.moveSelectedUpItem, "TZXrSTTBuA");
+            this.moveSelectedUpItem.Click += new System.EventHandler(this.MoveSelectedUp);
+            // 
+            // moveSelectedDownItem
+            // 
+            this.moveSelectedDownItem.Name = DebugMessages.StringTable.GetString(31838);
+            resources.ApplyResources(this.moveSelectedDownItem, DebugMessages.StringTable.GetString(31864));
+            this.moveSelectedDownItem.Click += new System.EventHandler(this.MoveSelectedDown);
+            // 
+            // itemSeparator4
+            // 
+            this.itemSeparator4.Name = DebugMessages.StringTable.GetString(31890);
+            resources.ApplyResources(this.itemSeparator4, DebugMessages.StringTable.GetString(31920));
+            // 
+            // editPresetItem
+            // 
+            this.editPresetItem.Name = DebugMessages.StringTable.GetString(31950);
+            resources.ApplyResources(this.editPresetItem, DebugMessages.StringTable.GetString(31972));
+            this.editPresetItem.Click += new System.EventHandler(this.OnListKeyAction);
+            // 
+            // playItem
+            // 
+            this.playItem.Name = DebugMessages.StringTable.GetString(31994);
+            resources.ApplyResources(this.playItem, DebugMessages.StringTable.GetString(32022));
+            this.playItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
+            // 
+            // itemSeparator5
+            // 
+            this.itemSeparator5.Name = "DJ7oaaKpQY";
+            resources.ApplyResources(this.itemSeparator5, "DJ7oaaKpQY");
+            // 
+            // startItem
+            // 
+            this.startItem.Name = DebugMessages.StringTable.GetString(32110);
+            resources.ApplyResources(this.startItem, DebugMessages.StringTable.GetString(32148));
+            this.startItem.Click += new System.EventHandler(this.RedetectSelected);
+            // 
+            // presetsMenu
+            // 
+            this.presetsMenu.Name = DebugMessages.StringTable.GetString(32186);
+            resources.ApplyResources(this.presetsMenu, DebugMessages.StringTable.GetString(32220));
+            // 
+            // itemSeparator6
+            // 
+            this.itemSeparator6.Name = "i3woLgguUQ";
+            resources.ApplyResources(this.itemSeparator6, "i3woLgguUQ");
+            // 
+            // editTagsItem
+            // 
+            this.editTagsItem.Name = "GAmdIVrG0Q";
+            resources.ApplyResources(this.editTagsItem, "GAmdIVrG0Q");
+            this.editTagsItem.Click += new System.EventHandler(this.OnEditTagsClick);
+            // 
+            // openOutputItem
+            // 
+            this.openOutputItem.Name = DebugMessages.StringTable.GetString(32350);
+            resources.ApplyResources(this.openOutputItem, DebugMessages.StringTable.GetString(32380));
+            this.openOutputItem.Click += new System.EventHandler(this.OnOpenOutputClick);
+            // 
+            // formatsMenu
+            // 
+            this.formatsMenu.Name = "E0Jd0KVGoC";
+            resources.ApplyResources(this.formatsMenu, "E0Jd0KVGoC");
+            this.formatsMenu.Click += new System.EventHandler(this.OnOpenDownloadedFileClicked);
+            // 
+            // itemSeparator7
+            // 
+            this.itemSeparator7.Name = DebugMessages.StringTable.GetString(32486);
+            resources.ApplyResources(this.itemSeparator7, DebugMessages.StringTable.GetString(32516));
+            // 
+            // noOpItem
+            // 
+            this.noOpItem.Name = "theo5PoVq0";
+            resources.ApplyResources(this.noOpItem, "theo5PoVq0");
+            this.noOpItem.Click += new System.EventHandler(this.HandleNoOp);
+            // 
+            // contextCommandItem
+            // 
+            this.contextCommandItem.Name = DebugMessages.StringTable.GetString(32638);
+            resources.ApplyResources(this.contextCommandItem, DebugMessages.StringTable.GetString(32674));
+            this.contextCommandItem.Click += new System.EventHandler(this.OnContextCommandClick);
+            // 
+            // itemSeparator8
+            // 
+            this.itemSeparator8.Name = DebugMessages.StringTable.GetString(32710);
+            resources.ApplyResources(this.itemSeparator8, DebugMessages.StringTable.GetString(32740));
+            // 
+            // copyUrlItem
+            // 
+            this.copyUrlItem.Name = DebugMessages.StringTable.GetString(32770);
+            resources.ApplyResources(this.copyUrlItem, DebugMessages.StringTable.GetString(32836));
+            this.copyUrlItem.Click += new System.EventHandler(this.OnChooseFolderClick);
+            // 
+            // refreshItem
+            // 
+            this.refreshItem.Name = "eCsoDq8xrV";
+            resources.ApplyResources(this.refreshItem, "eCsoDq8xrV");
+            this.refreshItem.Click += new System.EventHandler(this.OnRefreshEnabled);
+            // 
+            // reloadItem
+            // 
+            this.reloadItem.Name = "k9ro6P7C4f";
+            resources.ApplyResources(this.reloadItem, "k9ro6P7C4f");
+            this.reloadItem.Click += new System.EventHandler(this.OnReloadRequested);
+            // 
+            // startAllItem
+            // 
+            this.startAllItem.Name = DebugMessages.StringTable.GetString(33030);
+            resources.ApplyResources(this.startAllItem, DebugMessages.StringTable.GetString(33118));
+            this.startAllItem.Click += new System.EventHandler(this.OnStartAllClicked);
+            // 
+            // spareMenuItem
+            // 
+            this.spareMenuItem.Name = "PP0o9TEZvQ";
+            resources.ApplyResources(this.spareMenuItem, "PP0o9TEZvQ");
+            // 
+            // saveFileDialog
+            // 
+            this.saveFileDialog.DefaultExt = "avi";
+            resources.ApplyResources(this.saveFileDialog, DebugMessages.StringTable.GetString(33252));
+            // 
+            // openFileDialog
+            // 
+            resources.ApplyResources(this.openFileDialog, DebugMessages.StringTable.GetString(33292));
+            // 
+            // theToolTip
+            // 
+            this.theToolTip.InitialDelay = 0;
+            this.theToolTip.ShowAlways = true;
+            // 
+            // contextMenu
+            // 
+            this.contextMenu.Name = "aMudKM7fa8";
+            resources.ApplyResources(this.contextMenu, DebugMessages.StringTable.GetString(33364));
+            this.contextMenu.Closing += new System.Windows.Forms.ToolStripDropDownClosingEventHandler(this.OnDropDownClosing);
+            // 
+            // gridColumn1
+            // 
+            resources.ApplyResources(this.gridColumn1, "GhDoAQZJKi");
+            this.gridColumn1.Name = "GhDoAQZJKi";
+            this.gridColumn1.ReadOnly = true;
+            // 
+            // gridColumn2
+            // 
+            resources.ApplyResources(this.gridColumn2, "ncooM86QYj");
+            this.gridColumn2.Name = "ncooM86QYj";
+            this.gridColumn2.ReadOnly = true;
+            // 
+            // gridColumn3
+            // 
+            dataGridViewCellStyle.Padding = new System.Windows.Forms.Padding(2);
+            this.gridColumn3.DefaultCellStyle = dataGridViewCellStyle;
+            resources.ApplyResources(this.gridColumn3, "IFWofNfoRw");
+            this.gridColumn3.Name = "IFWofNfoRw";
+            this.gridColumn3.Resizable = System.Windows.Forms.DataGridViewTriState.True;
+            // 
+            // gridColumn4
+            // 
+            resources.ApplyResources(this.gridColumn4, "BrUos8vsVG");
+            this.gridColumn4.Name = "BrUos8vsVG";
+            this.gridColumn4.ReadOnly = true;
+            // 
+            // gridColumn5
+            // 
+            resources.ApplyResources(this.gridColumn5, "zpsom52Mkb");
+            this.gridColumn5.Name = "zpsom52Mkb";
+            this.gridColumn5.ReadOnly = true;
+            // 
+            // gridColumn6
+            // 
+            resources.ApplyResources(this.gridColumn6, "IXWocwR0wh");
+            this.gridColumn6.Name = "IXWocwR0wh";
+            this.gridColumn6.ReadOnly = true;
+            // 
+            // gridColumn7
+            // 
+            this.gridColumn7.Name = "FeEoOrcCMW";
+            resources.ApplyResources(this.gridColumn7, "FeEoOrcCMW");
+            // 
+            // pollTimer
+            // 
+            this.pollTimer.Interval = 25000;
+            this.pollTimer.Tick += new System.EventHandler(this.OnPollTick);
+            // 
+            // historyTimer
+            // 
+            this.historyTimer.Tick += new System.EventHandler(this.OnHistoryTimerTick);
+            // 
+            // refreshTimer2
+            // 
+            this.refreshTimer2.Tick += new System.EventHandler(this.StartBackgroundThread);
+            // 
+            // statsIconButton
+            // 
+            this.statsIconButton.AlternateState = false;
+            this.statsIconButton.BackColor = System.Drawing.SystemColors.Control;
+            this.statsIconButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.statsIconButton.DrawFocusOnPressed = false;
+            this.statsIconButton.Highlighted = false;
+            this.statsIconButton.HoverColor = System.Drawing.Color.Empty;
+            this.statsIconButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.statsIconButton, "zIIrJYwonk");
+            this.statsIconButton.Name = "zIIrJYwonk";
+            this.statsIconButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.statsIconButton.Click += new System.EventHandler(this.OnGooglePlusClick);
+            // 
+            // folderIconButton
+            // 
+            this.folderIconButton.AlternateState = false;
+            this.folderIconButton.BackColor = System.Drawing.SystemColors.Control;
+            this.folderIconButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.folderIconButton.DrawFocusOnPressed = false;
+            this.folderIconButton.Highlighted = false;
+            this.folderIconButton.HoverColor = System.Drawing.Color.Empty;
+            this.folderIconButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.folderIconButton, "zCPrvgr1mE");
+            this.folderIconButton.Name = "zCPrvgr1mE";
+            this.folderIconButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.folderIconButton.Click += new System.EventHandler(this.OnTwitterClick);
+            // 
+            // infoIconButton
+            // 
+            this.infoIconButton.AlternateState = false;
+            this.infoIconButton.BackColor = System.Drawing.SystemColors.Control;
+            this.infoIconButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.infoIconButton.DrawFocusOnPressed = false;
+            this.infoIconButton.Highlighted = false;
+            this.infoIconButton.HoverColor = System.Drawing.Color.Empty;
+            this.infoIconButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.infoIconButton, "GdwrbBrqG4");
+            this.infoIconButton.Name = "GdwrbBrqG4";
+            this.infoIconButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.infoIconButton.Click += new System.EventHandler(this.OnFacebookClick);
+            // 
+            // contentPanel2
+            // 
+            this.contentPanel2.AllowDrop = true;
+            this.contentPanel2.Controls.Add(this.accountLinkLabel);
+            this.contentPanel2.Controls.Add(this.infoLinkLabel);
+            this.contentPanel2.Controls.Add(this.siteLabel);
+            this.contentPanel2.Controls.Add(this.actionButton2);
+            resources.ApplyResources(this.contentPanel2, DebugMessages.StringTable.GetString(34320));
+            this.contentPanel2.Name = DebugMessages.StringTable.GetString(34342);
+            this.contentPanel2.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnDragDrop);
+            this.contentPanel2.DragEnter += new System.Windows.Forms.DragEventHandler(this.OnDragOverCopy);
+            // 
+            // accountLinkLabel
+            // 
+            this.accountLinkLabel.ActiveLinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(88)))), ((int)(((byte)(206)))));
+            resources.ApplyResources(this.accountLinkLabel, "P7xrLEBjHl");
+            this.accountLinkLabel.LinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(88)))), ((int)(((byte)(206)))));
+            this.accountLinkLabel.Name = "P7xrLEBjHl";
+            this.accountLinkLabel.TabStop = true;
+            this.accountLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnHelpLinkClicked);
+            // 
+            // infoLinkLabel
+            // 
+            this.infoLinkLabel.ActiveLinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(88)))), ((int)(((byte)(206)))));
+            resources.ApplyResources(this.infoLinkLabel, "zQSdxYy3rP");
+            this.infoLinkLabel.LinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(88)))), ((int)(((byte)(206)))));
+            this.infoLinkLabel.Name = "zQSdxYy3rP";
+            this.infoLinkLabel.TabStop = true;
+            this.infoLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnHelpLinkClicked2);
+            // 
+            // siteLabel
+            // 
+            resources.ApplyResources(this.siteLabel, "SivdkYYIFu");
+            this.siteLabel.ForeColor = System.Drawing.Color.Black;
+            this.siteLabel.Name = "SivdkYYIFu";
+            // 
+            // actionButton2
+            // 
+            this.actionButton2.AlternateState = false;
+            this.actionButton2.BackColor = System.Drawing.SystemColors.Control;
+            this.actionButton2.BorderColor = System.Drawing.Color.DarkGray;
+            this.actionButton2.DrawFocusOnPressed = false;
+            this.actionButton2.Highlighted = false;
+            this.actionButton2.HoverColor = System.Drawing.Color.Empty;
+            this.actionButton2.ImageSize = new System.Drawing.Size(80, 27);
+            resources.ApplyResources(this.actionButton2, "jlDrmUTQOo");
+            this.actionButton2.Name = "jlDrmUTQOo";
+            this.actionButton2.TextHighlightColor = System.Drawing.Color.Empty;
+            this.actionButton2.Click += new System.EventHandler(this.OnDonateClick);
+            // 
+            // statusLabel
+            // 
+            resources.ApplyResources(this.statusLabel, DebugMessages.StringTable.GetString(34608));
+            this.statusLabel.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.statusLabel.Name = DebugMessages.StringTable.GetString(34640);
+            // 
+            // hintLabel
+            // 
+            this.hintLabel.BackColor = System.Drawing.Color.WhiteSmoke;
+            resources.ApplyResources(this.hintLabel, "vQYdBStNhW");
+            this.hintLabel.Name = "vQYdBStNhW";
+            // 
+            // companyLink
+            // 
+            resources.ApplyResources(this.companyLink, DebugMessages.StringTable.GetString(34728));
+            this.companyLink.BackColor = System.Drawing.Color.Transparent;
+            this.companyLink.ForeColor = System.Drawing.Color.Transparent;
+            this.companyLink.LinkColor = System.Drawing.Color.RoyalBlue;
+            this.companyLink.Name = DebugMessages.StringTable.GetString(34770);
+            this.companyLink.TabStop = true;
+            this.companyLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnWebsiteLinkClicked);
+            // 
+            // cancelButton
+            // 
+            resources.ApplyResources(this.cancelButton, "MxhdWKWY9H");
+            this.cancelButton.Name = "MxhdWKWY9H";
+            this.cancelButton.UseVisualStyleBackColor = true;
+            this.cancelButton.Click += new System.EventHandler(this.OpenOutputFolder2);
+            // 
+            // mainMenu
+            // 
+            this.mainMenu.BackColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.mainMenu, "PP4dOnmDPT");
+            this.mainMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.fileMenu,
+            this.actionsMenu,
+            this.sitesMenu,
+            this.optionsMenu,
+            this.helpMenu});
+            this.mainMenu.Name = "PP4dOnmDPT";
+            // 
+            // fileMenu
+            // 
+            this.fileMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.openOutputFolderMenuItem,
+            this.feedbackMenuItem,
+            this.fileSeparator1,
+            this.openFolderMenuItem,
+            this.fileSeparator2,
+            this.importListMenuItem,
+            this.clearAllMenuItem,
+            this.fileSeparator3,
+            this.activationMenuItem,
+            this.activateMenuItem,
+            this.fileSeparator4,
+            this.resetMenuItem});
+            this.fileMenu.Name = DebugMessages.StringTable.GetString(34892);
+            resources.ApplyResources(this.fileMenu, DebugMessages.StringTable.GetString(34910));
+            this.fileMenu.DropDownOpening += new System.EventHandler(this.UpdateMenuState);
+            // 
+            // openOutputFolderMenuItem
+            // 
+            this.openOutputFolderMenuItem.Name = "UredH2ZjOK";
+            resources.ApplyResources(this.openOutputFolderMenuItem, "UredH2ZjOK");
+            this.openOutputFolderMenuItem.Click += new System.EventHandler(this.OpenOutputFolder2);
+            // 
+            // feedbackMenuItem
+            // 
+            this.feedbackMenuItem.Name = "KGKdDqNOHf";
+            resources.ApplyResources(this.feedbackMenuItem, "KGKdDqNOHf");
+            this.feedbackMenuItem.Click += new System.EventHandler(this.OpenFeedbackPage);
+            // 
+            // fileSeparator1
+            // 
+            this.fileSeparator1.Name = "MnrdqkQEMG";
+            resources.ApplyResources(this.fileSeparator1, "MnrdqkQEMG");
+            // 
+            // openFolderMenuItem
+            // 
+            this.openFolderMenuItem.Name = DebugMessages.StringTable.GetString(35148);
+            resources.ApplyResources(this.openFolderMenuItem, DebugMessages.StringTable.GetString(35190));
+            this.openFolderMenuItem.Click += new System.EventHandler(this.OpenOutputFolder);
+            // 
+            // fileSeparator2
+            // 
+            this.fileSeparator2.Name = "YwXdTcutCm";
+            resources.ApplyResources(this.fileSeparator2, "YwXdTcutCm");
+            // 
+            // importListMenuItem
+            // 
+            this.importListMenuItem.Name = "W0ropHWYPS";
+            resources.ApplyResources(this.importListMenuItem, "W0ropHWYPS");
+            this.importListMenuItem.Click += new System.EventHandler(this.OnImportListClicked);
+            // 
+            // clearAllMenuItem
+            // 
+            this.clearAllMenuItem.Name = "fejdXxSIpx";
+            resources.ApplyResources(this.clearAllMenuItem, "fejdXxSIpx");
+            this.clearAllMenuItem.Click += new System.EventHandler(this.OnExportListClicked);
+            // 
+            // fileSeparator3
+            // 
+            this.fileSeparator3.Name = "YAedeFVnu0";
+            resources.ApplyResources(this.fileSeparator3, "YAedeFVnu0");
+            // 
+            // activationMenuItem
+            // 
+            this.activationMenuItem.Name = "CL3oSt1d9Y";
+            resources.ApplyResources(this.activationMenuItem, "CL3oSt1d9Y");
+            this.activationMenuItem.Click += new System.EventHandler(this.OpenStore);
+            // 
+            // activateMenuItem
+            // 
+            this.activateMenuItem.Name = "q2eEvJB5HU";
+            resources.ApplyResources(this.activateMenuItem, "q2eEvJB5HU");
+            this.activateMenuItem.Click += new System.EventHandler(this.OnActivateClick);
+            // 
+            // fileSeparator4
+            // 
+            this.fileSeparator4.Name = "v8JdAF446Z";
+            resources.ApplyResources(this.fileSeparator4, "v8JdAF446Z");
+            // 
+            // resetMenuItem
+            // 
+            this.resetMenuItem.Name = "wPjdi186RJ";
+            resources.ApplyResources(this.resetMenuItem, "wPjdi186RJ");
+            this.resetMenuItem.Click += new System.EventHandler(this.ResetRefreshState);
+            // 
+            // actionsMenu
+            // 
+            this.actionsMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.startMenuItem,
+            this.stopMenuItem,
+            this.actionsSeparator1,
+            this.sharedCommandMenuItem,
+            this.sharedCommandMenuItem2,
+            this.actionsSeparator2,
+            this.removeSelectedMenuItem,
+            this.selectAllMenuItem,
+            this.actionsSeparator3,
+            this.moveUpMenuItem,
+            this.moveDownMenuItem,
+            this.actionsSeparator4,
+            this.extraActionsMenuItem,
+            this.editTagsMenuItem,
+            this.convertMenuItem});
+            this.actionsMenu.Name = DebugMessages.StringTable.GetString(35764);
+            resources.ApplyResources(this.actionsMenu, DebugMessages.StringTable.GetString(35792));
+            this.actionsMenu.DropDownOpening += new System.EventHandler(this.UpdateActionMenuState);
+            this.actionsMenu.DropDownClosed += new System.EventHandler(this.UpdateMenuState2);
+            // 
+            // startMenuItem
+            // 
+            this.startMenuItem.Name = DebugMessages.StringTable.GetString(35820);
+            resources.ApplyResources(this.startMenuItem, DebugMessages.StringTable.GetString(35840));
+            this.startMenuItem.Click += new System.EventHandler(this.StartSelectedItems);
+            // 
+            // stopMenuItem
+            // 
+            this.stopMenuItem.Name = DebugMessages.StringTable.GetString(35860);
+            resources.ApplyResources(this.stopMenuItem, DebugMessages.StringTable.GetString(35882));
+            this.stopMenuItem.Click += new System.EventHandler(this.StopSelectedItems);
+            // 
+            // actionsSeparator1
+            // 
+            this.actionsSeparator1.Name = DebugMessages.StringTable.GetString(35904);
+            resources.ApplyResources(this.actionsSeparator1, DebugMessages.StringTable.GetString(35946));
+            // 
+            // sharedCommandMenuItem
+            // 
+            this.sharedCommandMenuItem.Name = DebugMessages.StringTable.GetString(35988);
+            resources.ApplyResources(this.sharedCommandMenuItem, DebugMessages.StringTable.GetString(36016));
+            this.sharedCommandMenuItem.Click += new System.EventHandler(this.OnSharedCommandClick);
+            // 
+            // sharedCommandMenuItem2
+            // 
+            this.sharedCommandMenuItem2.Name = "wPuoP9vYGd";
+            resources.ApplyResources(this.sharedCommandMenuItem2, "wPuoP9vYGd");
+            this.sharedCommandMenuItem2.Click += new System.EventHandler(this.OnSharedCommandClick2);
+            // 
+            // actionsSeparator2
+            // 
+            this.actionsSeparator2.Name = "NuodUvp6P6";
+            resources.ApplyResources(this.actionsSeparator2, "NuodUvp6P6");
+            // 
+            // removeSelectedMenuItem
+            // 
+            this.removeSelectedMenuItem.Name = "ji8dd2kScx";
+            resources.ApplyResources(this.removeSelectedMenuItem, "ji8dd2kScx");
+            this.removeSelectedMenuItem.Click += new System.EventHandler(this.OnListKeyAction);
+            // 
+            // selectAllMenuItem
+            // 
+            this.selectAllMenuItem.Name = "dWmozxrjdc";
+            resources.ApplyResources(this.selectAllMenuItem, "dWmozxrjdc");
+            this.selectAllMenuItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
+            // 
+            // actionsSeparator3
+            // 
+            this.actionsSeparator3.Name = "UrDd4NUlVr";
+            resources.ApplyResources(this.actionsSeparator3, "UrDd4NUlVr");
+            // 
+            // moveUpMenuItem
+            // 
+            this.moveUpMenuItem.Name = DebugMessages.StringTable.GetString(36380);
+            resources.ApplyResources(this.moveUpMenuItem, DebugMessages.StringTable.GetString(36404));
+            this.moveUpMenuItem.Click += new System.EventHandler(this.ShowDownloadHistory);
+            // 
+            // moveDownMenuItem
+            // 
+            this.moveDownMenuItem.Name = DebugMessages.StringTable.GetString(36428);
+            resources.ApplyResources(this.moveDownMenuItem, DebugMessages.StringTable.GetString(36464));
+            this.moveDownMenuItem.Click += new System.EventHandler(this.OnClearHistoryClicked);
+            // 
+            // actionsSeparator4
+            // 
+            this.actionsSeparator4.Name = "r0ldZL0M3U";
+            resources.ApplyResources(this.actionsSeparator4, "r0ldZL0M3U");
+            // 
+            // extraActionsMenuItem
+            // 
+            this.extraActionsMenuItem.Name = "iL4djsm4Ko";
+            resources.ApplyResources(this.extraActionsMenuItem, "iL4djsm4Ko");
+            // 
+            // editTagsMenuItem
+            // 
+            this.editTagsMenuItem.Name = DebugMessages.StringTable.GetString(36696);
+            resources.ApplyResources(this.editTagsMenuItem, DebugMessages.StringTable.GetString(36716));
+            this.editTagsMenuItem.Click += new System.EventHandler(this.OnEditTagsClick);
+            // 
+            // convertMenuItem
+            // 
+            this.convertMenuItem.Name = DebugMessages.StringTable.GetString(36736);
+            resources.ApplyResources(this.convertMenuItem, DebugMessages.StringTable.GetString(36766));
+            this.convertMenuItem.Click += new System.EventHandler(this.AnalyzeSelectedItems);
+            // 
+            // sitesMenu
+            // 
+            this.sitesMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.siteMenuItem24,
+            this.siteMenuItem25,
+            this.extraSiteMenuItem,
+            this.siteMenuItem28,
+            this.siteMenuItem29,
+            this.siteMenuItem26,
+            this.sitesSeparator1,
+            this.siteMenuItem01,
+            this.weeklyTopMenuItem,
+            this.billboardTopMenuItem,
+            this.siteMenuItem03,
+            this.sitesSeparator2,
+            this.siteMenuItem05,
+            this.siteMenuItem04,
+            this.siteMenuItem06,
+            this.siteMenuItem08,
+            this.siteMenuItem07,
+            this.siteMenuItem09,
+            this.siteMenuItem10,
+            this.siteMenuItem11,
+            this.siteMenuItem12,
+            this.sitesSeparator3,
+            this.siteMenuItem14,
+            this.siteMenuItem13,
+            this.siteMenuItem15,
+            this.siteMenuItem16,
+            this.siteMenuItem17,
+            this.siteMenuItem19,
+            this.siteMenuItem20,
+            this.siteMenuItem21,
+            this.siteMenuItem22,
+            this.menuSeparator,
+            this.emptyMenuItem});
+            this.sitesMenu.Name = DebugMessages.StringTable.GetString(36796);
+            resources.ApplyResources(this.sitesMenu, DebugMessages.StringTable.GetString(36820));
+            // 
+            // siteMenuItem24
+            // 
+            this.siteMenuItem24.Name = DebugMessages.StringTable.GetString(36844);
+            resources.ApplyResources(this.siteMenuItem24, DebugMessages.StringTable.GetString(36858));
+            this.siteMenuItem24.Tag = "";
+            this.siteMenuItem24.Click += new System.EventHandler(this.NavigateMenuEntry24);
+            // 
+            // siteMenuItem25
+            // 
+            this.siteMenuItem25.Name = DebugMessages.StringTable.GetString(36872);
+            resources.ApplyResources(this.siteMenuItem25, DebugMessages.StringTable.GetString(36896));
+            this.siteMenuItem25.Tag = "";
+            this.siteMenuItem25.Click += new System.EventHandler(this.NavigateMenuEntry25);
+            // 
+            // extraSiteMenuItem
+            // 
+            this.extraSiteMenuItem.Name = "aRrrjKVPTR";
+            resources.ApplyResources(this.extraSiteMenuItem, "aRrrjKVPTR");
+            this.extraSiteMenuItem.Click += new System.EventHandler(this.OnExtraSiteMenuItemClick);
+            // 
+            // siteMenuItem28
+            // 
+            this.siteMenuItem28.Name = "iSKrgNk6cj";
+            resources.ApplyResources(this.siteMenuItem28, "iSKrgNk6cj");
+            this.siteMenuItem28.Click += new System.EventHandler(this.NavigateMenuEntry28);
+            // 
+            // siteMenuItem29
+            // 
+            this.siteMenuItem29.Name = "XibrF8YNuy";
+            resources.ApplyResources(this.siteMenuItem29, "XibrF8YNuy");
+            this.siteMenuItem29.Click += new System.EventHandler(this.NavigateMenuEntry29);
+            // 
+            // siteMenuItem26
+            // 
+            this.siteMenuItem26.Name = "vvdrZk9OGK";
+            resources.ApplyResources(this.siteMenuItem26, "vvdrZk9OGK");
+            this.siteMenuItem26.Tag = "";
+            this.siteMenuItem26.Click += new System.EventHandler(this.NavigateMenuEntry26);
+            // 
+            // sitesSeparator1
+            // 
+            this.sitesSeparator1.Name = "NDvr4Yd0I2";
+            resources.ApplyResources(this.sitesSeparator1, "NDvr4Yd0I2");
+            // 
+            // siteMenuItem01
+            // 
+            this.siteMenuItem01.Name = DebugMessages.StringTable.GetString(37196);
+            resources.ApplyResources(this.siteMenuItem01, DebugMessages.StringTable.GetString(37226));
+            this.siteMenuItem01.Click += new System.EventHandler(this.NavigateMenuEntry01);
+            // 
+            // weeklyTopMenuItem
+            // 
+            this.weeklyTopMenuItem.Name = DebugMessages.StringTable.GetString(37256);
+            resources.ApplyResources(this.weeklyTopMenuItem, DebugMessages.StringTable.GetString(37288));
+            this.weeklyTopMenuItem.Click += new System.EventHandler(this.OpenWeeklyTopListInPlace);
+            // 
+            // billboardTopMenuItem
+            // 
+            this.billboardTopMenuItem.Name = "QvAdVTXMKh";
+            resources.ApplyResources(this.billboardTopMenuItem, "QvAdVTXMKh");
+            this.billboardTopMenuItem.Click += new System.EventHandler(this.OpenBillboardTopListInPlace);
+            // 
+            // siteMenuItem03
+            // 
+            this.siteMenuItem03.Name = "DpJdGraBCj";
+            resources.ApplyResources(this.siteMenuItem03, "DpJdGraBCj");
+            this.siteMenuItem03.Click += new System.EventHandler(this.NavigateMenuEntry03);
+            // 
+            // sitesSeparator2
+            // 
+            this.sitesSeparator2.Name = DebugMessages.StringTable.GetString(37448);
+            resources.ApplyResources(this.sitesSeparator2, DebugMessages.StringTable.GetString(37488));
+            // 
+            // siteMenuItem05
+            // 
+            this.siteMenuItem05.Name = DebugMessages.StringTable.GetString(37528);
+            resources.ApplyResources(this.siteMenuItem05, DebugMessages.StringTable.GetString(37566));
+            this.siteMenuItem05.Tag = DebugMessages.StringTable.GetString(37604);
+            this.siteMenuItem05.Click += new System.EventHandler(this.NavigateMenuEntry05);
+            // 
+            // siteMenuItem04
+            // 
+            this.siteMenuItem04.Name = DebugMessages.StringTable.GetString(37610);
+            resources.ApplyResources(this.siteMenuItem04, DebugMessages.StringTable.GetString(37666));
+            this.siteMenuItem04.Tag = DebugMessages.StringTable.GetString(37722);
+            this.siteMenuItem04.Click += new System.EventHandler(this.NavigateMenuEntry04);
+            // 
+            // siteMenuItem06
+            // 
+            this.siteMenuItem06.Name = DebugMessages.StringTable.GetString(37728);
+            resources.ApplyResources(this.siteMenuItem06, DebugMessages.StringTable.GetString(37784));
+            this.siteMenuItem06.Tag = DebugMessages.StringTable.GetString(37840);
+            this.siteMenuItem06.Click += new System.EventHandler(this.NavigateMenuEntry06);
+            // 
+            // siteMenuItem08
+            // 
+            this.siteMenuItem08.Name = DebugMessages.StringTable.GetString(37846);
+            resources.ApplyResources(this.siteMenuItem08, DebugMessages.StringTable.GetString(37896));
+            this.siteMenuItem08.Tag = DebugMessages.StringTable.GetString(37946);
+            this.siteMenuItem08.Click += new System.EventHandler(this.NavigateMenuEntry08);
+            // 
+            // siteMenuItem07
+            // 
+            this.siteMenuItem07.Name = DebugMessages.StringTable.GetString(37952);
+            resources.ApplyResources(this.siteMenuItem07, DebugMessages.StringTable.GetString(38006));
+            this.siteMenuItem07.Tag = DebugMessages.StringTable.GetString(38060);
+            this.siteMenuItem07.Click += new System.EventHandler(this.NavigateMenuEntry07);
+            // 
+            // siteMenuItem09
+            // 
+            this.siteMenuItem09.Name = DebugMessages.StringTable.GetString(38066);
+            resources.ApplyResources(this.siteMenuItem09, DebugMessages.StringTable.GetString(38118));
+            this.siteMenuItem09.Tag = DebugMessages.StringTable.GetString(38170);
+            this.siteMenuItem09.Click += new System.EventHandler(this.NavigateMenuEntry09);
+            // 
+            // siteMenuItem10
+            // 
+            this.siteMenuItem10.Name = "m0ErAodiLx";
+            resources.ApplyResources(this.siteMenuItem10, "m0ErAodiLx");
+            this.siteMenuItem10.Tag = DebugMessages.StringTable.GetString(38264);
+            this.siteMenuItem10.Click += new System.EventHandler(this.NavigateMenuEntry10);
+            // 
+            // siteMenuItem11
+            // 
+            this.siteMenuItem11.Name = "fJJrMBACdT";
+            resources.ApplyResources(this.siteMenuItem11, "fJJrMBACdT");
+            this.siteMenuItem11.Tag = DebugMessages.StringTable.GetString(38346);
+            this.siteMenuItem11.Click += new System.EventHandler(this.NavigateMenuEntry11);
+            // 
+            // siteMenuItem12
+            // 
+            this.siteMenuItem12.Name = "Y9TrfN3taN";
+            resources.ApplyResources(this.siteMenuItem12, "Y9TrfN3taN");
+            this.siteMenuItem12.Tag = DebugMessages.StringTable.GetString(38412);
+            this.siteMenuItem12.Click += new System.EventHandler(this.NavigateMenuEntry12);
+            // 
+            // sitesSeparator3
+            // 
+            this.sitesSeparator3.Name = DebugMessages.StringTable.GetString(38418);
+            resources.ApplyResources(this.sitesSeparator3, DebugMessages.StringTable.GetString(38492));
+            // 
+            // siteMenuItem14
+            // 
+            this.siteMenuItem14.Name = DebugMessages.StringTable.GetString(38566);
+            resources.ApplyResources(this.siteMenuItem14, DebugMessages.StringTable.GetString(38616));
+            this.siteMenuItem14.Tag = DebugMessages.StringTable.GetString(38666);
+            this.siteMenuItem14.Click += new System.EventHandler(this.NavigateMenuEntry14);
+            // 
+            // siteMenuItem13
+            // 
+            this.siteMenuItem13.Name = DebugMessages.StringTable.GetString(38672);
+            resources.ApplyResources(this.siteMenuItem13, DebugMessages.StringTable.GetString(38726));
+            this.siteMenuItem13.Tag = DebugMessages.StringTable.GetString(38780);
+            this.siteMenuItem13.Click += new System.EventHandler(this.NavigateMenuEntry13);
+            // 
+            // siteMenuItem15
+            // 
+            this.siteMenuItem15.Name = DebugMessages.StringTable.GetString(38786);
+            resources.ApplyResources(this.siteMenuItem15, DebugMessages.StringTable.GetString(38850));
+            this.siteMenuItem15.Tag = DebugMessages.StringTable.GetString(38914);
+            this.siteMenuItem15.Click += new System.EventHandler(this.NavigateMenuEntry15);
+            // 
+            // siteMenuItem16
+            // 
+            this.siteMenuItem16.Name = DebugMessages.StringTable.GetString(38920);
+            resources.ApplyResources(this.siteMenuItem16, DebugMessages.StringTable.GetString(38966));
+            this.siteMenuItem16.Tag = DebugMessages.StringTable.GetString(39012);
+            this.siteMenuItem16.Click += new System.EventHandler(this.NavigateMenuEntry16);
+            // 
+            // siteMenuItem17
+            // 
+            this.siteMenuItem17.Name = "pGqrrmCTn7";
+            resources.ApplyResources(this.siteMenuItem17, "pGqrrmCTn7");
+            this.siteMenuItem17.Tag = DebugMessages.StringTable.GetString(39130);
+            this.siteMenuItem17.Click += new System.EventHandler(this.NavigateMenuEntry17);
+            // 
+            // siteMenuItem19
+            // 
+            this.siteMenuItem19.Name = DebugMessages.StringTable.GetString(39136);
+            resources.ApplyResources(this.siteMenuItem19, DebugMessages.StringTable.GetString(39196));
+            this.siteMenuItem19.Tag = DebugMessages.StringTable.GetString(39256);
+            this.siteMenuItem19.Click += new System.EventHandler(this.NavigateMenuEntry19);
+            // 
+            // siteMenuItem20
+            // 
+            this.siteMenuItem20.Name = "TNsrEnkubl";
+            resources.ApplyResources(this.siteMenuItem20, "TNsrEnkubl");
+            this.siteMenuItem20.Tag = DebugMessages.StringTable.GetString(39374);
+            this.siteMenuItem20.Click += new System.EventHandler(this.NavigateMenuEntry20);
+            // 
+            // siteMenuItem21
+            // 
+            this.siteMenuItem21.Name = "DWJrTN6Iv4";
+            resources.ApplyResources(this.siteMenuItem21, "DWJrTN6Iv4");
+            this.siteMenuItem21.Tag = DebugMessages.StringTable.GetString(39480);
+            this.siteMenuItem21.Click += new System.EventHandler(this.NavigateMenuEntry21);
+            // 
+            // siteMenuItem22
+            // 
+            this.siteMenuItem22.Name = DebugMessages.StringTable.GetString(39486);
+            resources.ApplyResources(this.siteMenuItem22, DebugMessages.StringTable.GetString(39556));
+            this.siteMenuItem22.Tag = DebugMessages.StringTable.GetString(39626);
+            this.siteMenuItem22.Click += new System.EventHandler(this.NavigateMenuEntry22);
+            // 
+            // menuSeparator
+            // 
+            this.menuSeparator.Name = "IGbrNUv3Ka";
+            resources.ApplyResources(this.menuSeparator, "IGbrNUv3Ka");
+            // 
+            // emptyMenuItem
+            // 
+            this.emptyMenuItem.Name = DebugMessages.StringTable.GetString(39744);
+            resources.ApplyResources(this.emptyMenuItem, DebugMessages.StringTable.GetString(39772));
+            this.emptyMenuItem.Click += new System.EventHandler(this.ConfigurePopularList);
+            // 
+            // optionsMenu
+            // 
+            this.optionsMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.settingsMenuItem,
+            this.optionsSeparator1,
+            this.autoDownloadMenuItem,
+            this.skipDownloadingMenuItem,
+            this.fullDetectionMenuItem,
+            this.downloadSubtitlesMenuItem,
+            this.shutDownMenuItem,
+            this.outputFolderMenuItem,
+            this.optionsSeparator2,
+            this.languageMenu});
+            this.optionsMenu.Name = DebugMessages.StringTable.GetString(39800);
+            resources.ApplyResources(this.optionsMenu, DebugMessages.StringTable.GetString(39820));
+            this.optionsMenu.DropDownOpening += new System.EventHandler(this.UpdateMenuChecks);
+            // 
+            // settingsMenuItem
+            // 
+            this.settingsMenuItem.Name = "u6IdEbBVsa";
+            resources.ApplyResources(this.settingsMenuItem, "u6IdEbBVsa");
+            this.settingsMenuItem.Click += new System.EventHandler(this.ApplySettings);
+            // 
+            // optionsSeparator1
+            // 
+            this.optionsSeparator1.Name = "lHjdP4oVi2";
+            resources.ApplyResources(this.optionsSeparator1, "lHjdP4oVi2");
+            // 
+            // autoDownloadMenuItem
+            // 
+            this.autoDownloadMenuItem.CheckOnClick = true;
+            this.autoDownloadMenuItem.Name = DebugMessages.StringTable.GetString(39968);
+            resources.ApplyResources(this.autoDownloadMenuItem, DebugMessages.StringTable.GetString(40002));
+            this.autoDownloadMenuItem.CheckedChanged += new System.EventHandler(this.SaveAutoDownloadSetting);
+            // 
+            // skipDownloadingMenuItem
+            // 
+            this.skipDownloadingMenuItem.CheckOnClick = true;
+            this.skipDownloadingMenuItem.Name = "OngrPZsTm5";
+            resources.ApplyResources(this.skipDownloadingMenuItem, "OngrPZsTm5");
+            this.skipDownloadingMenuItem.Click += new System.EventHandler(this.SaveSkipDownloadingSetting);
+            // 
+            // fullDetectionMenuItem
+            // 
+            this.fullDetectionMenuItem.CheckOnClick = true;
+            this.fullDetectionMenuItem.Name = "V2trVDlNNb";
+            resources.ApplyResources(this.fullDetectionMenuItem, "V2trVDlNNb");
+            this.fullDetectionMenuItem.CheckedChanged += new System.EventHandler(this.SaveFullDetectionSetting);
+            // 
+            // downloadSubtitlesMenuItem
+            // 
+            this.downloadSubtitlesMenuItem.CheckOnClick = true;
+            this.downloadSubtitlesMenuItem.Name = "NCTrwTdhY4";
+            resources.ApplyResources(this.downloadSubtitlesMenuItem, "NCTrwTdhY4");
+            this.downloadSubtitlesMenuItem.CheckedChanged += new System.EventHandler(this.SaveDownloadSubtitlesSetting);
+            // 
+            // shutDownMenuItem
+            // 
+            this.shutDownMenuItem.CheckOnClick = true;
+            this.shutDownMenuItem.Name = DebugMessages.StringTable.GetString(40284);
+            resources.ApplyResources(this.shutDownMenuItem, DebugMessages.StringTable.GetString(40324));
+            this.shutDownMenuItem.CheckedChanged += new System.EventHandler(this.SaveShutDownSetting);
+            // 
+            // outputFolderMenuItem
+            // 
+            this.outputFolderMenuItem.Name = DebugMessages.StringTable.GetString(40364);
+            resources.ApplyResources(this.outputFolderMenuItem, DebugMessages.StringTable.GetString(40410));
+            this.outputFolderMenuItem.Click += new System.EventHandler(this.BrowseOutputFolder);
+            // 
+            // optionsSeparator2
+            // 
+            this.optionsSeparator2.Name = DebugMessages.StringTable.GetString(40456);
+            resources.ApplyResources(this.optionsSeparator2, DebugMessages.StringTable.GetString(40500));
+            // 
+            // languageMenu
+            // 
+            this.languageMenu.Name = "JFtdF8xL4i";
+            resources.ApplyResources(this.languageMenu, "JFtdF8xL4i");
+            // 
+            // helpMenu
+            // 
+            this.helpMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.troubleshooterMenuItem,
+            this.helpSeparator1,
+            this.guideMenuItem,
+            this.companyPageMenuItem,
+            this.helpSeparator2,
+            this.homePageMenuItem,
+            this.helpSeparator3,
+            this.statisticsMenuItem,
+            this.helpSeparator4,
+            this.checkUpdatesMenuItem,
+            this.helpSeparator5,
+            this.supportMenuItem,
+            this.reportLogMenuItem,
+            this.sysReportMenuItem,
+            this.helpNavigateMenuItem});
+            this.helpMenu.ForeColor = System.Drawing.Color.Black;
+            this.helpMenu.Name = DebugMessages.StringTable.GetString(40620);
+            resources.ApplyResources(this.helpMenu, DebugMessages.StringTable.GetString(40638));
+            // 
+            // troubleshooterMenuItem
+            // 
+            this.troubleshooterMenuItem.Name = DebugMessages.StringTable.GetString(40656);
+            resources.ApplyResources(this.troubleshooterMenuItem, DebugMessages.StringTable.GetString(40694));
+            this.troubleshooterMenuItem.Click += new System.EventHandler(this.RunTroubleshooter);
+            // 
+            // helpSeparator1
+            // 
+            this.helpSeparator1.Name = DebugMessages.StringTable.GetString(40732);
+            resources.ApplyResources(this.helpSeparator1, DebugMessages.StringTable.GetString(40772));
+            // 
+            // guideMenuItem
+            // 
+            this.guideMenuItem.Name = DebugMessages.StringTable.GetString(40812);
+            resources.ApplyResources(this.guideMenuItem, DebugMessages.StringTable.GetString(40852));
+            this.guideMenuItem.Click += new System.EventHandler(this.OnGuideClicked);
+            // 
+            // companyPageMenuItem
+            // 
+            this.companyPageMenuItem.Name = "FGFdfHaeNR";
+            resources.ApplyResources(this.companyPageMenuItem, "FGFdfHaeNR");
+            this.companyPageMenuItem.Click += new System.EventHandler(this.OpenCompanyPage);
+            // 
+            // helpSeparator2
+            // 
+            this.helpSeparator2.Name = DebugMessages.StringTable.GetString(40944);
+            resources.ApplyResources(this.helpSeparator2, DebugMessages.StringTable.GetString(40984));
+            // 
+            // homePageMenuItem
+            // 
+            this.homePageMenuItem.Name = "gwDruyVbZJ";
+            resources.ApplyResources(this.homePageMenuItem, "gwDruyVbZJ");
+            this.homePageMenuItem.Click += new System.EventHandler(this.OpenHomePage);
+            // 
+            // helpSeparator3
+            // 
+            this.helpSeparator3.Name = "rWYd2cKfhV";
+            resources.ApplyResources(this.helpSeparator3, "rWYd2cKfhV");
+            // 
+            // statisticsMenuItem
+            // 
+            this.statisticsMenuItem.Name = DebugMessages.StringTable.GetString(41276);
+            resources.ApplyResources(this.statisticsMenuItem, DebugMessages.StringTable.GetString(41306));
+            this.statisticsMenuItem.Click += new System.EventHandler(this.OnShowStatisticsClick);
+            // 
+            // helpSeparator4
+            // 
+            this.helpSeparator4.Name = "mtidL1Gubg";
+            resources.ApplyResources(this.helpSeparator4, "mtidL1Gubg");
+            // 
+            // checkUpdatesMenuItem
+            // 
+            this.checkUpdatesMenuItem.Name = DebugMessages.StringTable.GetString(41424);
+            resources.ApplyResources(this.checkUpdatesMenuItem, DebugMessages.StringTable.GetString(41458));
+            this.checkUpdatesMenuItem.Click += new System.EventHandler(this.CheckForUpdates);
+            // 
+            // helpSeparator5
+            // 
+            this.helpSeparator5.Name = "XFJd6E1T5W";
+            resources.ApplyResources(this.helpSeparator5, "XFJd6E1T5W");
+            // 
+            // supportMenuItem
+            // 
+            this.supportMenuItem.Name = DebugMessages.StringTable.GetString(41580);
+            resources.ApplyResources(this.supportMenuItem, DebugMessages.StringTable.GetString(41622));
+            this.supportMenuItem.Click += new System.EventHandler(this.OpenCompanySupportPage);
+            // 
+            // reportLogMenuItem
+            // 
+            this.reportLogMenuItem.Name = "MeTrsaorS7";
+            resources.ApplyResources(this.reportLogMenuItem, "MeTrsaorS7");
+            this.reportLogMenuItem.Click += new System.EventHandler(this.OnReportLogClick);
+            // 
+            // sysReportMenuItem
+            // 
+            this.sysReportMenuItem.Name = DebugMessages.StringTable.GetString(41776);
+            resources.ApplyResources(this.sysReportMenuItem, DebugMessages.StringTable.GetString(41832));
+            this.sysReportMenuItem.Click += new System.EventHandler(this.OnSysReportClick);
+            // 
+            // helpNavigateMenuItem
+            // 
+            this.helpNavigateMenuItem.Name = "A7eEbtQANR";
+            resources.ApplyResources(this.helpNavigateMenuItem, "A7eEbtQANR");
+            this.helpNavigateMenuItem.Click += new System.EventHandler(this.NavigateMenuEntry30);
+            // 
+            // presetComboBox
+            // 
+            resources.ApplyResources(this.presetComboBox, DebugMessages.StringTable.GetString(41968));
+            this.presetComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.presetComboBox.FormattingEnabled = true;
+            this.presetComboBox.Name = DebugMessages.StringTable.GetString(41990);
+            this.presetComboBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.OnDrawPresetItem);
+            this.presetComboBox.MeasureItem += new System.Windows.Forms.MeasureItemEventHandler(this.OnMeasurePresetItem);
+            this.presetComboBox.SelectedIndexChanged += new System.EventHandler(this.OnFormLoad);
+            // 
+            // actionButton
+            // 
+            resources.ApplyResources(this.actionButton, "Kpbo1weDXL");
+            this.actionButton.BackColor = System.Drawing.Color.Transparent;
+            this.actionButton.Name = "Kpbo1weDXL";
+            this.actionButton.UseVisualStyleBackColor = false;
+            this.actionButton.Click += new System.EventHandler(this.HandleParserStopped);
+            // 
+            // actionButton3
+            // 
+            resources.ApplyResources(this.actionButton3, DebugMessages.StringTable.GetString(42076));
+            this.actionButton3.BackColor = System.Drawing.Color.Transparent;
+            this.actionButton3.Name = DebugMessages.StringTable.GetString(42100);
+            this.actionButton3.UseVisualStyleBackColor = false;
+            this.actionButton3.Click += new System.EventHandler(this.ResetProgressState);
+            // 
+            // downloadView
+            // 
+            this.downloadView.AllowDrop = true;
+            resources.ApplyResources(this.downloadView, "NuCdmErKl6");
+            this.downloadView.BackColor = System.Drawing.SystemColors.Window;
+            this.downloadView.Blind = false;
+            this.downloadView.CheckingMode = false;
+            this.downloadView.ContextMenuStrip = this.itemContextMenu;
+            this.downloadView.DisplayProgressInStatus = true;
+            this.downloadView.HistoryMode = false;
+            this.downloadView.ItemBackgroundImage = null;
+            this.downloadView.Name = "NuCdmErKl6";
+            this.downloadView.Position = 0F;
+            this.downloadView.RefreshUpdateOnItemCountChanged = true;
+            this.downloadView.TabStop = false;
+            this.downloadView.RowAction += new System.EventHandler<AlnoZa.Controls.Dl2View.RowActionEventArgs>(this.HandleRowAction);
+            this.downloadView.DragDrop += new System.Windows.Forms.DragEventHandler(this.HandleDrop);
+            this.downloadView.DragEnter += new System.Windows.Forms.DragEventHandler(this.OnDragEnterCopy);
+            this.downloadView.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnStartupMouseMove);
+            // 
+            // bannerTimer
+            // 
+            this.bannerTimer.Tick += new System.EventHandler(this.OnBannerRefresh);
+            // 
+            // TrayIcon
+            // 
+            this.TrayIcon.ContextMenuStrip = this.trayContextMenu;
+            this.TrayIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.RestoreWindowOnClick);
+            // 
+            // trayContextMenu
+            // 
+            this.trayContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.trayMenuItem});
+            this.trayContextMenu.Name = DebugMessages.StringTable.GetString(42168);
+            resources.ApplyResources(this.trayContextMenu, DebugMessages.StringTable.GetString(42198));
+            // 
+            // trayMenuItem
+            // 
+            this.trayMenuItem.Name = DebugMessages.StringTable.GetString(42228);
+            resources.ApplyResources(this.trayMenuItem, DebugMessages.StringTable.GetString(42248));
+            this.trayMenuItem.Click += new System.EventHandler(this.ForwardEvent);
+            // 
+            // contentPanel
+            // 
+            resources.ApplyResources(this.contentPanel, "QsZrx8FPRj");
+            this.contentPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(85)))), ((int)(((byte)(190)))), ((int)(((byte)(83)))));
+            this.contentPanel.ContextMenuStrip = this.bannerContextMenu;
+            this.contentPanel.Controls.Add(this.helpLinkLabel);
+            this.contentPanel.Controls.Add(this.logoBox);
+            this.contentPanel.Controls.Add(this.productLabel);
+            this.contentPanel.Controls.Add(this.downloadProgressBar);
+            this.contentPanel.Name = "QsZrx8FPRj";
+            this.contentPanel.Click += new System.EventHandler(this.OnBannerClick);
+            // 
+            // bannerContextMenu
+            // 
+            this.bannerContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.bannerMenuItem});
+            this.bannerContextMenu.Name = DebugMessages.StringTable.GetString(42316);
+            resources.ApplyResources(this.bannerContextMenu, DebugMessages.StringTable.GetString(42340));
+            // 
+            // bannerMenuItem
+            // 
+            this.bannerMenuItem.Name = "hq9r3Z3S5K";
+            resources.ApplyResources(this.bannerMenuItem, "hq9r3Z3S5K");
+            this.bannerMenuItem.Click += new System.EventHandler(this.OnBannerMenuItemClick);
+            // 
+            // helpLinkLabel
+            // 
+            this.helpLinkLabel.ActiveLinkColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.helpLinkLabel, "jcSEuWcklW");
+            this.helpLinkLabel.LinkColor = System.Drawing.Color.White;
+            this.helpLinkLabel.Name = "jcSEuWcklW";
+            this.helpLinkLabel.TabStop = true;
+            this.helpLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnHelpLabelLinkClicked);
+            // 
+            // logoBox
+            // 
+            resources.ApplyResources(this.logoBox, "BUsrhNDwIY");
+            this.logoBox.Name = "BUsrhNDwIY";
+            this.logoBox.TabStop = false;
+            this.logoBox.Click += new System.EventHandler(this.OnRefreshTick);
+            // 
+            // productLabel
+            // 
+            resources.ApplyResources(this.productLabel, DebugMessages.StringTable.GetString(42540));
+            this.productLabel.ForeColor = System.Drawing.Color.White;
+            this.productLabel.Name = DebugMessages.StringTable.GetString(42588);
+            this.productLabel.Click += new System.EventHandler(this.OnBannerClick);
+            // 
+            // downloadProgressBar
+            // 
+            resources.ApplyResources(this.downloadProgressBar, "z4kr6AiqFE");
+            this.downloadProgressBar.BackColor = System.Drawing.Color.Transparent;
+            this.downloadProgressBar.BorderColor = System.Drawing.Color.White;
+            this.downloadProgressBar.BorderDisplay = true;
+            this.downloadProgressBar.BorderSize = 1;
+            this.downloadProgressBar.Color1 = System.Drawing.Color.FromArgb(((int)(((byte)(200)))), ((int)(((byte)(200)))), ((int)(((byte)(200)))));
+            this.downloadProgressBar.Color2 = System.Drawing.Color.FromArgb(((int)(((byte)(200)))), ((int)(((byte)(200)))), ((int)(((byte)(200)))));
+            this.downloadProgressBar.FillingMethod = AlnoZa.Controls.AdvancedProgressBar.FillingType.Normal;
+            this.downloadProgressBar.ForeColor = System.Drawing.Color.Transparent;
+            this.downloadProgressBar.GradientMethod = AlnoZa.Controls.AdvancedProgressBar.FillDirection.Horizontal;
+            this.downloadProgressBar.Name = "z4kr6AiqFE";
+            this.downloadProgressBar.PercentDisplay = false;
+            this.downloadProgressBar.Position = 0;
+            this.downloadProgressBar.ProgressBarBackColor = System.Drawing.Color.White;
+            this.downloadProgressBar.Shape = AlnoZa.Controls.AdvancedProgressBar.ProgressBarShape.RoundedRectangle;
+            // 
+            // updateStatusLabel
+            // 
+            this.updateStatusLabel.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.updateStatusLabel.ForeColor = System.Drawing.Color.Black;
+            resources.ApplyResources(this.updateStatusLabel, DebugMessages.StringTable.GetString(42692));
+            this.updateStatusLabel.Name = DebugMessages.StringTable.GetString(42728);
+            // 
+            // retryTimer
+            // 
+            this.retryTimer.Tick += new System.EventHandler(this.OnRetryTimerTick);
+            // 
+            // Main
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.BackColor = System.Drawing.Color.White;
+            resources.ApplyResources(this, "$this");
+            this.Controls.Add(this.updateStatusLabel);
+            this.Controls.Add(this.contentPanel);
+            this.Controls.Add(this.statsIconButton);
+            this.Controls.Add(this.folderIconButton);
+            this.Controls.Add(this.infoIconButton);
+            this.Controls.Add(this.contentPanel2);
+            this.Controls.Add(this.statusLabel);
+            this.Controls.Add(this.hintLabel);
+            this.Controls.Add(this.companyLink);
+            this.Controls.Add(this.cancelButton);
+            this.Controls.Add(this.mainMenu);
+            this.Controls.Add(this.presetComboBox);
+            this.Controls.Add(this.actionButton);
+            this.Controls.Add(this.actionButton3);
+            this.Controls.Add(this.downloadView);
+            this.ForeColor = System.Drawing.Color.Black;
+            this.Name = "Main";
+            this.Activated += new System.EventHandler(this.OnMainFormActivated);
+            this.Load += new System.EventHandler(this.OnMainFormLoad);
+            this.Shown += new System.EventHandler(this.OnMainFormShown);
+            this.Move += new System.EventHandler(this.OnMainFormMove);
+            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.HandleHelpRequested);
+            this.Resize += new System.EventHandler(this.OnMainFormResize);
+            this.itemContextMenu.ResumeLayout(false);
+            this.contentPanel2.ResumeLayout(false);
+            this.contentPanel2.PerformLayout();
+            this.mainMenu.ResumeLayout(false);
+            this.mainMenu.PerformLayout();
+            this.trayContextMenu.ResumeLayout(false);
+            this.contentPanel.ResumeLayout(false);
+            this.contentPanel.PerformLayout();
+            this.bannerContextMenu.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.logoBox)).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+        }
+
+        #endregion
+    }
+}

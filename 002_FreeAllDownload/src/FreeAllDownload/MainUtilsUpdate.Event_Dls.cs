@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+
+using System.Windows.Forms;
+
+using AlnoZa.AppFxApi;
+using AlnoZa.AppFx;
+using AlnoZa.DialogForms;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
+
+using lcres = FreeAllDownload.Resources;
+using DownloadTools;
+
+namespace FreeAllDownload
+{
+    public partial class Main
+    {
+        #region EVENT handlers
+
+        /// <summary>
+        /// Shows a message for a failed download item, chosen by its last error code. Checks run in
+        /// order and each branch returns, so earlier codes take priority. When no item info is
+        /// available, the code stays at 1 and the message stays empty.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void HandleDownloadError(DliItem item)
+        {
+            uint nErrorCode = 1;
+            String sErrorMsg = "";
+            bool bInfoOnly = false;
+            LinkedMessageBox myMessageBox = new LinkedMessageBox(this);
+
+            Log.Debug(String.Format(DebugMessages.StringTable.XGdfynyn9s(16206), nErrorCode));
+
+            DliItemInfo itemInfo = null;
+            // Without item info, itemInfo stays null, and the LastError checks further down would
+            // throw.
+            if (DownloadHelpers.GetInfo(item, out itemInfo))
+            {
+                sErrorMsg = itemInfo.LastErrorMessage;
+                nErrorCode = itemInfo.LastError;
+                // Codes 1006 and 3000 only inform the user: they skip the browser help page and
+                // get a dialog with no link.
+                bInfoOnly = itemInfo.LastError == 1006 || itemInfo.LastError == 3000;
+            }
+
+            if (nErrorCode == 4002)
+            {
+                if (MessageBox.Show(lcres.lc.ReinstallProductMsg, lcres.lc.Error, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                {
+                    try
+                    {
+                        System.Diagnostics.Process.Start(DebugMessages.StringTable.XGdfynyn9s(16226), DownloadHelpers.TempExtension);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Debug(DebugMessages.StringTable.XGdfynyn9s(16254) + ex.Message);
+                    }
+                }
+                return;
+            }
+
+            // Any code at or above the WinInet base is a network error, so the proxy dialog
+            // handles it instead of the help page.
+            if (nErrorCode >= VssErrCodes.WinInetErrorCodeBase)
+            {
+                ShowProxyErrorDialog(nErrorCode, item.Url);
+                return;
+            }
+
+            if (nErrorCode == 1001)
+            {
+                BuildMessageLayout();
+                return;
+            }
+
+            if (nErrorCode == 4001)
+            {
+                // The Tag value 1 is read by the retry timer handler; the retry happens later, on
+                // that timer, not here.
+                retryTimer.Tag = 1;
+                retryTimer.Start();
+                sendDvsAnalyticsEvent(new List<string>()
+                {
+                    DebugMessages.StringTable.XGdfynyn9s(16302),
+                    DebugMessages.StringTable.XGdfynyn9s(16320),
+                    DebugMessages.StringTable.XGdfynyn9s(16332)
+                });
+                return;
+            }
+
+            // A few UI languages are folded into one site language before the help URL is built.
+            string sLang = CultureUtils.ApplicationUILanguage().LangID.ToString();
+            if (sLang != null
+                && (sLang == DebugMessages.StringTable.XGdfynyn9s(16354)
+                    || sLang == DebugMessages.StringTable.XGdfynyn9s(16368)
+                    || sLang == DebugMessages.StringTable.XGdfynyn9s(16382)))
+            {
+                sLang = DebugMessages.StringTable.XGdfynyn9s(16396);
+            }
+
+            string sSiteUrl = LocaleUtils.FormatDvsStringWithCultureName(DvsUrls.CompanyWwwRootUrlLangTemplate, sLang, false, 0);
+            // Ensures exactly one separator comes before the FAQ path is appended.
+            if (!sSiteUrl.EndsWith(DebugMessages.StringTable.XGdfynyn9s(16410)))
+            {
+                sSiteUrl += DebugMessages.StringTable.XGdfynyn9s(16416);
+            }
+            String sErrorUrl = sSiteUrl + DvsUrls.FaqErrDldPart;
+
+            if (itemInfo.LastError == 825)
+            {
+                MessageBox.Show(this, DebugMessages.StringTable.XGdfynyn9s(16422), lcres.lc.Error, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
+
+            if (itemInfo.LastError == 3000)
+            {
+                if (MessageBox.Show(this, sErrorMsg, lcres.lc.Error, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
+                {
+                    string sPageUrl = item.Url;
+                    if (NetUtils.OpenUrlInBrowser(sPageUrl) != 0)
+                    {
+                        Log.Error(DebugMessages.StringTable.XGdfynyn9s(16560) + sPageUrl + DebugMessages.StringTable.XGdfynyn9s(16602));
+                    }
+                }
+                return;
+            }
+
+            if (itemInfo.LastError == 3001)
+            {
+                // The item is removed and the poll timer restarts detection of the same URL, which
+                // is passed through the Tag.
+                if (ConfirmRetryDownload())
+                {
+                    pollTimer.Tag = item.Url;
+                    pollTimer.Start();
+                    RemoveItems(new List<DliItem>() { item });
+                    ShowWaitDialog();
+                }
+                return;
+            }
+
+            string sStatus = item.Status ?? "";
+            // Generic failure statuses, or no status at all, go straight to the online help page
+            // without a dialog.
+            if (!bInfoOnly
+                && (String.IsNullOrEmpty(sStatus)
+                    || sStatus == lcres.lc.StatusError
+                    || sStatus == lcres.lc.StatusFailed
+                    || sStatus == lcres.lc.StatusNotAvailable))
+            {
+                NetUtils.OpenUrlInBrowser(sErrorUrl);
+                return;
+            }
+
+            string sButtonText = lcres.lc.Details;
+            // Falls back to the status text when the error message is empty.
+            string sMessage = String.IsNullOrEmpty(sErrorMsg) ? sStatus : sErrorMsg;
+
+            DialogResult result;
+            if (!bInfoOnly)
+            {
+                result = myMessageBox.Show(lcres.lc.Error, sMessage, sButtonText, sErrorUrl);
+            }
+            else
+            {
+                result = myMessageBox.Show(lcres.lc.Error, sMessage, true);
+            }
+
+            // Error 2005 always opens the Output settings tab. Error 10003 opens it only when the
+            // dialog returns OK.
+            if (itemInfo.LastError == 2005 || (itemInfo.LastError == 10003 && result == DialogResult.OK))
+            {
+                GetOptionsForm().SetNecessaryTab(OptionsForm.TabType.Output);
+                ApplySettings(this, null);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,1026 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+using AlnoZa.DialogForms;
+using AlnoZa.Controls;
+
+namespace FreeAllDownload
+{
+    public partial class OptionsForm: OptionsFormBase
+    {
+        /// <summary>
+        /// Builds the tabbed options dialog, suspending layout until every page is populated.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new Container();
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(OptionsForm));
+            this.toolTip = new ToolTip(this.components);
+            this.browseMenuStrip = new ContextMenuStrip(this.components);
+            this.resetOutputFolderMenuItem = new ToolStripMenuItem();
+            this.okButton = new Button();
+            this.cancelButton = new Button();
+            this.footerLinkLabel = new LinkLabel();
+            this.footerLabel = new Label();
+            this.linkIconButton = new IconButton();
+            this.proxyTabPage = new TabPage();
+            this.proxyButton = new Button();
+            this.AccelerationConnectionsUpDown = new NumericUpDown();
+            this.proxyConnectionsLabel = new Label();
+            this.proxyHostTextBox = new TextBox();
+            this.proxyPortTextBox = new TextBox();
+            this.proxyUserTextBox = new TextBox();
+            this.proxyPasswordTextBox = new TextBox();
+            this.proxyTypeComboBox = new ComboBox();
+            this.proxyHelpLinkLabel = new LinkLabel();
+            this.proxyHostLabel = new Label();
+            this.proxyPortLabel = new Label();
+            this.proxyUserLabel = new Label();
+            this.proxyPasswordLabel = new Label();
+            this.advancedTabPage = new TabPage();
+            this.advancedCheckBox1 = new CheckBox();
+            this.advancedCheckBox2 = new CheckBox();
+            this.clearHistoryComboBox = new ComboBox();
+            this.clearHistoryLabel = new Label();
+            this.advancedCheckBox3 = new CheckBox();
+            this.advancedCheckBox4 = new CheckBox();
+            this.advancedCheckBox5 = new CheckBox();
+            this.advancedComboBox = new ComboBox();
+            this.advancedLabel = new Label();
+            this.advancedHeaderLabel3 = new Label();
+            this.advancedButton1 = new Button();
+            this.advancedCheckBox6 = new CheckBox();
+            this.advancedButton2 = new Button();
+            this.advancedButton3 = new Button();
+            this.advancedCheckBox7 = new CheckBox();
+            this.advancedButton4 = new Button();
+            this.advancedHeaderLabel1 = new Label();
+            this.advancedHeaderLabel2 = new Label();
+            this.logLevelComboBox = new ComboBox();
+            this.logLevelLabel = new Label();
+            this.logEnabledCheckBox = new CheckBox();
+            this.advancedCheckBox8 = new CheckBox();
+            this.advancedCheckBox9 = new CheckBox();
+            this.advancedCheckBox10 = new CheckBox();
+            this.behaviorTabPage = new TabPage();
+            this.behaviorTextBox = new TextBox();
+            this.behaviorLabel = new Label();
+            this.behaviorCheckBox1 = new CheckBox();
+            this.behaviorCheckBox2 = new CheckBox();
+            this.behaviorCheckBox3 = new CheckBox();
+            this.behaviorCheckBox4 = new CheckBox();
+            this.behaviorCheckBox5 = new CheckBox();
+            this.presetsTabPage = new TabPage();
+            this.presetComboBox = new ComboBox();
+            this.presetLabel1 = new Label();
+            this.movePresetButton = new IconButton();
+            this.refreshPresetsButton = new IconButton();
+            this.presetHeaderLabel1 = new Label();
+            this.presetHeaderLabel2 = new Label();
+            this.presetHeaderLabel3 = new Label();
+            this.presetListView = new ListView();
+            this.presetColumnHeader = new ColumnHeader();
+            this.presetSeparatorLabel = new Label();
+            this.presetTitleLabel = new Label();
+            this.presetTextBox1 = new TextBox();
+            this.presetTextBox2 = new TextBox();
+            this.presetLabel2 = new Label();
+            this.presetCheckBox1 = new CheckBox();
+            this.presetCheckBox2 = new CheckBox();
+            this.presetCheckBox3 = new CheckBox();
+            this.presetLabel3 = new Label();
+            this.presetLabel4 = new Label();
+            this.presetComboBox2 = new ComboBox();
+            this.presetLabel5 = new Label();
+            this.presetLabel6 = new Label();
+            this.presetLabel7 = new Label();
+            this.outputTabPage = new TabPage();
+            this.outputCheckBox1 = new CheckBox();
+            this.outputCheckBox2 = new CheckBox();
+            this.outputCheckBox3 = new CheckBox();
+            this.outputComboBox = new ComboBox();
+            this.outputUpDown = new NumericUpDown();
+            this.outputCheckBox4 = new CheckBox();
+            this.formatEnabledCheckBox = new CheckBox();
+            this.outputCheckBox5 = new CheckBox();
+            this.formatComboBox = new ComboBox();
+            this.outputCheckBox6 = new CheckBox();
+            this.outputCheckBox7 = new CheckBox();
+            this.outputFolderTextBox = new TextBox();
+            this.outputFolderLabel = new Label();
+            this.outputCheckBox8 = new CheckBox();
+            this.outputCheckBox9 = new CheckBox();
+            this.outputHeaderLabel = new Label();
+            this.outputLabel = new Label();
+            this.browseOutputButton = new SplitButton();
+            this.generalTabPage = new TabPage();
+            this.generalCheckBox1 = new CheckBox();
+            this.generalCheckBox2 = new CheckBox();
+            this.generalCheckBox3 = new CheckBox();
+            this.generalCheckBox4 = new CheckBox();
+            this.generalCheckBox5 = new CheckBox();
+            this.generalCheckBox6 = new CheckBox();
+            this.generalUpDown = new NumericUpDown();
+            this.generalUpDownLabel = new Label();
+            this.generalCheckBox7 = new CheckBox();
+            this.generalCheckBox8 = new CheckBox();
+            this.generalCheckBox9 = new CheckBox();
+            this.generalCheckBox10 = new CheckBox();
+            this.subOptionTwoCheckBox = new CheckBox();
+            this.subOptionOneCheckBox = new CheckBox();
+            this.parentOptionCheckBox = new CheckBox();
+            this.generalCheckBox11 = new CheckBox();
+            this.activationTabPage = new TabPage();
+            this.activationUpDown = new NumericUpDown();
+            this.activationUpDownLabel = new Label();
+            this.accelerationPanel = new Panel();
+            this.updateCheckComboBox = new ComboBox();
+            this.updateCheckLabel = new Label();
+            this.qualityOverrideCheckBox = new CheckBox();
+            this.accelerationHeaderLabel = new Label();
+            this.AccelerateEncodingCheckBox = new CheckBox();
+            this.GpuStatusPictureBox = new PictureBox();
+            this.HelpLinkLabel = new LinkLabel();
+            this.TranscoderIconBox = new PictureBox();
+            this.ConnectionsUpDown = new NumericUpDown();
+            this.qualityLabel = new Label();
+            this.activateButton = new Button();
+            this.activationKeyTextBox = new TextBox();
+            this.activationKeyLabel = new Label();
+            this.activationLinkLabel = new LinkLabel();
+            this.activationLabel = new Label();
+            this.optionsTabControl = new TabControl();
+            this.cookiesTabPage = new TabPage();
+            this.cookiePolicyComboBox = new ComboBox();
+            this.cookiesCheckBox = new CheckBox();
+            this.cookiesComboBox = new ComboBox();
+            this.cookiesLabel1 = new Label();
+            this.cookiesTextBox1 = new TextBox();
+            this.cookiesTextBox2 = new TextBox();
+            this.cookiesLabel2 = new Label();
+            this.cookiesLabel3 = new Label();
+            this.folderBrowserDialog = new FolderBrowserDialog();
+            this.browseMenuStrip.SuspendLayout();
+            this.proxyTabPage.SuspendLayout();
+            ((ISupportInitialize)this.AccelerationConnectionsUpDown).BeginInit();
+            this.advancedTabPage.SuspendLayout();
+            this.behaviorTabPage.SuspendLayout();
+            this.presetsTabPage.SuspendLayout();
+            this.outputTabPage.SuspendLayout();
+            ((ISupportInitialize)this.outputUpDown).BeginInit();
+            this.generalTabPage.SuspendLayout();
+            ((ISupportInitialize)this.generalUpDown).BeginInit();
+            this.activationTabPage.SuspendLayout();
+            ((ISupportInitialize)this.activationUpDown).BeginInit();
+            this.accelerationPanel.SuspendLayout();
+            ((ISupportInitialize)this.GpuStatusPictureBox).BeginInit();
+            ((ISupportInitialize)this.TranscoderIconBox).BeginInit();
+            ((ISupportInitialize)this.ConnectionsUpDown).BeginInit();
+            this.optionsTabControl.SuspendLayout();
+            this.cookiesTabPage.SuspendLayout();
+            this.SuspendLayout();
+
+            this.browseMenuStrip.Items.AddRange(new ToolStripItem[] { this.resetOutputFolderMenuItem });
+            this.browseMenuStrip.Name = DebugMessages.StringTable.GetString(51350);
+            resources.ApplyResources(this.browseMenuStrip, DebugMessages.StringTable.GetString(51398));
+
+            this.resetOutputFolderMenuItem.Name = DebugMessages.StringTable.GetString(51446);
+            resources.ApplyResources(this.resetOutputFolderMenuItem, DebugMessages.StringTable.GetString(51490));
+            this.resetOutputFolderMenuItem.Click += new EventHandler(this.OnResetOutputFolder);
+
+            resources.ApplyResources(this.okButton, DebugMessages.StringTable.GetString(51534));
+            this.okButton.Name = DebugMessages.StringTable.GetString(51548);
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new EventHandler(this.OnOkClick);
+
+            resources.ApplyResources(this.cancelButton, DebugMessages.StringTable.GetString(51562));
+            this.cancelButton.DialogResult = DialogResult.Cancel;
+            this.cancelButton.Name = DebugMessages.StringTable.GetString(51584);
+            this.cancelButton.UseVisualStyleBackColor = true;
+            this.cancelButton.Click += new EventHandler(this.OnCancelClick);
+
+            this.footerLinkLabel.ActiveLinkColor = Color.FromArgb(17, 88, 206);
+            resources.ApplyResources(this.footerLinkLabel, DebugMessages.StringTable.GetString(51606));
+            this.footerLinkLabel.LinkColor = Color.FromArgb(17, 88, 206);
+            this.footerLinkLabel.Name = DebugMessages.StringTable.GetString(51626);
+            this.footerLinkLabel.TabStop = true;
+            this.footerLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.OnFooterLinkClicked);
+
+            resources.ApplyResources(this.footerLabel, DebugMessages.StringTable.GetString(51646));
+            this.footerLabel.Name = DebugMessages.StringTable.GetString(51680);
+
+            this.linkIconButton.AlternateState = false;
+            resources.ApplyResources(this.linkIconButton, DebugMessages.StringTable.GetString(51714));
+            this.linkIconButton.BackColor = Color.Transparent;
+            this.linkIconButton.DrawDownInPressedState = true;
+            this.linkIconButton.DrawFocusOnPressed = false;
+            this.linkIconButton.ForeColor = Color.FromArgb(17, 88, 206);
+            this.linkIconButton.HighlightColor = Color.Transparent;
+            this.linkIconButton.Highlighted = false;
+            this.linkIconButton.HoverColor = Color.Empty;
+            this.linkIconButton.ImageAlign = ContentAlignment.TopLeft;
+            this.linkIconButton.ImageSize = new Size(13, 15);
+            this.linkIconButton.Name = DebugMessages.StringTable.GetString(51750);
+            this.linkIconButton.TextAlign = ContentAlignment.MiddleLeft;
+            this.linkIconButton.TextHighlightColor = Color.RoyalBlue;
+            this.linkIconButton.TextHOffset = 6;
+            this.linkIconButton.TextVOffset = 1;
+            this.linkIconButton.Click += new EventHandler(this.OnLinkIconButtonClick);
+
+            this.proxyTabPage.Controls.Add(this.proxyButton);
+            this.proxyTabPage.Controls.Add(this.AccelerationConnectionsUpDown);
+            this.proxyTabPage.Controls.Add(this.proxyConnectionsLabel);
+            this.proxyTabPage.Controls.Add(this.proxyHostTextBox);
+            this.proxyTabPage.Controls.Add(this.proxyPortTextBox);
+            this.proxyTabPage.Controls.Add(this.proxyUserTextBox);
+            this.proxyTabPage.Controls.Add(this.proxyPasswordTextBox);
+            this.proxyTabPage.Controls.Add(this.proxyTypeComboBox);
+            this.proxyTabPage.Controls.Add(this.proxyHelpLinkLabel);
+            this.proxyTabPage.Controls.Add(this.proxyHostLabel);
+            this.proxyTabPage.Controls.Add(this.proxyPortLabel);
+            this.proxyTabPage.Controls.Add(this.proxyUserLabel);
+            this.proxyTabPage.Controls.Add(this.proxyPasswordLabel);
+            resources.ApplyResources(this.proxyTabPage, DebugMessages.StringTable.GetString(51786));
+            this.proxyTabPage.Name = DebugMessages.StringTable.GetString(51806);
+            this.proxyTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.proxyButton, DebugMessages.StringTable.GetString(51826));
+            this.proxyButton.Name = DebugMessages.StringTable.GetString(51872);
+            this.proxyButton.UseVisualStyleBackColor = true;
+            this.proxyButton.Click += new EventHandler(this.OnProxyButtonClick);
+
+            resources.ApplyResources(this.AccelerationConnectionsUpDown, DebugMessages.StringTable.GetString(51918));
+            this.AccelerationConnectionsUpDown.Maximum = new decimal(new int[] { 30, 0, 0, 0 });
+            this.AccelerationConnectionsUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.AccelerationConnectionsUpDown.Name = DebugMessages.StringTable.GetString(51978);
+            this.AccelerationConnectionsUpDown.Value = new decimal(new int[] { 3, 0, 0, 0 });
+
+            resources.ApplyResources(this.proxyConnectionsLabel, DebugMessages.StringTable.GetString(52038));
+            this.proxyConnectionsLabel.Name = DebugMessages.StringTable.GetString(52092);
+
+            resources.ApplyResources(this.proxyHostTextBox, DebugMessages.StringTable.GetString(52146));
+            this.proxyHostTextBox.Name = DebugMessages.StringTable.GetString(52182);
+
+            resources.ApplyResources(this.proxyPortTextBox, DebugMessages.StringTable.GetString(52218));
+            this.proxyPortTextBox.Name = DebugMessages.StringTable.GetString(52246);
+
+            resources.ApplyResources(this.proxyUserTextBox, DebugMessages.StringTable.GetString(52274));
+            this.proxyUserTextBox.Name = DebugMessages.StringTable.GetString(52308);
+
+            resources.ApplyResources(this.proxyPasswordTextBox, DebugMessages.StringTable.GetString(52342));
+            this.proxyPasswordTextBox.Name = DebugMessages.StringTable.GetString(52370);
+
+            this.proxyTypeComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.proxyTypeComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.proxyTypeComboBox, DebugMessages.StringTable.GetString(52398));
+            this.proxyTypeComboBox.Name = DebugMessages.StringTable.GetString(52418);
+            this.proxyTypeComboBox.SelectedIndexChanged += new EventHandler(this.OnRefreshRequested);
+
+            this.proxyHelpLinkLabel.ActiveLinkColor = Color.FromArgb(17, 88, 206);
+            resources.ApplyResources(this.proxyHelpLinkLabel, DebugMessages.StringTable.GetString(52438));
+            this.proxyHelpLinkLabel.LinkColor = Color.FromArgb(17, 88, 206);
+            this.proxyHelpLinkLabel.Name = DebugMessages.StringTable.GetString(52468);
+            this.proxyHelpLinkLabel.TabStop = true;
+            this.proxyHelpLinkLabel.UseCompatibleTextRendering = true;
+            this.proxyHelpLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.OnProxyHelpLinkClicked);
+
+            resources.ApplyResources(this.proxyHostLabel, DebugMessages.StringTable.GetString(52498));
+            this.proxyHostLabel.Name = DebugMessages.StringTable.GetString(52524);
+
+            resources.ApplyResources(this.proxyPortLabel, DebugMessages.StringTable.GetString(52550));
+            this.proxyPortLabel.Name = DebugMessages.StringTable.GetString(52576);
+
+            resources.ApplyResources(this.proxyUserLabel, DebugMessages.StringTable.GetString(52602));
+            this.proxyUserLabel.Name = DebugMessages.StringTable.GetString(52626);
+
+            resources.ApplyResources(this.proxyPasswordLabel, DebugMessages.StringTable.GetString(52650));
+            this.proxyPasswordLabel.Name = DebugMessages.StringTable.GetString(52668);
+
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox1);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox2);
+            this.advancedTabPage.Controls.Add(this.clearHistoryComboBox);
+            this.advancedTabPage.Controls.Add(this.clearHistoryLabel);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox3);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox4);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox5);
+            this.advancedTabPage.Controls.Add(this.advancedComboBox);
+            this.advancedTabPage.Controls.Add(this.advancedLabel);
+            this.advancedTabPage.Controls.Add(this.advancedHeaderLabel3);
+            this.advancedTabPage.Controls.Add(this.advancedButton1);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox6);
+            this.advancedTabPage.Controls.Add(this.advancedButton2);
+            this.advancedTabPage.Controls.Add(this.advancedButton3);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox7);
+            this.advancedTabPage.Controls.Add(this.advancedButton4);
+            this.advancedTabPage.Controls.Add(this.advancedHeaderLabel1);
+            this.advancedTabPage.Controls.Add(this.advancedHeaderLabel2);
+            this.advancedTabPage.Controls.Add(this.logLevelComboBox);
+            this.advancedTabPage.Controls.Add(this.logLevelLabel);
+            this.advancedTabPage.Controls.Add(this.logEnabledCheckBox);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox8);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox9);
+            this.advancedTabPage.Controls.Add(this.advancedCheckBox10);
+            resources.ApplyResources(this.advancedTabPage, DebugMessages.StringTable.GetString(52686));
+            this.advancedTabPage.Name = DebugMessages.StringTable.GetString(52712);
+            this.advancedTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox1, DebugMessages.StringTable.GetString(52738));
+            this.advancedCheckBox1.Name = DebugMessages.StringTable.GetString(52800);
+            this.advancedCheckBox1.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox2, DebugMessages.StringTable.GetString(52862));
+            this.advancedCheckBox2.Name = DebugMessages.StringTable.GetString(52904);
+            this.advancedCheckBox2.UseVisualStyleBackColor = true;
+
+            this.clearHistoryComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.clearHistoryComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.clearHistoryComboBox, DebugMessages.StringTable.GetString(52946));
+            this.clearHistoryComboBox.Name = DebugMessages.StringTable.GetString(52980);
+
+            resources.ApplyResources(this.clearHistoryLabel, DebugMessages.StringTable.GetString(53014));
+            this.clearHistoryLabel.Name = DebugMessages.StringTable.GetString(53048);
+
+            resources.ApplyResources(this.advancedCheckBox3, DebugMessages.StringTable.GetString(53082));
+            this.advancedCheckBox3.Name = DebugMessages.StringTable.GetString(53100);
+            this.advancedCheckBox3.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox4, DebugMessages.StringTable.GetString(53118));
+            this.advancedCheckBox4.Name = DebugMessages.StringTable.GetString(53156);
+            this.advancedCheckBox4.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox5, DebugMessages.StringTable.GetString(53194));
+            this.advancedCheckBox5.Name = DebugMessages.StringTable.GetString(53216);
+            this.advancedCheckBox5.UseVisualStyleBackColor = true;
+
+            this.advancedComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.advancedComboBox, DebugMessages.StringTable.GetString(53238));
+            this.advancedComboBox.FormattingEnabled = true;
+            this.advancedComboBox.Name = DebugMessages.StringTable.GetString(53264);
+
+            resources.ApplyResources(this.advancedLabel, DebugMessages.StringTable.GetString(53290));
+            this.advancedLabel.Name = DebugMessages.StringTable.GetString(53320);
+
+            this.advancedHeaderLabel3.BackColor = SystemColors.Window;
+            resources.ApplyResources(this.advancedHeaderLabel3, DebugMessages.StringTable.GetString(53350));
+            this.advancedHeaderLabel3.Name = DebugMessages.StringTable.GetString(53382);
+
+            resources.ApplyResources(this.advancedButton1, DebugMessages.StringTable.GetString(53414));
+            this.advancedButton1.Name = DebugMessages.StringTable.GetString(53448);
+            this.advancedButton1.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox6, DebugMessages.StringTable.GetString(53482));
+            this.advancedCheckBox6.Name = DebugMessages.StringTable.GetString(53524);
+            this.advancedCheckBox6.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedButton2, DebugMessages.StringTable.GetString(53566));
+            this.advancedButton2.Name = DebugMessages.StringTable.GetString(53606);
+            this.advancedButton2.UseVisualStyleBackColor = true;
+            this.advancedButton2.Click += new EventHandler(this.OnAdvancedButton2Click);
+
+            resources.ApplyResources(this.advancedButton3, DebugMessages.StringTable.GetString(53646));
+            this.advancedButton3.Name = DebugMessages.StringTable.GetString(53682);
+            this.advancedButton3.UseVisualStyleBackColor = true;
+            this.advancedButton3.Click += new EventHandler(this.OnAdvancedButton3Click);
+
+            resources.ApplyResources(this.advancedCheckBox7, DebugMessages.StringTable.GetString(53718));
+            this.advancedCheckBox7.Name = DebugMessages.StringTable.GetString(53776);
+            this.advancedCheckBox7.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedButton4, DebugMessages.StringTable.GetString(53834));
+            this.advancedButton4.Name = DebugMessages.StringTable.GetString(53870);
+            this.advancedButton4.UseVisualStyleBackColor = true;
+            this.advancedButton4.Click += new EventHandler(this.OnAdvancedButton4Click);
+
+            this.advancedHeaderLabel1.BackColor = SystemColors.Window;
+            resources.ApplyResources(this.advancedHeaderLabel1, DebugMessages.StringTable.GetString(53906));
+            this.advancedHeaderLabel1.Name = DebugMessages.StringTable.GetString(53922);
+
+            this.advancedHeaderLabel2.BackColor = SystemColors.Window;
+            resources.ApplyResources(this.advancedHeaderLabel2, DebugMessages.StringTable.GetString(53938));
+            this.advancedHeaderLabel2.Name = DebugMessages.StringTable.GetString(53970);
+
+            this.logLevelComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.logLevelComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.logLevelComboBox, DebugMessages.StringTable.GetString(54002));
+            this.logLevelComboBox.Name = DebugMessages.StringTable.GetString(54028);
+
+            resources.ApplyResources(this.logLevelLabel, DebugMessages.StringTable.GetString(54054));
+            this.logLevelLabel.Name = DebugMessages.StringTable.GetString(54084);
+
+            resources.ApplyResources(this.logEnabledCheckBox, DebugMessages.StringTable.GetString(54114));
+            this.logEnabledCheckBox.Checked = true;
+            this.logEnabledCheckBox.CheckState = CheckState.Checked;
+            this.logEnabledCheckBox.Name = DebugMessages.StringTable.GetString(54158);
+            this.logEnabledCheckBox.UseVisualStyleBackColor = true;
+            this.logEnabledCheckBox.CheckedChanged += new EventHandler(this.UpdateLogControls);
+
+            resources.ApplyResources(this.advancedCheckBox8, DebugMessages.StringTable.GetString(54202));
+            this.advancedCheckBox8.Name = DebugMessages.StringTable.GetString(54264);
+            this.advancedCheckBox8.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox9, DebugMessages.StringTable.GetString(54326));
+            this.advancedCheckBox9.Name = DebugMessages.StringTable.GetString(54370);
+            this.advancedCheckBox9.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.advancedCheckBox10, DebugMessages.StringTable.GetString(54414));
+            this.advancedCheckBox10.Name = DebugMessages.StringTable.GetString(54458);
+            this.advancedCheckBox10.UseVisualStyleBackColor = true;
+
+            this.behaviorTabPage.Controls.Add(this.behaviorTextBox);
+            this.behaviorTabPage.Controls.Add(this.behaviorLabel);
+            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox1);
+            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox2);
+            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox3);
+            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox4);
+            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox5);
+            resources.ApplyResources(this.behaviorTabPage, DebugMessages.StringTable.GetString(54502));
+            this.behaviorTabPage.Name = DebugMessages.StringTable.GetString(54520);
+            this.behaviorTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.behaviorTextBox, DebugMessages.StringTable.GetString(54538));
+            this.behaviorTextBox.Name = DebugMessages.StringTable.GetString(54560);
+
+            resources.ApplyResources(this.behaviorLabel, DebugMessages.StringTable.GetString(54582));
+            this.behaviorLabel.Name = DebugMessages.StringTable.GetString(54620);
+
+            resources.ApplyResources(this.behaviorCheckBox1, DebugMessages.StringTable.GetString(54658));
+            this.behaviorCheckBox1.Checked = true;
+            this.behaviorCheckBox1.CheckState = CheckState.Checked;
+            this.behaviorCheckBox1.Name = DebugMessages.StringTable.GetString(54686);
+            this.behaviorCheckBox1.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.behaviorCheckBox2, DebugMessages.StringTable.GetString(54714));
+            this.behaviorCheckBox2.Name = DebugMessages.StringTable.GetString(54746);
+            this.behaviorCheckBox2.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.behaviorCheckBox3, DebugMessages.StringTable.GetString(54778));
+            this.behaviorCheckBox3.Name = DebugMessages.StringTable.GetString(54810);
+            this.behaviorCheckBox3.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.behaviorCheckBox4, DebugMessages.StringTable.GetString(54842));
+            this.behaviorCheckBox4.Checked = true;
+            this.behaviorCheckBox4.CheckState = CheckState.Checked;
+            this.behaviorCheckBox4.Name = DebugMessages.StringTable.GetString(54870);
+            this.behaviorCheckBox4.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.behaviorCheckBox5, DebugMessages.StringTable.GetString(54898));
+            this.behaviorCheckBox5.Checked = true;
+            this.behaviorCheckBox5.CheckState = CheckState.Checked;
+            this.behaviorCheckBox5.Name = DebugMessages.StringTable.GetString(54926);
+            this.behaviorCheckBox5.UseVisualStyleBackColor = true;
+
+            this.presetsTabPage.Controls.Add(this.presetComboBox);
+            this.presetsTabPage.Controls.Add(this.presetLabel1);
+            this.presetsTabPage.Controls.Add(this.movePresetButton);
+            this.presetsTabPage.Controls.Add(this.refreshPresetsButton);
+            this.presetsTabPage.Controls.Add(this.presetHeaderLabel1);
+            this.presetsTabPage.Controls.Add(this.presetHeaderLabel2);
+            this.presetsTabPage.Controls.Add(this.presetHeaderLabel3);
+            this.presetsTabPage.Controls.Add(this.presetListView);
+            this.presetsTabPage.Controls.Add(this.presetSeparatorLabel);
+            this.presetsTabPage.Controls.Add(this.presetTitleLabel);
+            this.presetsTabPage.Controls.Add(this.presetTextBox1);
+            this.presetsTabPage.Controls.Add(this.presetTextBox2);
+            this.presetsTabPage.Controls.Add(this.presetLabel2);
+            this.presetsTabPage.Controls.Add(this.presetCheckBox1);
+            this.presetsTabPage.Controls.Add(this.presetCheckBox2);
+            this.presetsTabPage.Controls.Add(this.presetCheckBox3);
+            this.presetsTabPage.Controls.Add(this.presetLabel3);
+            this.presetsTabPage.Controls.Add(this.presetLabel4);
+            this.presetsTabPage.Controls.Add(this.presetComboBox2);
+            this.presetsTabPage.Controls.Add(this.presetLabel5);
+            this.presetsTabPage.Controls.Add(this.presetLabel6);
+            this.presetsTabPage.Controls.Add(this.presetLabel7);
+            resources.ApplyResources(this.presetsTabPage, DebugMessages.StringTable.GetString(54954));
+            this.presetsTabPage.Name = DebugMessages.StringTable.GetString(54980);
+            this.presetsTabPage.UseVisualStyleBackColor = true;
+
+            this.presetComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.presetComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.presetComboBox, DebugMessages.StringTable.GetString(55006));
+            this.presetComboBox.Name = DebugMessages.StringTable.GetString(55040);
+            this.presetComboBox.SelectedIndexChanged += new EventHandler(this.OnPresetSelected);
+
+            resources.ApplyResources(this.presetLabel1, DebugMessages.StringTable.GetString(55074));
+            this.presetLabel1.Name = DebugMessages.StringTable.GetString(55104);
+
+            this.movePresetButton.AlternateState = false;
+            this.movePresetButton.BackColor = Color.Transparent;
+            this.movePresetButton.DrawFocusOnPressed = true;
+            this.movePresetButton.Highlighted = false;
+            this.movePresetButton.HoverColor = Color.Empty;
+            this.movePresetButton.ImageSize = new Size(25, 22);
+            resources.ApplyResources(this.movePresetButton, DebugMessages.StringTable.GetString(55134));
+            this.movePresetButton.Name = DebugMessages.StringTable.GetString(55154);
+            this.movePresetButton.TextHighlightColor = Color.Empty;
+            this.movePresetButton.Click += new EventHandler(this.OnMovePresetClick);
+
+            this.refreshPresetsButton.AlternateState = false;
+            this.refreshPresetsButton.BackColor = Color.Transparent;
+            this.refreshPresetsButton.DrawFocusOnPressed = true;
+            this.refreshPresetsButton.Highlighted = false;
+            this.refreshPresetsButton.HoverColor = Color.Empty;
+            this.refreshPresetsButton.ImageSize = new Size(25, 22);
+            resources.ApplyResources(this.refreshPresetsButton, DebugMessages.StringTable.GetString(55174));
+            this.refreshPresetsButton.Name = DebugMessages.StringTable.GetString(55190);
+            this.refreshPresetsButton.TextHighlightColor = Color.Empty;
+            this.refreshPresetsButton.Click += new EventHandler(this.RebuildPresetList);
+
+            this.presetHeaderLabel1.BackColor = Color.FromArgb(226, 227, 234);
+            resources.ApplyResources(this.presetHeaderLabel1, DebugMessages.StringTable.GetString(55206));
+            this.presetHeaderLabel1.Name = DebugMessages.StringTable.GetString(55238);
+
+            this.presetHeaderLabel2.BackColor = Color.FromArgb(226, 227, 234);
+            resources.ApplyResources(this.presetHeaderLabel2, DebugMessages.StringTable.GetString(55270));
+            this.presetHeaderLabel2.Name = DebugMessages.StringTable.GetString(55300);
+
+            this.presetHeaderLabel3.BackColor = Color.FromArgb(227, 233, 239);
+            resources.ApplyResources(this.presetHeaderLabel3, DebugMessages.StringTable.GetString(55330));
+            this.presetHeaderLabel3.Name = DebugMessages.StringTable.GetString(55360);
+
+            this.presetListView.CheckBoxes = true;
+            this.presetListView.Columns.AddRange(new ColumnHeader[] { this.presetColumnHeader });
+            resources.ApplyResources(this.presetListView, DebugMessages.StringTable.GetString(55390));
+            this.presetListView.HeaderStyle = ColumnHeaderStyle.None;
+            this.presetListView.Items.AddRange(new ListViewItem[] {
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55412)),
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55446)),
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55482)),
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55518)),
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55554)),
+                (ListViewItem)resources.GetObject(DebugMessages.StringTable.GetString(55590))});
+            this.presetListView.Name = DebugMessages.StringTable.GetString(55626);
+            this.presetListView.ShowGroups = false;
+            this.presetListView.UseCompatibleStateImageBehavior = false;
+            this.presetListView.View = View.Details;
+            this.presetListView.ItemChecked += new ItemCheckedEventHandler(this.OnPresetItemChecked);
+
+            resources.ApplyResources(this.presetColumnHeader, DebugMessages.StringTable.GetString(55648));
+
+            this.presetSeparatorLabel.BackColor = Color.FromArgb(171, 173, 179);
+            resources.ApplyResources(this.presetSeparatorLabel, DebugMessages.StringTable.GetString(55678));
+            this.presetSeparatorLabel.Name = DebugMessages.StringTable.GetString(55704);
+
+            this.presetTitleLabel.BackColor = SystemColors.Window;
+            this.presetTitleLabel.ForeColor = SystemColors.HotTrack;
+            resources.ApplyResources(this.presetTitleLabel, DebugMessages.StringTable.GetString(55730));
+            this.presetTitleLabel.Name = DebugMessages.StringTable.GetString(55746);
+
+            resources.ApplyResources(this.presetTextBox1, DebugMessages.StringTable.GetString(55762));
+            this.presetTextBox1.Name = DebugMessages.StringTable.GetString(55796);
+            this.presetTextBox1.TextChanged += new EventHandler(this.OnPresetSettingChanged);
+
+            resources.ApplyResources(this.presetTextBox2, DebugMessages.StringTable.GetString(55830));
+            this.presetTextBox2.Name = DebugMessages.StringTable.GetString(55862);
+            this.presetTextBox2.TextChanged += new EventHandler(this.OnPresetSettingChanged);
+
+            resources.ApplyResources(this.presetLabel2, DebugMessages.StringTable.GetString(55894));
+            this.presetLabel2.Name = DebugMessages.StringTable.GetString(55910);
+
+            resources.ApplyResources(this.presetCheckBox1, DebugMessages.StringTable.GetString(55926));
+            this.presetCheckBox1.Name = DebugMessages.StringTable.GetString(55964);
+            this.presetCheckBox1.UseVisualStyleBackColor = true;
+            this.presetCheckBox1.CheckedChanged += new EventHandler(this.OnPresetSettingChanged);
+
+            resources.ApplyResources(this.presetCheckBox2, DebugMessages.StringTable.GetString(56002));
+            this.presetCheckBox2.Name = DebugMessages.StringTable.GetString(56042);
+            this.presetCheckBox2.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.presetCheckBox3, DebugMessages.StringTable.GetString(56082));
+            this.presetCheckBox3.Name = DebugMessages.StringTable.GetString(56118);
+            this.presetCheckBox3.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.presetLabel3, DebugMessages.StringTable.GetString(56154));
+            this.presetLabel3.Name = DebugMessages.StringTable.GetString(56180);
+
+            resources.ApplyResources(this.presetLabel4, DebugMessages.StringTable.GetString(56206));
+            this.presetLabel4.Name = DebugMessages.StringTable.GetString(56252);
+
+            this.presetComboBox2.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.presetComboBox2.FormattingEnabled = true;
+            resources.ApplyResources(this.presetComboBox2, DebugMessages.StringTable.GetString(56298));
+            this.presetComboBox2.Name = DebugMessages.StringTable.GetString(56338);
+            this.presetComboBox2.SelectedIndexChanged += new EventHandler(this.OnPresetSettingChanged);
+
+            resources.ApplyResources(this.presetLabel5, DebugMessages.StringTable.GetString(56378));
+            this.presetLabel5.Name = DebugMessages.StringTable.GetString(56414);
+
+            resources.ApplyResources(this.presetLabel6, DebugMessages.StringTable.GetString(56450));
+            this.presetLabel6.Name = DebugMessages.StringTable.GetString(56484);
+
+            resources.ApplyResources(this.presetLabel7, DebugMessages.StringTable.GetString(56518));
+            this.presetLabel7.Name = DebugMessages.StringTable.GetString(56558);
+
+            this.outputTabPage.Controls.Add(this.outputCheckBox1);
+            this.outputTabPage.Controls.Add(this.outputCheckBox2);
+            this.outputTabPage.Controls.Add(this.outputCheckBox3);
+            this.outputTabPage.Controls.Add(this.outputComboBox);
+            this.outputTabPage.Controls.Add(this.outputUpDown);
+            this.outputTabPage.Controls.Add(this.outputCheckBox4);
+            this.outputTabPage.Controls.Add(this.formatEnabledCheckBox);
+            this.outputTabPage.Controls.Add(this.outputCheckBox5);
+            this.outputTabPage.Controls.Add(this.formatComboBox);
+            this.outputTabPage.Controls.Add(this.outputCheckBox6);
+            this.outputTabPage.Controls.Add(this.outputCheckBox7);
+            this.outputTabPage.Controls.Add(this.outputFolderTextBox);
+            this.outputTabPage.Controls.Add(this.outputFolderLabel);
+            this.outputTabPage.Controls.Add(this.outputCheckBox8);
+            this.outputTabPage.Controls.Add(this.outputCheckBox9);
+            this.outputTabPage.Controls.Add(this.outputHeaderLabel);
+            this.outputTabPage.Controls.Add(this.outputLabel);
+            this.outputTabPage.Controls.Add(this.browseOutputButton);
+            resources.ApplyResources(this.outputTabPage, DebugMessages.StringTable.GetString(56598));
+            this.outputTabPage.Name = DebugMessages.StringTable.GetString(56620);
+            this.outputTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.outputCheckBox1, DebugMessages.StringTable.GetString(56642));
+            this.outputCheckBox1.Name = DebugMessages.StringTable.GetString(56670);
+            this.outputCheckBox1.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.outputCheckBox2, DebugMessages.StringTable.GetString(56698));
+            this.outputCheckBox2.Name = DebugMessages.StringTable.GetString(56742);
+            this.outputCheckBox2.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.outputCheckBox3, DebugMessages.StringTable.GetString(56786));
+            this.outputCheckBox3.Name = DebugMessages.StringTable.GetString(56842);
+            this.outputCheckBox3.UseVisualStyleBackColor = true;
+
+            this.outputComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.outputComboBox, DebugMessages.StringTable.GetString(56898));
+            this.outputComboBox.FormattingEnabled = true;
+            this.outputComboBox.Name = DebugMessages.StringTable.GetString(56940);
+            this.outputComboBox.SelectedIndexChanged += new EventHandler(this.OnOutputComboBoxChanged);
+
+            resources.ApplyResources(this.outputUpDown, DebugMessages.StringTable.GetString(56982));
+            this.outputUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.outputUpDown.Name = DebugMessages.StringTable.GetString(57016);
+            this.outputUpDown.Value = new decimal(new int[] { 64, 0, 0, 0 });
+
+            resources.ApplyResources(this.outputCheckBox4, DebugMessages.StringTable.GetString(57050));
+            this.outputCheckBox4.Name = DebugMessages.StringTable.GetString(57088);
+            this.outputCheckBox4.UseVisualStyleBackColor = true;
+            this.outputCheckBox4.CheckedChanged += new EventHandler(this.OnOutputCheckBox4Changed);
+
+            resources.ApplyResources(this.formatEnabledCheckBox, DebugMessages.StringTable.GetString(57126));
+            this.formatEnabledCheckBox.Name = DebugMessages.StringTable.GetString(57154);
+            this.formatEnabledCheckBox.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.outputCheckBox5, DebugMessages.StringTable.GetString(57182));
+            this.outputCheckBox5.Name = DebugMessages.StringTable.GetString(57218);
+            this.outputCheckBox5.UseVisualStyleBackColor = true;
+
+            this.formatComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.formatComboBox, DebugMessages.StringTable.GetString(57254));
+            this.formatComboBox.FormattingEnabled = true;
+            this.formatComboBox.Name = DebugMessages.StringTable.GetString(57312);
+            this.formatComboBox.SelectedIndexChanged += new EventHandler(this.UpdateFormatSupport);
+
+            resources.ApplyResources(this.outputCheckBox6, DebugMessages.StringTable.GetString(57370));
+            this.outputCheckBox6.Name = DebugMessages.StringTable.GetString(57406);
+            this.outputCheckBox6.UseVisualStyleBackColor = true;
+            this.outputCheckBox6.CheckedChanged += new EventHandler(this.OnOutputCheckBox6Changed);
+
+            resources.ApplyResources(this.outputCheckBox7, DebugMessages.StringTable.GetString(57442));
+            this.outputCheckBox7.Name = DebugMessages.StringTable.GetString(57496);
+            this.outputCheckBox7.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.outputFolderTextBox, DebugMessages.StringTable.GetString(57550));
+            this.outputFolderTextBox.Name = DebugMessages.StringTable.GetString(57584);
+
+            resources.ApplyResources(this.outputFolderLabel, DebugMessages.StringTable.GetString(57618));
+            this.outputFolderLabel.Name = DebugMessages.StringTable.GetString(57656);
+
+            resources.ApplyResources(this.outputCheckBox8, DebugMessages.StringTable.GetString(57694));
+            this.outputCheckBox8.Name = DebugMessages.StringTable.GetString(57744);
+            this.outputCheckBox8.UseVisualStyleBackColor = true;
+            this.outputCheckBox8.CheckedChanged += new EventHandler(this.OnOutputCheckBox8Changed);
+
+            resources.ApplyResources(this.outputCheckBox9, DebugMessages.StringTable.GetString(57794));
+            this.outputCheckBox9.Name = DebugMessages.StringTable.GetString(57826);
+            this.outputCheckBox9.UseVisualStyleBackColor = true;
+
+            this.outputHeaderLabel.BackColor = SystemColors.Window;
+            this.outputHeaderLabel.ForeColor = SystemColors.HotTrack;
+            resources.ApplyResources(this.outputHeaderLabel, DebugMessages.StringTable.GetString(57858));
+            this.outputHeaderLabel.Name = DebugMessages.StringTable.GetString(57890);
+
+            resources.ApplyResources(this.outputLabel, DebugMessages.StringTable.GetString(57922));
+            this.outputLabel.Name = DebugMessages.StringTable.GetString(57964);
+
+            resources.ApplyResources(this.browseOutputButton, DebugMessages.StringTable.GetString(58006));
+            this.browseOutputButton.ContextMenuStrip = this.browseMenuStrip;
+            this.browseOutputButton.Name = DebugMessages.StringTable.GetString(58034);
+            this.browseOutputButton.SplitMenuStrip = this.browseMenuStrip;
+            this.browseOutputButton.UseVisualStyleBackColor = true;
+            this.browseOutputButton.Click += new EventHandler(this.OnBrowseOutputClick);
+
+            this.generalTabPage.BackColor = Color.Transparent;
+            this.generalTabPage.Controls.Add(this.generalCheckBox1);
+            this.generalTabPage.Controls.Add(this.generalCheckBox2);
+            this.generalTabPage.Controls.Add(this.generalCheckBox3);
+            this.generalTabPage.Controls.Add(this.generalCheckBox4);
+            this.generalTabPage.Controls.Add(this.generalCheckBox5);
+            this.generalTabPage.Controls.Add(this.generalCheckBox6);
+            this.generalTabPage.Controls.Add(this.generalUpDown);
+            this.generalTabPage.Controls.Add(this.generalUpDownLabel);
+            this.generalTabPage.Controls.Add(this.generalCheckBox7);
+            this.generalTabPage.Controls.Add(this.generalCheckBox8);
+            this.generalTabPage.Controls.Add(this.generalCheckBox9);
+            this.generalTabPage.Controls.Add(this.generalCheckBox10);
+            this.generalTabPage.Controls.Add(this.subOptionTwoCheckBox);
+            this.generalTabPage.Controls.Add(this.subOptionOneCheckBox);
+            this.generalTabPage.Controls.Add(this.parentOptionCheckBox);
+            this.generalTabPage.Controls.Add(this.generalCheckBox11);
+            resources.ApplyResources(this.generalTabPage, DebugMessages.StringTable.GetString(58062));
+            this.generalTabPage.Name = DebugMessages.StringTable.GetString(58086);
+            this.generalTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox1, DebugMessages.StringTable.GetString(58110));
+            this.generalCheckBox1.Name = DebugMessages.StringTable.GetString(58144);
+            this.generalCheckBox1.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox2, DebugMessages.StringTable.GetString(58178));
+            this.generalCheckBox2.Name = DebugMessages.StringTable.GetString(58234);
+            this.generalCheckBox2.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox3, DebugMessages.StringTable.GetString(58290));
+            this.generalCheckBox3.Name = DebugMessages.StringTable.GetString(58316);
+            this.generalCheckBox3.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox4, DebugMessages.StringTable.GetString(58342));
+            this.generalCheckBox4.Name = DebugMessages.StringTable.GetString(58384);
+            this.generalCheckBox4.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox5, DebugMessages.StringTable.GetString(58426));
+            this.generalCheckBox5.Name = DebugMessages.StringTable.GetString(58482);
+            this.generalCheckBox5.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox6, DebugMessages.StringTable.GetString(58538));
+            this.generalCheckBox6.Name = DebugMessages.StringTable.GetString(58576);
+            this.generalCheckBox6.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalUpDown, DebugMessages.StringTable.GetString(58614));
+            this.generalUpDown.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+            this.generalUpDown.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
+            this.generalUpDown.Name = DebugMessages.StringTable.GetString(58672);
+            this.generalUpDown.Value = new decimal(new int[] { 3000, 0, 0, 0 });
+
+            resources.ApplyResources(this.generalUpDownLabel, DebugMessages.StringTable.GetString(58730));
+            this.generalUpDownLabel.Name = DebugMessages.StringTable.GetString(58788);
+
+            resources.ApplyResources(this.generalCheckBox7, DebugMessages.StringTable.GetString(58846));
+            this.generalCheckBox7.Name = DebugMessages.StringTable.GetString(58916);
+            this.generalCheckBox7.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox8, DebugMessages.StringTable.GetString(58986));
+            this.generalCheckBox8.Name = DebugMessages.StringTable.GetString(59020);
+            this.generalCheckBox8.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox9, DebugMessages.StringTable.GetString(59054));
+            this.generalCheckBox9.Name = DebugMessages.StringTable.GetString(59130);
+            this.generalCheckBox9.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.generalCheckBox10, DebugMessages.StringTable.GetString(59206));
+            this.generalCheckBox10.Name = DebugMessages.StringTable.GetString(59268);
+            this.generalCheckBox10.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.subOptionTwoCheckBox, DebugMessages.StringTable.GetString(59330));
+            this.subOptionTwoCheckBox.Checked = true;
+            this.subOptionTwoCheckBox.CheckState = CheckState.Checked;
+            this.subOptionTwoCheckBox.Name = DebugMessages.StringTable.GetString(59354);
+            this.subOptionTwoCheckBox.UseVisualStyleBackColor = true;
+            this.subOptionTwoCheckBox.Click += new EventHandler(this.UpdateParentOption);
+
+            resources.ApplyResources(this.subOptionOneCheckBox, DebugMessages.StringTable.GetString(59378));
+            this.subOptionOneCheckBox.Checked = true;
+            this.subOptionOneCheckBox.CheckState = CheckState.Checked;
+            this.subOptionOneCheckBox.Name = DebugMessages.StringTable.GetString(59392);
+            this.subOptionOneCheckBox.UseVisualStyleBackColor = true;
+            this.subOptionOneCheckBox.Click += new EventHandler(this.UpdateParentOption);
+
+            resources.ApplyResources(this.parentOptionCheckBox, DebugMessages.StringTable.GetString(59406));
+            this.parentOptionCheckBox.Name = DebugMessages.StringTable.GetString(59458);
+            this.parentOptionCheckBox.UseVisualStyleBackColor = true;
+            this.parentOptionCheckBox.Click += new EventHandler(this.UpdateSubOptionsEnabled);
+
+            resources.ApplyResources(this.generalCheckBox11, DebugMessages.StringTable.GetString(59510));
+            this.generalCheckBox11.Name = DebugMessages.StringTable.GetString(59552);
+            this.generalCheckBox11.UseVisualStyleBackColor = true;
+
+            this.activationTabPage.BackColor = Color.Transparent;
+            this.activationTabPage.Controls.Add(this.activationUpDown);
+            this.activationTabPage.Controls.Add(this.activationUpDownLabel);
+            this.activationTabPage.Controls.Add(this.accelerationPanel);
+            this.activationTabPage.Controls.Add(this.activateButton);
+            this.activationTabPage.Controls.Add(this.activationKeyTextBox);
+            this.activationTabPage.Controls.Add(this.activationKeyLabel);
+            this.activationTabPage.Controls.Add(this.activationLinkLabel);
+            this.activationTabPage.Controls.Add(this.activationLabel);
+            resources.ApplyResources(this.activationTabPage, DebugMessages.StringTable.GetString(59594));
+            this.activationTabPage.Name = DebugMessages.StringTable.GetString(59628);
+            this.activationTabPage.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.activationUpDown, DebugMessages.StringTable.GetString(59662));
+            this.activationUpDown.Maximum = new decimal(new int[] { 500, 0, 0, 0 });
+            this.activationUpDown.Name = DebugMessages.StringTable.GetString(59698);
+            this.activationUpDown.Value = new decimal(new int[] { 500, 0, 0, 0 });
+
+            resources.ApplyResources(this.activationUpDownLabel, DebugMessages.StringTable.GetString(59734));
+            this.activationUpDownLabel.Name = DebugMessages.StringTable.GetString(59770);
+
+            this.accelerationPanel.Controls.Add(this.updateCheckComboBox);
+            this.accelerationPanel.Controls.Add(this.updateCheckLabel);
+            this.accelerationPanel.Controls.Add(this.qualityOverrideCheckBox);
+            this.accelerationPanel.Controls.Add(this.accelerationHeaderLabel);
+            this.accelerationPanel.Controls.Add(this.AccelerateEncodingCheckBox);
+            this.accelerationPanel.Controls.Add(this.GpuStatusPictureBox);
+            this.accelerationPanel.Controls.Add(this.HelpLinkLabel);
+            this.accelerationPanel.Controls.Add(this.TranscoderIconBox);
+            this.accelerationPanel.Controls.Add(this.ConnectionsUpDown);
+            this.accelerationPanel.Controls.Add(this.qualityLabel);
+            resources.ApplyResources(this.accelerationPanel, DebugMessages.StringTable.GetString(59806));
+            this.accelerationPanel.Name = DebugMessages.StringTable.GetString(59840);
+
+            this.updateCheckComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.updateCheckComboBox, DebugMessages.StringTable.GetString(59874));
+            this.updateCheckComboBox.FormattingEnabled = true;
+            this.updateCheckComboBox.Name = DebugMessages.StringTable.GetString(59898);
+            this.updateCheckComboBox.SelectedIndexChanged += new EventHandler(this.OnUpdateCheckChanged);
+
+            resources.ApplyResources(this.updateCheckLabel, DebugMessages.StringTable.GetString(59922));
+            this.updateCheckLabel.Name = DebugMessages.StringTable.GetString(59946);
+
+            resources.ApplyResources(this.qualityOverrideCheckBox, DebugMessages.StringTable.GetString(59970));
+            this.qualityOverrideCheckBox.Checked = true;
+            this.qualityOverrideCheckBox.CheckState = CheckState.Checked;
+            this.qualityOverrideCheckBox.Name = DebugMessages.StringTable.GetString(60012);
+            this.qualityOverrideCheckBox.UseVisualStyleBackColor = true;
+            this.qualityOverrideCheckBox.CheckedChanged += new EventHandler(this.UpdateQualityControls);
+
+            this.accelerationHeaderLabel.BackColor = SystemColors.Window;
+            this.accelerationHeaderLabel.ForeColor = SystemColors.HotTrack;
+            resources.ApplyResources(this.accelerationHeaderLabel, DebugMessages.StringTable.GetString(60054));
+            this.accelerationHeaderLabel.Name = DebugMessages.StringTable.GetString(60070);
+
+            resources.ApplyResources(this.AccelerateEncodingCheckBox, DebugMessages.StringTable.GetString(60086));
+            this.AccelerateEncodingCheckBox.Checked = true;
+            this.AccelerateEncodingCheckBox.CheckState = CheckState.Checked;
+            this.AccelerateEncodingCheckBox.Name = DebugMessages.StringTable.GetString(60132);
+            this.AccelerateEncodingCheckBox.UseVisualStyleBackColor = true;
+
+            resources.ApplyResources(this.GpuStatusPictureBox, DebugMessages.StringTable.GetString(60178));
+            this.GpuStatusPictureBox.Cursor = Cursors.Hand;
+            this.GpuStatusPictureBox.Name = DebugMessages.StringTable.GetString(60212);
+            this.GpuStatusPictureBox.TabStop = false;
+            this.GpuStatusPictureBox.Click += new EventHandler(this.OnAboutGpuClick);
+
+            this.HelpLinkLabel.ActiveLinkColor = Color.FromArgb(17, 88, 206);
+            resources.ApplyResources(this.HelpLinkLabel, DebugMessages.StringTable.GetString(60246));
+            this.HelpLinkLabel.LinkColor = Color.FromArgb(17, 88, 206);
+            this.HelpLinkLabel.Name = DebugMessages.StringTable.GetString(60268);
+            this.HelpLinkLabel.TabStop = true;
+            this.HelpLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.OnHelpLinkClicked);
+
+            resources.ApplyResources(this.TranscoderIconBox, DebugMessages.StringTable.GetString(60290));
+            this.TranscoderIconBox.Name = DebugMessages.StringTable.GetString(60334);
+            this.TranscoderIconBox.TabStop = false;
+
+            resources.ApplyResources(this.ConnectionsUpDown, DebugMessages.StringTable.GetString(60378));
+            this.ConnectionsUpDown.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
+            this.ConnectionsUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.ConnectionsUpDown.Name = DebugMessages.StringTable.GetString(60426);
+            this.ConnectionsUpDown.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.ConnectionsUpDown.ValueChanged += new EventHandler(this.OnConnectionsChanged);
+
+            resources.ApplyResources(this.qualityLabel, DebugMessages.StringTable.GetString(60474));
+            this.qualityLabel.Name = DebugMessages.StringTable.GetString(60522);
+
+            resources.ApplyResources(this.activateButton, DebugMessages.StringTable.GetString(60570));
+            this.activateButton.Name = DebugMessages.StringTable.GetString(60618);
+            this.activateButton.UseVisualStyleBackColor = true;
+            this.activateButton.Click += new EventHandler(this.StartActivation);
+
+            resources.ApplyResources(this.activationKeyTextBox, DebugMessages.StringTable.GetString(60666));
+            this.activationKeyTextBox.Name = DebugMessages.StringTable.GetString(60706);
+
+            resources.ApplyResources(this.activationKeyLabel, DebugMessages.StringTable.GetString(60746));
+            this.activationKeyLabel.BackColor = Color.Transparent;
+            this.activationKeyLabel.Name = DebugMessages.StringTable.GetString(60776);
+
+            this.activationLinkLabel.ActiveLinkColor = Color.FromArgb(17, 88, 206);
+            resources.ApplyResources(this.activationLinkLabel, DebugMessages.StringTable.GetString(60806));
+            this.activationLinkLabel.LinkColor = Color.FromArgb(17, 88, 206);
+            this.activationLinkLabel.Name = DebugMessages.StringTable.GetString(60848);
+            this.activationLinkLabel.TabStop = true;
+            this.activationLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.OnLinkClicked);
+
+            resources.ApplyResources(this.activationLabel, DebugMessages.StringTable.GetString(60890));
+            this.activationLabel.Name = DebugMessages.StringTable.GetString(60952);
+
+            resources.ApplyResources(this.optionsTabControl, DebugMessages.StringTable.GetString(61014));
+            this.optionsTabControl.Controls.Add(this.activationTabPage);
+            this.optionsTabControl.Controls.Add(this.generalTabPage);
+            this.optionsTabControl.Controls.Add(this.outputTabPage);
+            this.optionsTabControl.Controls.Add(this.presetsTabPage);
+            this.optionsTabControl.Controls.Add(this.behaviorTabPage);
+            this.optionsTabControl.Controls.Add(this.advancedTabPage);
+            this.optionsTabControl.Controls.Add(this.proxyTabPage);
+            this.optionsTabControl.Controls.Add(this.cookiesTabPage);
+            this.optionsTabControl.HotTrack = true;
+            this.optionsTabControl.Name = DebugMessages.StringTable.GetString(61038);
+            this.optionsTabControl.SelectedIndex = 0;
+
+            this.cookiesTabPage.Controls.Add(this.cookiePolicyComboBox);
+            this.cookiesTabPage.Controls.Add(this.cookiesCheckBox);
+            this.cookiesTabPage.Controls.Add(this.cookiesComboBox);
+            this.cookiesTabPage.Controls.Add(this.cookiesLabel1);
+            this.cookiesTabPage.Controls.Add(this.cookiesTextBox1);
+            this.cookiesTabPage.Controls.Add(this.cookiesTextBox2);
+            this.cookiesTabPage.Controls.Add(this.cookiesLabel2);
+            this.cookiesTabPage.Controls.Add(this.cookiesLabel3);
+            resources.ApplyResources(this.cookiesTabPage, DebugMessages.StringTable.GetString(61062));
+            this.cookiesTabPage.Name = DebugMessages.StringTable.GetString(61086);
+            this.cookiesTabPage.UseVisualStyleBackColor = true;
+
+            this.cookiePolicyComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cookiePolicyComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.cookiePolicyComboBox, DebugMessages.StringTable.GetString(61110));
+            this.cookiePolicyComboBox.Name = DebugMessages.StringTable.GetString(61136);
+
+            resources.ApplyResources(this.cookiesCheckBox, DebugMessages.StringTable.GetString(61162));
+            this.cookiesCheckBox.Name = DebugMessages.StringTable.GetString(61192);
+            this.cookiesCheckBox.UseVisualStyleBackColor = true;
+
+            this.cookiesComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cookiesComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.cookiesComboBox, DebugMessages.StringTable.GetString(61222));
+            this.cookiesComboBox.Name = DebugMessages.StringTable.GetString(61248);
+
+            resources.ApplyResources(this.cookiesLabel1, DebugMessages.StringTable.GetString(61274));
+            this.cookiesLabel1.Name = DebugMessages.StringTable.GetString(61310);
+
+            resources.ApplyResources(this.cookiesTextBox1, DebugMessages.StringTable.GetString(61346));
+            this.cookiesTextBox1.Name = DebugMessages.StringTable.GetString(61382);
+
+            resources.ApplyResources(this.cookiesTextBox2, DebugMessages.StringTable.GetString(61418));
+            this.cookiesTextBox2.Name = DebugMessages.StringTable.GetString(61458);
+
+            resources.ApplyResources(this.cookiesLabel2, DebugMessages.StringTable.GetString(61498));
+            this.cookiesLabel2.Name = DebugMessages.StringTable.GetString(61534);
+
+            resources.ApplyResources(this.cookiesLabel3, DebugMessages.StringTable.GetString(61570));
+            this.cookiesLabel3.Name = DebugMessages.StringTable.GetString(61604);
+
+            this.AcceptButton = this.okButton;
+            resources.ApplyResources(this, DebugMessages.StringTable.GetString(61638));
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.CancelButton = this.cancelButton;
+            this.Controls.Add(this.linkIconButton);
+            this.Controls.Add(this.footerLinkLabel);
+            this.Controls.Add(this.footerLabel);
+            this.Controls.Add(this.cancelButton);
+            this.Controls.Add(this.okButton);
+            this.Controls.Add(this.optionsTabControl);
+            this.KeyPreview = true;
+            this.MinimizeBox = false;
+            this.Name = DebugMessages.StringTable.GetString(61652);
+            this.ShowInTaskbar = false;
+            this.Activated += new EventHandler(this.OnFormActivated);
+            this.FormClosing += new FormClosingEventHandler(this.OnFormClosing);
+            this.Load += new EventHandler(this.OnFormLoad);
+            this.Shown += new EventHandler(this.OnFormShown);
+            this.KeyUp += new KeyEventHandler(this.OnFormKeyUp);
+            this.browseMenuStrip.ResumeLayout(false);
+            this.proxyTabPage.ResumeLayout(false);
+            this.proxyTabPage.PerformLayout();
+            ((ISupportInitialize)this.AccelerationConnectionsUpDown).EndInit();
+            this.advancedTabPage.ResumeLayout(false);
+            this.advancedTabPage.PerformLayout();
+            this.behaviorTabPage.ResumeLayout(false);
+            this.behaviorTabPage.PerformLayout();
+            this.presetsTabPage.ResumeLayout(false);
+            this.presetsTabPage.PerformLayout();
+            this.outputTabPage.ResumeLayout(false);
+            this.outputTabPage.PerformLayout();
+            ((ISupportInitialize)this.outputUpDown).EndInit();
+            this.generalTabPage.ResumeLayout(false);
+            this.generalTabPage.PerformLayout();
+            ((ISupportInitialize)this.generalUpDown).EndInit();
+            this.activationTabPage.ResumeLayout(false);
+            this.activationTabPage.PerformLayout();
+            ((ISupportInitialize)this.activationUpDown).EndInit();
+            this.accelerationPanel.ResumeLayout(false);
+            this.accelerationPanel.PerformLayout();
+            ((ISupportInitialize)this.GpuStatusPictureBox).EndInit();
+            ((ISupportInitialize)this.TranscoderIconBox).EndInit();
+            ((ISupportInitialize)this.ConnectionsUpDown).EndInit();
+            this.optionsTabControl.ResumeLayout(false);
+            this.cookiesTabPage.ResumeLayout(false);
+            this.cookiesTabPage.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}

@@ -1,0 +1,358 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.IO;
+using System.Diagnostics;
+
+using AlnoZa.AppFx;
+using AlnoZa.Utils;
+using AlnoZa.DialogForms;
+using AlnoZa.AppFxApi;
+using AlnoZa.Controls;
+using AlnoZa.SlibPinv;
+
+using UserPreferences = AlnoZa.AppFxApi.Defs.PN;
+using Res = AlnoZa.AppFxApi.Defs.RS;
+using VideoUtils = AlnoZa.VideoUtils;
+
+using AlnoZa.Locale;
+
+using Newtonsoft.Json;
+
+using FreeAllDownload;
+using AlnoZa.YouTubeResources;
+
+namespace FreeAllDownload
+{
+    public partial class Main: DvsMain
+    {
+        /// <summary>
+        /// Creates the download helper once and reuses it, so the extension from the preset
+        /// selected at first use stays fixed for later downloads.
+        /// </summary>
+        private VideoDownloadHelper CreateDownloadHelper()
+        {
+            if (downloadHelper == null)
+            {
+                downloadHelper = new VideoDownloadHelper(GetProvider(), GetSelectedPreset() != null ? GetSelectedPreset().Extension : "", Log);
+                downloadHelper.detectCompletedEventHandler = new VideoDownloadHelper.OnDetectCompletedEventHandler(this.HandleDetectCompleted);
+
+                downloadHelper.downloadCompletedEventHandler = new VideoDownloadHelper.OnCompletedEventHandler(OnDownloadCompleted);
+                downloadHelper.playlistDownloadCompletedEventHandler = new VideoDownloadHelper.OnPlaylistCompletedEventHandler(ProcessPlaylistItem);
+                downloadHelper.fullCompleteEventHandler = new VideoDownloadHelper.OnFullCompleteEventHandler(this.HandleFullComplete);
+                downloadHelper.progressEventHandler = new VideoDownloadHelper.OnProgressEventHandler(this.HandleProgress);
+                downloadHelper.calcDownloadSpeedEventHandler = new VideoDownloadHelper.OnCalcDownloadSpeedEventHandler(this.HandleDownloadSpeed);
+                downloadHelper.errorEventHandler = new VideoDownloadHelper.OnErrorEventHandler(this.HandleDownloadError);
+            }
+            return downloadHelper;
+        }
+
+        /// <summary>
+        /// Creates the playlist parser once and reuses it with the same completion handler.
+        /// </summary>
+        private PlaylistParser GetPlaylistParser()
+        {
+            if (playlistParser == null)
+            {
+                playlistParser = new PlaylistParser(Log);
+                playlistParser.completedEventHandler = new PlaylistParser.OnCompletedEventHandler(this.ProcessUrlsCompleted);
+            }
+            return playlistParser;
+        }
+
+        private void OnConversionProgress(ulong e, double m)
+        {
+            // Converter callbacks arrive on a worker thread; the call is re-posted to the UI
+            // thread through Invoke, which blocks the converter until the form has handled it.
+            if (InvokeRequired)
+            {
+                VideoUtils.MediaConverter.OnProgressEventHandler handler = new VideoUtils.MediaConverter.OnProgressEventHandler(OnConversionProgress);
+                Invoke(handler, new object[] { e, m });
+                return;
+            }
+
+            // While the action button is visible, incoming progress is dropped and no item state
+            // is changed.
+            if (actionButton.Visible)
+                return;
+
+            // Only values in the range above 0 up to 100 are shown; zero, negative and larger
+            // values are ignored rather than clamped.
+            if (m <= 0)
+                return;
+
+            if (m > 100)
+                return;
+
+            DliItem item;
+            DliItem subItem;
+            if (!TryFindConversionItem(e, out item, out subItem))
+                return;
+
+            if (item.IsMultiItem)
+            {
+                subItem.State = DliItem.ItemState.Converting;
+                subItem.Progress = (float)m;
+
+                // For a multi-part item the parent bar shows the combined value across its parts,
+                // which is never stored below zero.
+                float fProgressValue = UpdateProgressBarValues(item, GetProvider().getBool(SettingKey.ConversionNeeded.ToString()));
+
+                if (fProgressValue > 0) 
+                    item.Progress = fProgressValue;
+                else 
+                    item.Progress = 0;
+
+                item.Status = String.Format(RL.GetResString(Res.RS_MAINF_PROGRESS_COMBINING), fProgressValue);
+                item.State = DliItem.ItemState.Processing;
+            }
+            else
+            {
+                item.State = DliItem.ItemState.Converting;
+                item.Progress = (float)m;
+                CheckMainForm(false);
+            }
+        }
+
+        /// <summary>
+        /// Runs when the converter reports a finished conversion for the item or part with the
+        /// given id; unknown ids are ignored.
+        /// </summary>
+        private void OnConversionCompleted(ulong e)
+        {
+            if (InvokeRequired)
+            {
+                VideoUtils.MediaConverter.OnCompletedEventHandler handler = new VideoUtils.MediaConverter.OnCompletedEventHandler(OnConversionCompleted);
+                Invoke(handler, new object[] { e });
+                return;
+            }
+
+            DliItem item;
+            DliItem subItem;
+            DliItemInfo itemInfo;
+            DliItemInfo subItemInfo;
+            if (!TryFindConversionItem(e, out item, out subItem))
+                return;
+
+            itemInfo = item.UserData as DliItemInfo;
+
+            if (!item.IsMultiItem)
+            {
+                // Conversion time is measured from the start stamp stored on the item when
+                // conversion began.
+                itemInfo.ConversionTime = GetProvider().calculateTime(GetProvider().GetCurrentTimeStamp(), itemInfo.StartConversionTime);
+
+                WriteExtraDebugLog(item);
+
+                if (GetProvider().getBool(SettingKey.DownloadSubtitles.ToString()))
+                    DownloadSubtitleFile(item);
+
+                // The processed count is raised only for single items, never for parts of a
+                // multi-part item.
+                processedCount++;
+                UpdateItemView(item);
+                item.State = DliItem.ItemState.Completed;
+                FinalizeItem(item);
+                PostProcessItem(item);
+
+                // Deleting the downloaded source is best effort; a failure is only logged and does
+                // not change the completed state.
+                if (!GetProvider().getBool(UserPreferences.SaveOriginalFiles.ToString()))
+                {
+                    try
+                    {
+                        File.Delete(itemInfo.OutputFileNameAfterDownloading);
+                    }
+                    catch (Exception exc)
+                    {
+                        Log.Debug("Failed to delete original file (" + itemInfo.OutputFileNameAfterDownloading + ")." + " Error: " + exc.ToString());
+                    }
+                }
+            }
+            else
+            {
+                subItemInfo = subItem.UserData as DliItemInfo;
+                subItemInfo.ConversionTime = GetProvider().calculateTime(GetProvider().GetCurrentTimeStamp(), subItemInfo.StartConversionTime);
+                WriteExtraDebugLog(subItem);
+
+                if (GetProvider().getBool(SettingKey.DownloadSubtitles.ToString()))
+                    DownloadSubtitleFile(subItem);
+
+                subItem.State = DliItem.ItemState.Completed;
+                FinalizeItem(subItem);
+
+                if (!GetProvider().getBool(UserPreferences.SaveOriginalFiles.ToString()))
+                {
+                    try
+                    {
+                        File.Delete(subItemInfo.OutputFileNameAfterDownloading);
+                    }
+                    catch (Exception exc)
+                    {
+                        Log.Debug("Failed to delete original file (" + subItemInfo.OutputFileNameAfterDownloading + ")." + " Error: " + exc.ToString());
+                    }
+                }
+
+                PostProcessItem(subItem);
+                WriteTestLog(subItem, TestResult.ConversionSuccess, true);
+
+                int SubItemIndex = itemInfo.CheckedSubItems.IndexOf(subItem);
+
+                if (SubItemIndex == itemInfo.CheckedSubItems.Count - 1)
+                    UpdateItemView(item);
+            }
+
+            // Set after every completion, including each part of a multi-part item.
+            m_bShowOfferScreen = true;
+
+            // For a multi-part item the final test record and optional removal happen once, when
+            // the completed part is the last checked part; earlier parts only record their own
+            // result above.
+            if (!item.IsMultiItem || itemInfo.CheckedSubItems.IndexOf(subItem) == itemInfo.CheckedSubItems.Count - 1)
+            {
+                TestResult testResult;
+
+                if (item.IsMultiItem)
+                    testResult = TestResult.MultipleItems;
+                else
+                    testResult = TestResult.ConversionSuccess;
+
+                // The item is removed before the test record is written, so a failing removal is
+                // reported as an unsuccessful test result.
+                if (CommandLineHelper.RemoveUrlAfterProcessing)
+                {
+                    try
+                    {
+                        RemoveItems(new List<DliItem>() { item });
+                        WriteTestLog(item, testResult, true);
+                    }
+                    catch (Exception e2)
+                    {
+                        Log.Debug("Update test system error: " + e2.ToString());
+                        WriteTestLog(item, testResult, false);
+                    }
+                }
+                else
+                {
+                    WriteTestLog(item, testResult, true);
+                }
+            }
+
+            // Checked after every completion so the full-complete handler runs as soon as the last
+            // outstanding item ends.
+            if (AllItemsFinished())
+                HandleFullComplete();
+        }
+        
+        /// <summary>
+        /// Runs when the converter reports an error code for the item or part with the given id;
+        /// unknown ids are ignored.
+        /// </summary>
+        private void OnConversionError(ulong e, int m)
+        {
+            if (InvokeRequired)
+            {
+                VideoUtils.MediaConverter.OnErrorEventHandler handler = new VideoUtils.MediaConverter.OnErrorEventHandler(OnConversionError);
+                Invoke(handler, new object[] { e, m });
+                return;
+            }
+
+            DliItem item;
+            DliItem subItem;
+            
+            string lastErrorMessage;
+            if (!TryFindConversionItem(e, out item, out subItem))
+                return;
+            
+            DliItemInfo itemInfo;
+            DliItemInfo subItemInfo;
+            itemInfo = item.UserData as DliItemInfo;
+            TestResult testResult;
+
+            if (item.IsMultiItem)
+            {
+                subItemInfo = subItem.UserData as DliItemInfo;
+                subItem.State = DliItem.ItemState.Completed;
+
+                subItemInfo.LastError = (uint)m;
+                lastErrorMessage = GetProvider().GetLastErrorMessage(subItemInfo.LastError);
+                // A message from the provider takes priority; the converter description is used
+                // only when the provider has none.
+                if (String.IsNullOrEmpty(lastErrorMessage))
+                {
+                    lastErrorMessage = VideoUtils.MediaConverter.GetErrorDescription(VideoUtils.MediaConverter.GetErrorDescriptionType.Converter, subItemInfo.LastError);
+                }
+                subItemInfo.LastErrorMessage = lastErrorMessage;
+
+                // The item error always uses the converter description, even when the stored
+                // message came from the provider.
+                subItem.SetError(subItemInfo.LastError, VideoUtils.MediaConverter.GetErrorDescription(VideoUtils.MediaConverter.GetErrorDescriptionType.Converter, subItemInfo.LastError));
+                subItem.State = DliItem.ItemState.Failed;
+                WriteTestLog(subItem, TestResult.ConversionFailed, true);
+
+                // This check compares against all parts and the video count, not the checked
+                // parts, so the parent view refreshes only when the very last part fails.
+                if (itemInfo.SubItems.IndexOf(subItem) == item.VideoCount - 1)
+                    UpdateItemView(item);
+
+                int SubItemIndex = itemInfo.CheckedSubItems.IndexOf(subItem);
+
+                // Any part other than the last checked one ends here, so the parent item keeps its
+                // place and gets no overall test record until its last checked part finishes or
+                // fails.
+                if (SubItemIndex != itemInfo.CheckedSubItems.Count - 1)
+                {
+                    if (IsActive)
+                        statistics_onConvertMediaItemFailed(m);
+
+                    if (AllItemsFinished())
+                        HandleFullComplete();
+                    return;
+                }
+
+                testResult = TestResult.MultipleItems;
+            }
+            else
+            {
+                itemInfo.LastError = (uint)m;
+                lastErrorMessage = GetProvider().GetLastErrorMessage(itemInfo.LastError);
+                if (string.IsNullOrEmpty(lastErrorMessage))
+                {
+                    lastErrorMessage = VideoUtils.MediaConverter.GetErrorDescription(VideoUtils.MediaConverter.GetErrorDescriptionType.Converter, itemInfo.LastError);
+                }
+                itemInfo.LastErrorMessage = lastErrorMessage;
+
+                item.SetError(itemInfo.LastError, VideoUtils.MediaConverter.GetErrorDescription(VideoUtils.MediaConverter.GetErrorDescriptionType.Converter, itemInfo.LastError));
+                item.State = DliItem.ItemState.Failed;
+
+                testResult = TestResult.ConversionFailed;
+            }
+
+            // Reached only for single items or the last checked part, so removal and the test
+            // record cover the whole item once.
+            if (CommandLineHelper.RemoveUrlAfterProcessing)
+            {
+                try
+                {
+                    RemoveItems(new List<DliItem>() { item });
+                    WriteTestLog(item, testResult, true);
+                }
+                catch (Exception e2)
+                {
+                    Log.Debug("Update test system error: " + e2.ToString());
+                    WriteTestLog(item, testResult, false);
+                }
+            }
+            else
+            {
+                WriteTestLog(item, testResult, true);
+            }
+
+            if (IsActive)
+                statistics_onConvertMediaItemFailed(m);
+
+            if (AllItemsFinished())
+                HandleFullComplete();
+        }
+    }
+}
