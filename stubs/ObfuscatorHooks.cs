@@ -1,0 +1,28 @@
+// Stand-ins for the obfuscator's start-up hooks (runtime initialisers and anti-tamper calls that
+// the protector injected into the program). They have no work to do in this build: each is empty.
+
+internal static class ResourceHost
+{
+	internal static class AppBootstrap
+	{
+		internal static void Initialize() { }
+
+		internal static void kK3el8GzUwS0B() { }
+	}
+}
+
+internal static class PJvaAIJG06fLbvKa3F
+{
+	internal static class U1097BqpoA7GVaj0pB
+	{
+		internal static void fhP8b36zVNa8L() { }
+	}
+}
+
+namespace FreeAllDownload
+{
+	public partial class dlmgr
+	{
+		private static void L4iYCmRku5tU4ekhL8K(object instance) { }
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace FreeAllDownload.Tests
+{
+    /// <summary>
+    /// Runs the program's own code in a child process whose command line the test sets, since the
+    /// program reads its switches from Environment.GetCommandLineArgs().
+    /// </summary>
+    public static class ChildProcess
+    {
+        public static int Main(string[] args)
+        {
+            CommandLineHelper.ReadCmdArgs();
+            Console.WriteLine("Urls=" + CommandLineHelper.Urls);
+            Console.WriteLine("OutputDir=" + CommandLineHelper.OutputDir);
+            Console.WriteLine("PresetDIndex=" + CommandLineHelper.PresetDIndex);
+            Console.WriteLine("Exit=" + CommandLineHelper.Exit);
+            Console.WriteLine("AutoDownload=" + CommandLineHelper.AutoDownload);
+            Console.WriteLine("UrlsFilePath=" + (CommandLineHelper.UrlsFilePath ?? "(null)"));
+            return 0;
+        }
+
+        /// <summary>Starts this test assembly under Mono with the given arguments; returns its output.</summary>
+        public static string Run(params string[] args)
+        {
+            string exe = typeof(ChildProcess).Assembly.Location;
+            var psi = new ProcessStartInfo("mono")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = Path.GetDirectoryName(exe),
+            };
+            psi.Arguments = "\"" + exe + "\"";
+            foreach (string a in args)
+                psi.Arguments += " \"" + a + "\"";
+            using (Process p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+    }
+}
