@@ -7,12 +7,12 @@ using System.Windows.Forms;
 using System.Xml;
 
 using AlnoZa.AppFx;
-using AlnoZa.Controls.Dl2View;
+using static AlnoZa.Controls.Dl2View;
 using AlnoZa.Utils;
 
 namespace DownloadQueueStore
 {
-	internal partial class PlaylistStore
+	internal partial class PlaylistStore : IDisposable
 	{
 		public static readonly string RootElementName;
 		public static readonly string FormatVersionName;
@@ -506,6 +506,12 @@ namespace DownloadQueueStore
 							// so such an entry is read as a single item (kind 0). Only kind 1 is
 							// read as a playlist.
 							ParseInt(_reader.GetAttribute(TypeAttribute), out kind);
+							// WriteItem writes a playlist's type as string-table text, which is
+							// read back as kind 1 whatever that text is.
+							if (_reader.GetAttribute(TypeAttribute) == DebugMessages.StringTable.GetString(74406))
+							{
+								kind = 1;
+							}
 							ReadItem(kind);
 						}
 						else if (!_reader.Name.Equals(ItemElementName))
@@ -843,7 +849,7 @@ namespace DownloadQueueStore
 						{
 							break;
 						}
-						if (_reader.Name != DebugMessages.StringTable.GetString(73626))
+						if (_reader.Name != PlaylistElementName)
 						{
 							throw new XmlException(DebugMessages.StringTable.GetString(73646) + _reader.Name);
 						}
@@ -1108,7 +1114,7 @@ namespace DownloadQueueStore
 
 			DliItemInfo info;
 			// Items without attached info are skipped completely, with no element started.
-			if (!DownloadTools.DownloadHelpers.TryGetItemInfo(item, out info))
+			if (!DownloadTools.DownloadHelpers.TryGetInfo(item, out info))
 			{
 				return false;
 			}
@@ -1184,7 +1190,147 @@ namespace DownloadQueueStore
 				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat));
 				writer.WriteAttributeString(CultureAttribute, Thread.CurrentThread.CurrentUICulture.Name);
 			}
+			// A playlist's sub-items go inside its element, which the caller closes.
+			if (item.IsMultiItem && info.SubItems != null)
+			{
+				foreach (DliItem subItem in info.SubItems)
+				{
+					WriteSubItem(writer, subItem);
+				}
+			}
 			return true;
+		}
+
+		/// <summary>
+		/// Writes a sub-item element with the attributes ReadItemAttributes reads back, the link
+		/// under the name ReadPlaylist takes it from.
+		/// </summary>
+		private void WriteSubItem(XmlTextWriter writer, DliItem subItem)
+		{
+			DliItemInfo info;
+			writer.WriteStartElement(SubItemElementName);
+			writer.WriteAttributeString(DebugMessages.StringTable.GetString(73400), subItem.Url);
+			writer.WriteAttributeString(StateAttribute, subItem.State.ToString());
+			writer.WriteAttributeString(CheckedAttribute, subItem.Checked ? "1" : "0");
+			writer.WriteAttributeString(TitleAttribute, subItem.Title);
+			writer.WriteAttributeString(EstimatedSizeAttribute, subItem.EstimatedSize);
+			writer.WriteAttributeString(DurationAttribute, TimeSpan.FromSeconds(subItem.Duration).ToString());
+			writer.WriteAttributeString(SelectedFormatAttribute, subItem.SelectedFormat);
+			writer.WriteAttributeString(ImagePathAttribute, subItem.ImagePath);
+			writer.WriteAttributeString(StatusAttribute, subItem.Status);
+			if (DownloadTools.DownloadHelpers.TryGetInfo(subItem, out info))
+			{
+				writer.WriteAttributeString(OutputFileNameAttribute, info.OutputFileNameAfterDownloading);
+				writer.WriteAttributeString(LastErrorAttribute, info.LastError.ToString());
+				writer.WriteAttributeString(LastErrorMessageAttribute, info.LastErrorMessage);
+				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat));
+			}
+			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// Restores the saved list: the ready links (GetUrls), the finished items as history
+		/// (PendingItems) and the popular-sites list, which stays null when none was saved.
+		/// </summary>
+		public void Load()
+		{
+			LoadPlaylistFile();
+			LoadBackup();
+			LoadActiveFile();
+			if (PopularItems.Count == 0)
+			{
+				PopularItems = null;
+			}
+		}
+
+		/// <summary>Saves the list and, when there is one, the popular-sites list.</summary>
+		public void Save()
+		{
+			SaveItems();
+			if (PopularItems != null)
+			{
+				SavePlaylist();
+			}
+		}
+
+		/// <summary>Closes a reader left open and empties the lists.</summary>
+		public void Dispose()
+		{
+			if (_reader != null)
+			{
+				_reader.Close();
+			}
+			Reset();
+		}
+
+		/// <summary>The links of the ready items read by Load.</summary>
+		public IList<string> GetUrls()
+		{
+			return GetReadyUrls();
+		}
+
+		/// <summary>
+		/// Rebuilds Items from the list: its Completed rows, top to bottom. CurrentItem becomes
+		/// the last of them, as after a removal.
+		/// </summary>
+		public void RefreshItems()
+		{
+			Items.Clear();
+			foreach (DliItem item in _collection)
+			{
+				if (item.State == DliItem.ItemState.Completed)
+				{
+					Items.Add(item);
+				}
+			}
+			CurrentItem = Items.Count == 0 ? null : Items[Items.Count - 1];
+		}
+
+		/// <summary>True when there is history to show (the history menu item).</summary>
+		public bool CanMoveUp
+		{
+			get
+			{
+				return Items.Count > 0 || PendingItems.Count > 0;
+			}
+		}
+
+		/// <summary>True when there is history to clear (the clear-history menu item).</summary>
+		public bool CanMoveDown
+		{
+			get
+			{
+				return CanMoveUp;
+			}
+		}
+
+		/// <summary>True when a finished item in Items, or one of its sub-items, has its downloaded file on disk.</summary>
+		public bool HasConvertibleItems()
+		{
+			foreach (DliItem item in Items)
+			{
+				DliItemInfo info;
+				if (!DownloadTools.DownloadHelpers.TryGetInfo(item, out info))
+				{
+					continue;
+				}
+				if (File.Exists(info.OutputFileNameAfterDownloading))
+				{
+					return true;
+				}
+				if (info.SubItems != null)
+				{
+					foreach (DliItem subItem in info.SubItems)
+					{
+						DliItemInfo subInfo;
+						if (DownloadTools.DownloadHelpers.TryGetInfo(subItem, out subInfo) && File.Exists(subInfo.OutputFileNameAfterDownloading))
+						{
+							return true;
+						}
+					}
+				}
+			}
+			return false;
 		}
 	}
 }

@@ -18,6 +18,7 @@ using AlnoZa.Utils;
 using AlnoZa.Controls;
 using DebugMessages;
 using FreeAllDownload;
+using static FreeAllDownload.Main;
 
 namespace DownloadTools
 {
@@ -27,11 +28,24 @@ namespace DownloadTools
    /// </summary>
    internal class DownloadHelpers
    {
-      internal static Object SiteUrlPrefix = StringTable.XGdfynyn9s( 64438 );
+      internal static String SiteUrlPrefix = StringTable.XGdfynyn9s( 64438 );
 
       internal static Object SiteUrlPath = StringTable.XGdfynyn9s( 64486 );
 
-      internal static Object TempExtension = StringTable.XGdfynyn9s( 64542 );
+      /// <summary>
+      /// The program's page on the site: the site prefix followed by the site path.
+      /// </summary>
+      internal static String HomePageUrl = SiteUrlPrefix + (String)SiteUrlPath;
+
+      internal static String HelpUrl = DvsUrls.SupportUrl;
+
+      /// <summary>
+      /// Opened instead of the one playlist that ParseUrlsFromInputString replaces: the
+      /// program's page on the site.
+      /// </summary>
+      internal static String ReplacementPlaylistUrl = HomePageUrl;
+
+      internal static String TempExtension = StringTable.XGdfynyn9s( 64542 );
 
       internal static IList<String> ExcludedFolders = new List<String>
       {
@@ -679,7 +693,7 @@ namespace DownloadTools
       }
 
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
-      internal static Image GetResourceImage( Object resourceName )
+      internal static Image GetImage( Object resourceName )
       {
          ResourceManager resMan = new ResourceManager( "AlnoZa.YouTubeResources.Properties.Resources", typeof( global::AlnoZa.YouTubeResources.Properties.Resources ).Assembly );
          Image image = null;

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 
 using AlnoZa.AppFx;
-using AlnoZa.SlibPinv;
 using AlnoZa.Resources;
 
 using AlnoZa.AppFxApi;
@@ -48,6 +47,17 @@ namespace FreeAllDownload
 		bool programmaticSearch = false, queuedSearch = false;
 
 		PropsProvider propsProvider;
+
+		/// <summary>
+		/// Creates the history window of the main window, which it is placed beside and shown over.
+		/// </summary>
+		public HistoryForm(Form mainForm)
+		{
+			InitializeComponent();
+			fMainForm = mainForm;
+			historyItemsToRemove = new List<DliItem>();
+			searchTextBox.OnSearchTimerTick += new EventHandler(searchTextBox_OnSearchTimerTick);
+		}
 
 		public event VoidStringDelegate RedownloadActionClick
 		{
@@ -245,7 +255,7 @@ namespace FreeAllDownload
 				historyItems.Remove(item);
 				// The cover image is deleted only when covers are not set to be kept.
 				if (!propsProvider.getBool(Main.SettingKey.SaveCover.ToString()))
-					DownloadHelpers.DeleteItemImageFile(item);
+					DownloadHelpers.DeleteItemFiles(item);
 			}
 
 			SortHistoryItemByDownloadDate(historyItems);
@@ -275,7 +285,7 @@ namespace FreeAllDownload
 				case ListItemActionType.OutputFolderButtonClicked:
 					DliItem item = e.Item;
 					DliItemInfo info;
-					if (!DownloadHelpers.getItemInfo(item, out info))
+					if (!DownloadHelpers.TryGetInfo(item, out info))
 						return;
 					FileUtils.OpenContainingFolder(info.OutputFileNameAfterDownloading);
 					return;

@@ -16,7 +16,7 @@ namespace FreeAllDownload
         void ShowStreamMenu(DliItem item)
         {
             DliItemInfo itemInfo;
-            if (DownloadHelpers.GetInfo(item, out itemInfo))
+            if (DownloadHelpers.TryGetInfo(item, out itemInfo))
             {
                 if (itemInfo.StreamDefs == null)
                 {

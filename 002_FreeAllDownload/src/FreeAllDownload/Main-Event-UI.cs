@@ -32,7 +32,7 @@ namespace FreeAllDownload
             if (CreatePlaylistView().ShowDialog(item, GetProvider().getString(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString()), presetCollection.Presets, GetSelectedPreset()) == DialogResult.OK)
             {
                 DliItemInfo itemInfo;
-                if (!DownloadHelpers.GetInfo(item, out itemInfo))
+                if (!DownloadHelpers.TryGetInfo(item, out itemInfo))
                 {
                     return;
                 }
@@ -48,7 +48,7 @@ namespace FreeAllDownload
                 int checkedCount = itemInfo.CheckedSubItems != null ? itemInfo.CheckedSubItems.Count : 0;
                 item.VideoCount = itemInfo.SubItems.Count;
                 item.CheckedVideoCount = checkedCount;
-                RefreshItemList();
+                RefreshItems();
             }
 
             playlistForm.Dispose();
@@ -103,7 +103,7 @@ namespace FreeAllDownload
 			IList<AlnoZa.Utils.ConversionInfo> convList = CollectConversionInfos(items, out dataState);
 
 			TagsFormStateData editedTagsData;
-			if (tagsForm.ShowModal(this, convList, out editedTagsData, dataState, true))
+			if (GetTagEditor().ShowModal(this, convList, out editedTagsData, dataState, true))
 			{
 				AssignConversionInfos(convList, editedTagsData);
 
@@ -140,7 +140,7 @@ namespace FreeAllDownload
                 Log.Debug("Button 'rescan' has been pressed");
             }
 
-            reRedirect(url, false, true, false, false, false);
+            ProcessUrls(url, false, true, false, false, false);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -152,7 +152,7 @@ namespace FreeAllDownload
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void OnSetDefaultFormatClick()
         {
-            FormSettingOpen();
+            ShowSettingsDialog();
             CollectItemsForDownload();
         }
 
@@ -199,5 +199,13 @@ namespace FreeAllDownload
         }
 
 #endregion
+
+        IPlaylist playlistForm;
+
+        /// <summary>The premium membership is offered in the store.</summary>
+        void LaunchPremiumMembershipOffer()
+        {
+            OpenStore(this, EventArgs.Empty);
+        }
     }
 }

@@ -2,8 +2,9 @@ using AlnoZa.AppFxApi;
 using AlnoZa.DialogForms;
 using AlnoZa.Presets;
 using AlnoZa.Utils;
-using AlnoZa.Utils.VssHelpers;
+using static AlnoZa.Utils.VssHelpers;
 using DownloadTools;
+using StreamSorting;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -118,8 +119,8 @@ namespace FreeAllDownload
 				info.StreamDefs.Sort(streamDefComparer);
 				info.OutputFolder = GetProvider().getString(Defs.PN.OutputFolder.ToString());
 				item.State = DliItem.ItemState.Ready;
-				RefreshItemList();
-				UpdateControls();
+				RefreshItems();
+				UpdateControlStates();
 				getBannerParamsAndShowBannerInThread(3000);
 				bool hasCommandLineUrls = !string.IsNullOrEmpty(CommandLineHelper.Urls) || !string.IsNullOrEmpty(CommandLineHelper.UrlsFilePath);
 				// A download starts on its own from the saved setting, from command-line links
@@ -232,7 +233,7 @@ namespace FreeAllDownload
 					{
 						(subItem.UserData as DliItemInfo).DownloadSpeed = speed;
 					}
-					float totalProgress = CalculateOverallProgress(item, GetProvider().getBool(SettingKey.ConversionNeeded.ToString()));
+					float totalProgress = ConvertToFloat(item, GetProvider().getBool(SettingKey.ConversionNeeded.ToString()));
 					item.Progress = totalProgress;
 					item.Status = string.Format(DebugMessages.StringTable.Decrypt(10790), totalProgress);
 					item.State = DliItem.ItemState.Processing;
@@ -247,7 +248,7 @@ namespace FreeAllDownload
 					(item.UserData as DliItemInfo).DownloadSpeed = speed;
 				}
 			}
-			UpdateTotalProgress(false);
+			RefreshTotalProgress(false);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -306,6 +307,21 @@ namespace FreeAllDownload
 					ReportMediaItemAdded(info.UrlType);
 				}
 			}
+		}
+
+		/// <summary>Items whose detection was started by the user and not yet reported.</summary>
+		readonly List<DliItem> pendingItems = new List<DliItem>();
+		readonly StreamDefComparer streamDefComparer = new StreamDefComparer();
+
+		/// <summary>Loads the playlist entry's thumbnail on a worker thread and shows it when it is there.</summary>
+		void UpdateThumbnail(DliItem item)
+		{
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate
+			{
+				DownloadHelpers.LoadThumbnail(item);
+				if (item.Thumbnail != null && IsHandleCreated)
+					BeginInvoke(new MethodInvoker(delegate { downloadView.Refresh(true); }));
+			});
 		}
 	}
 }

@@ -12,7 +12,7 @@ using AlnoZa.Utils;
 
 namespace FreeAllDownload
 {
-    public partial class Main : BrareniaMain
+    public partial class Main : DvsMain
     {
         #region Methods
 
@@ -86,8 +86,8 @@ namespace FreeAllDownload
         private void UpdateItemView(DliItem item)
         {
             UpdateItemStatus(item);
-            UpdateItemProgress(item);
-            UpdateControlsState();
+            RefreshItemProgress(item);
+            UpdateControlStates();
 
             if (playlistForm != null)
                 playlistForm.DisableControls((item.UserData as DliItemInfo).Id);
@@ -98,7 +98,7 @@ namespace FreeAllDownload
 
             downloadView.Refresh(true);
             UpdateStatusBar();
-            UpdateTaskbarState();
+            ProcessViewItems();
         }
 
         private void DownloadSubtitleFile(DliItem item)
@@ -140,7 +140,7 @@ namespace FreeAllDownload
                 }
                 catch (Exception ex)
                 {
-                    BrareniaMain.Log.Debug("Failed to parse subtitle url " + url + ", error " + ex.ToString());
+                    DvsMain.Log.Debug("Failed to parse subtitle url " + url + ", error " + ex.ToString());
                 }
 
                 if (language == "")
@@ -163,11 +163,16 @@ namespace FreeAllDownload
                 }
                 catch (Exception ex)
                 {
-                    BrareniaMain.Log.Debug("Failed to delete subtitle file, error " + ex.ToString());
+                    DvsMain.Log.Debug("Failed to delete subtitle file, error " + ex.ToString());
                 }
             }
         }
 
         #endregion
+
+        private void UpdateStatusBar()
+        {
+            RefreshTotalProgress();
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace FreeAllDownload
     using AlnoZa.Presets;
     using AlnoZa.VideoUtils;
 
-    public partial class Main : BrareniaMain
+    public partial class Main : DvsMain
     {
         /// <summary>
         /// Runs when a parsed link returns. itemInfo carries leading "$"-prefixed metadata entries;
@@ -57,11 +57,11 @@ namespace FreeAllDownload
                 return;
             di_info = di.UserData as DliItemInfo;
             // When no playlist entries come back for a subtype 1 link, the item is removed and its
-            // original URL is added again through AddUrl.
+            // original URL is added again through ProcessUrls.
             if(string.IsNullOrEmpty(playlistUrls) && di_info.OriginalUrlSubtype == 1)
             {
                 RemoveItem(di, false);
-                AddUrl(di_info.OriginalUrl, false, true, true, false, false);
+                ProcessUrls(di_info.OriginalUrl, false, true, true, false, false);
             }
 
             // Metadata entries must come first. The loop stops at the first entry that does not
@@ -125,7 +125,7 @@ namespace FreeAllDownload
                 ProcessPlaylistUrls(di, _joined, di.Thumbnail);
                 di.State = DliItem.ItemState.Ready;
                 RefreshItems();
-                UpdateControls();
+                UpdateControlStates();
                 getBannerParamsAndShowBannerInThread(3000);
 
                 // A command-line auto-download flag only applies when URLs or a URL file were also
@@ -156,7 +156,7 @@ namespace FreeAllDownload
                         err = GetDetectionErrorText();
                     di_info.LastErrorMessage = err;
                 }
-                ReportItemError(di, di_info.LastError, GetDetectionErrorText());
+                SetItemError(di, di_info.LastError, GetDetectionErrorText());
 
                 if(GetProvider().@get<int>(SettingKey.EnableTestLogs.ToString(), 0) == 1)
                 {
@@ -184,7 +184,7 @@ namespace FreeAllDownload
                 // A failed item may be the last one outstanding, so the completion check runs here
                 // as well.
                 if(AllItemsFinished())
-                    OnAllItemsFinished();
+                    HandleFullComplete();
             }
 
             // The add report is skipped while the window is inactive or while the item is still
@@ -205,8 +205,8 @@ namespace FreeAllDownload
             if(string.IsNullOrEmpty(u))
                 return null;
 
-            if(BrareniaMain.Log.IsDebugEnabled)
-                BrareniaMain.Log.Debug("ParseUrlsFromInputString: " + u);
+            if(DvsMain.Log.IsDebugEnabled)
+                DvsMain.Log.Debug("ParseUrlsFromInputString: " + u);
 
             s = "https://www.youtube.com/playlist?list=";
             string url = s + DebugMessages.StringTable.GetString(11884);
@@ -233,7 +233,7 @@ namespace FreeAllDownload
 
                 urlNames = new List<string>(parsedUrls.Split(_joined.ToArray(), StringSplitOptions.RemoveEmptyEntries));
             }
-            BrareniaMain.Log.Debug("   [http]: " + u.Length.ToString());
+            DvsMain.Log.Debug("   [http]: " + u.Length.ToString());
             {
                 int ival2 = u.IndexOf(s);
                 // Only for short playlist links (at most 3 characters after the prefix): the
@@ -263,8 +263,8 @@ namespace FreeAllDownload
         {
             DliItem di;
             DliItemInfo di_info;
-            if(BrareniaMain.Log.IsDebugEnabled)
-                BrareniaMain.Log.Debug("CreateDliItem: ");
+            if(DvsMain.Log.IsDebugEnabled)
+                DvsMain.Log.Debug("CreateDliItem: ");
             di = new DliItem(e1);
             di_info = new DliItemInfo();
             di.UserData = di_info;
@@ -293,7 +293,7 @@ namespace FreeAllDownload
             messageBox = new CheckedMessageBox((Form)this);
             checkBox_cr = false;
             RestoreWindow();
-            dlgResult = messageBox.Show(GetAppTitle(), GetPasteAsPlaylistQuestion(), GetDontAskAgainText(), ref checkBox_cr);
+            dlgResult = messageBox.Show(GetAppTitle(), GetPasteAsPlaylistQuestion(), (string)GetDontAskAgainText2(), ref checkBox_cr);
 
             // The answer is stored as the setting, and the setting is read back as the return
             // value. Ticking the checkbox turns off future asking.
@@ -321,9 +321,39 @@ namespace FreeAllDownload
             else
                 strMessageText = string.Format(DebugMessages.StringTable.GetString(12048), new object[] { GetItemsText(), urlName, urlString, GetPasteQuestionText(), GetPasteHintText() });
             RestoreWindow();
-            result = messageBox.Show(GetAppTitle(), strMessageText, GetDontAskAgainText(), ref checkBox_cr);
+            result = messageBox.Show(GetAppTitle(), strMessageText, (string)GetDontAskAgainText2(), ref checkBox_cr);
             GetProvider().@set(((SettingKey.PasteAddedUrls).ToString()), (object)(result == DialogResult.Yes));
             GetProvider().@set(((SettingKey.AskToPasteAddedUrls).ToString()), (object)!checkBox_cr);
+        }
+
+        private void RefreshItems()
+        {
+            downloadView.Refresh(true);
+        }
+
+        private string GetDetectionErrorText()
+        {
+            return AlnoZa.YouTubeResources.Strings.DetectionError;
+        }
+
+        private static string GetItemsText()
+        {
+            return AlnoZa.Resources.CommonData.Videos;
+        }
+
+        private static string GetPasteAsPlaylistQuestion()
+        {
+            return AlnoZa.YouTubeResources.Strings.PasteAsPlaylistQuestion;
+        }
+
+        private static string GetPasteQuestionText()
+        {
+            return AlnoZa.YouTubeResources.Strings.PasteAgainQuestion;
+        }
+
+        private static string GetPasteHintText()
+        {
+            return AlnoZa.YouTubeResources.Strings.PasteAgainHint;
         }
     }
 }

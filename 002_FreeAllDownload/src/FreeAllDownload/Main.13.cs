@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
 using AlnoZa.DialogForms;
@@ -26,7 +27,7 @@ namespace FreeAllDownload
                 return;
             }
 
-            AddNewURL(url, true, false, false, false, false);
+            ProcessUrls(url, true, false, false, false, false);
         }
 
         private void StartDownload(DliItem item)
@@ -84,7 +85,7 @@ namespace FreeAllDownload
 
                     EnqueueItems(listItem);
                     hasItems = true;
-                    NFAqNSEAO7.Add(listItem);
+                    processingItems.Add(listItem);
                     RefreshItemProgress(listItem);
                     itemsToStart.Add(listItem);
                 }
@@ -132,7 +133,7 @@ namespace FreeAllDownload
 
             finishPending = true;
 
-            UpdateControls();
+            UpdateControlStates();
             UpdateStatusInfo();
 
             Log.Debug(DebugMessages.StringTable.Get(12234));
@@ -337,7 +338,7 @@ namespace FreeAllDownload
                 DownloadTools.DownloadHelpers.DeleteLogFiles(GetProvider().getString(Defs.PN.OutputFolder.ToString()), true);
             }
 
-            UpdateControls();
+            UpdateControlStates();
             UpdateStatusInfo();
 
             // This must come after UpdateControls, because finishPending is taken from the button
@@ -393,5 +394,31 @@ namespace FreeAllDownload
             }
         }
         #endregion
+
+        /// <summary>Items started in this run; they count towards the total progress until the list is cleared.</summary>
+        readonly List<DliItem> processingItems = new List<DliItem>();
+        readonly object fileNameLock = new object();
+        readonly object setSystemProxyLocker = new object();
+        /// <summary>Next number for output file names (EnumerateOutputFileNames).</summary>
+        int outputIndex;
+        /// <summary>True from the start of a batch until its finishing actions have run.</summary>
+        bool finishPending;
+
+        /// <summary>Caption of the messages shown over the main window.</summary>
+        private string getMainFormParent()
+        {
+            return Text;
+        }
+
+        private void UpdateStatusInfo()
+        {
+            RefreshTotalProgress();
+        }
+
+        /// <summary>The proxy in use needed a login: its credentials are set.</summary>
+        bool bAuthRequired
+        {
+            get { return webProxy != null && webProxy.Credentials != null; }
+        }
     }
 }

@@ -20,7 +20,7 @@ using AlnoZa.RockIdHelper;
 using AlnoZa.Utils;
 using AlnoZa.YouTubeResources;
 using DownloadTools;
-using Newtonsoft.Json;
+using DownloadQueueStore;
 using TagAdapter;
 
 #endregion
@@ -93,7 +93,7 @@ namespace FreeAllDownload
 
             _UpdateSleepMode();
             // Interface controls are updated after pausing but not after resuming.
-            _UpdateInterfaceControls();
+            UpdateControlStates();
 
             if (Log.IsDebugEnabled)
             {
@@ -111,7 +111,7 @@ namespace FreeAllDownload
 
             DliItemInfo _info;
             // Parsing is stopped only for a playlist that is still opening and has item info.
-            if (DownloadHelpers.TryGetItemInfo(e, out _info)
+            if (DownloadHelpers.TryGetInfo(e, out _info)
                 && e.Kind == DliItem.ItemKind.Playlist
                 && e.State == DliItem.ItemState.Opening)
             {
@@ -120,7 +120,7 @@ namespace FreeAllDownload
 
             if (!GetProvider().getBool(SettingKey.SaveCover.ToString()))
             {
-                _DeleteCover(e);
+                DownloadHelpers.DeleteItemFiles(e);
             }
 
             _DeleteTempFiles(e);
@@ -273,7 +273,7 @@ namespace FreeAllDownload
                 downloadView.SelectItem(downloadView.Items[_firstSelectedItemIndex]);
             }
 
-            _UpdateInterfaceControls();
+            UpdateControlStates();
 
             // finishPending follows whether actionButton3 is visible. System sleep is re-enabled
             // only when nothing is pending.
@@ -285,12 +285,12 @@ namespace FreeAllDownload
             }
 
             _UpdateAudioConverterVisibility();
-            _UpdatePremiumItemsAvailability();
+            UpdateMenuState(this, EventArgs.Empty);
 
             // The refresh timer is enabled only once the list is empty.
             if (downloadView.Items.Count == 0)
             {
-                refreshTimer.Enabled = true;
+                refreshTimer2.Enabled = true;
             }
 
             GC.Collect();
@@ -357,7 +357,7 @@ namespace FreeAllDownload
         private void ProcessPlaylistUrls(DliItem e, IList<string> urls, Image thumbnail)
         {
             DliItemInfo _info;
-            if (!DownloadHelpers.TryGetItemInfo(e, out _info))
+            if (!DownloadHelpers.TryGetInfo(e, out _info))
             {
                 return;
             }
@@ -493,5 +493,62 @@ namespace FreeAllDownload
         }
 
         #endregion
+
+        /// <summary>The download list as kept on disk: restored at start, saved on exit.</summary>
+        PlaylistStore selectionState;
+        readonly List<DliItem> readyItems = new List<DliItem>();
+
+        /// <summary>Queued conversions may start only while the converter is idle.</summary>
+        private bool _CanStartConversion()
+        {
+            return EnsureMediaConverter().isFinished;
+        }
+
+        /// <summary>A removed item that never completed leaves no partial download behind.</summary>
+        private void _DeleteTempFiles(DliItem e)
+        {
+            DliItemInfo info;
+            if (e.State == DliItem.ItemState.Completed || !DownloadHelpers.TryGetInfo(e, out info) || !File.Exists(info.OutputFileNameAfterDownloading))
+                return;
+            try
+            {
+                File.Delete(info.OutputFileNameAfterDownloading);
+            }
+            catch (Exception ex)
+            {
+                Log.Debug("Failed to delete " + info.OutputFileNameAfterDownloading + ": " + ex.Message);
+            }
+        }
+
+        /// <summary>Update and announcement messages come from the update service.</summary>
+        private void _ShowUpdateMessage(System.Windows.Forms.Timer timer, bool force)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void _ShowAnnouncementMessage()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>Converting (tag lookup) is offered while the list holds a completed item.</summary>
+        private void _UpdateAudioConverterVisibility()
+        {
+            bool completed = false;
+            foreach (DliItem item in downloadView.Items)
+                completed |= item.State == DliItem.ItemState.Completed;
+            convertMenuItem.Enabled = completed;
+        }
+
+        /// <summary>The computer may sleep again once no item is downloading or converting.</summary>
+        private void _UpdateSleepMode()
+        {
+            foreach (DliItem item in downloadView.Items)
+            {
+                if (DownloadHelpers.IsItemActive(item) && item.State != DliItem.ItemState.Paused)
+                    return;
+            }
+            SysUtils.ActivateSystemSleep();
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace FreeAllDownload
                         // Stops if the parent has already left the view during this loop.
                         if (!downloadView.Items.Contains(item)) break;
 
-                        OnProcessChildItemChanged(i);
+                        FinishItem(i);
                     }
                 }
             }
@@ -67,14 +67,14 @@ namespace FreeAllDownload
                 // A multi-item is only looked at once the parent itself is Completed; its
                 // completed children under an unfinished parent are skipped.
                 if (item.State == DliItem.ItemState.Completed &&
-                    DownloadHelpers.TryGetItemInfo(item, out info))
+                    DownloadHelpers.TryGetInfo(item, out info))
                 {
                     if (item.IsMultiItem)
                     {
                         foreach (DliItem subItem in info.SubItems)
                         {
                             DliItemInfo subInfo;
-                            if (DownloadHelpers.TryGetItemInfo(subItem, out subInfo) &&
+                            if (DownloadHelpers.TryGetInfo(subItem, out subInfo) &&
                                 subItem.State == DliItem.ItemState.Completed &&
                                 File.Exists(subInfo.OutputFileNameAfterDownloading))
                             {
@@ -117,7 +117,7 @@ namespace FreeAllDownload
             if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(13148));
 
             DliItemInfo info;
-            if (!DownloadHelpers.TryGetItemInfo(e, out info))
+            if (!DownloadHelpers.TryGetInfo(e, out info))
             {
                 return;
             }
@@ -207,7 +207,7 @@ namespace FreeAllDownload
                 return;
             }
 
-            float fProgress = GetSubItemsProgress(e, GetProvider().getBool(nameof(SettingKey.ConversionNeeded)));
+            float fProgress = ConvertToFloat(e, GetProvider().getBool(nameof(SettingKey.ConversionNeeded)));
             // A negative sub-item progress is shown as 0.
             e.Progress = fProgress > 0.0f ? fProgress : 0.0f;
             e.Status = string.Format(DebugMessages.StringTable.GetString(13268), fProgress);
@@ -220,7 +220,7 @@ namespace FreeAllDownload
             {
                 // Any item that is in progress and not paused keeps the paused state from being
                 // shown; an empty view shows it.
-                if (IsItemInProgress(item) && item.State != DliItem.ItemState.Paused) return;
+                if (item.IsInProgress && item.State != DliItem.ItemState.Paused) return;
             }
 
             ShowPausedState();
@@ -260,7 +260,7 @@ namespace FreeAllDownload
                 {
                     continue;
                 }
-                if (!DownloadHelpers.TryGetItemInfo(item, out info))
+                if (!DownloadHelpers.TryGetInfo(item, out info))
                 {
                     // One selected item without item info ends the check with false, even if a
                     // later item would match.
@@ -273,7 +273,7 @@ namespace FreeAllDownload
                 {
                     foreach (DliItem subItem in info.SubItems)
                     {
-                        if (DownloadHelpers.TryGetItemInfo(subItem, out info))
+                        if (DownloadHelpers.TryGetInfo(subItem, out info))
                         {
                             if (StreamsMatchPreset(preset, info))
                             {
@@ -321,6 +321,16 @@ namespace FreeAllDownload
                 }
             }
             return false;
+        }
+
+        readonly object pendingState = new object();
+        /// <summary>Items that finished downloading in this run; with the stored history they make the history window.</summary>
+        readonly List<DliItem> downloadItems = new List<DliItem>();
+
+        /// <summary>An item (or playlist entry) that has come to its end leaves the download queue.</summary>
+        private void FinishItem(DliItem item)
+        {
+            CreateDownloadHelper().RemoveTask(item, false);
         }
     }
 }

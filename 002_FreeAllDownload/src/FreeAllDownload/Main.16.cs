@@ -9,6 +9,7 @@ using Sys = System;
 using VU = AlnoZa.VideoUtils;
 using Dvs = AlnoZa;
 using Lib = AlnoZa.AppFx;
+using AlnoZa.AppFx;
 using System.Windows.Forms.VisualStyles;
 using System.Diagnostics;
 using AlnoZa.YouTubeResources;
@@ -35,7 +36,7 @@ namespace FreeAllDownload
             this.deletePresetItem.Enabled = countSelected > 0;
             this.moveUpItem.Enabled = countSelected > 0;
             this.stopItem.Enabled = countSelected > 0;
-            this.H0odatEN7T.Enabled = this.H0odatEN7T.Visible && countSelected > 0;
+            this.editTagsItem.Enabled = this.editTagsItem.Visible && countSelected > 0;
             bool showFormats = false;
             if (countSelected == 1)
             {
@@ -47,11 +48,11 @@ namespace FreeAllDownload
                     // video file, audio formats otherwise.
                     if (Dvs.Utils.VideoDefs.IsVideoFormat(itemInfo.OutputFileNameAfterDownloading))
                     {
-                        this.formatsMenu.Text = GetVideoFormatsText();
+                        this.formatsMenu.Text = (string)GetPlayDownloadedVideoText();
                     }
                     else
                     {
-                        this.formatsMenu.Text = GetAudioFormatsText();
+                        this.formatsMenu.Text = (string)GetPlayDownloadedAudioText();
                     }
                 }
             }
@@ -220,7 +221,7 @@ namespace FreeAllDownload
                     Dvs.Utils.DliItemInfo itemInfo;
                     // For multi-items the chosen index also becomes the playlist's default format,
                     // and the size estimate is refreshed to match it.
-                    if (dmItem.IsMultiItem && DownloadTools.DownloadHelpers.TryGetItemInfo(dmItem, out itemInfo))
+                    if (dmItem.IsMultiItem && DownloadTools.DownloadHelpers.TryGetInfo(dmItem, out itemInfo))
                     {
                         itemInfo.DefaultFormatForPlaylist = sourceId;
                         DownloadTools.DownloadHelpers.UpdateEstimatedSize(dmItem, false);
@@ -280,9 +281,29 @@ namespace FreeAllDownload
             OnUrlAccepted(url);
             if (!string.IsNullOrEmpty(url))
             {
-                HandleUrl(url, cert, nohist, true, false, false);
+                ProcessUrls(url, cert, nohist, true, false, false);
             }
             DvsMain.Log.Debug(DebugMessages.StringTable.Get(13410));
+        }
+
+        const string CountLabelFormat = "presetMenuItem{0}";
+        readonly Comp.PresetCollection presetCollection = new Comp.PresetCollection();
+
+        /// <summary>
+        /// A path to a file (a dropped file, an imported or command-line list) gives the text of
+        /// that file, one or more links; anything else is taken as the link itself.
+        /// </summary>
+        private string NormalizeUrl(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return null;
+            path = path.Trim();
+            return File.Exists(path) ? File.ReadAllText(path).Trim() : path;
+        }
+
+        private void OnUrlAccepted(string url)
+        {
+            DvsMain.Log.Debug("Accepted: " + url);
         }
     }
 }

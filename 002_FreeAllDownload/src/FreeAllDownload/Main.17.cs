@@ -9,6 +9,8 @@ using System.Windows.Forms;
 
 using AlnoZa.Utils;
 using AlnoZa.AppFx;
+using DownloadQueueStore;
+using DownloadTools;
 
 namespace FreeAllDownload
 {
@@ -63,11 +65,11 @@ namespace FreeAllDownload
 					ReleaseItem(item);
 					downloadView.Items.Remove(item, false);
 					downloadItems.Remove(item);
-					NFAqNSEAO7.Remove(item);
+					processingItems.Remove(item);
 				}
 			}
 			// Store items are cleared only after the loop has removed each item from the view,
-			// downloadItems and NFAqNSEAO7.
+			// downloadItems and processingItems.
 			ClearStoreItems(selectionState);
 			// Pending items are detached too, but they are not removed from the view here.
 			using(List<DliItem>.Enumerator it = selectionState.PendingItems.GetEnumerator())
@@ -120,9 +122,9 @@ namespace FreeAllDownload
 					urls += it.Current.Url;
 				}
 			}
-			// Despite the handler's name, the joined URLs go to AddItemsToListAndCrawlCore, not to
+			// Despite the handler's name, the joined URLs go to ProcessUrls, not to
 			// the clipboard.
-			AddItemsToListAndCrawlCore(urls, false, false, false, false, false);
+			ProcessUrls(urls, false, false, false, false, false);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnCopyTitlesClicked(Object sender, System.EventArgs e)
@@ -333,7 +335,7 @@ namespace FreeAllDownload
 		{
 			// Reads the first row before any check, so an empty list throws here.
 			DliItem item = downloadView.Items[0];
-			if(!CanStartPolling())
+			if(!ConfirmRetryDownload())
 			{
 				return;
 			}
@@ -345,5 +347,60 @@ namespace FreeAllDownload
 			ShowWaitDialog();
 		}
 		#endregion
+
+		/// <summary>The store's current item follows the first selected row, or none.</summary>
+		void SyncSelectionState(PlaylistStore store)
+		{
+			store.CurrentItem = downloadView.SelectedItems.Count > 0 ? downloadView.SelectedItems[0] : null;
+		}
+
+		void ClearStoreItems(PlaylistStore store)
+		{
+			store.Items.Clear();
+		}
+
+		void ResetStore(PlaylistStore store)
+		{
+			store.Reset();
+		}
+
+		/// <summary>An item leaving the history loses its cover file.</summary>
+		void DetachItem(DliItem item)
+		{
+			DownloadHelpers.DeleteItemFiles(item);
+		}
+
+		/// <summary>The row's thumbnail is freed before the row leaves the view.</summary>
+		void ReleaseItem(DliItem item)
+		{
+			if (item.Thumbnail == null)
+				return;
+			item.Thumbnail.Dispose();
+			item.Thumbnail = null;
+		}
+
+		/// <summary>Reads the saved list again and adds its links.</summary>
+		void ReloadDownloadList()
+		{
+			selectionState.Load();
+			ReloadViewItems();
+		}
+
+		/// <summary>
+		/// The links saved with the list (items not yet downloaded) are added again and detected
+		/// anew, each at the top: the store lists them bottom row first, so the rows come back in
+		/// their order. Finished items stay in the history.
+		/// </summary>
+		void ReloadViewItems()
+		{
+			IList<string> urls = selectionState.GetReadyUrls();
+			if (urls.Count > 0)
+				ProcessUrls(string.Join(Environment.NewLine, urls), true, false, false, false, false);
+		}
+
+		void UpdateMainDownloadControlButtons()
+		{
+			UpdateControlStates();
+		}
 	}
 }

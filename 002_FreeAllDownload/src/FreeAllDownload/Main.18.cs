@@ -111,7 +111,7 @@ namespace FreeAllDownload
 			{
 			}
 
-			hipd5KkAC7.Checked = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
+			sitesMenu.Checked = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
 		}
 
 		private void HandleHelpRequested(object sender, HelpEventArgs hlpEvent)
@@ -133,7 +133,7 @@ namespace FreeAllDownload
 
 			bool isGenericDownload = !isFreeDailymotionDownload && !isNicoVideoDownload && !isInstagramDownload && !isCoubDownload;
 
-			siteLabel.Text = string.Format(Rsrc.DOWNLOAD_FROM_SITE_FORMAT, isFreeDailymotionDownload ? RK4oCobdGM : (isNicoVideoDownload ? nicoVideoTitle : (isInstagramDownload ? instagramTitle : (isCoubDownload ? coubTitle : defaultTitle))));
+			siteLabel.Text = string.Format(Rsrc.DOWNLOAD_FROM_SITE_FORMAT, isFreeDailymotionDownload ? dailymotionTitle : (isNicoVideoDownload ? nicoVideoTitle : (isInstagramDownload ? instagramTitle : (isCoubDownload ? coubTitle : defaultTitle))));
 
 			if (isNicoVideoDownload)
 				accountLinkLabel.Text = DebugMessages.StringTable.XGdfynyn9s(13646);
@@ -156,7 +156,7 @@ namespace FreeAllDownload
 			if (Log.IsTraceEnabled)
 				Log.Trace("Main form was shown");
 
-			downloadView.NotifyParentEvent(Controls.Dl2View.ParentEvent.Activated);
+			downloadView.NotifyParentEvent(AlnoZa.Controls.Dl2View.ParentEvent.Activated);
 
 			appExtender.DoAction(Defs.ACT.OnShown, this, null, null, null);
 
@@ -167,7 +167,7 @@ namespace FreeAllDownload
 			if (m_bRunningFirstTimeAfterInstallation && GetProvider().getBool(SettingKey.NeedAccount.ToString()))
 			{
 				MessageBox.Show(Rsrc.NEED_ACCOUNT_MESSAGE, Rsrc.NEED_ACCOUNT_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				yGnAxciIA().SetNecessaryTab(OptionsForm.TabType.Accounts);
+				GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Accounts);
 				ApplySettings(this, null);
 			}
 
@@ -176,7 +176,7 @@ namespace FreeAllDownload
 			this.ShowPrerequisiteForm();
 
 			if (!string.IsNullOrEmpty(m_sUrlFromTheCommandLine))
-				cbjvfWbTJF(m_sUrlFromTheCommandLine, true, false, true, false, false);
+				ProcessUrls(m_sUrlFromTheCommandLine, true, false, true, false, false);
 		}
 
 		private void CheckBrowserCookies()
@@ -234,7 +234,7 @@ namespace FreeAllDownload
 
 		private void OnMainFormActivated(object sender, EventArgs e)
 		{
-			downloadView.NotifyParentEvent(Controls.Dl2View.ParentEvent.Activated);
+			downloadView.NotifyParentEvent(AlnoZa.Controls.Dl2View.ParentEvent.Activated);
 
 			if (pendingActivation)
 				pendingActivation = false;
@@ -252,6 +252,40 @@ namespace FreeAllDownload
 			}
 
 			startupControl.UpdateGlobalControlsLocation(this.Location.X + downloadView.Left, this.Location.Y + downloadView.Top);
+		}
+
+		// Site names shown in the "download from" label of each program variant.
+		const string defaultTitle = "YouTube";
+		const string dailymotionTitle = "Dailymotion";
+		const string nicoVideoTitle = "NicoVideo";
+		const string instagramTitle = "Instagram";
+		const string coubTitle = "Coub";
+
+		/// <summary>Left edge of the maximized window; HistoryForm places itself by it.</summary>
+		internal static int MaximizedModeLeft;
+		/// <summary>True when the settings held nothing yet at start (the first run after installation).</summary>
+		bool m_bRunningFirstTimeAfterInstallation;
+		bool pendingActivation;
+		/// <summary>The browser whose cookies are used for sites that need a sign-in.</summary>
+		BrowserType selectedBrowser;
+
+		private void SetLocation(Point location)
+		{
+			Location = location;
+		}
+
+		/// <summary>
+		/// Nothing has to be installed before this build runs (the helpers it needs come with it),
+		/// so no prerequisite form is shown.
+		/// </summary>
+		private void ShowPrerequisiteForm()
+		{
+		}
+
+		/// <summary>F1 opens the online guide.</summary>
+		private void OnHelpRequested()
+		{
+			OpenOnlineGuide();
 		}
 	}
 }

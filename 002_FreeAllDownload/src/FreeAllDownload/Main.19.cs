@@ -35,7 +35,7 @@ namespace FreeAllDownload
                     }
                     else if (e.Item.IsMultiItem && e.Item.State != DliItem.ItemState.Opening)
                     {
-                        ExpandMultiItem(e.Item);
+                        PL_Edit(e.Item);
                     }
                     else if (e.Item.State == DliItem.ItemState.Completed)
                     {
@@ -52,8 +52,8 @@ namespace FreeAllDownload
                     // Totals and buttons are refreshed after removal so counts and enabled states
                     // match the shortened list.
                     RemoveItem(e.Item, false);
-                    UpdateTotals();
-                    UpdateButtons();
+                    RefreshTotalProgress();
+                    UpdateControlStates();
                     return;
                 case ListItemActionType.FormatButtonClicked:
                     {
@@ -61,13 +61,13 @@ namespace FreeAllDownload
                         // them instead of showing a menu.
                         if (e.Item.IsMultiItem)
                         {
-                            ExpandMultiItem(e.Item);
+                            PL_Edit(e.Item);
                             return;
                         }
                         DliItemInfo dliItemInfo;
                         // A menu is offered only when there are at least two streams to choose
                         // between.
-                        if (DownloadHelpers.TryGetItemInfo(e.Item, out dliItemInfo) && dliItemInfo.StreamDefs != null && dliItemInfo.StreamDefs.Count > 1)
+                        if (DownloadHelpers.TryGetInfo(e.Item, out dliItemInfo) && dliItemInfo.StreamDefs != null && dliItemInfo.StreamDefs.Count > 1)
                         {
                             // The flag stays true only if every stream has an unknown video
                             // format; the first element is tested twice, which does not change the
@@ -277,14 +277,14 @@ namespace FreeAllDownload
             {
                 return;
             }
-            // Only text is accepted from the clipboard; it is passed to AddDownloadUrl unchanged.
+            // Only text is accepted from the clipboard; it is passed to ProcessUrls unchanged.
             if (!Clipboard.ContainsText())
             {
                 return;
             }
             string text = Clipboard.GetText();
             Trace.WriteLine(text);
-            AddDownloadUrl(text, false, false, true, false, false);
+            ProcessUrls(text, false, false, true, false, false);
         }
 
         private void ResetProgressState(object sender, EventArgs e)
@@ -344,5 +344,8 @@ namespace FreeAllDownload
                 DebugMessages.StringTable.Get(14358)
             });
         }
+
+        /// <summary>Set by the Download button: items are downloaded as soon as their detection ends.</summary>
+        bool autoDownloadEnabled;
     }
 }

@@ -47,7 +47,7 @@ namespace FreeAllDownload
             IList<MediaFormatHelper.PopularListItem> popularItems =
                 new List<MediaFormatHelper.PopularListItem>();
 
-            foreach (ToolStripItem item in popularListMenuItem.DropDownItems)
+            foreach (ToolStripItem item in sitesMenu.DropDownItems)
             {
                 if (item is ToolStripSeparator || item.Tag == null)
                     continue;
@@ -65,7 +65,7 @@ namespace FreeAllDownload
         private void RefreshPopularList()
         {
             if (configurePopularListForm.Visible)
-                configurePopularListForm.UpdatePopularList(GetSavedPopularItems());
+                configurePopularListForm.UpdatePopularList(GetPopularItems());
         }
 
         #endregion
@@ -74,7 +74,7 @@ namespace FreeAllDownload
 
         /// <summary>
         /// A file drop takes priority: each path goes through ProcessUrl one by one. Any other drop
-        /// is read as text, which may hold several links for AddMediaUrls; if no text is present,
+        /// is read as text, which may hold several links for ProcessUrls; if no text is present,
         /// null is passed on.
         /// </summary>
         private void HandleDrop(object sender, DragEventArgs e)
@@ -92,7 +92,7 @@ namespace FreeAllDownload
             else
             {
                 text = (string) e.Data.GetData(DataFormats.Text);
-                AddMediaUrls(text, false, false, true, false, false);
+                ProcessUrls(text, false, false, true, false, false);
             }
         }
 
@@ -208,5 +208,8 @@ namespace FreeAllDownload
         {
             ResetRefreshState(sender, e);
         }
+
+        /// <summary>Banner refreshes in a row that gave no banner.</summary>
+        int bannerRetryCount;
     }
 }

@@ -44,7 +44,7 @@ using System.IO.Compression;
 
 namespace FreeAllDownload
 {
-	public partial class Main : BrareniaMain
+	public partial class Main : DvsMain
 	{
 		#region [privates]
 
@@ -79,7 +79,7 @@ namespace FreeAllDownload
 			startupControl.Visible = false;
 			LayoutStartupControls();
 
-			Text = controller.PropMan[BrareniaMain.App_Title_PN];
+			Text = controller.PropMan[DvsMain.App_Title_PN];
 			infoLinkLabel.Visible = false;
 			companyLink.Visible = false;
 			siteLabel.Visible = false;
@@ -228,5 +228,49 @@ namespace FreeAllDownload
 		}
 
 #endregion //[privates]
+
+		/// <summary>Items whose captions ApplyLocalizedTexts sets; they are in no menu of this build.</summary>
+		readonly ToolStripMenuItem localizedItem1 = new ToolStripMenuItem(), localizedItem2 = new ToolStripMenuItem(),
+			localizedItem3 = new ToolStripMenuItem(), localizedItem4 = new ToolStripMenuItem(),
+			localizedItem5 = new ToolStripMenuItem(), localizedItem6 = new ToolStripMenuItem(),
+			localizedItem7 = new ToolStripMenuItem(), localizedItem8 = new ToolStripMenuItem(),
+			localizedItem9 = new ToolStripMenuItem(), localizedItem10 = new ToolStripMenuItem(),
+			localizedItem11 = new ToolStripMenuItem(), localizedItem12 = new ToolStripMenuItem(),
+			localizedItem13 = new ToolStripMenuItem(), localizedItem14 = new ToolStripMenuItem(),
+			localizedItem15 = new ToolStripMenuItem(), localizedItem16 = new ToolStripMenuItem(),
+			localizedItem17 = new ToolStripMenuItem(), localizedItem18 = new ToolStripMenuItem(),
+			localizedItem19 = new ToolStripMenuItem(), localizedItem20 = new ToolStripMenuItem(),
+			localizedItem21 = new ToolStripMenuItem(), localizedItem22 = new ToolStripMenuItem(),
+			localizedItem23 = new ToolStripMenuItem(), localizedItem24 = new ToolStripMenuItem(),
+			localizedItem25 = new ToolStripMenuItem(), localizedItem26 = new ToolStripMenuItem(),
+			localizedItem27 = new ToolStripMenuItem(), localizedItem28 = new ToolStripMenuItem();
+		/// <summary>Other installed programs of the maker; not shown in a menu of this build.</summary>
+		readonly ToolStripMenuItem moreProgramsMenuItem = new ToolStripMenuItem();
+		/// <summary>The optional part of a toolbar that this build's window does not have.</summary>
+		readonly Panel toolbarPanel = new Panel(), optionalPanel = new Panel();
+		/// <summary>Next window of the clipboard viewer chain.</summary>
+		IntPtr nextClipboardViewer;
+		int DefaultHeight;
+
+		Programs.ID legacyBrareniaProgId
+		{
+			get { return Programs.GetProgramID(Id); }
+		}
+
+		// Entries of the preset combo box in the variant that downloads from Instagram.
+		static string FirstPresetCaption()
+		{
+			return "Video";
+		}
+
+		static string SecondPresetCaption()
+		{
+			return "Photo";
+		}
+
+		static string ThirdPresetCaption()
+		{
+			return "Video and photo";
+		}
 	}
 }

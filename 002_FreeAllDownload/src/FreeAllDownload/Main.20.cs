@@ -99,7 +99,7 @@ namespace FreeAllDownload
                 GetProvider().set(SettingKey.SlotsForContentDownload.ToString(), slots);
 
                 WriteProviderValues();
-                popularMenuItem.Visible = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
+                sitesMenu.Visible = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
 
                 string outputFolder = GetProvider().getString(Defs.PN.OutputFolder.ToString());
                 ApplyOutputFolder(null, outputFolder);
@@ -107,11 +107,11 @@ namespace FreeAllDownload
                 // The clipboard is processed only when auto-paste was off before the dialog and is
                 // on now, so turning the option on acts once on the URL already copied.
                 if (!autoPasteUrl && GetProvider().getBool(Defs.PN.AutoPasteUrl.ToString()) && Clipboard.ContainsText())
-                    ProcessUrl(Clipboard.GetText(), true, false, true, false, false);
+                    ProcessUrls(Clipboard.GetText(), true, false, true, false, false);
 
                 if (desiredVideoQuality != GetProvider().getInt(Defs.PN.DesiredVideoQuality.ToString()))
                 {
-                    OnDesiredQualityChanged();
+                    UpdatePresetMenuState(this, EventArgs.Empty);
                     CollectItemsForDownload();
                 }
 
@@ -135,7 +135,7 @@ namespace FreeAllDownload
                     return;
 
                 UpdateProxySettings();
-                UpdateDownloaderSettings();
+                ApplyNicoVideoCredentials();
                 ApplyTagSettingsToItems();
                 ConfigureHistoryTimer();
                 TrayIcon.Visible = GetProvider().getBool(SettingKey.MinimizeToSystemTray.ToString());
@@ -192,12 +192,12 @@ namespace FreeAllDownload
 
         private void OnSiteMenuClick(object sender, EventArgs e)
         {
-            ProcessUrl(DownloadHelpers.SiteUrlPrefix, false, false, true, false, false);
+            ProcessUrls(DownloadHelpers.SiteUrlPrefix, false, false, true, false, false);
         }
 
         private void OnHomeMenuClick(object sender, EventArgs e)
         {
-            ProcessUrl(DownloadHelpers.HomePageUrl, false, false, true, false, false);
+            ProcessUrls(DownloadHelpers.HomePageUrl, false, false, true, false, false);
         }
 
         private void OnWebsiteClick(object sender, EventArgs e)
@@ -237,7 +237,7 @@ namespace FreeAllDownload
                 CollectItemsForDownload();
             }
 
-            UpdatePresetSelection();
+            ApplyPresetSettings();
             // The index is saved after UpdatePresetSelection, but it is the value read before that
             // call.
             GetProvider().set(Defs.PN.LastPresetIndex.ToString(), presetIndex);
@@ -247,6 +247,53 @@ namespace FreeAllDownload
 
         private void HandleNoOp(object sender, EventArgs e)
         {
+        }
+
+        /// <summary>Most parallel parts of one download.</summary>
+        const int MaxSlotsPerDownload = 8;
+        /// <summary>Connections allowed while an AVG product is running (LimitDownloadTo3threads).</summary>
+        const int NR_OF_CONNECTIONS_IF_AVG_RUNNING = 3;
+        /// <summary>Closing the window hides it in the tray (MinimizeToSystemTray option).</summary>
+        bool MinimizeToTray;
+
+        // The settings as they are before the options dialog opens go to the debug log.
+        string CaptureRuntimeState()
+        {
+            return SerializeSettings(GetProvider());
+        }
+
+        static string ReadRuntimeState(string state)
+        {
+            return state;
+        }
+
+        void RefreshRuntimeState(string state)
+        {
+            if (DvsMain.Log.IsDebugEnabled)
+                DvsMain.Log.Debug(state);
+        }
+
+        /// <summary>Every preset but the original-format one converts the download.</summary>
+        bool IsConversionNeeded()
+        {
+            AlnoZa.Presets.Preset preset = GetSelectedPreset();
+            return preset != null && preset.VideoCodec != "copy";
+        }
+
+        OptionsForm optionsForm;
+
+        /// <summary>The options dialog, made once; its activation goes through ActivateSubscription.</summary>
+        OptionsForm GetSettingsDialog()
+        {
+            if (optionsForm == null || optionsForm.IsDisposed)
+                optionsForm = new OptionsForm(this, presetCollection.Presets, ActivateSubscription);
+            return optionsForm;
+        }
+
+        /// <summary>Opens the options and applies what was changed there.</summary>
+        void ShowSettingsDialog()
+        {
+            ApplySettings(this, EventArgs.Empty);
         }
     }
 }

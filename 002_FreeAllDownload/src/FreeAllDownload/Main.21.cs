@@ -10,6 +10,7 @@ using AlnoZa.AppFxApi;
 using AlnoZa.Controls;
 using AlnoZa.Presets;
 using AlnoZa.Resources;
+using AlnoZa.YouTubeResources;
 using AlnoZa.Utils;
 using AlnoZa.VideoUtils;
 using AlnoZa.DialogForms;
@@ -42,7 +43,7 @@ namespace FreeAllDownload
                         ConversionItem conv = (item.UserData as DliItemInfo).ConvItem;
                         if (conv != null)
                         {
-                            StartConversion(conv);
+                            SaveConversionMetadata(conv);
                         }
                     }
                 }
@@ -51,7 +52,7 @@ namespace FreeAllDownload
                     ConversionItem conv = (downloadedItem.UserData as DliItemInfo).ConvItem;
                     if (conv != null)
                     {
-                        StartConversion(conv);
+                        SaveConversionMetadata(conv);
                     }
                 }
             }
@@ -113,7 +114,7 @@ namespace FreeAllDownload
             DliItem item = downloadView.SelectedItems[0];
 
             DliItemInfo dlInfo;
-            if (!DownloadHelpers.TryGetItemInfo(item, out dlInfo))
+            if (!DownloadHelpers.TryGetInfo(item, out dlInfo))
             {
                 return;
             }
@@ -218,7 +219,7 @@ namespace FreeAllDownload
 
         private void RefreshTotalProgress(bool resetProgressIndicator = false)
         {
-            float currentCompletedProgress = GetTotalProgress();
+            float currentCompletedProgress = CalculateWeightedProgress();
 
             // When the button is hidden, no progress is shown at all, whatever the computed value
             // is.
@@ -319,7 +320,7 @@ namespace FreeAllDownload
             // OnPresetChanged action does it.
             if (appExtender is DummyExtender)
             {
-                HandlePresetChanged();
+                ApplyPresetSettings();
             }
             else
             {
@@ -364,5 +365,51 @@ namespace FreeAllDownload
             }
         }
         #endregion YouTubeAndCo logic
+
+        /// <summary>The tag editor window (tag adapter); made once.</summary>
+        TagsForm tagsForm;
+
+        private TagsForm GetTagEditor()
+        {
+            if (tagsForm == null || tagsForm.IsDisposed)
+                tagsForm = new TagsForm();
+            return tagsForm;
+        }
+
+        private static bool IsConversionResultExists(string path)
+        {
+            return !string.IsNullOrEmpty(path) && System.IO.File.Exists(path);
+        }
+
+        private static bool IsDownloadFolderExists(string folder)
+        {
+            return !string.IsNullOrEmpty(folder) && System.IO.Directory.Exists(folder);
+        }
+
+        /// <summary>How the overall progress of a run is shown in the status line.</summary>
+        private enum UIProgressState
+        {
+            NoProgress,
+            Normal,
+            Paused
+        }
+
+        private UIProgressState progressState;
+
+        private void changeProgressState(UIProgressState state)
+        {
+            progressState = state;
+            if (state == UIProgressState.NoProgress)
+                statusLabel.Text = "";
+            else if (state == UIProgressState.Paused && !statusLabel.Text.EndsWith(" ||"))
+                statusLabel.Text += " ||";
+        }
+
+        /// <summary>Shows the overall percentage and how many of the counted items are done.</summary>
+        private void displayProgress(float progress, int completedItems, int totalItems)
+        {
+            progressState = UIProgressState.Normal;
+            statusLabel.Text = string.Format("{0:0}%  {1}/{2}", progress, completedItems, totalItems);
+        }
     }
 }

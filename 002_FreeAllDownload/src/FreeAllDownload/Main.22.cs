@@ -25,7 +25,7 @@ namespace FreeAllDownload
             // the method returns true.
             foreach (DliItem dliItem in downloadView.Items)
             {
-                if (IsItemActive(dliItem))
+                if (DownloadTools.DownloadHelpers.IsItemActive(dliItem))
                 {
                     tryOpenYtSettingsForm = true;
                     break;
@@ -156,8 +156,8 @@ namespace FreeAllDownload
         {
             // The tab and focus are set before ApplySettings is called, so both are already in
             // place when it runs.
-            GetMfsUtils().SetNecessaryTab(OptionsForm.TabType.Advanced);
-            GetMfsUtils().SetFocusToProxyOptions();
+            GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Advanced);
+            GetSettingsDialog().SetFocusToProxyOptions();
             ApplySettings(this, null);
         }
 
@@ -182,5 +182,11 @@ namespace FreeAllDownload
             }
         }
 
+
+        /// <summary>Measures texts as the window draws them.</summary>
+        private Graphics GetGraphics()
+        {
+            return CreateGraphics();
+        }
     }
 }

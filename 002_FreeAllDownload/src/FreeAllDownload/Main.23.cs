@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
+using AlnoZa.Resources;
 using AlnoZa.DialogForms;
 using AlnoZa.RockIdHelper;
 using AlnoZa.Utils;
@@ -61,7 +62,7 @@ namespace FreeAllDownload
             // language.
             locMgr.ApplyCultureForAll(culture);
 
-            foreach (ToolStripItem item in hipd5KkAC7.DropDownItems)
+            foreach (ToolStripItem item in sitesMenu.DropDownItems)
             {
                 AlnoZa.Utils.MediaFormatHelper.PopularListItem pli = item.Tag as AlnoZa.Utils.MediaFormatHelper.PopularListItem;
                 if (pli != null)
@@ -349,5 +350,13 @@ namespace FreeAllDownload
         }
         #endregion MetaData & filling
 
+
+        GettingTagsForm gettingTagsForm;
+
+        /// <summary>The tag editor, owner of the tag lookup windows.</summary>
+        TagAdapter.TagsForm TagEditor
+        {
+            get { return GetTagEditor(); }
+        }
     }
 }

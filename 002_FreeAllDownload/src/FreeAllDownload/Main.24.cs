@@ -8,7 +8,7 @@ namespace FreeAllDownload {
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
 
-    public partial class Main : BrareniaMain {
+    public partial class Main : DvsMain {
         /// <summary>
         /// With a null item, sums the selected size of every entry not yet Completed, Failed or
         /// Cancelled and compares it with the free space of the current output folder; otherwise
@@ -26,7 +26,7 @@ namespace FreeAllDownload {
                         || listItem.State == DliItem.ItemState.Cancelled) {
                         continue;
                     }
-                    if (DownloadHelpers.TryGetItemInfo(listItem, out info)) {
+                    if (DownloadHelpers.TryGetInfo(listItem, out info)) {
                         // Unsigned sum with no overflow check; entries whose info cannot be read
                         // add nothing.
                         requiredSize = requiredSize + info.SelectedVideosSize;
@@ -35,7 +35,7 @@ namespace FreeAllDownload {
                 freeSpace = FileUtils.GetFreeSpaceOnDriveEx(getOutputFolder());
             }
             else {
-                if (!DownloadHelpers.TryGetItemInfo(item, out info)) {
+                if (!DownloadHelpers.TryGetInfo(item, out info)) {
                     // An item whose info cannot be read is let through, so a failed lookup never
                     // blocks queueing.
                     return true;
@@ -68,7 +68,7 @@ namespace FreeAllDownload {
             // When this returns false nothing is queued and the message names the size and the
             // drive of the current output folder, which may already be the reset default.
             if (!HasEnoughDiskSpace(item, out requiredSize)) {
-                ShowMessageBox(FormatMessageText(GetLocalizedText(GetLocalizer(), DebugMessages.StringTable.GetString(17150), DebugMessages.StringTable.GetString(17158)), FormatSizeText(requiredSize, false), GetDriveText(getOutputFolder())), GetMessageCaption(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                ShowMessageBox(string.Format(GetLocalizedText(GetLocalizer(), DebugMessages.StringTable.GetString(17150), DebugMessages.StringTable.GetString(17158)), FormatFileSize(requiredSize, false), GetDirectoryRootPath(getOutputFolder())), GetMessageCaption(), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 CleanUp(null);
                 return;
             }
@@ -81,7 +81,7 @@ namespace FreeAllDownload {
             else if (item.State == DliItem.ItemState.Paused) {
                 ResumePausedItem(item);
             }
-            NFAqNSEAO7.Add(item);
+            processingItems.Add(item);
             RefreshItemProgress(item);
         }
 
@@ -97,7 +97,7 @@ namespace FreeAllDownload {
                 return;
             }
             DliItemInfo info;
-            if (!DownloadHelpers.TryGetItemInfo(item, out info) || info.SubItems == null) {
+            if (!DownloadHelpers.TryGetInfo(item, out info) || info.SubItems == null) {
                 return;
             }
             // Only checked sub-items in Ready move to Enqueued; others keep their state.
@@ -128,7 +128,7 @@ namespace FreeAllDownload {
             DliItemInfo info;
             // A nonzero itemId on a multi item targets one sub-item only; the method returns here
             // even if no Downloading sub-item with that id is found, leaving the parent alone.
-            if (itemId > 0UL && DownloadHelpers.TryGetItemInfo(item, out info) && item.IsMultiItem) {
+            if (itemId > 0UL && DownloadHelpers.TryGetInfo(item, out info) && item.IsMultiItem) {
                 DliItem subItem;
                 if (DownloadHelpers.FindItemById(itemId, info.SubItems, out subItem)
                     && subItem.State == DliItem.ItemState.Downloading) {
@@ -160,7 +160,7 @@ namespace FreeAllDownload {
                 return;
             }
             DliItemInfo info;
-            if (!DownloadHelpers.TryGetItemInfo(item, out info) || info.SubItems == null) {
+            if (!DownloadHelpers.TryGetInfo(item, out info) || info.SubItems == null) {
                 return;
             }
             foreach (DliItem subItem in info.CheckedSubItems) {
@@ -182,7 +182,7 @@ namespace FreeAllDownload {
             // StartItem runs whatever the helper returns; a nonzero result is only logged.
             StartItem(item);
             if (result != 0) {
-                Log.Debug(FormatLogText(DebugMessages.StringTable.GetString(17450), result));
+                Log.Debug(DebugMessages.StringTable.GetString(17450) + result);
             }
         }
 
@@ -192,7 +192,7 @@ namespace FreeAllDownload {
                 Log.Debug(DebugMessages.StringTable.GetString(17500));
             }
             DliItemInfo info;
-            if (itemId > 0UL && DownloadHelpers.TryGetItemInfo(item, out info) && item.IsMultiItem) {
+            if (itemId > 0UL && DownloadHelpers.TryGetInfo(item, out info) && item.IsMultiItem) {
                 DliItem subItem;
                 if (DownloadHelpers.FindItemById(itemId, info.SubItems, out subItem)
                     && subItem.State == DliItem.ItemState.Paused) {
@@ -227,7 +227,7 @@ namespace FreeAllDownload {
             // its checked sub-items are moved on: Paused to Downloading, Ready to Enqueued.
             item.State = DliItem.ItemState.Processing;
             DliItemInfo info;
-            if (!DownloadHelpers.TryGetItemInfo(item, out info) || info.SubItems == null) {
+            if (!DownloadHelpers.TryGetInfo(item, out info) || info.SubItems == null) {
                 return;
             }
             foreach (DliItem subItem in info.CheckedSubItems) {
@@ -238,6 +238,32 @@ namespace FreeAllDownload {
                     subItem.State = DliItem.ItemState.Enqueued;
                 }
             }
+        }
+
+        /// <summary>Where downloads go when the settings name no folder: the user's video folder.</summary>
+        readonly string defaultOutputFolder = FileUtils.GetMyVideoFolderPath();
+
+        private string getOutputFolder()
+        {
+            string folder = GetProvider().getString(Defs.PN.OutputFolder.ToString());
+            return string.IsNullOrEmpty(folder) ? defaultOutputFolder : folder;
+        }
+
+        /// <summary>The localized text for the key, or the default text when there is none.</summary>
+        private string GetLocalizedText(object localizer, string key, string defaultText)
+        {
+            string text = LocalizationManager.Instance.GetString(key);
+            return string.IsNullOrEmpty(text) ? defaultText : text;
+        }
+
+        private string GetMessageCaption()
+        {
+            return Text;
+        }
+
+        private DialogResult ShowMessageBox(object text, object caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(this, (string)text, (string)caption, buttons, icon);
         }
     }
 }

@@ -1,6 +1,7 @@
 namespace FreeAllDownload
 {
     using System;
+    using System.IO;
     using System.Net;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;   
@@ -8,7 +9,7 @@ namespace FreeAllDownload
     using AlnoZa.Utils;
     using DownloadTools;
 
-    public partial class Main : BrareniaMain
+    public partial class Main : DvsMain
     {
         [MethodImpl(MethodImplOptions.NoInlining)]private void ProcessDownloadItem(DliItem item, bool notify)
         {
@@ -17,7 +18,7 @@ namespace FreeAllDownload
                 Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17624));
             }
             DliItemInfo itemInfo;
-            if (!DownloadHelpers.v1hiza2qJ9(item, out itemInfo))
+            if (!DownloadHelpers.TryGetInfo(item, out itemInfo))
             {
                 return;
             }
@@ -27,7 +28,7 @@ namespace FreeAllDownload
             // A multi item is settled by its sub-items: any completed sub-item marks the whole
             // item Completed, otherwise Failed; only a single item, or a multi item with no
             // sub-items, ends up Cancelled.
-            if (item.IsMultiItem && itemInfo.SubItems != null && T6LRPWCRmnxpbL1S51h(itemInfo.SubItems) > 0)
+            if (item.IsMultiItem && itemInfo.SubItems != null && GetListCount(itemInfo.SubItems) > 0)
             {
                 bool anyCompleted = false;
                 foreach (DliItem subItem in itemInfo.SubItems)
@@ -44,7 +45,7 @@ namespace FreeAllDownload
                         continue;
                     }
                     subItem.State = DliItem.ItemState.Cancelled;
-                    EFSvdgZnSJ(subItem);
+                    UpdateItemView(subItem);
                 }
                 item.State = (anyCompleted ? DliItem.ItemState.Completed : DliItem.ItemState.Failed);
             }
@@ -52,8 +53,8 @@ namespace FreeAllDownload
             {
                 item.State = DliItem.ItemState.Cancelled;
             }
-            EFSvdgZnSJ(item);
-            rjq0WSPZC2(item);
+            UpdateItemView(item);
+            FinishItem(item);
             downloadView.Refresh(true);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]private void DeleteItemFiles(DliItem item, bool resetState = true)
@@ -76,20 +77,20 @@ namespace FreeAllDownload
                     {
                         EnsureMediaConverter().removeTask(subItem.UserData);
                     }
-                    if (cBAg10WmH5HXPW0aDsZ(subItem))
+                    if (DownloadHelpers.IsItemActive(subItem))
                     {
                         // Each delete has its own try so a failure on the downloaded file does not
                         // stop removal of the converted file.
                         try
                         {
-                            XkvGZwYhY95XAFhNEG((subItem.UserData as DliItemInfo).OutputFileNameAfterDownloading);
+                            File.Delete((subItem.UserData as DliItemInfo).OutputFileNameAfterDownloading);
                         }
                         catch
                         {
                         }
                         try
                         {
-                            XkvGZwYhY95XAFhNEG((subItem.UserData as DliItemInfo).OutputFileNameAfterConversion);
+                            File.Delete((subItem.UserData as DliItemInfo).OutputFileNameAfterConversion);
                         }
                         catch
                         {
@@ -103,14 +104,14 @@ namespace FreeAllDownload
                 EnsureMediaConverter().removeTask(item.UserData);
                 try
                 {
-                    XkvGZwYhY95XAFhNEG((item.UserData as DliItemInfo).OutputFileNameAfterDownloading);
+                    File.Delete((item.UserData as DliItemInfo).OutputFileNameAfterDownloading);
                 }
                 catch
                 {
                 }
                 try
                 {
-                    XkvGZwYhY95XAFhNEG((item.UserData as DliItemInfo).OutputFileNameAfterConversion);
+                    File.Delete((item.UserData as DliItemInfo).OutputFileNameAfterConversion);
                 }
                 catch
                 {
@@ -129,7 +130,7 @@ namespace FreeAllDownload
                 Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17710));
             }
             DliItemInfo itemInfo = null;
-            if (!DownloadHelpers.v1hiza2qJ9(item, out itemInfo))
+            if (!DownloadHelpers.TryGetInfo(item, out itemInfo))
             {
                 return;
             }
@@ -157,7 +158,7 @@ namespace FreeAllDownload
             {
                 // Sub-items not matching the check are reset only when their Kind is 0; others
                 // keep their state.
-                if (cBAg10WmH5HXPW0aDsZ(subItem) || subItem.Kind == 0)
+                if (DownloadHelpers.IsItemActive(subItem) || subItem.Kind == 0)
                 {
                     subItem.State = DliItem.ItemState.Ready;
                     subItem.Progress = 0.0f;
@@ -176,11 +177,11 @@ namespace FreeAllDownload
                 // Retried with commas turned into dots, so "1,2,3" is read as "1.2.3".
                 try
                 {
-                    version = new System.Version((string)Wes8uZrNOIkvO8h5DiL(versionText, ',', '.'));
+                    version = new System.Version((string)ReplaceChar(versionText, ',', '.'));
                 }
                 catch (Exception ex)
                 {
-                    Log.Error((string)sBDt5FCbEdPIRfSiiKF(new string[]{DebugMessages.StringTable.XGdfynyn9s(17762), ex.ToString(), DebugMessages.StringTable.XGdfynyn9s(17804), versionText, DebugMessages.StringTable.XGdfynyn9s(17812)}));
+                    Log.Error(string.Concat(new string[]{DebugMessages.StringTable.XGdfynyn9s(17762), ex.ToString(), DebugMessages.StringTable.XGdfynyn9s(17804), versionText, DebugMessages.StringTable.XGdfynyn9s(17812)}));
                 }
             }
             // Null when both attempts fail; callers must handle a null version.
@@ -194,7 +195,7 @@ namespace FreeAllDownload
         {
             MethodInvoker supportInvoker = null;
             Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17818));
-            if (!dt4PHDbOrWRjpOH60V(sourcePath))
+            if (!File.Exists(sourcePath))
             {
                 return 1;
             }
@@ -202,11 +203,11 @@ namespace FreeAllDownload
             {
                 // An existing destination is deleted first so the move does not fail because the
                 // target is already there.
-                if (dt4PHDbOrWRjpOH60V(destinationPath))
+                if (File.Exists(destinationPath))
                 {
-                    XkvGZwYhY95XAFhNEG(destinationPath);
+                    File.Delete(destinationPath);
                 }
-                B4WX74CDHgqQWX1Pjrx(sourcePath, destinationPath);
+                File.Move(sourcePath, destinationPath);
             }
             catch (UnauthorizedAccessException accessException)
             {
@@ -219,14 +220,14 @@ namespace FreeAllDownload
                     }
                     // The support page is opened through the form, so this call can be made from a
                     // worker thread.
-                    jNy8pPmJ3cLNGL7abH(owner, supportInvoker);
+                    owner.Invoke(supportInvoker);
                 }
-                Log.Error((string)VfgH4Rxl9irewylUa4(DebugMessages.StringTable.XGdfynyn9s(17856), accessException.ToString()));
+                Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17856), accessException.ToString()));
                 return 2;
             }
             catch (Exception ex)
             {
-                Log.Error((string)VfgH4Rxl9irewylUa4(DebugMessages.StringTable.XGdfynyn9s(17898), ex.ToString()));
+                Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17898), ex.ToString()));
                 return 3;
             }
             return 0;
@@ -242,15 +243,15 @@ namespace FreeAllDownload
                     WebProxy proxy = GetWebProxy();
                     if (proxy != null)
                     {
-                        X55akQ6q3kxJugyY7Iw(webClient, proxy);
+                        SetWebClientProxy(webClient, proxy);
                     }
-                    result = (string)WO88Nerd3Y2JY7RiPsW(webClient, VfgH4Rxl9irewylUa4(BrareniaUrls.UpdateDirectoryUrl, DebugMessages.StringTable.XGdfynyn9s(17938)));
+                    result = (string)DownloadString2(webClient, string.Concat(BrareniaUrls.UpdateDirectoryUrl, DebugMessages.StringTable.XGdfynyn9s(17938)));
                 }
                 finally
                 {
                     if (webClient != null)
                     {
-                        V9YY7uNg0b76NaYFbm(webClient);
+                        DisposeComponent(webClient);
                     }
                 }
             }
@@ -259,7 +260,7 @@ namespace FreeAllDownload
                 // Log may not exist yet when this runs, so it is checked before use.
                 if (Log != null)
                 {
-                    Log.Error((string)VfgH4Rxl9irewylUa4(DebugMessages.StringTable.XGdfynyn9s(17958), ex.ToString()));
+                    Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17958), ex.ToString()));
                 }
                 // Any download or proxy failure yields null instead of throwing.
                 result = null;

@@ -14,7 +14,7 @@ using HashTableDictionary = System.Collections.Generic.Dictionary<string, object
 
 namespace FreeAllDownload
 {
-	public partial class Main : BrareniaMain
+	public partial class Main : DvsMain
 	{
 		// --------------------------------------------------------------------
 		private void CheckForUpdates(object e) {
@@ -139,9 +139,9 @@ namespace FreeAllDownload
 
 		private IList<Preset> GetPresetsInCategory(int categoryIndex) 
 		{
-			if (BrareniaMain.Log.IsTraceEnabled)
+			if (DvsMain.Log.IsTraceEnabled)
 			{
-				BrareniaMain.Log.Trace("Main.filterPresetsByCategory:");
+				DvsMain.Log.Trace("Main.filterPresetsByCategory:");
 			}
 			
 			IList<Preset> listC = new List<Preset>();
@@ -173,7 +173,7 @@ namespace FreeAllDownload
 			selectionState.Load();
 			if (selectionState.PopularItems == null)
 			{
-				selectionState.PopularItems = LoadPopularItems();
+				selectionState.PopularItems = CreateTopsList();
 			}
 			PopulatePopularMenu(selectionState.PopularItems);
 
@@ -205,7 +205,7 @@ namespace FreeAllDownload
 				if (!string.IsNullOrEmpty(CommandLineHelper.OutputDir))
 				{
 					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString(), CommandLineHelper.OutputDir);
-					BrareniaMain.Log.Debug("Main: output folder from command line: " + CommandLineHelper.OutputDir);
+					DvsMain.Log.Debug("Main: output folder from command line: " + CommandLineHelper.OutputDir);
 				}
 			}
 
@@ -213,7 +213,7 @@ namespace FreeAllDownload
 			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), false);
 			if (!string.IsNullOrEmpty(CommandLineHelper.Urls))
 			{
-				AddToQueue(CommandLineHelper.Urls, true, false, true, false, false);
+				ProcessUrls(CommandLineHelper.Urls, true, false, true, false, false);
 			}
 			if (!string.IsNullOrEmpty(CommandLineHelper.UrlsFilePath))
 			{
@@ -228,12 +228,12 @@ namespace FreeAllDownload
 
 			cancelButton.Enabled = true;
 			cancelButton.Focus();
-			PrepareMainView();
+			UpdateEmptyState();
 			ApplySavedSettings();
 
 			if (GetProvider().getBool(AlnoZa.AppFxApi.Defs.PN.AutoPasteUrl.ToString()) && Clipboard.ContainsText())
 			{
-				AddToQueue(Clipboard.GetText(), true, false, true, false, false);
+				ProcessUrls(Clipboard.GetText(), true, false, true, false, false);
 			}
 
 			if (GetProvider().getBool(SettingKey.NotifyAboutRunningAvg.ToString()) && AlnoZa.Utils.Functions.checkForAVG())
@@ -244,6 +244,33 @@ namespace FreeAllDownload
 					GetProvider().set(SettingKey.NumberOfConnections.ToString(), NR_OF_CONNECTIONS_IF_AVG_RUNNING);
 				}
 			}
+		}
+
+		/// <summary>The presets of the format list (the same collection as the quality menu's).</summary>
+		PresetCollection presets
+		{
+			get { return presetCollection; }
+		}
+
+		/// <summary>Set once the update check has read the version directory.</summary>
+		readonly ManualResetEvent stopSignal = new ManualResetEvent(false);
+		/// <summary>The new version's installer is saved under this name in the program's data folder.</summary>
+		const string updateFileName = "FreeYT-21.exe";
+
+		/// <summary>
+		/// The stored settings that the window shows: the output folder (the user's video folder
+		/// when none is set), the tray icon, the popular menu, the Options-menu ticks, the history
+		/// timer and the site login.
+		/// </summary>
+		private void ApplySavedSettings()
+		{
+			if (string.IsNullOrEmpty(GetProvider().getString(Defs.PN.OutputFolder.ToString())))
+				GetProvider().set(Defs.PN.OutputFolder.ToString(), defaultOutputFolder);
+			MinimizeToTray = TrayIcon.Visible = GetProvider().getBool(SettingKey.MinimizeToSystemTray.ToString());
+			sitesMenu.Visible = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
+			UpdateMenuChecks(this, EventArgs.Empty);
+			ConfigureHistoryTimer();
+			ApplyNicoVideoCredentials();
 		}
 	}
 }

@@ -112,11 +112,11 @@ namespace FreeAllDownload
 
         private void PopulatePopularMenu(IList<MediaFormatHelper.PopularListItem> items)
         {
-            hipd5KkAC7.DropDownItems.Clear();
+            sitesMenu.DropDownItems.Clear();
             // A null or empty list leaves only the placeholder item in the menu.
             if (items == null || items.Count == 0)
             {
-                hipd5KkAC7.DropDownItems.Add(emptyMenuItem);
+                sitesMenu.DropDownItems.Add(emptyMenuItem);
                 return;
             }
 
@@ -148,11 +148,11 @@ namespace FreeAllDownload
 
                     if (gid < item.GroupId)
                     {
-                        hipd5KkAC7.DropDownItems.Add(new ToolStripSeparator());
+                        sitesMenu.DropDownItems.Add(new ToolStripSeparator());
                         gid = item.GroupId;
                     }
 
-                    hipd5KkAC7.DropDownItems.Add(menuItem);
+                    sitesMenu.DropDownItems.Add(menuItem);
                 }
             }
             catch (Exception)
@@ -161,8 +161,8 @@ namespace FreeAllDownload
 
             // The footer separator and placeholder are appended after the list, even if building
             // an item threw partway through.
-            hipd5KkAC7.DropDownItems.Add(menuSeparator);
-            hipd5KkAC7.DropDownItems.Add(emptyMenuItem);
+            sitesMenu.DropDownItems.Add(menuSeparator);
+            sitesMenu.DropDownItems.Add(emptyMenuItem);
         }
 
         private void OnPopularItemClick(object sender, EventArgs e)
@@ -174,7 +174,7 @@ namespace FreeAllDownload
             var item = (menuItem.Tag as MediaFormatHelper.PopularListItem);
             // Items without a PopularListItem tag are ignored.
             if (item != null)
-                DoSearchInYouTubeQuery(item.Url, false, false, false, false, false);
+                ProcessUrls(item.Url, false, false, false, false, false);
             return;
         }
 
@@ -329,7 +329,7 @@ namespace FreeAllDownload
         {
             if (Log.IsTraceEnabled)
                 Log.Trace("OnExit");
-            UnfouvYt2e = true;
+            shutdownStarted = true;
 
             if (downloadHelper != null)
                 downloadHelper.Close();
@@ -356,5 +356,38 @@ namespace FreeAllDownload
         }
         #endregion //event handlers
 
+
+        /// <summary>Set when ShutdownDownloads has run, so closing the window saves only once.</summary>
+        bool shutdownStarted;
+
+        private AVGDialogForm CreateAvgDialogForm()
+        {
+            return new AVGDialogForm(this);
+        }
+
+        /// <summary>Activation happens on the Premium tab of the options.</summary>
+        private Form GetActivationForm()
+        {
+            return GetSettingsDialog();
+        }
+
+        /// <summary>The subscription file comes from the activation server.</summary>
+        private void ReadSubscriptionInfo()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>The settings (choices, window size, last preset) are kept for the next start.</summary>
+        private void SaveQueueState()
+        {
+            WriteProviderValues();
+        }
+
+        /// <summary>The last statistics go out and the tray icon is taken away.</summary>
+        private void CleanupSession()
+        {
+            statistics_flushStatistics();
+            TrayIcon.Visible = false;
+        }
     }
 }

@@ -240,22 +240,22 @@ namespace FreeAllDownload
 			if (item.State != DliItem.ItemState.Ready)
 				return;
 			DliItemInfo diItemInfo;
-			if (!DownloadHelpers.v1hiza2qJ9(item, out diItemInfo))
+			if (!DownloadHelpers.TryGetInfo(item, out diItemInfo))
 				return;
 
 			string playlistFolderName = FileUtils.MakeSafeName(item.Title);
-			playlistFolderName = (string)gGQP1tr9Hx4MF6FYFou(playlistFolderName, TSeTdQW4HHjK3CcIi87(DebugMessages.StringTable.XGdfynyn9s(20730)));
+			playlistFolderName = (string)TrimEndChars(playlistFolderName, DebugMessages.StringTable.XGdfynyn9s(20730).ToCharArray());
 
 			string outputFolder = appFolderPath;
 			// A playlist gets its own subfolder only when CreateFolderForPlaylist is on. Single
 			// items always go straight into appFolderPath.
 			if (item.IsMultiItem && GetProvider().getBool(((object)Main.SettingKey.CreateFolderForPlaylist).ToString()))
-				outputFolder = (string)RNwUN3Bg5HPH0bmY4I(appFolderPath, playlistFolderName);
+				outputFolder = System.IO.Path.Combine(appFolderPath, playlistFolderName);
 
 			if (item.IsMultiItem && GetProvider().getBool(((object)Main.SettingKey.CreateFolderForPlaylist).ToString()))
-				RNwUN3Bg5HPH0bmY4I(WTXvTSPTKw(appFolderPath), playlistFolderName);
+				System.IO.Directory.CreateDirectory(System.IO.Path.Combine(appFolderPath, playlistFolderName));
 			else
-				WTXvTSPTKw(appFolderPath);
+				System.IO.Directory.CreateDirectory(appFolderPath);
 
 			diItemInfo.OutputFolder = outputFolder;
 			if (!item.IsMultiItem)
@@ -264,7 +264,7 @@ namespace FreeAllDownload
 			foreach (DliItem subItem in diItemInfo.SubItems)
 			{
 				DliItemInfo subDliInfo;
-				if (DownloadHelpers.v1hiza2qJ9(subItem, out subDliInfo) && subDliInfo.InfoDetectedSuccessfully)
+				if (DownloadHelpers.TryGetInfo(subItem, out subDliInfo) && subDliInfo.InfoDetectedSuccessfully)
 				{
 					// Sub items whose info detection failed keep their previous output folder.
 					subDliInfo.OutputFolder = diItemInfo.OutputFolder;
@@ -291,7 +291,7 @@ namespace FreeAllDownload
 				// Leaves 36 pixels of the height that the gGQP... chain returns uncovered by a
 				// maximized window. The maximized width is always MaximizedModeMaxWidth, and the
 				// window is placed at MaximizedModeLeft with its top at 0.
-				minMaxInfo.ptMaxSize.Y = DodRfOWhfMYUF79pmBP(WCaZ1VWSjT9dn1g9IIa()).Height - 36;
+				minMaxInfo.ptMaxSize.Y = GetScreenBounds(System.Windows.Forms.Cursor.Position).Height - 36;
 				minMaxInfo.ptMaxTrackSize = new POINT(MaximizedModeMaxWidth, 1280);
 				minMaxInfo.ptMinTrackSize = new POINT(MaximizedModeMaxWidth, 530);
 			}
@@ -299,5 +299,8 @@ namespace FreeAllDownload
 			// managed copy and changes to it do not reach the caller.
 			Marshal.StructureToPtr(minMaxInfo, lParam, true);
 		}
+
+		/// <summary>Width of the maximized window; HistoryForm and the layout adjuster read it.</summary>
+		internal static int MaximizedModeMaxWidth;
 	}
 }

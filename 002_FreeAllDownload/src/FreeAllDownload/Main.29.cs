@@ -135,7 +135,7 @@ namespace FreeAllDownload
 
         private void SaveSkipDownloadingSetting(Object e, EventArgs m)
         {
-            GetProvider().set(Main.SettingKey.SkipDownloading.ToString(), OngrPZsTm5.Checked);
+            GetProvider().set(Main.SettingKey.SkipDownloading.ToString(), skipDownloadingMenuItem.Checked);
         }
 
         private void SaveShutDownSetting(Object e, EventArgs m)
@@ -229,7 +229,7 @@ namespace FreeAllDownload
 
             fullDetectionMenuItem.Checked = GetProvider().getBool(Main.SettingKey.FullDetection.ToString());
 
-            OngrPZsTm5.Checked = GetProvider().getBool(Main.SettingKey.SkipDownloading.ToString());
+            skipDownloadingMenuItem.Checked = GetProvider().getBool(Main.SettingKey.SkipDownloading.ToString());
         }
 
         private void OpenStore(Object e, EventArgs m)
@@ -242,7 +242,7 @@ namespace FreeAllDownload
 
         private void OpenFeedbackPage(Object e, EventArgs m)
         {
-            this.OpenAboutDialog("showAbout.html", false, false, false, false, false);
+            this.ProcessUrls("showAbout.html", false, false, false, false, false);
         }
 
         private void ResetRefreshState(Object e, EventArgs m)
@@ -303,7 +303,7 @@ namespace FreeAllDownload
         {
             // The selection state has to be recomputed before the move items read CanMoveUp and
             // CanMoveDown.
-            RefreshSelectionState();
+            SyncSelectionState(selectionState);
 
             selectAllMenuItem.Enabled = HasPendingItems();
 
@@ -317,6 +317,80 @@ namespace FreeAllDownload
         private void OnDropDownClosing(Object e, ToolStripDropDownClosingEventArgs m)
         {
             downloadView.NotifyParentEvent(Dl2View.ParentEvent.Activated);
+        }
+
+        readonly object stateHandle = new object();
+
+        /// <summary>Index of the preset's entry in the format list, or -1.</summary>
+        private int IndexOfPreset(Preset preset)
+        {
+            for (int i = 0; i < presetComboBox.Items.Count; i++)
+            {
+                ComboBoxItem<Preset> item = presetComboBox.Items[i] as ComboBoxItem<Preset>;
+                if (item != null && item.Value == preset)
+                    return i;
+            }
+            return -1;
+        }
+
+        private void SaveFullDetectionSetting(Object e, EventArgs m)
+        {
+            GetProvider().set(Main.SettingKey.FullDetection.ToString(), fullDetectionMenuItem.Checked);
+        }
+
+        private void SaveDownloadSubtitlesSetting(Object e, EventArgs m)
+        {
+            GetProvider().set(Main.SettingKey.DownloadSubtitles.ToString(), downloadSubtitlesMenuItem.Checked);
+        }
+
+        /// <summary>File, Activate: the options open at the Premium tab, where the key is entered.</summary>
+        private void OnActivateClick(Object e, EventArgs m)
+        {
+            GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Premium);
+            ApplySettings(this, EventArgs.Empty);
+        }
+
+        /// <summary>A click on the update panel offers the new version again.</summary>
+        private void OnBannerClick(Object e, EventArgs m)
+        {
+            if (updateChecker != null && updateChecker.Result == UpdateCheckResult.UpdateIsAvailable)
+                OnUpdateCheckerComplete(updateChecker.Result, null);
+        }
+
+        /// <summary>The update panel's menu closes the panel, as a click on its logo does.</summary>
+        private void OnBannerMenuItemClick(Object e, EventArgs m)
+        {
+            OnRefreshTick(e, m);
+        }
+
+        private void OnHelpLabelLinkClicked(Object e, LinkLabelLinkClickedEventArgs m)
+        {
+            OpenOnlineGuide();
+        }
+
+        /// <summary>The row menu's format command: the stream menu of a video, the entries of a playlist.</summary>
+        private void OnContextCommandClick(Object e, EventArgs m)
+        {
+            if (downloadView.SelectedItems.Count != 1)
+                return;
+            DliItem item = downloadView.SelectedItems[0];
+            if (item.IsMultiItem)
+                PL_Edit(item);
+            else
+                ShowStreamMenu(item);
+        }
+
+        /// <summary>
+        /// Tag 0: the banner closed in a copy that is not activated comes back. Tag 1: the failed
+        /// downloads (error 4001) are tried again.
+        /// </summary>
+        private void OnRetryTimerTick(Object e, EventArgs m)
+        {
+            retryTimer.Stop();
+            if (Convert.ToInt32(retryTimer.Tag) == 1)
+                RetryFailedDownloads(false);
+            else
+                getBannerParamsAndShowBannerInThread(100);
         }
     }
 }

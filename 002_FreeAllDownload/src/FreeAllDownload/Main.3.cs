@@ -336,5 +336,27 @@ namespace FreeAllDownload
 			LayoutStartupControls();
 			emptyLabel.Visible = downloadView.Items.Count == 0 && this.Visible;
 		}
+
+		/// <summary>Caption of the first format entry, whose preset is chosen from the desired quality.</summary>
+		const string AutoPresetTitle = "Auto";
+		readonly object lockObject = new object();
+		/// <summary>The list menu of another variant of the window (UpdateMenuStates); not shown in this build.</summary>
+		readonly ToolStripMenuItem downloadMenuItem2 = new ToolStripMenuItem(), pauseMenuItem = new ToolStripMenuItem(),
+			removeMenuItem = new ToolStripMenuItem(), cancelMenuItem = new ToolStripMenuItem(),
+			clearMenuItem = new ToolStripMenuItem(), retryMenuItem = new ToolStripMenuItem();
+		/// <summary>Hint for the empty list; this build shows contentPanel2 instead.</summary>
+		readonly Label emptyLabel = new Label();
+
+		/// <summary>
+		/// When the cancel button goes away, the run has ended: the overall progress is cleared and
+		/// the computer may sleep again.
+		/// </summary>
+		private void UpdateCancelButtonState(bool cancelWasVisible)
+		{
+			if (!cancelWasVisible || actionButton3.Visible)
+				return;
+			RefreshTotalProgress(true);
+			_UpdateSleepMode();
+		}
 	}
 }

@@ -19,7 +19,7 @@ namespace FreeAllDownload
 		{
 			// Sync the playlist store first so that PendingItems reflects the current selection
 			// before it is copied.
-			SyncPlaylistStore(selectionState);
+			SyncSelectionState(selectionState);
 			// The form gets a new list, not the live collections, so later changes to
 			// downloadItems or PendingItems do not alter the history it is showing.
 			IList<DliItem> history = new List<DliItem>();
@@ -69,8 +69,8 @@ namespace FreeAllDownload
 			Troubleshooter troubleshooter = new Troubleshooter(GetProvider(), DvsMain.Log);
 			// ApplyProxySettings is handed over as the callback for proxy changes made in the
 			// troubleshooter.
-			AttachProxySettingsHandler(troubleshooter, new VoidDelegate(ApplyProxySettings));
-			ShowTroubleshooter(troubleshooter, this);
+			AddProxyChangedHandler(troubleshooter, new VoidDelegate(ApplyProxySettings));
+			ShowTroubleshooterModal(troubleshooter, this);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -315,6 +315,27 @@ namespace FreeAllDownload
 		private void NavigateMenuEntry30(object e, EventArgs m)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25450), false, false, false, false, false);
+		}
+
+		HistoryForm historyForm;
+
+		/// <summary>The history window; a new one once the last one was closed.</summary>
+		private HistoryForm GetHistoryForm()
+		{
+			if (historyForm == null || historyForm.IsDisposed)
+				historyForm = new HistoryForm(this);
+			return historyForm;
+		}
+
+		private void OnHistoryFormClosing(object sender, FormClosingEventArgs e)
+		{
+			historyForm = null;
+		}
+
+		/// <summary>The site and top-list entries add their page like a pasted link.</summary>
+		private void NavigateTo(string url, bool bFromUpdater, bool bForceVideo, bool checkForKnownUrls, bool bFromQuickButtons, bool bAppendToEnd)
+		{
+			ProcessUrls(url, bFromUpdater, bForceVideo, checkForKnownUrls, bFromQuickButtons, bAppendToEnd);
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace FreeAllDownload
     {
       // Each flag is combined with its current value, so this can only disable an item that
       // earlier handlers left enabled, never enable one.
-      this.selectionMenuItem.Enabled = this.selectionMenuItem.Enabled && (this.downloadView.SelectedItems.Count > 0);
+      this.removeSelectedMenuItem.Enabled = this.removeSelectedMenuItem.Enabled && (this.downloadView.SelectedItems.Count > 0);
       this.convertMenuItem.Enabled = this.convertMenuItem.Enabled && (this.selectionState.Items.Count > 0) && this.selectionState.HasConvertibleItems();
     }
 
@@ -55,7 +55,7 @@ namespace FreeAllDownload
     [MethodImpl(MethodImplOptions.NoInlining)]
     private ToolStripMenuItem BuildDownloadMenu()
     {
-      this.downloadMenuItem = new ToolStripMenuItem(DefaultFormat);
+      this.downloadMenuItem = new ToolStripMenuItem((string)GetSetDefaultFormatText());
       this.downloadMenuItem.DropDownItemClicked += new ToolStripItemClickedEventHandler(this.OnPresetItemClicked);
       this.downloadMenuItem.DropDownOpening += new EventHandler(this.UpdatePresetMenuState);
       ResourceManager manager = new ResourceManager(DebugMessages.StringTable.Get(25566), typeof(AlnoZa.Resources.CommonData).Assembly);
@@ -114,7 +114,7 @@ namespace FreeAllDownload
       // The index, not the preset, is persisted, which ties the setting to the menu order built in
       // BuildDownloadMenu.
       GetProvider().set(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString(), this.downloadMenuItem.DropDownItems.IndexOf(e.ClickedItem));
-      this.ApplySettings();
+      this.WriteProviderValues();
       this.CollectItemsForDownload();
     }
 
@@ -260,5 +260,12 @@ namespace FreeAllDownload
       this.CleanConversionItems(list);
       DvsMain.Log.Debug(DebugMessages.StringTable.Get(25886));
     }
+
+  const long OneDayMilliseconds = 24L * 60 * 60 * 1000;
+  /// <summary>The quality submenu of a row's format menu (BuildDownloadMenu).</summary>
+  ToolStripMenuItem downloadMenuItem;
+  /// <summary>The "best audio" entry of a row's format menu (BuildOptionsMenu).</summary>
+  ToolStripMenuItem bestAudioMenuItem;
+  ConfigurePopularListForm configurePopularListForm;
   }
 }

@@ -139,5 +139,11 @@ namespace FreeAllDownload
                 sUrl + 
                 DebugMessages.StringTable.GetString(26172));
         }
+
+        readonly object stateLock = new object();
+        bool isActiveValue;
+        bool isRunningValue;
+        /// <summary>The update check running in the background.</summary>
+        Thread backgroundThread;
     }
 }

@@ -338,7 +338,7 @@ namespace FreeAllDownload
                         // through to showing the update banner.
                         if (mbResult == 3)
                         {
-                            OnCloseForUpdate(this, null);
+                            ResetRefreshState(this, null);
                             return;
                         }
 
@@ -414,6 +414,35 @@ namespace FreeAllDownload
                 this.downloadProgressBar.Position = (int)eventFiringPercent;
                 this.downloadProgressBar.Update();
             }
+        }
+
+        /// <summary>The program id this build runs as.</summary>
+        private Programs.ID legacyDvsProgId
+        {
+            get { return Programs.GetProgramID(Id); }
+        }
+
+        /// <summary>A failed installer download takes the progress area away again.</summary>
+        private void HideModalBanner()
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(HideModalBanner));
+                return;
+            }
+            UpdateLayout(false);
+        }
+
+        /// <summary>The new version's installer is there: the window closes so that it can run.</summary>
+        private void Main_OnDownloadInstallHelperCompleted()
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(Main_OnDownloadInstallHelperCompleted));
+                return;
+            }
+            UpdateLayout(false);
+            ResetRefreshState(this, EventArgs.Empty);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace FreeAllDownload
         {
             // Falls back to the numeric code when no text is found for it, so the form never shows
             // an empty error name.
-            string serverResponseNamespace = (string)O4h7hHC1ggfRd4uwggj(serverResponse);
+            string serverResponseNamespace = (string)GetErrorText(serverResponse);
             if (string.IsNullOrEmpty(serverResponseNamespace))
                 serverResponseNamespace = serverResponse.ToString();
 
@@ -27,8 +27,8 @@ namespace FreeAllDownload
             {
                 // The Proxy tab is selected and focused before ApplySettings is called, so the
                 // options shown open on the proxy fields.
-                yGnAxciIA().SetNecessaryTab(OptionsForm.TabType.Proxy);
-                yGnAxciIA().SetFocusToProxyOptions();
+                GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Proxy);
+                GetSettingsDialog().SetFocusToProxyOptions();
                 ApplySettings(this, null);
             }
             else if (reportResult == 8)
@@ -45,7 +45,7 @@ namespace FreeAllDownload
             // support link takes 8.
             IList<Control> controls = new List<Control>();
             string serverResponseNamespace = "";
-            string serverResponseDescription = (string)O4h7hHC1ggfRd4uwggj(serverResponse);
+            string serverResponseDescription = (string)GetErrorText(serverResponse);
             uint wininetErrorCode = serverResponse;
 
             // Only these codes get a heading line. For any other code serverResponseNamespace
@@ -56,11 +56,11 @@ namespace FreeAllDownload
                 case 12015:
                 case 12030:
                 case 103006:
-                    serverResponseNamespace = (string)xS1jW3PcxHXDXO5MYrn() + DebugMessages.StringTable.XGdfynyn9s(42796);
+                    serverResponseNamespace = (string)GetInternetConnectionErrorText() + DebugMessages.StringTable.XGdfynyn9s(42796);
                     break;
                 case 12002:
                 case 103007:
-                    serverResponseNamespace = (string)tkq93BPaiMyJDbmqJtX() + DebugMessages.StringTable.XGdfynyn9s(42790);
+                    serverResponseNamespace = (string)GetNetworkConnectionRefusedText() + DebugMessages.StringTable.XGdfynyn9s(42790);
                     break;
             }
 
@@ -89,7 +89,7 @@ namespace FreeAllDownload
             reportProblemInfoLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42822);
             reportProblemInfoLabel.Size = new Size(278, 13);
             reportProblemInfoLabel.TabIndex = 1;
-            reportProblemInfoLabel.Text = (string)aNeVlAPVfo6YWYc5r3A() + DebugMessages.StringTable.XGdfynyn9s(42854) + serverResponseDescription;
+            reportProblemInfoLabel.Text = (string)GetDescriptionText() + DebugMessages.StringTable.XGdfynyn9s(42854) + serverResponseDescription;
             controls.Add(reportProblemInfoLabel);
 
             reportProblemInfoResponseLabel.AutoSize = true;
@@ -97,19 +97,19 @@ namespace FreeAllDownload
             reportProblemInfoResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42860);
             reportProblemInfoResponseLabel.Size = new Size(60, 13);
             reportProblemInfoResponseLabel.TabIndex = 2;
-            reportProblemInfoResponseLabel.Text = (string)aXSCBMPEHCAEenpa6K6();
+            reportProblemInfoResponseLabel.Text = (string)GetResolutionText();
             controls.Add(reportProblemInfoResponseLabel);
 
             reportProblemToEmailLinkLabel.AutoSize = true;
             // The link area starts at character 3, so the text built below must put exactly three
             // characters before the inserted text for the link to line up with it.
-            reportProblemToEmailLinkLabel.LinkArea = new LinkArea(3, ((string)ATQ0X0P3V7wd8lcPuLI()).Length);
+            reportProblemToEmailLinkLabel.LinkArea = new LinkArea(3, ((string)GetTryYTDownloaderLiteText()).Length);
             reportProblemToEmailLinkLabel.Location = new Point(12, 96);
             reportProblemToEmailLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42890);
             reportProblemToEmailLinkLabel.Size = new Size(353, 17);
             reportProblemToEmailLinkLabel.TabIndex = 3;
             reportProblemToEmailLinkLabel.TabStop = true;
-            reportProblemToEmailLinkLabel.Text = DebugMessages.StringTable.XGdfynyn9s(42946) + (string)ATQ0X0P3V7wd8lcPuLI() + DebugMessages.StringTable.XGdfynyn9s(42956) + (string)a7ZffNPeCIeZbBgjLp4();
+            reportProblemToEmailLinkLabel.Text = DebugMessages.StringTable.XGdfynyn9s(42946) + (string)GetTryYTDownloaderLiteText() + DebugMessages.StringTable.XGdfynyn9s(42956) + (string)GetToDownloadSingleLinkText();
             reportProblemToEmailLinkLabel.UseCompatibleTextRendering = true;
             reportProblemToEmailLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(OnOpenFolderLinkClicked);
             controls.Add(reportProblemToEmailLinkLabel);
@@ -125,13 +125,13 @@ namespace FreeAllDownload
             reportProblemToEmailResponseLinkLabel.Size = new Size(389, 17);
             reportProblemToEmailResponseLinkLabel.TabIndex = 4;
             reportProblemToEmailResponseLinkLabel.TabStop = true;
-            reportProblemToEmailResponseLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43022), (string)QKFonAPK2bllK2aL2EM(), DebugMessages.StringTable.XGdfynyn9s(43032), (string)BPpvt9PGwEZG6XDfRZC(), DebugMessages.StringTable.XGdfynyn9s(43038) });
+            reportProblemToEmailResponseLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43022), (string)GetMakeSureYouCanText(), DebugMessages.StringTable.XGdfynyn9s(43032), (string)GetAccessVideoWithBrowserText(), DebugMessages.StringTable.XGdfynyn9s(43038) });
             reportProblemToEmailResponseLinkLabel.UseCompatibleTextRendering = true;
             // The link starts after the fixed-width prefix and the first inserted text, 4
             // characters plus its length, so it covers only the second inserted text; it carries
             // reportInfo as LinkData for OnUrlLinkClicked. If the prefix text or the order of
             // parts changes, this offset must change with it.
-            reportProblemToEmailResponseLinkLabel.Links.Add(4 + ((string)QKFonAPK2bllK2aL2EM()).Length, ((string)BPpvt9PGwEZG6XDfRZC()).Length, reportInfo);
+            reportProblemToEmailResponseLinkLabel.Links.Add(4 + ((string)GetMakeSureYouCanText()).Length, ((string)GetAccessVideoWithBrowserText()).Length, reportInfo);
             reportProblemToEmailResponseLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(OnUrlLinkClicked);
             SizeF urlSize = this.GetGraphics().MeasureString(reportProblemToEmailResponseLinkLabel.Text, reportProblemToEmailResponseLinkLabel.Font);
             width = urlSize.Width;
@@ -144,7 +144,7 @@ namespace FreeAllDownload
             reportProblemToEmailTextResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43048);
             reportProblemToEmailTextResponseLabel.Size = new Size(388, 13);
             reportProblemToEmailTextResponseLabel.TabIndex = 5;
-            reportProblemToEmailTextResponseLabel.Text = DebugMessages.StringTable.XGdfynyn9s(43088) + (string)PmtPDFP8VYLBbwCVQqq();
+            reportProblemToEmailTextResponseLabel.Text = DebugMessages.StringTable.XGdfynyn9s(43088) + (string)GetTemporarilyDisableSoftwareText();
             SizeF hintSize = this.GetGraphics().MeasureString(reportProblemToEmailTextResponseLabel.Text, reportProblemToEmailTextResponseLabel.Font);
             width = hintSize.Width;
             if (width > maxWidth)
@@ -155,13 +155,13 @@ namespace FreeAllDownload
             // Same rule as the URL link: the clickable span skips a 4-character prefix plus the
             // first inserted text and spans only the second one, so the offset depends on the
             // exact layout of the concatenated text.
-            proxySettingsLinkLabel.LinkArea = new LinkArea(4 + ((string)cCM93OPycVfy4OinfGF()).Length, ((string)mWmSjaPJatTFQWCtlOD()).Length);
+            proxySettingsLinkLabel.LinkArea = new LinkArea(4 + ((string)GetIfNetworkBehindProxyText()).Length, ((string)GetConfigureOurSoftwareText()).Length);
             proxySettingsLinkLabel.Location = new Point(12, 174);
             proxySettingsLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43098);
             proxySettingsLinkLabel.Size = new Size(420, 17);
             proxySettingsLinkLabel.TabIndex = 6;
             proxySettingsLinkLabel.TabStop = true;
-            proxySettingsLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43150), (string)cCM93OPycVfy4OinfGF(), DebugMessages.StringTable.XGdfynyn9s(43160), (string)mWmSjaPJatTFQWCtlOD(), DebugMessages.StringTable.XGdfynyn9s(43166), (string)CpCvD6PXxSIl6y27XFx() });
+            proxySettingsLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43150), (string)GetIfNetworkBehindProxyText(), DebugMessages.StringTable.XGdfynyn9s(43160), (string)GetConfigureOurSoftwareText(), DebugMessages.StringTable.XGdfynyn9s(43166), (string)GetToUseProxyText() });
             SizeF proxySettingsSize = this.GetGraphics().MeasureString(proxySettingsLinkLabel.Text, proxySettingsLinkLabel.Font);
             width = proxySettingsSize.Width;
             if (width > maxWidth)
@@ -173,13 +173,13 @@ namespace FreeAllDownload
             troublshootingLinkLabel.AutoSize = true;
             // The link starts at character 0 and covers only the leading inserted text; anything
             // appended after it stays plain.
-            troublshootingLinkLabel.LinkArea = new LinkArea(0, ((string)F3PZC1Pm0387rCunLjZ()).Length);
+            troublshootingLinkLabel.LinkArea = new LinkArea(0, ((string)GetContactSupportTeamText()).Length);
             troublshootingLinkLabel.Location = new Point(12, 200);
             troublshootingLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43172);
             troublshootingLinkLabel.Size = new Size(265, 17);
             troublshootingLinkLabel.TabIndex = 8;
             troublshootingLinkLabel.TabStop = true;
-            troublshootingLinkLabel.Text = (string)F3PZC1Pm0387rCunLjZ() + DebugMessages.StringTable.XGdfynyn9s(43218) + (string)n4KJh6PF1q99FykiP8k();
+            troublshootingLinkLabel.Text = (string)GetContactSupportTeamText() + DebugMessages.StringTable.XGdfynyn9s(43218) + (string)GetDescribeProblemText();
             troublshootingLinkLabel.UseCompatibleTextRendering = true;
             troublshootingLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(OnSupportLinkClicked);
             controls.Add(troublshootingLinkLabel);
@@ -191,7 +191,7 @@ namespace FreeAllDownload
             reportProblemToEmailStepTwoResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43224);
             reportProblemToEmailStepTwoResponseLabel.Size = new Size((int)maxWidth, 28);
             reportProblemToEmailStepTwoResponseLabel.TabIndex = 7;
-            reportProblemToEmailStepTwoResponseLabel.Text = (string)aOuPKCPI2ko0Y42R1t5();
+            reportProblemToEmailStepTwoResponseLabel.Text = (string)GetContactInternetProviderText();
             controls.Add(reportProblemToEmailStepTwoResponseLabel);
 
             CommonLinkedMsgBox commonLinkedMsgBox = new CommonLinkedMsgBox(this);
@@ -199,7 +199,7 @@ namespace FreeAllDownload
             // truncation to int. The height is fixed, so the layout relies on the labels keeping
             // their absolute positions, which run from 15 to 226.
             commonLinkedMsgBox.ClientSize = new Size((int)maxWidth + 30, 347);
-            commonLinkedMsgBox.Text = (string)dGhDPFCJSx0sHWRcBu0();
+            commonLinkedMsgBox.Text = (string)GetConnectionErrorText();
             commonLinkedMsgBox.Show(controls);
         }
 
@@ -209,13 +209,13 @@ namespace FreeAllDownload
             // RemoveItems(null) is called before the support page opens, a step the update page
             // does not share.
             RemoveItems(null);
-            YqWEP5rBBSqTgiwchOK(this, DebugMessages.StringTable.XGdfynyn9s(43280), DebugMessages.StringTable.XGdfynyn9s(43502));
+            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.XGdfynyn9s(43280), DebugMessages.StringTable.XGdfynyn9s(43502));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OpenUpdatePage()
         {
-            YqWEP5rBBSqTgiwchOK(this, DebugMessages.StringTable.XGdfynyn9s(43536), DebugMessages.StringTable.XGdfynyn9s(43774));
+            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.XGdfynyn9s(43536), DebugMessages.StringTable.XGdfynyn9s(43774));
         }
     }
 }

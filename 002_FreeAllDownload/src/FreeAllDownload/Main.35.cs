@@ -236,13 +236,13 @@ namespace FreeAllDownload
 
         internal static void AddDownloadItem(object store, object item)
         {
-            ((PlaylistStore)store).CurrentItem((DliItem)item);
+            ((PlaylistStore)store).CurrentItem = (DliItem)item;
         }
 
         internal static object GetDownloadItems(object store)
         {
             // The getter pairs with the setter used by AddDownloadItem.
-            return ((PlaylistStore)store).CurrentItem();
+            return ((PlaylistStore)store).CurrentItem;
         }
 
         internal static void SetTimerEnabled(object timer, bool enabled)

@@ -20,11 +20,10 @@ using AlnoZa.Utils;
 using AlnoZa.AppFxApi;
 using DownloadQueueStore;
 using DownloadTools;
-using Newtonsoft.Json;
 
 namespace FreeAllDownload
 {
-    public partial class Main : BrareniaMain
+    public partial class Main : DvsMain
     {
         internal static DateTime ConvertToDateTime(object value)
         {
@@ -108,7 +107,7 @@ namespace FreeAllDownload
 
         internal static object GetWorkerState(object store)
         {
-            return ((PlaylistStore)store).ActiveFilePath();
+            return ((PlaylistStore)store).ActiveFilePath;
         }
 
         internal static bool FocusControl(object control)
@@ -294,13 +293,13 @@ namespace FreeAllDownload
         internal static bool IsWorkerIdle(object store)
         {
             // The result is the store's HasChanges value.
-            return ((PlaylistStore)store).HasChanges();
+            return ((PlaylistStore)store).HasChanges;
         }
 
         internal static bool IsWorkerActive(object store)
         {
             // The result is the store's AllItemsCompleted value.
-            return ((PlaylistStore)store).AllItemsCompleted();
+            return ((PlaylistStore)store).AllItemsCompleted;
         }
 
         /// <summary>
@@ -507,7 +506,7 @@ namespace FreeAllDownload
 
         internal static void SetFileDialogDefaultExt(object dialog, object extension)
         {
-            ((FileDialog)dialog).DefaultExt = (string)extension;
+            ((System.Windows.Forms.FileDialog)dialog).DefaultExt = (string)extension;
         }
 
         /// <summary>

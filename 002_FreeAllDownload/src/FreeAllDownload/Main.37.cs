@@ -254,5 +254,37 @@ namespace FreeAllDownload
                 SetControlText(((Main)owner).contentPanel2, GetControlText(((Main)owner).contentPanel2));
             }
         }
+
+        internal partial class AppVersion
+        {
+            /// <summary>The obfuscator's hook on construction (see stubs/ObfuscatorHooks.cs); nothing to do.</summary>
+            static void reJMDl2WtkaJoQyxYBv(object instance)
+            {
+            }
+        }
+
+        private partial class DpiLayoutAdjuster
+        {
+            /// <summary>Layout values read through Get(0) and Get(1): the designed height and width.</summary>
+            readonly object[] specificFlags;
+
+            public DpiLayoutAdjuster(Main owner)
+            {
+                this.owner = owner;
+                specificFlags = new object[] { owner.Height, owner.Width };
+            }
+            /// <summary>The form height first seen, by key (Get(2)).</summary>
+            readonly System.Collections.Generic.Dictionary<string, int> initialDimensionsWidth = new System.Collections.Generic.Dictionary<string, int>();
+
+            static object GetControlFont(object control) { return ((Control)control).Font; }
+            static void SetControlFont(object control, Font font) { ((Control)control).Font = font; }
+            static int GetControlWidth(object control) { return ((Control)control).Width; }
+            static void SetControlLocation(object control, Point location) { ((Control)control).Location = location; }
+            static object GetControlText(object control) { return ((Control)control).Text; }
+            static void SetControlText(object control, object text) { ((Control)control).Text = (string)text; }
+            static object GetFontFamily(object font) { return ((Font)font).FontFamily; }
+            static float GetFontSize(object font) { return ((Font)font).Size; }
+            static FontStyle GetFontStyle(object font) { return ((Font)font).Style; }
+        }
     }
 }

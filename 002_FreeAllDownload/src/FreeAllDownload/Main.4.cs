@@ -270,5 +270,28 @@ namespace FreeAllDownload
                 Application.Exit();
             }
         }
+
+        /// <summary>The running main window, for the static debug helpers.</summary>
+        static Main this_;
+        readonly List<DliItem> downloadedItems = new List<DliItem>();
+        readonly object itunesLock = new object();
+        M3U m3uPlaylist;
+
+        /// <summary>
+        /// Writes the line to the log when extra debug logs are switched on (EnableExtraDebugLogs
+        /// above 0); the level is the lowest setting that shows it.
+        /// </summary>
+        static void WriteExtraDebugLog(string text, int level = 0)
+        {
+            if (this_ != null && this_.GetProvider().get<int>(SettingKey.EnableExtraDebugLogs.ToString(), 0) > level)
+                Log.Debug(text);
+        }
+
+        static void WriteExtraDebugLog(DliItem item)
+        {
+            DliItemInfo info = item.UserData as DliItemInfo;
+            WriteExtraDebugLog(string.Format("{0} [{1}] {2} -> {3}", item.Title, item.State, item.Url,
+                info == null ? "" : info.OutputFileNameAfterConversion ?? info.OutputFileNameAfterDownloading));
+        }
     }
 }

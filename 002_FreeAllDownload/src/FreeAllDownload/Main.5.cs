@@ -42,7 +42,7 @@ namespace FreeAllDownload
           Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6542) + GetProvider().getBool(Defs.PN.CreateITunesPlaylist.ToString()));
 
           // Start queued conversions once all downloads are done
-          if (CreateDownloadHelper().IsFinished && EKVvAoaHTX())
+          if (CreateDownloadHelper().IsFinished && _CanStartConversion())
           {
             if (GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()) && EnsureMediaConverter().isQueuedTasks())
             {
@@ -119,7 +119,7 @@ namespace FreeAllDownload
             Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6622) + sleepResult);
 
             ShowShutdownWarning();
-            l0tH8oVob();
+            processingItems.Clear();
           }
 
           finishPending = false;
@@ -183,7 +183,7 @@ namespace FreeAllDownload
 
           // The item info is taken from the out parameter, which may be null when the call fails;
           // the null check further down relies on that.
-          if (DownloadTools.DownloadHelpers.v1hiza2qJ9(newItem, out itemInfo))
+          if (DownloadTools.DownloadHelpers.TryGetInfo(newItem, out itemInfo))
           {
             itemInfo.InfoDetectedSuccessfully = false;
 
@@ -206,9 +206,9 @@ namespace FreeAllDownload
 
                 if (dlgResult == DialogResult.Yes)
                 {
-                  YiMvOLn2ce(true);
+                  SetUseCookies(true);
                   Thread.Sleep(1500);
-                  cbjvfWbTJF(newItem.Url, true, false, false, false, false);
+                  ProcessUrls(newItem.Url, true, false, false, false, false);
                   RemoveItemById(itemId);
                   return;
                 }
@@ -218,9 +218,9 @@ namespace FreeAllDownload
             {
               if (!useCookies)
               {
-                YiMvOLn2ce(true);
+                SetUseCookies(true);
                 Thread.Sleep(1500);
-                cbjvfWbTJF(newItem.Url, true, false, false, false, false);
+                ProcessUrls(newItem.Url, true, false, false, false, false);
                 RemoveItemById(itemId);
                 return;
               }
@@ -231,10 +231,10 @@ namespace FreeAllDownload
               {
                 newItem.CaptchaDlgIsShown = true;
 
-                if (LvLD5A4sS())
+                if (ConfirmRetryDownload())
                 {
-                  JrCm2FClQVGXj89wsgW(pollTimer, newItem.Url);
-                  CYpANbgsS9KTmlrxZo(pollTimer);
+                  pollTimer.Tag = newItem.Url;
+                  pollTimer.Start();
                   RemoveItemById(itemId);
                   ShowWaitDialog();
                 }
@@ -245,11 +245,11 @@ namespace FreeAllDownload
               ShowProxyErrorDialog(103007u, newItem.Url);
             }
 
-            string errorMessage = (string)O4h7hHC1ggfRd4uwggj(itemInfo.LastError);
+            string errorMessage = (string)GetErrorText(itemInfo.LastError);
 
             if (String.IsNullOrEmpty(errorMessage))
             {
-              errorMessage = (string)BvoMiuCHhk8Ss7fASdb();
+              errorMessage = (string)GetDefaultErrorText();
             }
 
             // The item is removed before its URL is added again, so the list never holds the old
@@ -260,26 +260,26 @@ namespace FreeAllDownload
             {
               if (!useCookies)
               {
-                YiMvOLn2ce(true);
+                SetUseCookies(true);
                 Thread.Sleep(1500);
               }
 
               string url = newItem.Url;
 
               RemoveItem(newItem, false);
-              cbjvfWbTJF(url, false, true, false, false, false);
+              ProcessUrls(url, false, true, false, false, false);
             }
 
             itemInfo.LastErrorMessage = errorMessage;
           }
 
-          EFSvdgZnSJ(newItem);
+          UpdateItemView(newItem);
 
           // Reached even when no item info was found; the null check keeps the error report from
           // running without it.
           if (itemInfo != null)
           {
-            snSdJJ6RemQoEWB9aLw(newItem, itemInfo.LastError, BvoMiuCHhk8Ss7fASdb());
+            SetItemError(newItem, itemInfo.LastError, GetDefaultErrorText());
           }
 
           newItem.State = DliItem.ItemState.Failed;
@@ -326,13 +326,13 @@ namespace FreeAllDownload
 
             foreach (string Url in failedUrlsList)
             {
-              cbjvfWbTJF(Url, false, false, true, false, false);
+              ProcessUrls(Url, false, false, true, false, false);
             }
 
             m_bProxyIsChanged = false;
           }
 
-          Ty4TfXMGn();
+          UpdateControlStates();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -365,6 +365,28 @@ namespace FreeAllDownload
           // The dialog is shown with a limit of 30000, which reads as milliseconds, that is 30
           // seconds.
           waitForm.ShowModal(30000, new Point(left, top));
+        }
+
+        PleaseWaitForm waitForm;
+        /// <summary>Rounds of automatic re-download of failed items left (AutoRedownloadFailedVideos).</summary>
+        int retryCount = 3;
+
+        /// <summary>The finishing sound plays when sounds are switched on in the options.</summary>
+        private void PlayFinishSound(Functions.FinishSound sound)
+        {
+            if (GetProvider().getBool(Defs.PN.EnableSounds.ToString()))
+                System.Media.SystemSounds.Asterisk.Play();
+        }
+
+        /// <summary>
+        /// Asks whether to try the link again once the verification has been done in the browser;
+        /// true on OK.
+        /// </summary>
+        private bool ConfirmRetryDownload()
+        {
+            RestoreWindow();
+            return MessageBox.Show(this, AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser, Text,
+                MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK;
         }
     }
 }

@@ -308,7 +308,7 @@ namespace FreeAllDownload
       ret = AlnoZa.Utils.FileUtils.GetTempFileName(item.Title, dir3, StringTable.XGdfynyn9s(8520) + item.Title) + StringTable.XGdfynyn9s(8544);
       try
       {
-        HdSrXy6Pi6CicAeGRpp(item.Thumbnail, ret);
+        item.Thumbnail.Save(ret);
         return ret;
       }
       catch
@@ -328,7 +328,7 @@ namespace FreeAllDownload
       // Tag analysis runs under the shared lock, so only one item runs it at a time.
       if (GetProvider().getBool(Defs.PN.AutoCompleteTags.ToString()) == true)
       {
-        m_lock = w4dqQLyubI;
+        m_lock = tagAnalysisLock;
         Monitor.Enter(m_lock);
         try
         {
@@ -346,7 +346,7 @@ namespace FreeAllDownload
         // rethrown.
         if (string.IsNullOrWhiteSpace(item.OutFilePath) == false)
         {
-          hE3e5RnhH().Write(item.OutFilePath, inf);
+          GetTagFile().Write(item.OutFilePath, inf);
         }
       }
       catch (Exception ex)
@@ -354,5 +354,17 @@ namespace FreeAllDownload
         Log.Debug("save tags error " + ex);
       }
     }
+
+  /// <summary>Progress last logged for a download, by key (RecordFailureAttempt).</summary>
+  readonly System.Collections.Generic.Dictionary<ulong, int> attemptCounts = new System.Collections.Generic.Dictionary<ulong, int>();
+  /// <summary>Tag lookups run one at a time.</summary>
+  readonly object tagAnalysisLock = new object();
+  TagAdapter.TagFile tagFile;
+
+  /// <summary>Writes tags and cover pictures into media files.</summary>
+  private TagAdapter.TagFile GetTagFile()
+  {
+    return tagFile ?? (tagFile = new TagAdapter.TagFile());
+  }
   }
 }

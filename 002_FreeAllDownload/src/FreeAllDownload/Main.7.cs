@@ -362,7 +362,7 @@ namespace FreeAllDownload
                 return false;
             }
 
-            if( false == DownloadHelpers.GetStateInformation( item, out info ) )
+            if( false == DownloadHelpers.TryGetInfo( item, out info ) )
             {
                 return false;
             }
@@ -404,8 +404,8 @@ namespace FreeAllDownload
             double estimatedSize = new double();
             foreach ( DliItem item in downloadView.Items )
             {
-                // An item counts if its checkbox is checked or it is contained in NFAqNSEAO7.
-                if ( false == item.CheckBoxChecked && false == NFAqNSEAO7.Contains( item ) )
+                // An item counts if its checkbox is checked or it is contained in processingItems.
+                if ( false == item.CheckBoxChecked && false == processingItems.Contains( item ) )
                     continue;
 
                 info = item.UserData as DliItemInfo;

@@ -31,9 +31,9 @@ namespace FreeAllDownload
 
                 foreach (DliItem dli in downloadView.Items)
                 {
-                    // Items that are neither running nor in NFAqNSEAO7 add nothing. Those in the
+                    // Items that are neither running nor in processingItems add nothing. Those in the
                     // set that are no longer running count as 100%.
-                    if (!dli.IsInProgress && !NFAqNSEAO7.Contains(dli))
+                    if (!dli.IsInProgress && !processingItems.Contains(dli))
                     {
                         continue;
                     }
@@ -103,7 +103,7 @@ namespace FreeAllDownload
             var errorDescription = (item.UserData as DliItemInfo).LastError;
             // A null or empty error falls back to the localized default message.
             item.SetNonSelectable(errorDescription,
-                error.IsNullOrEmpty()
+                string.IsNullOrEmpty(error)
                     ? ResourcesManager.GetString("csDefaultError")
                     : error);
             item.State = DliItem.ItemState.Failed;
@@ -216,9 +216,9 @@ namespace FreeAllDownload
         private void HandleBlackLinkNavigation()
         {
             // Restarting the timer here begins its interval again from zero.
-            ShowBannerTimer.Stop();
+            bannerTimer.Stop();
             UpdateBannerLayout(true, false);
-            ShowBannerTimer.Start();
+            bannerTimer.Start();
         }
 
         private void OnBannerPageLoaded(string inPage)
@@ -292,7 +292,7 @@ namespace FreeAllDownload
                 return;
             }
 
-            ShowBannerTimer.Stop();
+            bannerTimer.Stop();
             downloadView.Height += webBanner.Height;
             LayoutStartupControls();
         }
@@ -331,7 +331,7 @@ namespace FreeAllDownload
             webBanner.Parent = this;
             webBanner.Visible = true;
             webBanner.showBanner(lnk, delayInMs, 0);
-            ShowBannerTimer.Start();
+            bannerTimer.Start();
             LayoutStartupControls();
         }
       
@@ -378,5 +378,12 @@ namespace FreeAllDownload
             return directory;
         }
         #endregion
+
+        /// <summary>Date and time shown in the status of a downloaded item.</summary>
+        const string kUserDataDateFormat = "yyyy-MM-dd HH:mm";
+        static readonly string kShowVideoconverterBannerLinkText = AlnoZa.Resources.CommonData.BuyJustFor_template;
+        const string SUBSCRIPTION_PRICE = "$19";
+        /// <summary>The page the banner is meant to show; another loaded page is reported as an ads error.</summary>
+        string ExpectedPageUrl;
     }
 }

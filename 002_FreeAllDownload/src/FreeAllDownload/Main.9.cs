@@ -72,8 +72,8 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]
         private DialogResult ShowMessage(string InstructionText)
         {
-            string text = Resources.strNoURLs;
-            return MessageBoxEx.Show(this, text, Resources.cption_NoURL_pasted, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+            string text = AlnoZa.Properties.Resources.strNoURLs;
+            return MessageBoxEx.Show(this, text, AlnoZa.Properties.Resources.cption_NoURL_pasted, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -198,7 +198,7 @@ namespace FreeAllDownload
                                 Log.Error(String.Format("AddJob error code: {0}", addJobReturnValue));
                                 info.LastError = (uint)addJobReturnValue;
                                 info.DownloadSpeed = 0;
-                                ApplyHelperSettings(item, info.LastError, GetDownloadingErrorMessage());
+                                SetItemError(item, info.LastError, GetDownloadingErrorMessage());
                                 item.State = DownloadListItem.ItemState.Failed;
                                 downloadView.Refresh(true);
                                 UpdateEmptyState();
@@ -250,7 +250,7 @@ namespace FreeAllDownload
 
                             if ((normalizeReturnCode == -7) && AlnoZa.Utils.Regedit.ReadInt(false, Programs.GetRegKey(Programs.ID.FreeStudio), Defs.CommonPN.UseCookies.ToString(), 1) == 0)
                             {
-                                var result = MessageBox.Show(String.Format("{0}\n\n{1}", Resources.cptn_cookiesIsFound, Resources.strRetryDownload), GetInformationText(), MessageBoxButtons.YesNo, MessageBoxIcon.Information);
+                                var result = MessageBox.Show(String.Format("{0}\n\n{1}", AlnoZa.Properties.Resources.cptn_cookiesIsFound, AlnoZa.Properties.Resources.strRetryDownload), GetInformationText(), MessageBoxButtons.YesNo, MessageBoxIcon.Information);
                                 if (result == DialogResult.Yes)
                                 {
                                     SetUseCookies(true);
@@ -280,14 +280,14 @@ namespace FreeAllDownload
                             info.LastError = 1000;
                             if (string.IsNullOrEmpty((info.LastErrorMessage)))
                             {
-                                var text = (String)GetHelperValue((uint)info.LastError);
+                                var text = (String)GetErrorText((uint)info.LastError);
                                 if (string.IsNullOrEmpty(text))
                                 {
                                     text = GetNoVideoToDownloadMessage();
                                 }
                                 info.LastErrorMessage = text;
                             }
-                            ApplyHelperSettings(item, info.LastError, GetUrlNotSupportedMessage());
+                            SetItemError(item, info.LastError, GetUrlNotSupportedMessage());
                             item.State = DownloadListItem.ItemState.Failed;
                         }
                         else
@@ -357,7 +357,7 @@ namespace FreeAllDownload
                         if (Log != null)
                         {
                             UpdateEmptyState();
-                            cleanUpLogState();
+                            RefreshOpeningItemsState();
                         }
                         else
                         {
@@ -407,7 +407,7 @@ namespace FreeAllDownload
         {
             // Uses the text after the last '/'. With no '/', LastIndexOf gives -1, so the whole
             // URL is used; "a/b/c.mp4" yields "c.mp4".
-            return $"{Resources.cptn_adult_upload} {Resources.cptn_adult_website}: {url.Substring(url.LastIndexOf('/') + 1)}";
+            return $"{AlnoZa.Properties.Resources.cptn_adult_upload} {AlnoZa.Properties.Resources.cptn_adult_website}: {url.Substring(url.LastIndexOf('/') + 1)}";
         }
 
         /// <summary>
@@ -461,6 +461,51 @@ namespace FreeAllDownload
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Links longer than the helper's 4000-character buffer (lists of many video ids) cannot be
+        /// taken.
+        /// </summary>
+        private bool IsHelperValid(string url)
+        {
+            return url.Length < 4000;
+        }
+
+        /// <summary>The item fails with the error code; its row shows the message.</summary>
+        private void SetItemError(DliItem item, uint error, string message)
+        {
+            item.SetError(error, message);
+        }
+
+        private static string GetInformationText()
+        {
+            return AlnoZa.Resources.CommonData.Information;
+        }
+
+        private static string GetTooManyVideosMessage()
+        {
+            return AlnoZa.YouTubeResources.Strings.TooManyVideos;
+        }
+
+        private static string GetChooseSpecificVideosMessage()
+        {
+            return AlnoZa.YouTubeResources.Strings.ChooseSpecificVideos;
+        }
+
+        private static string GetDownloadingErrorMessage()
+        {
+            return AlnoZa.YouTubeResources.Strings.DownloadingError;
+        }
+
+        private static string GetUrlNotSupportedMessage()
+        {
+            return AlnoZa.YouTubeResources.Strings.URLNotSupported;
+        }
+
+        private static string GetNoVideoToDownloadMessage()
+        {
+            return AlnoZa.YouTubeResources.Strings.NoVideoToDownload;
         }
     }
 }

@@ -263,13 +263,13 @@ namespace FreeAllDownload
             // 
             this.sharedCommandItem.Name = DebugMessages.StringTable.GetString(31334);
             resources.ApplyResources(this.sharedCommandItem, DebugMessages.StringTable.GetString(31360));
-            this.sharedCommandItem.Click += new System.EventHandler(this.OnSharedCommandClick);
+            this.sharedCommandItem.Click += new System.EventHandler(this.OnStartClicked);
             // 
             // sharedCommandItem2
             // 
             this.sharedCommandItem2.Name = DebugMessages.StringTable.GetString(31386);
             resources.ApplyResources(this.sharedCommandItem2, DebugMessages.StringTable.GetString(31414));
-            this.sharedCommandItem2.Click += new System.EventHandler(this.OnSharedCommandClick2);
+            this.sharedCommandItem2.Click += new System.EventHandler(this.OnStopClicked);
             // 
             // itemSeparator2
             // 
@@ -764,13 +764,13 @@ namespace FreeAllDownload
             // 
             this.sharedCommandMenuItem.Name = DebugMessages.StringTable.GetString(35988);
             resources.ApplyResources(this.sharedCommandMenuItem, DebugMessages.StringTable.GetString(36016));
-            this.sharedCommandMenuItem.Click += new System.EventHandler(this.OnSharedCommandClick);
+            this.sharedCommandMenuItem.Click += new System.EventHandler(this.OnStartClicked);
             // 
             // sharedCommandMenuItem2
             // 
             this.sharedCommandMenuItem2.Name = "wPuoP9vYGd";
             resources.ApplyResources(this.sharedCommandMenuItem2, "wPuoP9vYGd");
-            this.sharedCommandMenuItem2.Click += new System.EventHandler(this.OnSharedCommandClick2);
+            this.sharedCommandMenuItem2.Click += new System.EventHandler(this.OnStopClicked);
             // 
             // actionsSeparator2
             // 
@@ -885,7 +885,7 @@ namespace FreeAllDownload
             // 
             this.extraSiteMenuItem.Name = "aRrrjKVPTR";
             resources.ApplyResources(this.extraSiteMenuItem, "aRrrjKVPTR");
-            this.extraSiteMenuItem.Click += new System.EventHandler(this.OnExtraSiteMenuItemClick);
+            this.extraSiteMenuItem.Click += new System.EventHandler(this.NavigateMenuEntry27);
             // 
             // siteMenuItem28
             // 
@@ -1120,8 +1120,8 @@ namespace FreeAllDownload
             // skipDownloadingMenuItem
             // 
             this.skipDownloadingMenuItem.CheckOnClick = true;
-            this.skipDownloadingMenuItem.Name = "OngrPZsTm5";
-            resources.ApplyResources(this.skipDownloadingMenuItem, "OngrPZsTm5");
+            this.skipDownloadingMenuItem.Name = "skipDownloadingMenuItem";
+            resources.ApplyResources(this.skipDownloadingMenuItem, "skipDownloadingMenuItem");
             this.skipDownloadingMenuItem.Click += new System.EventHandler(this.SaveSkipDownloadingSetting);
             // 
             // fullDetectionMenuItem
@@ -1457,5 +1457,175 @@ namespace FreeAllDownload
         }
 
         #endregion
+
+        private System.ComponentModel.Container components;
+        private System.Windows.Forms.ContextMenuStrip itemContextMenu;
+        private System.Windows.Forms.ToolStripMenuItem addPresetItem;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem openFolderItem;
+        private System.Windows.Forms.ToolStripMenuItem retryItem;
+        private System.Windows.Forms.ToolStripMenuItem sharedCommandItem;
+        private System.Windows.Forms.ToolStripMenuItem sharedCommandItem2;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem removeItem;
+        private System.Windows.Forms.ToolStripMenuItem stopItem;
+        private System.Windows.Forms.ToolStripMenuItem deletePresetItem;
+        private System.Windows.Forms.ToolStripMenuItem moveUpItem;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem moveSelectedUpItem;
+        private System.Windows.Forms.ToolStripMenuItem moveSelectedDownItem;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem editPresetItem;
+        private System.Windows.Forms.ToolStripMenuItem playItem;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator5;
+        private System.Windows.Forms.ToolStripMenuItem startItem;
+        private System.Windows.Forms.ToolStripMenuItem presetsMenu;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator6;
+        private System.Windows.Forms.ToolStripMenuItem editTagsItem;
+        private System.Windows.Forms.ToolStripMenuItem openOutputItem;
+        private System.Windows.Forms.ToolStripMenuItem formatsMenu;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator7;
+        private System.Windows.Forms.ToolStripMenuItem noOpItem;
+        private System.Windows.Forms.ToolStripMenuItem contextCommandItem;
+        private System.Windows.Forms.ToolStripSeparator itemSeparator8;
+        private System.Windows.Forms.ToolStripMenuItem copyUrlItem;
+        private System.Windows.Forms.ToolStripMenuItem refreshItem;
+        private System.Windows.Forms.ToolStripMenuItem reloadItem;
+        private System.Windows.Forms.ToolStripMenuItem startAllItem;
+        private System.Windows.Forms.ToolStripMenuItem spareMenuItem;
+        private System.Windows.Forms.SaveFileDialog saveFileDialog;
+        private System.Windows.Forms.OpenFileDialog openFileDialog;
+        private System.Windows.Forms.ToolTip theToolTip;
+        private System.Windows.Forms.ContextMenuStrip contextMenu;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn1;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn2;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn3;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn4;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn5;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn6;
+        private System.Windows.Forms.DataGridViewTextBoxColumn gridColumn7;
+        private System.Windows.Forms.Timer pollTimer;
+        private System.Windows.Forms.Timer historyTimer;
+        private System.Windows.Forms.Timer refreshTimer2;
+        private AlnoZa.Controls.IconButton statsIconButton;
+        private AlnoZa.Controls.IconButton folderIconButton;
+        private AlnoZa.Controls.IconButton infoIconButton;
+        private System.Windows.Forms.Panel contentPanel2;
+        private System.Windows.Forms.LinkLabel accountLinkLabel;
+        private System.Windows.Forms.LinkLabel infoLinkLabel;
+        private System.Windows.Forms.Label siteLabel;
+        private AlnoZa.Controls.IconButton actionButton2;
+        private System.Windows.Forms.Label statusLabel;
+        private System.Windows.Forms.Label hintLabel;
+        private System.Windows.Forms.LinkLabel companyLink;
+        private System.Windows.Forms.Button cancelButton;
+        private System.Windows.Forms.MenuStrip mainMenu;
+        private System.Windows.Forms.ToolStripMenuItem fileMenu;
+        private System.Windows.Forms.ToolStripMenuItem openOutputFolderMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem feedbackMenuItem;
+        private System.Windows.Forms.ToolStripSeparator fileSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem openFolderMenuItem;
+        private System.Windows.Forms.ToolStripSeparator fileSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem importListMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem clearAllMenuItem;
+        private System.Windows.Forms.ToolStripSeparator fileSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem activationMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem activateMenuItem;
+        private System.Windows.Forms.ToolStripSeparator fileSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem resetMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem actionsMenu;
+        private System.Windows.Forms.ToolStripMenuItem startMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem stopMenuItem;
+        private System.Windows.Forms.ToolStripSeparator actionsSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem sharedCommandMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sharedCommandMenuItem2;
+        private System.Windows.Forms.ToolStripSeparator actionsSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem removeSelectedMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem selectAllMenuItem;
+        private System.Windows.Forms.ToolStripSeparator actionsSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem moveUpMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem moveDownMenuItem;
+        private System.Windows.Forms.ToolStripSeparator actionsSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem extraActionsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editTagsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem convertMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sitesMenu;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem24;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem25;
+        private System.Windows.Forms.ToolStripMenuItem extraSiteMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem28;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem29;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem26;
+        private System.Windows.Forms.ToolStripSeparator sitesSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem01;
+        private System.Windows.Forms.ToolStripMenuItem weeklyTopMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem billboardTopMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem03;
+        private System.Windows.Forms.ToolStripSeparator sitesSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem05;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem04;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem06;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem08;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem07;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem09;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem10;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem11;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem12;
+        private System.Windows.Forms.ToolStripSeparator sitesSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem14;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem13;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem15;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem16;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem17;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem19;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem20;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem21;
+        private System.Windows.Forms.ToolStripMenuItem siteMenuItem22;
+        private System.Windows.Forms.ToolStripSeparator menuSeparator;
+        private System.Windows.Forms.ToolStripMenuItem emptyMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem optionsMenu;
+        private System.Windows.Forms.ToolStripMenuItem settingsMenuItem;
+        private System.Windows.Forms.ToolStripSeparator optionsSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem autoDownloadMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem skipDownloadingMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem fullDetectionMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem downloadSubtitlesMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem shutDownMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem outputFolderMenuItem;
+        private System.Windows.Forms.ToolStripSeparator optionsSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem languageMenu;
+        private System.Windows.Forms.ToolStripMenuItem helpMenu;
+        private System.Windows.Forms.ToolStripMenuItem troubleshooterMenuItem;
+        private System.Windows.Forms.ToolStripSeparator helpSeparator1;
+        private System.Windows.Forms.ToolStripMenuItem guideMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem companyPageMenuItem;
+        private System.Windows.Forms.ToolStripSeparator helpSeparator2;
+        private System.Windows.Forms.ToolStripMenuItem homePageMenuItem;
+        private System.Windows.Forms.ToolStripSeparator helpSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem statisticsMenuItem;
+        private System.Windows.Forms.ToolStripSeparator helpSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem checkUpdatesMenuItem;
+        private System.Windows.Forms.ToolStripSeparator helpSeparator5;
+        private System.Windows.Forms.ToolStripMenuItem supportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem reportLogMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sysReportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem helpNavigateMenuItem;
+        private System.Windows.Forms.ComboBox presetComboBox;
+        private System.Windows.Forms.Button actionButton;
+        private System.Windows.Forms.Button actionButton3;
+        private AlnoZa.Controls.Dl2View downloadView;
+        private System.Windows.Forms.Timer bannerTimer;
+        private System.Windows.Forms.NotifyIcon TrayIcon;
+        private System.Windows.Forms.ContextMenuStrip trayContextMenu;
+        private System.Windows.Forms.ToolStripMenuItem trayMenuItem;
+        private System.Windows.Forms.Panel contentPanel;
+        private System.Windows.Forms.ContextMenuStrip bannerContextMenu;
+        private System.Windows.Forms.ToolStripMenuItem bannerMenuItem;
+        private System.Windows.Forms.LinkLabel helpLinkLabel;
+        private System.Windows.Forms.PictureBox logoBox;
+        private System.Windows.Forms.Label productLabel;
+        private AlnoZa.Controls.AdvancedProgressBar downloadProgressBar;
+        private System.Windows.Forms.Label updateStatusLabel;
+        private System.Windows.Forms.Timer retryTimer;
     }
 }

@@ -205,7 +205,7 @@ namespace FreeAllDownload
 
                     NotifyItemCompleted(downloadSubItem);
 
-                    ProcessDownloadedItem(downloadSubItem);
+                    ApplyArtworkToConversion(downloadSubItem);
 
                     m_bShowOfferScreen = true;
 
@@ -283,7 +283,7 @@ namespace FreeAllDownload
 
                     NotifyItemCompleted(downloadItem);
 
-                    ProcessDownloadedItem(downloadItem);
+                    ApplyArtworkToConversion(downloadItem);
 
                     UpdateItemView(downloadItem);
                 }
@@ -416,6 +416,27 @@ namespace FreeAllDownload
             }
 
             return webProxy;
+        }
+
+        MediaConverter mediaConverter;
+        VideoDownloadHelper secondaryDownloader;
+        /// <summary>Items downloaded or converted in this run.</summary>
+        int processedCount;
+        /// <summary>Set when an item completes: the offer screen may be shown afterwards.</summary>
+        bool m_bShowOfferScreen;
+        /// <summary>Length in seconds above which a downloaded item counts as long in the statistics.</summary>
+        const int MaxItemDuration = 3600;
+
+        /// <summary>The selected preset needs the download converted.</summary>
+        bool NeedsConversion()
+        {
+            return IsConversionNeeded();
+        }
+
+        /// <summary>A finished item or playlist entry shows a full bar.</summary>
+        void NotifyItemCompleted(DliItem item)
+        {
+            item.Progress = 100f;
         }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
+using DownloadQueueStore;
 using AlnoZa.Utils;
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
@@ -237,5 +240,95 @@ namespace FreeAllDownload
         }
 
         #endregion Properties
+
+        #region Construction
+
+        /// <summary>Date format of file names when the settings hold none.</summary>
+        public const string DEFAULT_DATE_FORMAT = "yyyy-MM-dd";
+        const int DEFAULT_MAX_TITLE_SIZE = 100;
+        const int DEFAULT_MAX_VIDEO_COUNT_FOR_PLAYLIST = 200;
+        const int DEFAULT_NR_OF_CONNECTIONS = 4;
+        public const int DEFAULT_NR_OF_CONNECTIONS_THROUGH_PROXY = 2;
+        public const int DEFAULT_NR_OF_CONNECTIONS_WITH_ACCELERATION = 8;
+        public const int MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION = 16;
+
+        int slotsForInfoDownload;
+        int slotsForConversion;
+        int DefaultSlotsForContentDownload;
+        int DefaultConnections;
+        DetectionMode detectionMode;
+
+        /// <summary>
+        /// Set at the end of construction; preset changes made while the window is built are stored,
+        /// later ones go through their own handlers.
+        /// </summary>
+        bool IsInitialized;
+
+        /// <summary>
+        /// Builds the window and runs the set-up routines: the bundled settings are read before the
+        /// defaults that use them are registered.
+        /// </summary>
+        public Main()
+        {
+            InitializeComponent();
+            this_ = this;
+            selectionState = new PlaylistStore(downloadView.Items, FileUtils.GetBrareniaPath(FileUtils.BrareniaFolderType.AppData));
+            // Settings stored by an earlier run hold the last preset index; a first run has none.
+            m_bRunningFirstTimeAfterInstallation = !GetProvider().containsKey(Defs.PN.LastPresetIndex.ToString());
+            layoutSettings = new DpiLayoutAdjuster(this);
+            LoadSettings();
+            WriteDefaultSettings();
+            InitializeMainWindow();
+            InitializeActionCombo();
+            InitializeBanner();
+            BuildDownloadMenu();
+            BuildOptionsMenu();
+            InitializeStatManager();
+            FormClosing += OnMainFormClosing;
+            IsInitialized = true;
+        }
+
+        Size GetDefaultFormSize()
+        {
+            return Size;
+        }
+
+        /// <summary>
+        /// With MinimizeToTray the close box only hides the window (Exit clears the flag first);
+        /// otherwise the list and settings are saved once on the way out.
+        /// </summary>
+        void OnMainFormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (MinimizeToTray && e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+                return;
+            }
+            if (!shutdownStarted)
+                ShutdownDownloads();
+        }
+
+        /// <summary>
+        /// A second copy of the program sends its command line (the arguments joined by the
+        /// launcher's separator, the executable path first) in a WM_COPYDATA message; its links are
+        /// added to the list.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WinApi.WM_COPYDATA)
+            {
+                WinApi.COPYDATASTRUCT cds = (WinApi.COPYDATASTRUCT)m.GetLParam(typeof(WinApi.COPYDATASTRUCT));
+                if (cds.dwData == (IntPtr)100 && cds.lpData != null)
+                {
+                    string[] args = cds.lpData.Split(new[] { DebugMessages.StringTable.GetString(47880) }, StringSplitOptions.RemoveEmptyEntries);
+                    if (args.Length > 1)
+                        ProcessUrls(string.Join(Environment.NewLine, args, 1, args.Length - 1), true, false, true, false, false);
+                }
+            }
+            base.WndProc(ref m);
+        }
+
+        #endregion Construction
     }
 }

@@ -36,7 +36,7 @@ namespace FreeAllDownload
             DliItemInfo itemInfo = null;
             // Without item info, itemInfo stays null, and the LastError checks further down would
             // throw.
-            if (DownloadHelpers.GetInfo(item, out itemInfo))
+            if (DownloadHelpers.TryGetInfo(item, out itemInfo))
             {
                 sErrorMsg = itemInfo.LastErrorMessage;
                 nErrorCode = itemInfo.LastError;
@@ -172,7 +172,7 @@ namespace FreeAllDownload
             // dialog returns OK.
             if (itemInfo.LastError == 2005 || (itemInfo.LastError == 10003 && result == DialogResult.OK))
             {
-                GetOptionsForm().SetNecessaryTab(OptionsForm.TabType.Output);
+                GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Output);
                 ApplySettings(this, null);
             }
         }

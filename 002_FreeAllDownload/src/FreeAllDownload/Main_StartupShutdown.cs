@@ -188,7 +188,18 @@ namespace FreeAllDownload
             // Processing finishes only after every item has completed, whether or not it
             // succeeded.
             if (AllItemsFinished())
-                FinishProcessing();
+                HandleFullComplete();
+        }
+
+        /// <summary>The message the settings hold for an error code; empty when there is none.</summary>
+        private string GetErrorText(uint error)
+        {
+            return GetProvider().GetLastErrorMessage(error);
+        }
+
+        private static string GetDefaultErrorText()
+        {
+            return AlnoZa.YouTubeResources.Strings.DownloadingError;
         }
     }
 }

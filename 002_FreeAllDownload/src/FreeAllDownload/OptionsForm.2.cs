@@ -2,22 +2,16 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using AlnoZa;
-using AlnoZa.Net;
 using AlnoZa.AppFxApi;
-using AlnoZa.AppFxApi.Defs;
+using static AlnoZa.AppFxApi.Defs;
 using AlnoZa.YouTubeResources;
 using AlnoZa.RockIdHelper;
 using AlnoZa.DialogForms;
 using AlnoZa.SubscriptionMgr2;
 using TagAdapter;
-using ErrorReport;
 using AlnoZa.TroubleShooter;
 using AlnoZa.Utils;
-using YouTubeDownloader;
 using AlnoZa.Resources;
-using AlnoZa.VideoFileToIPOD_EXTERN;
-using AlnoZa.Controls.Tasks;
-using AlnoZa.Common;
 
 namespace FreeAllDownload
 {
@@ -100,7 +94,7 @@ namespace FreeAllDownload
             {
                 // The first format argument is empty when the transcoder is available and a suffix
                 // otherwise, so the available and unavailable cases load different images.
-                GpuStatusPictureBox.Image = new Bitmap(typeof(CommonData).Assembly.GetManifestResourceStream(
+                GpuStatusPictureBox.Image = ImageOrBlank(typeof(CommonData).Assembly.GetManifestResourceStream(
                     string.Format(filengame,
                         (eTranscoderAvailability == default(SystemHelper.ETranscoderAvailability)) ? "" : DebugMessages.StringTable.XGdfynyn9s(49856),
                         DebugMessages.StringTable.XGdfynyn9s(49870))));
@@ -130,10 +124,18 @@ namespace FreeAllDownload
         private void ShowTranscoderIcon(bool bEnabled)
         {
             TranscoderIconBox.SizeMode = PictureBoxSizeMode.AutoSize;
-            TranscoderIconBox.Image = new Bitmap(typeof(CommonData).Assembly.GetManifestResourceStream(
+            TranscoderIconBox.Image = ImageOrBlank(typeof(CommonData).Assembly.GetManifestResourceStream(
                 string.Format(DebugMessages.StringTable.XGdfynyn9s(49932),
                     bEnabled ? "" : DebugMessages.StringTable.XGdfynyn9s(50044),
                     DebugMessages.StringTable.XGdfynyn9s(50058))));
+        }
+
+        /// <summary>
+        /// The bundled art is not shipped; a missing image stream gives a blank placeholder.
+        /// </summary>
+        private static Image ImageOrBlank(System.IO.Stream stream)
+        {
+            return stream == null ? new Bitmap(16, 16) : new Bitmap(stream);
         }
      }
 }

@@ -7,7 +7,6 @@ using AlnoZa.DialogForms;
 using AlnoZa.Utils;
 using AlnoZa.Presets;
 using AlnoZa.SubscriptionMgr2;
-using AlnoZa.VideoFileToIPOD_EXTERN;
 using DebugMessages;
 using AlnoZa.dlhpr_extern;
 
@@ -122,7 +121,7 @@ namespace FreeAllDownload
 
         private void OnRefreshRequested(object sender, EventArgs e)
         {
-            FfbCHAwbc7();
+            UpdateProxyControls();
         }
 
         private void OnAboutGpuClick(object sender, EventArgs e)
@@ -141,7 +140,7 @@ namespace FreeAllDownload
         {
             // LinkData must hold a LinkType; the cast throws for any other value.
             LinkType linkType = (LinkType)(e.Link.LinkData);
-            if (linkType == LinkType.DownloadFromOurStore)
+            if (linkType == LinkType.BuySubscription)
             {
                 if (NetUtils.OpenStoreUrl() != 0)
                 {
@@ -176,7 +175,7 @@ namespace FreeAllDownload
                 folderBrowserDialog.SelectedPath = outputFolderTextBox.Text;
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
-                pTYCgQLcNo(folderBrowserDialog.SelectedPath);
+                outputFolderTextBox.Text = folderBrowserDialog.SelectedPath;
             }
         }
 
@@ -207,7 +206,7 @@ namespace FreeAllDownload
                 presetListView.Items[index - 1].EnsureVisible();
             }
             presetListView.EndUpdate();
-            d7kCOl94BE(sender, e);
+            OnPresetSettingChanged(sender, e);
         }
 
         private void OnMovePresetClick(object sender, EventArgs e)
@@ -237,7 +236,7 @@ namespace FreeAllDownload
                 presetListView.Items[index + 1].EnsureVisible();
             }
             presetListView.EndUpdate();
-            d7kCOl94BE(sender, e);
+            OnPresetSettingChanged(sender, e);
         }
 
         private void UpdateFormatSupport(object sender, EventArgs e)
@@ -267,7 +266,163 @@ namespace FreeAllDownload
                     break;
             }
 
-            formatEnabledCheckBox.Text = fwDFe0pMrkZS8RhAvsZ(qjJwVrUa66vngbvNN4N(), ext);
+            formatEnabledCheckBox.Text = string.Format((string)GetPreferVideoFormatText(), ext);
+        }
+
+        /// <summary>
+        /// Host, port and login are typed in only for a manual proxy; the connection count through
+        /// a proxy applies whenever one is used.
+        /// </summary>
+        private void UpdateProxyControls()
+        {
+            bool manual = proxyTypeComboBox.SelectedIndex == (int)NetUtils.ProxyConfiguration.ManualProxy;
+            foreach (Control control in new Control[] { proxyHostTextBox, proxyPortTextBox, proxyUserTextBox, proxyPasswordTextBox,
+                proxyHostLabel, proxyPortLabel, proxyUserLabel, proxyPasswordLabel })
+                control.Enabled = manual;
+            AccelerationConnectionsUpDown.Enabled = proxyConnectionsLabel.Enabled = proxyTypeComboBox.SelectedIndex > 0;
+        }
+
+        /// <summary>Checks the connection through the troubleshooter; a proxy it changes shows up here.</summary>
+        private void OnProxyButtonClick(object sender, EventArgs e)
+        {
+            AlnoZa.Troubleshooter.Troubleshooter troubleshooter = new AlnoZa.Troubleshooter.Troubleshooter(provider, logWriter);
+            troubleshooter.OnProxyChanged += new AlnoZa.AppFxApi.VoidDelegate(LoadProxyControls);
+            troubleshooter.ShowModal(this);
+        }
+
+        /// <summary>Through a proxy no more connections are used than in all.</summary>
+        private void OnConnectionsChanged(object sender, EventArgs e)
+        {
+            if (AccelerationConnectionsUpDown.Value > ConnectionsUpDown.Value)
+                AccelerationConnectionsUpDown.Value = ConnectionsUpDown.Value;
+        }
+
+        /// <summary>The chosen entry is also shown as the list's tip, where a narrow list cuts it.</summary>
+        private void OnUpdateCheckChanged(object sender, EventArgs e)
+        {
+            toolTip.SetToolTip(updateCheckComboBox, updateCheckComboBox.Text);
+        }
+
+        private void OnOutputComboBoxChanged(object sender, EventArgs e)
+        {
+            toolTip.SetToolTip(outputComboBox, outputComboBox.Text);
+        }
+
+        /// <summary>The title length applies only while titles are limited.</summary>
+        private void OnOutputCheckBox4Changed(object sender, EventArgs e)
+        {
+            outputUpDown.Enabled = outputCheckBox4.Checked;
+        }
+
+        /// <summary>The conversion priority applies only while files are converted after the download.</summary>
+        private void OnOutputCheckBox6Changed(object sender, EventArgs e)
+        {
+            outputComboBox.Enabled = outputCheckBox6.Checked;
+        }
+
+        /// <summary>The question about files iTunes cannot take applies only while an iTunes playlist is made.</summary>
+        private void OnOutputCheckBox8Changed(object sender, EventArgs e)
+        {
+            outputCheckBox9.Enabled = outputCheckBox8.Enabled && outputCheckBox8.Checked;
+        }
+
+        private void OnPresetSelected(object sender, EventArgs e)
+        {
+            UpdateNamePreview();
+        }
+
+        private void OnPresetItemChecked(object sender, ItemCheckedEventArgs e)
+        {
+            UpdateNamePreview();
+        }
+
+        private void OnPresetSettingChanged(object sender, EventArgs e)
+        {
+            UpdateNamePreview();
+        }
+
+        /// <summary>Shows a file name made the way the naming settings on this tab make it.</summary>
+        private void UpdateNamePreview()
+        {
+            System.Collections.Generic.List<string> parts = new System.Collections.Generic.List<string>();
+            if (presetTextBox1.Text.Length > 0)
+                parts.Add(presetTextBox1.Text);
+            foreach (ListViewItem row in presetListView.Items)
+            {
+                if (!row.Checked || !(row.Tag is NamePart))
+                    continue;
+                switch ((NamePart)row.Tag)
+                {
+                    case NamePart.Numbering:
+                        parts.Add("001");
+                        break;
+                    case NamePart.DownloadDate:
+                    case NamePart.UploadDate:
+                        parts.Add(DateTime.Now.ToString(presetComboBox2.Text.Length > 0 ? presetComboBox2.Text : Main.DEFAULT_DATE_FORMAT));
+                        break;
+                    default:
+                        parts.Add(row.Text);
+                        break;
+                }
+            }
+            if (presetTextBox2.Text.Length > 0)
+                parts.Add(presetTextBox2.Text);
+            presetLabel7.Text = string.Join(GetSeparatorChar(presetComboBox.SelectedIndex), parts);
+        }
+
+        private void OpenPage(string url)
+        {
+            if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
+                LNons2SQXa.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
+        }
+
+        private void OnFooterLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            OpenPage(DvsUrls.SupportUrl);
+        }
+
+        private void OnLinkIconButtonClick(object sender, EventArgs e)
+        {
+            OpenPage(DvsUrls.CompanyRootUrl + DvsUrls.GuidesUrlPart);
+        }
+
+        private void OnProxyHelpLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            OpenPage(DvsUrls.CompanyRootUrl + DvsUrls.FaqErrDldPart);
+        }
+
+        /// <summary>Shown when encoding cannot be accelerated: the page about the GPU says why.</summary>
+        private void OnHelpLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            OnAboutGpuClick(sender, e);
+        }
+
+        /// <summary>Opens the folder that holds the program's log.</summary>
+        private void OnAdvancedButton2Click(object sender, EventArgs e)
+        {
+            try
+            {
+                FileUtils.OpenDirectory(FileUtils.GetDvsPath(FileUtils.DvsFolderType.CommonBin, "logs"));
+            }
+            catch (Exception ex)
+            {
+                LNons2SQXa.Error(ex.Message);
+            }
+        }
+
+        /// <summary>Starts the report tool, which sends the log and the system's details.</summary>
+        private void OnAdvancedButton3Click(object sender, EventArgs e)
+        {
+            Functions.RunLogReport();
+        }
+
+        /// <summary>Turns every question the user switched off ("don't ask again") on again; OK stores it.</summary>
+        private void OnAdvancedButton4Click(object sender, EventArgs e)
+        {
+            advancedCheckBox1.Checked = advancedCheckBox2.Checked = generalCheckBox11.Checked = true;
+            if (outputCheckBox9.Enabled)
+                outputCheckBox9.Checked = true;
+            restorePrompts = true;
         }
     }
 }

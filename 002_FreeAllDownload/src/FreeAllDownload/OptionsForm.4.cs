@@ -1022,5 +1022,41 @@ namespace FreeAllDownload
             this.ResumeLayout(false);
             this.PerformLayout();
         }
+
+        private IContainer components;
+        private ToolTip toolTip;
+        private ContextMenuStrip browseMenuStrip;
+        private ToolStripMenuItem resetOutputFolderMenuItem;
+        private FolderBrowserDialog folderBrowserDialog;
+        private TabControl optionsTabControl;
+        private TabPage activationTabPage, generalTabPage, outputTabPage, presetsTabPage, behaviorTabPage, advancedTabPage, proxyTabPage, cookiesTabPage;
+        private Panel accelerationPanel;
+        private Button okButton, cancelButton, activateButton, proxyButton, advancedButton1, advancedButton2, advancedButton3, advancedButton4;
+        private SplitButton browseOutputButton;
+        private IconButton linkIconButton, movePresetButton, refreshPresetsButton;
+        private LinkLabel footerLinkLabel, proxyHelpLinkLabel, HelpLinkLabel, activationLinkLabel;
+        private PictureBox GpuStatusPictureBox, TranscoderIconBox;
+        private ListView presetListView;
+        private ColumnHeader presetColumnHeader;
+        private NumericUpDown AccelerationConnectionsUpDown, outputUpDown, generalUpDown, activationUpDown, ConnectionsUpDown;
+        private ComboBox proxyTypeComboBox, clearHistoryComboBox, advancedComboBox, logLevelComboBox, presetComboBox, presetComboBox2,
+            outputComboBox, formatComboBox, updateCheckComboBox, cookiePolicyComboBox, cookiesComboBox;
+        private TextBox proxyHostTextBox, proxyPortTextBox, proxyUserTextBox, proxyPasswordTextBox, behaviorTextBox, presetTextBox1, presetTextBox2,
+            outputFolderTextBox, activationKeyTextBox, cookiesTextBox1, cookiesTextBox2;
+        private CheckBox advancedCheckBox1, advancedCheckBox2, advancedCheckBox3, advancedCheckBox4, advancedCheckBox5, advancedCheckBox6,
+            advancedCheckBox7, advancedCheckBox8, advancedCheckBox9, advancedCheckBox10, logEnabledCheckBox,
+            behaviorCheckBox1, behaviorCheckBox2, behaviorCheckBox3, behaviorCheckBox4, behaviorCheckBox5,
+            presetCheckBox1, presetCheckBox2, presetCheckBox3,
+            outputCheckBox1, outputCheckBox2, outputCheckBox3, outputCheckBox4, outputCheckBox5, outputCheckBox6, outputCheckBox7,
+            outputCheckBox8, outputCheckBox9, formatEnabledCheckBox,
+            generalCheckBox1, generalCheckBox2, generalCheckBox3, generalCheckBox4, generalCheckBox5, generalCheckBox6, generalCheckBox7,
+            generalCheckBox8, generalCheckBox9, generalCheckBox10, generalCheckBox11, subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
+            qualityOverrideCheckBox, AccelerateEncodingCheckBox, cookiesCheckBox;
+        private Label footerLabel, proxyConnectionsLabel, proxyHostLabel, proxyPortLabel, proxyUserLabel, proxyPasswordLabel,
+            clearHistoryLabel, advancedLabel, advancedHeaderLabel1, advancedHeaderLabel2, advancedHeaderLabel3, logLevelLabel, behaviorLabel,
+            presetLabel1, presetLabel2, presetLabel3, presetLabel4, presetLabel5, presetLabel6, presetLabel7,
+            presetHeaderLabel1, presetHeaderLabel2, presetHeaderLabel3, presetSeparatorLabel, presetTitleLabel,
+            outputFolderLabel, outputHeaderLabel, outputLabel, generalUpDownLabel, activationUpDownLabel, updateCheckLabel,
+            accelerationHeaderLabel, qualityLabel, activationKeyLabel, activationLabel, cookiesLabel1, cookiesLabel2, cookiesLabel3;
     }
 }

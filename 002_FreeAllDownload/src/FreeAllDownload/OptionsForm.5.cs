@@ -9,18 +9,14 @@ using System.Threading;
 using System.Windows.Forms;
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
-using AlnoZa.AppFxApi.Common;
 using AlnoZa.Controls;
 using AlnoZa.DialogForms;
-using AlnoZa.Licensing;
-using AlnoZa.Licensing.Gui;
 using AlnoZa.Presets;
 using AlnoZa.Resources;
 using AlnoZa.RockIdHelper;
 using AlnoZa.SubscriptionMgr2;
 using AlnoZa.VideoUtils;
 using AlnoZa.YouTubeResources;
-using RtmpDownloader;
 
 
 namespace FreeAllDownload

@@ -8,7 +8,6 @@ using AlnoZa.AppFxApi;
 using TagAdapter;
 using AlnoZa.YouTubeResources;
 using AlnoZa.Utils;
-using Newtonsoft.Json;
 using AlnoZa.Resources;
 using AlnoZa.DialogForms;
 using AlnoZa.SubscriptionMgr2;
@@ -211,12 +210,12 @@ public partial class OptionsForm : OptionsFormBase
 			base.Init(form);
 
 			SecondControlHeight = ((OptionsForm)OwnerForm).presetListView.Height;
-			FirstControlHeight = ((OptionsForm)OwnerForm).tabSelector.Height;
-			ThirdControlHeight = ((OptionsForm)OwnerForm).cboChannel.Height;
+			FirstControlHeight = ((OptionsForm)OwnerForm).optionsTabControl.Height;
+			ThirdControlHeight = ((OptionsForm)OwnerForm).updateCheckComboBox.Height;
 			FirstControlLocation = ((OptionsForm)OwnerForm).okButton.Location;
 			SecondControlLocation = ((OptionsForm)OwnerForm).activateButton.Location;
-			ThirdControlLocation = ((OptionsForm)OwnerForm).lblTopup.Location;
-			ControlMaximumSize = ((OptionsForm)OwnerForm).credManagerPanel.MaximumSize;
+			ThirdControlLocation = ((OptionsForm)OwnerForm).activationKeyLabel.Location;
+			ControlMaximumSize = ((OptionsForm)OwnerForm).accelerationPanel.MaximumSize;
 		}
 
 		public override void AdjustOnDpiChange()
@@ -231,12 +230,12 @@ public partial class OptionsForm : OptionsFormBase
 			if (isHighResMode)
 			{
 				((OptionsForm)OwnerForm).presetListView.Height = SecondControlHeight + 9;
-				((OptionsForm)OwnerForm).tabSelector.Height = FirstControlHeight + 9;
-				((OptionsForm)OwnerForm).cboChannel.Height = ThirdControlHeight + 9;
+				((OptionsForm)OwnerForm).optionsTabControl.Height = FirstControlHeight + 9;
+				((OptionsForm)OwnerForm).updateCheckComboBox.Height = ThirdControlHeight + 9;
 				((OptionsForm)OwnerForm).okButton.Location = new System.Drawing.Point(FirstControlLocation.X, FirstControlLocation.Y + 9);
 				((OptionsForm)OwnerForm).activateButton.Location = new System.Drawing.Point(SecondControlLocation.X, SecondControlLocation.Y + 1);
-				((OptionsForm)OwnerForm).lblTopup.Location = new System.Drawing.Point(ThirdControlLocation.X, ThirdControlLocation.Y + 2);
-				((OptionsForm)OwnerForm).credManagerPanel.MaximumSize = new System.Drawing.Size(ControlMaximumSize.Width, ControlMaximumSize.Height + 4);
+				((OptionsForm)OwnerForm).activationKeyLabel.Location = new System.Drawing.Point(ThirdControlLocation.X, ThirdControlLocation.Y + 2);
+				((OptionsForm)OwnerForm).accelerationPanel.MaximumSize = new System.Drawing.Size(ControlMaximumSize.Width, ControlMaximumSize.Height + 4);
 			}
 		}
 	}

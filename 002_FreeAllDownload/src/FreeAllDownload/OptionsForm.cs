@@ -1,7 +1,16 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using AlnoZa.Controls;
 using AlnoZa.DialogForms;
+using AlnoZa.Presets;
 using AlnoZa.SubscriptionMgr2;
+using AlnoZa.Utils;
+using static AlnoZa.AppFxApi.Defs;
 
 namespace FreeAllDownload
 {
@@ -25,9 +34,9 @@ namespace FreeAllDownload
         private void SaveNicoVideoSetting()
         {
             // The list always holds a single entry, NicoVideo, which is selected.
-            downloadSiteComboBox.Items.Clear();
-            downloadSiteComboBox.Items.Add(DownloadSite.NicoVideo.ToString());
-            downloadSiteComboBox.SelectedIndex = 0;
+            cookiesComboBox.Items.Clear();
+            cookiesComboBox.Items.Add(DownloadSite.NicoVideo.ToString());
+            cookiesComboBox.SelectedIndex = 0;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -204,5 +213,433 @@ namespace FreeAllDownload
             activationKeyTextBox.Enabled = true;
             activateButton.Enabled = true;
         }
+
+        #region Construction and the settings
+
+        /// <summary>
+        /// The file-name separators: the separator put between name parts (key) and its name shown
+        /// in the separator list (value), in the order of PN.SeparatorIndex.
+        /// </summary>
+        private static readonly System.Collections.Specialized.OrderedDictionary separatorLabels = new System.Collections.Specialized.OrderedDictionary();
+
+        /// <summary>Separator of the part ids in the NameFormatOrder setting (the one DownloadHelpers splits by).</summary>
+        private static readonly string NamePartsSeparator = DebugMessages.StringTable.XGdfynyn9s(62850);
+
+        private static readonly string[] LogLevelNames = { "Trace", "Debug", "Info", "Warning", "Error" };
+        private static readonly string[] ConversionPriorityNames = { "Low", "Normal", "High" };
+        private static readonly string[] ExtraDebugLogNames = { "Off", "Normal", "Detailed" };
+        private static readonly string[] DateFormats = { Main.DEFAULT_DATE_FORMAT, "dd.MM.yyyy", "MM-dd-yyyy", "yyyyMMdd" };
+
+        /// <summary>The stored cookie policy of each entry of the cookie policy list (the reverse of MapCookiePolicy).</summary>
+        private static readonly int[] CookiePolicies = { 0, 100, 1, 2, 3, 4 };
+
+        /// <summary>The main window: it owns the dialog and knows the default output folder.</summary>
+        private readonly Form parent;
+
+        /// <summary>The presets offered as the default format, in the order of PN.DesiredVideoQuality.</summary>
+        private readonly IList<Preset> presets;
+
+        /// <summary>The check boxes that each hold one yes/no setting: the box, the setting and its value when unset.</summary>
+        private readonly List<Tuple<CheckBox, string, bool>> checkBoxSettings = new List<Tuple<CheckBox, string, bool>>();
+
+        /// <summary>The include setting of each file-name part.</summary>
+        private readonly Dictionary<NamePart, string> namePartSettings = new Dictionary<NamePart, string>
+        {
+            { NamePart.Numbering, Main.SettingKey.EnumerateOutputFileNames.ToString() },
+            { NamePart.Title, PN.IncludeOriginalFileName.ToString() },
+            { NamePart.DownloadDate, PN.IncludeDownloadDate.ToString() },
+            { NamePart.UploadDate, PN.IncludeUploadDate.ToString() },
+            { NamePart.Author, Main.SettingKey.IncludeAuthorName.ToString() },
+            { NamePart.ResolutionStandard, Main.SettingKey.IncludeResolutionStandard.ToString() }
+        };
+
+        /// <summary>The log level stored when the dialog opened.</summary>
+        private int logLevel;
+
+        /// <summary>Set by SetFocusToProxyOptions: the proxy fields get the focus once the dialog shows.</summary>
+        private bool focusProxyOptions;
+
+        /// <summary>Set by the button that turns the questions the user switched off on again.</summary>
+        private bool restorePrompts;
+
+        /// <summary>
+        /// Creates the settings dialog of the main window. presets are the formats offered as the
+        /// default format; performRegistration activates a licence key.
+        /// </summary>
+        public OptionsForm(Form parent, IList<Preset> presets, PerformRegistrationDelegate performRegistration)
+        {
+            InitializeComponent();
+            this.parent = parent;
+            this.presets = presets ?? new List<Preset>();
+            if (performRegistration != null)
+                performRegistrationDelegate = performRegistration.Invoke;
+            layoutSettings = new DpiLayoutAdjuster { OwnerForm = this };
+            activationKeyTextBox.KeyPress += new KeyPressEventHandler(OnKeyPressFilter);
+            proxyPasswordTextBox.UseSystemPasswordChar = true;
+            cookiesTextBox2.UseSystemPasswordChar = true;
+            activationLinkLabel.Links.Clear();
+            activationLinkLabel.Links.Add(0, activationLinkLabel.Text.Length, LinkType.BuySubscription);
+
+            // The designer's name-part rows come in the order of NamePart.
+            for (int i = 0; i < presetListView.Items.Count && i < namePartSettings.Count; i++)
+                presetListView.Items[i].Tag = (NamePart)i;
+            foreach (Preset preset in this.presets)
+                formatComboBox.Items.Add(preset.Name);
+            lock (separatorLabels)
+            {
+                InitializeSeparatorLabels();
+                foreach (DictionaryEntry separator in separatorLabels)
+                    presetComboBox.Items.Add(separator.Value);
+            }
+            presetComboBox2.Items.AddRange(DateFormats);
+            logLevelComboBox.Items.AddRange(LogLevelNames);
+            outputComboBox.Items.AddRange(ConversionPriorityNames);
+            advancedComboBox.Items.AddRange(ExtraDebugLogNames);
+
+            BindCheckBox(generalCheckBox1, PN.AutoPasteUrl, false);
+            BindCheckBox(generalCheckBox2, Main.SettingKey.AutoDownload, false);
+            BindCheckBox(generalCheckBox3, PN.AutoStart, false);
+            BindCheckBox(generalCheckBox4, Main.SettingKey.MinimizeToSystemTray, false);
+            BindCheckBox(generalCheckBox5, PN.EnableSounds, true);
+            BindCheckBox(generalCheckBox7, Main.SettingKey.ShowPopularMenu, true);
+            BindCheckBox(generalCheckBox8, Main.SettingKey.NonVisualAccessSupport, false);
+            BindCheckBox(generalCheckBox9, Main.SettingKey.SaveDownloadList, false);
+            BindCheckBox(generalCheckBox10, Main.SettingKey.SaveHistory, true);
+            BindCheckBox(generalCheckBox11, Main.SettingKey.NotifyAboutRunningAvg, true);
+            BindCheckBox(subOptionOneCheckBox, Main.SettingKey.AddToIECtxMenu, true);
+            BindCheckBox(subOptionTwoCheckBox, Main.SettingKey.AddToFFCtxMenu, true);
+            BindCheckBox(qualityOverrideCheckBox, Main.SettingKey.EnableAcceleratedDownload, true);
+            BindCheckBox(formatEnabledCheckBox, Main.SettingKey.PreferMP4, true);
+            BindCheckBox(outputCheckBox1, Main.SettingKey.CreateFolderForPlaylist, true);
+            BindCheckBox(outputCheckBox2, Main.SettingKey.OverrideExistingFiles, false);
+            BindCheckBox(outputCheckBox3, PN.SaveOriginalFiles, false);
+            BindCheckBox(outputCheckBox4, Main.SettingKey.LimitTitleSize, false);
+            BindCheckBox(outputCheckBox5, Main.SettingKey.DownloadSubtitles, false);
+            BindCheckBox(outputCheckBox6, Main.SettingKey.ConversionAfterDownload, false);
+            BindCheckBox(outputCheckBox7, Main.SettingKey.SaveCover, false);
+            BindCheckBox(outputCheckBox8, PN.CreateITunesPlaylist, true);
+            BindCheckBox(outputCheckBox9, Main.SettingKey.AskAboutItunesUnsupportedFiles, true);
+            BindCheckBox(presetCheckBox1, Main.SettingKey.ReplaceUmlauts, false);
+            BindCheckBox(presetCheckBox2, Main.SettingKey.SeparateEnumeration, false);
+            BindCheckBox(presetCheckBox3, Main.SettingKey.ReverseEnumeration, false);
+            BindCheckBox(behaviorCheckBox1, PN.AutoNumberTracks, true);
+            BindCheckBox(behaviorCheckBox2, PN.AutoCompleteTags, false);
+            BindCheckBox(behaviorCheckBox3, PN.WriteCurrentYearToTags, false);
+            BindCheckBox(behaviorCheckBox4, PN.AddArtwork, true);
+            BindCheckBox(behaviorCheckBox5, Main.SettingKey.UseYTTitle, true);
+            BindCheckBox(advancedCheckBox1, Main.SettingKey.AskToPastePlaylist, true);
+            BindCheckBox(advancedCheckBox2, Main.SettingKey.AskToPasteAddedUrls, true);
+            BindCheckBox(advancedCheckBox3, Main.SettingKey.PasteVideoAsPlaylist, false);
+            BindCheckBox(advancedCheckBox4, Main.SettingKey.Show3DFormats, false);
+            BindCheckBox(advancedCheckBox5, Main.SettingKey.SimplifiedPlaylist, false);
+            BindCheckBox(advancedCheckBox6, Main.SettingKey.FIFOProcessing, false);
+            BindCheckBox(advancedCheckBox7, Main.SettingKey.ParseDMPlaylists, true);
+            BindCheckBox(advancedCheckBox8, Main.SettingKey.LimitDownloadTo3threads, true);
+            BindCheckBox(advancedCheckBox9, Main.SettingKey.AutoRedownloadFailedVideos, true);
+            BindCheckBox(advancedCheckBox10, PN.CreateM3UPlaylist, false);
+            BindCheckBox(cookiesCheckBox, CommonPN.UseCookies, true);
+        }
+
+        private void BindCheckBox(CheckBox box, object setting, bool defaultValue)
+        {
+            checkBoxSettings.Add(Tuple.Create(box, setting.ToString(), defaultValue));
+        }
+
+        /// <summary>Opens the dialog on the given tab; Main calls this before ShowModal.</summary>
+        public void SetNecessaryTab(TabType tab)
+        {
+            // The tab pages are in the order of TabType.
+            optionsTabControl.SelectedIndex = (int)tab;
+        }
+
+        /// <summary>Opens the dialog on the proxy settings, which get the focus once it shows.</summary>
+        public void SetFocusToProxyOptions()
+        {
+            optionsTabControl.SelectedTab = proxyTabPage;
+            focusProxyOptions = true;
+        }
+
+        /// <summary>
+        /// The separator put between the parts of a file name for a PN.SeparatorIndex value; the
+        /// first separator for a value out of range.
+        /// </summary>
+        internal static string GetSeparatorChar(int index)
+        {
+            lock (separatorLabels)
+            {
+                if (separatorLabels.Count == 0)
+                    InitializeSeparatorLabels();
+                if (index < 0 || index >= separatorLabels.Count)
+                    index = 0;
+                return (string)separatorLabels.Cast<DictionaryEntry>().ElementAt(index).Key;
+            }
+        }
+
+        private static int Clamp(int value, int count)
+        {
+            return value >= 0 && value < count ? value : 0;
+        }
+
+        private static void SetUpDownValue(NumericUpDown upDown, int value)
+        {
+            upDown.Value = Math.Max(upDown.Minimum, Math.Min(upDown.Maximum, value));
+        }
+
+        /// <summary>Fills every tab from the settings, so a dialog left with Cancel shows the stored values again.</summary>
+        private void OnFormLoad(object sender, EventArgs e)
+        {
+            logLevel = provider.get<int>(PN.LogLevel.ToString(), 5);
+            InitControlComponents();
+            foreach (Tuple<CheckBox, string, bool> setting in checkBoxSettings)
+                setting.Item1.Checked = provider.get<bool>(setting.Item2, setting.Item3);
+            UpdateParentOption(this, EventArgs.Empty);
+
+            // Activation and connections.
+            activationKeyTextBox.Enabled = activateButton.Enabled = !isActivating;
+            ConnectionsUpDown.Maximum = Main.MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION;
+            SetUpDownValue(ConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnections.ToString(), (int)ConnectionsUpDown.Value));
+            SetUpDownValue(AccelerationConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnectionsThroughProxy.ToString(), Main.DEFAULT_NR_OF_CONNECTIONS_THROUGH_PROXY));
+            SetUpDownValue(activationUpDown, provider.get<int>(Main.SettingKey.MaxVideoCountForPlaylist.ToString(), (int)activationUpDown.Value));
+            UpdateQualityControls(this, EventArgs.Empty);
+            updateCheckComboBox.SelectedIndex = -1;
+            LoadUpdateSettings();
+
+            // General: a download speed limit of 0 means none.
+            int maxSpeed = provider.get<int>(Main.SettingKey.DownloadMaxSpeed.ToString(), 0);
+            generalCheckBox6.Checked = maxSpeed > 0;
+            if (maxSpeed > 0)
+                SetUpDownValue(generalUpDown, maxSpeed);
+
+            // Output.
+            outputFolderTextBox.Text = provider.getString(PN.OutputFolder.ToString());
+            if (string.IsNullOrEmpty(outputFolderTextBox.Text))
+                OnResetOutputFolder(this, EventArgs.Empty);
+            if (formatComboBox.Items.Count > 0)
+                formatComboBox.SelectedIndex = Clamp(provider.getInt(PN.DesiredVideoQuality.ToString()), formatComboBox.Items.Count);
+            SetUpDownValue(outputUpDown, provider.get<int>(Main.SettingKey.MaxTitleLength.ToString(), (int)outputUpDown.Value));
+            outputComboBox.SelectedIndex = Clamp(provider.get<int>(Main.SettingKey.ConversionPriority.ToString(), 1), outputComboBox.Items.Count);
+            outputCheckBox8.Enabled = !provider.getBool(PN.ForbidITunesOption.ToString());
+            OnOutputCheckBox4Changed(this, EventArgs.Empty);
+            OnOutputCheckBox6Changed(this, EventArgs.Empty);
+            OnOutputCheckBox8Changed(this, EventArgs.Empty);
+
+            // File naming: the parts in the stored order, then any part the order lacks. Moving a
+            // part replaces its row with a copy, so the rows are taken from the list as it is.
+            Dictionary<NamePart, ListViewItem> rows = new Dictionary<NamePart, ListViewItem>();
+            foreach (ListViewItem row in presetListView.Items)
+                rows[(NamePart)row.Tag] = row;
+            presetListView.Items.Clear();
+            foreach (string id in (provider.getString(Main.SettingKey.NameFormatOrder.ToString()) ?? "").Split(new[] { NamePartsSeparator }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                ListViewItem row;
+                int part;
+                if (int.TryParse(id, out part) && rows.TryGetValue((NamePart)part, out row) && !presetListView.Items.Contains(row))
+                    presetListView.Items.Add(row);
+            }
+            foreach (ListViewItem row in rows.Values)
+            {
+                if (!presetListView.Items.Contains(row))
+                    presetListView.Items.Add(row);
+                row.Checked = provider.getBool(namePartSettings[(NamePart)row.Tag]);
+            }
+            presetComboBox.SelectedIndex = Clamp(provider.getInt(PN.SeparatorIndex.ToString()), presetComboBox.Items.Count);
+            presetTextBox1.Text = provider.getString(PN.NamePrefix.ToString()) ?? "";
+            presetTextBox2.Text = provider.getString(PN.NamePostfix.ToString()) ?? "";
+            string dateFormat = provider.get<string>(Main.SettingKey.DateFormat.ToString(), Main.DEFAULT_DATE_FORMAT);
+            if (!presetComboBox2.Items.Contains(dateFormat))
+                presetComboBox2.Items.Add(dateFormat);
+            presetComboBox2.SelectedItem = dateFormat;
+
+            // Tags.
+            behaviorTextBox.Text = provider.getString(PN.DefaultComment.ToString()) ?? "";
+
+            // Advanced.
+            clearHistoryComboBox.SelectedIndex = -1;
+            LoadClearHistorySettings();
+            advancedComboBox.SelectedIndex = Clamp(provider.getInt(Main.SettingKey.EnableExtraDebugLogs.ToString()), advancedComboBox.Items.Count);
+            advancedCheckBox10.Enabled = provider.getBool(PN.EnableM3UOption.ToString());
+            logLevelComboBox.SelectedIndex = -1;
+            logEnabledCheckBox.Checked = logLevel > 0;
+            UpdateLogControls(this, EventArgs.Empty);
+            restorePrompts = false;
+
+            // Proxy and accounts.
+            LoadProxyControls();
+            cookiePolicyComboBox.SelectedIndex = -1;
+            LoadCookiePolicy();
+            SaveNicoVideoSetting();
+            cookiesTextBox1.Text = provider.getString(Main.SettingKey.NicoVideoLogin.ToString()) ?? "";
+            cookiesTextBox2.Text = ecdc.make(provider.getString(Main.SettingKey.NicoVideoPasswd.ToString()), Main.SettingKey.NicoVideoPasswd.ToString(), false) ?? "";
+            UpdateNamePreview();
+        }
+
+        /// <summary>Fills the proxy tab from the settings.</summary>
+        private void LoadProxyControls()
+        {
+            proxyTypeComboBox.SelectedIndex = -1;
+            LoadProxySettings();
+            proxyHostTextBox.Text = provider.getString(PN.ProxyAddress.ToString()) ?? "";
+            proxyPortTextBox.Text = provider.getString(PN.ProxyPort.ToString()) ?? "";
+            proxyUserTextBox.Text = provider.getString(PN.ProxyUserName.ToString()) ?? "";
+            proxyPasswordTextBox.Text = provider.getString(PN.ProxyPassword.ToString()) ?? "";
+        }
+
+        /// <summary>After an activation the licence-dependent controls show the settings it may have changed.</summary>
+        private void UpdateControlValues()
+        {
+            LoadUpdateSettings();
+            qualityOverrideCheckBox.Checked = provider.get<bool>(Main.SettingKey.EnableAcceleratedDownload.ToString(), qualityOverrideCheckBox.Checked);
+            SetUpDownValue(AccelerationConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnectionsThroughProxy.ToString(), (int)AccelerationConnectionsUpDown.Value));
+        }
+
+        /// <summary>Stores every tab's values and closes the dialog; an output folder that takes no files keeps it open.</summary>
+        private void OnOkClick(object sender, EventArgs e)
+        {
+            string folder = outputFolderTextBox.Text.Trim();
+            try
+            {
+                if (folder.Length > 0)
+                    CreateDirectory(folder);
+            }
+            catch (Exception ex)
+            {
+                logWriter.Debug(ex.ToString());
+            }
+            if (folder.Length == 0 || FileUtils.VerifyOutputFolder(folder, null) == null)
+            {
+                optionsTabControl.SelectedTab = outputTabPage;
+                ShowMessageBox(GetDirectoryNotWritableText(), GetInformationText());
+                return;
+            }
+
+            foreach (Tuple<CheckBox, string, bool> setting in checkBoxSettings)
+            {
+                // A disabled box does not apply now and keeps its stored value.
+                if (setting.Item1.Enabled)
+                    provider.set(setting.Item2, setting.Item1.Checked);
+            }
+
+            // Activation and connections.
+            provider.set(Main.SettingKey.NumberOfConnections.ToString(), (int)ConnectionsUpDown.Value);
+            provider.set(Main.SettingKey.NumberOfConnectionsThroughProxy.ToString(), (int)AccelerationConnectionsUpDown.Value);
+            provider.set(Main.SettingKey.MaxVideoCountForPlaylist.ToString(), (int)activationUpDown.Value);
+            if (updateCheckComboBox.Enabled)
+                provider.set(PN.CheckForUpdatesIndex.ToString(), updateCheckComboBox.SelectedIndex);
+            if (AccelerateEncodingCheckBox.Enabled)
+                provider.set(PN.AccelerateEncoding.ToString(), AccelerateEncodingCheckBox.Checked);
+
+            // General and output.
+            provider.set(Main.SettingKey.DownloadMaxSpeed.ToString(), generalCheckBox6.Checked ? (int)generalUpDown.Value : 0);
+            provider.set(PN.OutputFolder.ToString(), folder);
+            if (formatComboBox.SelectedIndex >= 0)
+                provider.set(PN.DesiredVideoQuality.ToString(), formatComboBox.SelectedIndex);
+            provider.set(Main.SettingKey.MaxTitleLength.ToString(), (int)outputUpDown.Value);
+            provider.set(Main.SettingKey.ConversionPriority.ToString(), outputComboBox.SelectedIndex);
+
+            // File naming.
+            List<string> order = new List<string>();
+            foreach (ListViewItem row in presetListView.Items)
+            {
+                order.Add(((int)(NamePart)row.Tag).ToString());
+                provider.set(namePartSettings[(NamePart)row.Tag], row.Checked);
+            }
+            provider.set(Main.SettingKey.NameFormatOrder.ToString(), string.Join(NamePartsSeparator, order));
+            provider.set(PN.SeparatorIndex.ToString(), presetComboBox.SelectedIndex);
+            provider.set(PN.NamePrefix.ToString(), presetTextBox1.Text);
+            provider.set(PN.NamePostfix.ToString(), presetTextBox2.Text);
+            provider.set(Main.SettingKey.DateFormat.ToString(), presetComboBox2.Text);
+
+            // Tags and advanced.
+            provider.set(PN.DefaultComment.ToString(), behaviorTextBox.Text);
+            provider.set(Main.SettingKey.ClearHistoryIndex.ToString(), clearHistoryComboBox.SelectedIndex);
+            provider.set(Main.SettingKey.EnableExtraDebugLogs.ToString(), advancedComboBox.SelectedIndex);
+            // Level 0 turns the log off; the levels of the list start at 1.
+            int level = logEnabledCheckBox.Checked ? logLevelComboBox.SelectedIndex + 1 : 0;
+            provider.set(PN.LogLevel.ToString(), level);
+            Regedit.WriteValue(false, Programs.DVS_REG_ROOT + PN.Logger.ToString(), PN.LogLevel.ToString(), level);
+            if (restorePrompts)
+                provider.set(Main.SettingKey.DontShow3rdPartyWarning.ToString(), false);
+
+            // Proxy and accounts.
+            provider.set(CommonPN.UseProxy.ToString(), proxyTypeComboBox.SelectedIndex);
+            provider.set(PN.ProxyAddress.ToString(), proxyHostTextBox.Text.Trim());
+            provider.set(PN.ProxyPort.ToString(), proxyPortTextBox.Text.Trim());
+            provider.set(PN.ProxyUserName.ToString(), proxyUserTextBox.Text.Trim());
+            provider.set(PN.ProxyPassword.ToString(), proxyPasswordTextBox.Text);
+            provider.set(CommonPN.CookiePolicy.ToString(), CookiePolicies[Clamp(cookiePolicyComboBox.SelectedIndex, CookiePolicies.Length)]);
+            provider.set(Main.SettingKey.NicoVideoLogin.ToString(), cookiesTextBox1.Text.Trim());
+            provider.set(Main.SettingKey.NicoVideoPasswd.ToString(), ecdc.make(cookiesTextBox2.Text, Main.SettingKey.NicoVideoPasswd.ToString(), true));
+
+            DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>Closes the dialog and stores nothing, so the settings stay as they were.</summary>
+        private void OnCancelClick(object sender, EventArgs e)
+        {
+            focusProxyOptions = false;
+            DialogResult = DialogResult.Cancel;
+        }
+
+        private void OnFormShown(object sender, EventArgs e)
+        {
+            if (focusProxyOptions)
+            {
+                focusProxyOptions = false;
+                FocusControl(proxyTypeComboBox);
+            }
+        }
+
+        /// <summary>The update options follow the licence state, which an activation may have changed.</summary>
+        private void OnFormActivated(object sender, EventArgs e)
+        {
+            LoadUpdateSettings();
+        }
+
+        /// <summary>The dialog stays open while a licence key is being checked, so the answer reaches it.</summary>
+        private void OnFormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (isActivating)
+                SetCancelFlag(e, true);
+        }
+
+        /// <summary>F1 opens the guides.</summary>
+        private void OnFormKeyUp(object sender, KeyEventArgs e)
+        {
+            if (GetKeyCode(e) == Keys.F1)
+                OnLinkIconButtonClick(sender, e);
+        }
+
+        /// <summary>The texts of the lists rebuild in the new language; the choices made stay.</summary>
+        public override void SetCulture(string culture)
+        {
+            LoadUpdateSettings();
+            LoadCookiePolicy();
+            LoadProxySettings();
+            LoadClearHistorySettings();
+        }
+
+        private static string GetUpdateCheckFirstOptionText() { return "Check for updates automatically"; }
+        private static string GetUpdateCheckSecondOptionText() { return "Do not check for updates"; }
+        private static string GetProxyTypeFirstOptionText() { return "No proxy"; }
+        private static string GetProxyTypeSecondOptionText() { return "Use the system proxy settings"; }
+        private static string GetProxyTypeThirdOptionText() { return "Use this proxy"; }
+        private static string GetClearHistoryFirstOptionText() { return "Every day"; }
+        private static string GetClearHistorySecondOptionText() { return "Every week"; }
+        private static string GetClearHistoryThirdOptionText() { return "Every 20 days"; }
+
+        /// <summary>The entry of the log level list for a stored level (1 is the first entry).</summary>
+        private int GetComboIndexByLogLevel(int level)
+        {
+            return Math.Max(0, Math.Min(LogLevelNames.Length - 1, level - 1));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        #endregion
     }
 }

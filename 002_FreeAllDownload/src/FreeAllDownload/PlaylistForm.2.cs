@@ -21,7 +21,7 @@ namespace FreeAllDownload;
 public partial class PlaylistForm : LocalizableForm, IPlaylist
 {
   [MethodImpl(MethodImplOptions.NoInlining)]
-  private void VideosContextMenuStrip_Opening(object sender, CancelEventArgs e)
+  private void OnItemContextMenuOpening(object sender, CancelEventArgs e)
   {
     // Selecting the row under the cursor first makes a right-click on an unselected row act on
     // that row, so the counts and currentItem read below reflect it.
@@ -29,41 +29,15 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
 
     int selectedItemsCount = GetSelectedVideoItems().Count;
 
-    playlistContextMenu.Enabled = false;
+    removeMenuItem.Enabled = (selectedItemsCount > 0);
 
-    buyCloudDownloadContextMenuItem.Enabled = false;
+    copyUrlsMenuItem.Enabled = (selectedItemsCount > 0);
 
-    moveUpPlaylistKeyboardContextMenuItem.Enabled = (selectedItemsCount > 0);
+    openInBrowserMenuItem.Enabled = (selectedItemsCount > 0);
 
-    removeCompletedVideoListContextMenuItem.Enabled = !IsVideoCompleted(currentItem) && HasFailedItems();
+    selectAllMenuItem.Enabled = (playlistInfo.SubItems.Count > 0);
 
-    convertStartElementToolStripMenuItem.Enabled = (currentItem.State == DliItem.ItemState.Processing);
-
-    removeFromPlaylistContextMenuItem.Enabled = (selectedItemsCount > 0);
-
-    copyUrlmContextMenuItem.Enabled = (selectedItemsCount > 0);
-
-    visitUrlContextMenuItem.Enabled = (selectedItemsCount > 0);
-
-    selectAllPlaylistContextMenuItem.Enabled = (playlistInfo.SubItems.Count > 0);
-
-    clearFilterContextMenuItem.Enabled = (playlistInfo.SubItems.Count > 0) && !String.IsNullOrEmpty(searchTextBox.Text);
-
-    openFolderContainingSourceFileToolStripMenuItem.Enabled = IsSingleItemCompleted();
-
-    swichFilterContextMenuItem.Enabled =
-    openContainingFolderContextMenuItem.Enabled =
-    removeFilesContextMenuItem.Enabled = (currentItem.State == DliItem.ItemState.Ready && playlistInfo.SubItems.Count >= 0);
-
-    propertiesMyCloudContextMenuItem.Enabled = !IsVideoCompleted(currentItem);
-
-    // These three follow openContainingFolderContextMenuItem, so that item must be set before this
-    // line; they also stay disabled if any selected item is Completed, Failed or Cancelled.
-    moveDownPlaylistKeyboardContextMenuItem.Enabled =
-    moveDownPlaylistContextMenuItem.Enabled =
-    openFolderContainingFileInPlaylistContextMenuItem.Enabled = (openContainingFolderContextMenuItem.Enabled && HasNoCancelledSelection());
-
-    OpenUrlInBrowserContextMenuItem.Enabled = (selectedItemsCount > 0);
+    openLocationMenuItem.Enabled = IsSingleItemCompleted();
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
@@ -175,7 +149,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
 
       if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
       {
-        messageHelper.Error("Error opening URL " + url + ". Try to open URL manually.");
+        logger.Error("Error opening URL " + url + ". Try to open URL manually.");
       }
     }
   }
@@ -242,11 +216,8 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
         {
           if (IsPlaylistFilterDisabled())
           {
-            // The simplified list is indexed by playlist position, so the item's index in
-            // playlistInfo.SubItems is used as the row index.
-            int selectedIndex = playlistInfo.SubItems.IndexOf(GetSelectedVideoItems()[i]);
-
-            itemListView.Items.RemoveAt(selectedIndex);
+            // The row is found by the item it holds, as earlier removals shift the row indexes.
+            itemListView.Items.Remove(FindItemListRow(GetSelectedVideoItems()[i]));
           }
           else
           {
@@ -293,7 +264,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
   [MethodImpl(MethodImplOptions.NoInlining)]
   private void OpenItemLocation(DliItem item)
   {
-    if (!DownloadHelpers.TryGetItemInfo(item, out DliItemInfo dliItemInfo))
+    if (!DownloadHelpers.TryGetInfo(item, out DliItemInfo dliItemInfo))
     {
       return;
     }
@@ -344,7 +315,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
   [MethodImpl(MethodImplOptions.NoInlining)]
   private void ToggleSelectionState(object sender, EventArgs e)
   {
-    SetItemsChecked(selectAllPlaylistItem.Checked, false);
+    SetItemsChecked(selectAllCheckBox.Checked, false);
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]

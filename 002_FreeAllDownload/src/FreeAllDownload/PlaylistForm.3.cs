@@ -82,7 +82,7 @@ namespace FreeAllDownload
 
         private void OnStreamMenuItemClick(object sender, EventArgs e)
         {
-            DliItemInfo dliMainItemInfo = itemContextMenu.Tag as DliItemInfo;
+            DliItemInfo dliMainItemInfo = dropDownMenu.Tag as DliItemInfo;
             if (dliMainItemInfo != null)
             {
                 ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
@@ -178,9 +178,9 @@ namespace FreeAllDownload
 
         private void ApplySort(MediaFormatHelper.SortType sortType)
         {
-            foreach (ToolStripMenuItem m in sortMenu.DropDownItems)
+            foreach (ToolStripMenuItem m in sortMenuItem.DropDownItems)
             {
-                m.Checked = sortMenu.DropDownItems.IndexOf(m) == (int)sortType;
+                m.Checked = sortMenuItem.DropDownItems.IndexOf(m) == (int)sortType;
             }
 
             (currentItem.UserData as DliItemInfo).LastSortType = sortType;
@@ -189,19 +189,19 @@ namespace FreeAllDownload
             {
                 // Picking the same sort type again flips the order, but type 0 never toggles and
                 // always re-sorts ascending.
-                if (GetSortComparer().SortType == sortType && (int)sortType != 0)
+                if (GetSortComparer().SortKey == sortType && (int)sortType != 0)
                 {
-                    GetSortComparer().SortOrder = GetSortComparer().SortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+                    GetSortComparer().SortDirection = GetSortComparer().SortDirection == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
                 }
                 else
                 {
                     // A different sort type always starts ascending, whatever order the previous
                     // type was in.
-                    GetSortComparer().SortType = sortType;
-                    GetSortComparer().SortOrder = SortOrder.Ascending;
+                    GetSortComparer().SortKey = sortType;
+                    GetSortComparer().SortDirection = SortOrder.Ascending;
                 }
 
-                logger.Debug("PlaylistForm sortingBy" + sortType.ToString() + " previous sort order " + GetSortComparer().SortOrder.ToString());
+                logger.Debug("PlaylistForm sortingBy" + sortType.ToString() + " previous sort order " + GetSortComparer().SortDirection.ToString());
 
                 // The UI order is taken from a copy, and the playlist's own lists are then sorted
                 // in place with the same comparer so both agree.
@@ -240,16 +240,16 @@ namespace FreeAllDownload
             }
         }
 
-        private void OnSortMenuOpening(object sender, EventArgs e)
+        private void OnSortMenuDropDownOpening(object sender, EventArgs e)
         {
-            foreach (ToolStripMenuItem m in sortMenu.DropDownItems)
+            foreach (ToolStripMenuItem m in sortMenuItem.DropDownItems)
             {
                 // Checkmarks are restored from the sort type saved on the current item.
-                m.Checked = sortMenu.DropDownItems.IndexOf(m) == (int)(currentItem.UserData as DliItemInfo).LastSortType;
+                m.Checked = sortMenuItem.DropDownItems.IndexOf(m) == (int)(currentItem.UserData as DliItemInfo).LastSortType;
             }
 
-            sortingByTotalDuration.Enabled = playlistInfo.ItemsReadyToDownload;
-            startAllMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
+            sortByDurationMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
+            primaryActionMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
         }
         #endregion Sorting
 

@@ -280,5 +280,23 @@ namespace FreeAllDownload
 			base.ResumeLayout(false);
 			base.PerformLayout();
 		}
+
+		private IContainer components;
+		private ContextMenuStrip itemContextMenu, dropDownMenu;
+		private ToolStripMenuItem copyTitlesMenuItem, copyUrlsMenuItem, openInBrowserMenuItem, sortMenuItem, sortByIndexMenuItem,
+			sortByTitleMenuItem, sortByDurationMenuItem, sortBySizeMenuItem, sortByUploadDateMenuItem, primaryActionMenuItem,
+			notifyUrlsMenuItem, secondaryActionMenuItem, removeMenuItem, resetMenuItem, openLocationMenuItem, saveUrlsMenuItem,
+			extraActionMenuItem, selectAllMenuItem, checkAllMenuItem, uncheckAllMenuItem, deselectAllMenuItem,
+			selectSelectedMenuItem, deselectSelectedMenuItem, toggleCheckedMenuItem;
+		private ToolStripSeparator separator1, separator2, separator3, separator4, separator5, separator6, separator7, separator8, separator9;
+		private Timer updateTimer;
+		private SaveFileDialog saveFileDialog;
+		private CheckBox selectAllCheckBox;
+		private Label statusLabel, dividerLabel;
+		private Button okButton;
+		private Dl2View playlistView;
+		private SearchTextBox searchTextBox;
+		private SkinListView itemListView;
+		private ColumnHeader columnHeader1, columnHeader2, columnHeader3, columnHeader4;
 	}
 }

@@ -15,8 +15,6 @@ using AlnoZa.Presets;
 using AlnoZa.Resources;
 using AlnoZa.Utils;
 using AlnoZa.VideoUtils;
-using AlnoZa.VideoUtils.YouTube;
-using AlnoZa.Controls.UI;
 using AlnoZa.TroubleShooter;
 using AlnoZa.YouTubeResources;
 using System.Runtime.CompilerServices;

@@ -1,7 +1,4 @@
-using AlnoZa.AppFx.Events;
-using AlnoZa.DialogForms.ProgressDialogForms;
 using AlnoZa.Utils;
-using AlnoZa.AppFxApi.Data;
 
 namespace FreeAllDownload
 {

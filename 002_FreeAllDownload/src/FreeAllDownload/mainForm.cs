@@ -17,7 +17,6 @@ using VideoUtils = AlnoZa.VideoUtils;
 
 using AlnoZa.Locale;
 
-using Newtonsoft.Json;
 
 using FreeAllDownload;
 using AlnoZa.YouTubeResources;
@@ -96,7 +95,7 @@ namespace FreeAllDownload
 
                 // For a multi-part item the parent bar shows the combined value across its parts,
                 // which is never stored below zero.
-                float fProgressValue = UpdateProgressBarValues(item, GetProvider().getBool(SettingKey.ConversionNeeded.ToString()));
+                float fProgressValue = ConvertToFloat(item, GetProvider().getBool(SettingKey.ConversionNeeded.ToString()));
 
                 if (fProgressValue > 0) 
                     item.Progress = fProgressValue;
@@ -110,7 +109,7 @@ namespace FreeAllDownload
             {
                 item.State = DliItem.ItemState.Converting;
                 item.Progress = (float)m;
-                CheckMainForm(false);
+                RefreshTotalProgress(false);
             }
         }
 
@@ -152,8 +151,8 @@ namespace FreeAllDownload
                 processedCount++;
                 UpdateItemView(item);
                 item.State = DliItem.ItemState.Completed;
-                FinalizeItem(item);
-                PostProcessItem(item);
+                NotifyItemCompleted(item);
+                ApplyArtworkToConversion(item);
 
                 // Deleting the downloaded source is best effort; a failure is only logged and does
                 // not change the completed state.
@@ -179,7 +178,7 @@ namespace FreeAllDownload
                     DownloadSubtitleFile(subItem);
 
                 subItem.State = DliItem.ItemState.Completed;
-                FinalizeItem(subItem);
+                NotifyItemCompleted(subItem);
 
                 if (!GetProvider().getBool(UserPreferences.SaveOriginalFiles.ToString()))
                 {
@@ -193,7 +192,7 @@ namespace FreeAllDownload
                     }
                 }
 
-                PostProcessItem(subItem);
+                ApplyArtworkToConversion(subItem);
                 WriteTestLog(subItem, TestResult.ConversionSuccess, true);
 
                 int SubItemIndex = itemInfo.CheckedSubItems.IndexOf(subItem);
@@ -353,6 +352,30 @@ namespace FreeAllDownload
 
             if (AllItemsFinished())
                 HandleFullComplete();
+        }
+
+        VideoDownloadHelper downloadHelper;
+        PlaylistParser playlistParser;
+
+        /// <summary>
+        /// Every item has reached its end (downloaded, converted, failed or cancelled): the
+        /// finishing actions run.
+        /// </summary>
+        private void HandleFullComplete()
+        {
+            OnItemsFinish();
+        }
+
+        /// <summary>
+        /// With test logs on (EnableTestLogs 1, set for command-line test runs) the item's result is
+        /// written to the log: its link, the result and whether the step itself went through.
+        /// </summary>
+        private void WriteTestLog(DliItem item, TestResult result, bool success)
+        {
+            if (GetProvider().get<int>(SettingKey.EnableTestLogs.ToString(), 0) != 1)
+                return;
+            DliItemInfo info = item.UserData as DliItemInfo;
+            Log.Info(string.Format("TEST {0} {1} {2}", info != null && !string.IsNullOrEmpty(info.OriginalUrl) ? info.OriginalUrl : item.Url, result, success ? "OK" : "FAILED"));
         }
     }
 }

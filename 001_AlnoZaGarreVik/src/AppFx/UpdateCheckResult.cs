@@ -1,0 +1,12 @@
+namespace AlnoZa.AppFx
+{
+    /// <summary>
+    /// The outcome of an update check.
+    /// </summary>
+    public enum UpdateCheckResult
+    {
+        NoUpdate,
+        UpdateIsAvailable,
+        NoConnection
+    }
+}
