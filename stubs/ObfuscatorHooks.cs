@@ -1,5 +1,6 @@
 // Stand-ins for the obfuscator's start-up hooks (runtime initialisers and anti-tamper calls that
-// the protector injected into the program). They have no work to do in this build: each is empty.
+// the protector injected into the program, such as the instance hook in the download-list store).
+// They have no work to do in this build: each is empty.
 
 internal static class ResourceHost
 {
@@ -24,5 +25,13 @@ namespace FreeAllDownload
 	public partial class dlmgr
 	{
 		private static void L4iYCmRku5tU4ekhL8K(object instance) { }
+	}
+}
+
+namespace DownloadQueueStore
+{
+	internal partial class PlaylistStore
+	{
+		private static void RegisterInstance(object instance) { }
 	}
 }
