@@ -1103,6 +1103,19 @@ namespace DownloadTools
             VssHelpers.StreamDef audioSd = dliInfo.GetBestAudioStream();
             UInt64 audioSize = audioSd == null ? 0 : audioSd.Size;
 
+            // An index outside the preset list falls back to the first stream and updates only the
+            // format text, not the estimated size.
+            if( preset < 0 || preset >= presets.Count )
+            {
+               if( dliInfo.StreamDefs.Count > 0 )
+               {
+                  dliInfo.SelectedItemFileId = dliInfo.StreamDefs[ 0 ].Id;
+                  ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
+               }
+
+               return;
+            }
+
             Preset p = presets[ preset ];
             if(dliInfo.StreamDefs == null || dliInfo.StreamDefs.Count == 0)
             {
@@ -1156,19 +1169,6 @@ namespace DownloadTools
                   ( (DliItem)saveSelection ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
                   return;
                }
-            }
-
-            // An index outside the preset list falls back to the first stream and updates only the
-            // format text, not the estimated size.
-            if( preset < 0 || preset >= presets.Count )
-            {
-               if( dliInfo.StreamDefs.Count > 0 )
-               {
-                  dliInfo.SelectedItemFileId = dliInfo.StreamDefs[ 0 ].Id;
-                  ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
-               }
-
-               return;
             }
 
             // Seeds the selection with the first stream so that FindMostOptimalVideoStream has the
