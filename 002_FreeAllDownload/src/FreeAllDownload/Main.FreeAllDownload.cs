@@ -190,6 +190,7 @@ namespace FreeAllDownload
                     // The last argument queues the task without starting it when conversion after
                     // download is switched off. Item completion then happens in the conversion
                     // callbacks, not here.
+                    ApplyPresetSettings();
                     EnsureMediaConverter().addTask(subItemInfo.OutputFileNameAfterDownloading, subItemInfo.OutputFileNameAfterConversion, subItemInfo, GetSelectedPreset().AudioFormat == -2, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
                 }
                 else
@@ -264,6 +265,7 @@ namespace FreeAllDownload
 
                     itemInfo.OutputFileNameAfterConversion = FileUtils.MakeCorrectPathLenght(convertedFileName);
 
+                    ApplyPresetSettings();
                     EnsureMediaConverter().addTask(itemInfo.OutputFileNameAfterDownloading, itemInfo.OutputFileNameAfterConversion, itemInfo, GetSelectedPreset().AudioFormat == -2, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
                 }
                 else
