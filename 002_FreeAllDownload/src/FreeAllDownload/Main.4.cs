@@ -117,8 +117,10 @@ namespace FreeAllDownload
 
             if (string.IsNullOrEmpty(info.OutputFileNameAfterDownloading)) return;
             
-            m3uPlaylist.AddTrack(Path.GetFileNameWithoutExtension(info.OutputFileNameAfterDownloading),
-                            info.OutputFileNameAfterDownloading,
+            // The converted file when there is one (the download is deleted after conversion).
+            string file = File.Exists(info.OutputFileNameAfterConversion) ? info.OutputFileNameAfterConversion : info.OutputFileNameAfterDownloading;
+            m3uPlaylist.AddTrack(Path.GetFileNameWithoutExtension(file),
+                            file,
                             (int)info.TotalDuration);
         }
 
