@@ -19,7 +19,7 @@ namespace TagAdapter
         /// </summary>
         public void Write(string path, ConversionInfo info)
         {
-            using (TagLib.File file = TagLib.File.Create(path))
+            using (TagLib.File file = Open(path))
             {
                 Tag tag = file.Tag;
                 uint year;
@@ -55,7 +55,7 @@ namespace TagAdapter
         /// </summary>
         public void Read(string path, ConversionInfo info)
         {
-            using (TagLib.File file = TagLib.File.Create(path))
+            using (TagLib.File file = Open(path))
             {
                 Tag tag = file.Tag;
                 info.Title = tag.Title ?? "";
@@ -71,6 +71,18 @@ namespace TagAdapter
                     tags.Genre = tag.FirstGenre ?? "";
                 }
             }
+        }
+
+        /// <summary>
+        /// Opens the file with TagLib#, which types a file by its extension; a file named without
+        /// one is typed by its content, from the format name ffprobe gives it.
+        /// </summary>
+        private static TagLib.File Open(string path)
+        {
+            if (Path.GetExtension(path).Length > 0)
+                return TagLib.File.Create(path);
+            string format = MediaConverter.RunTool("ffprobe", "-v error -show_entries format=format_name -of csv=p=0 " + MediaConverter.Quote(path)).Trim();
+            return TagLib.File.Create(path, "taglib/" + (format.StartsWith("mov,") ? "mp4" : format.Split(',')[0]), ReadStyle.Average);
         }
 
         private static void AttachPicture(TagLib.File file, string path, ConversionInfo info)
