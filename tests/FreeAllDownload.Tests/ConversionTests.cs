@@ -39,7 +39,7 @@ namespace FreeAllDownload.Tests
         }
 
         [Fact]
-        public void DownloadKeptAsItIsIsTaggedForItsItem()
+        public void DownloadWithoutConversionIsTaggedForItsItem()
         {
             using (var site = new LocalSite())
             {
