@@ -317,6 +317,12 @@ namespace AlnoZa.VideoUtils
                 File.Delete(temp);
                 return ErrConversionFailed;
             }
+            // A file that took the name while ffmpeg ran (another item's download) is kept.
+            if (!overrideExistingFiles && File.Exists(output))
+            {
+                output = FileUtils.AppendIndexToFileName(output);
+                outputNameChanged?.Invoke(task.UserData, output);
+            }
             File.Delete(output);
             File.Move(temp, output);
             return 0;
