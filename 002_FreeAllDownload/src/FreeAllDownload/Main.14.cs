@@ -520,15 +520,23 @@ namespace FreeAllDownload
             }
         }
 
-        /// <summary>Update and announcement messages come from the update service.</summary>
+        /// <summary>
+        /// Offers the update that the last update check found; with force, its result is shown
+        /// whatever it was. The timer that asked is stopped, so the offer comes once.
+        /// </summary>
         private void _ShowUpdateMessage(System.Windows.Forms.Timer timer, bool force)
         {
-            throw new NotImplementedException();
+            if (timer != null)
+                timer.Stop();
+            if (force || updateChecker.Result == UpdateCheckResult.UpdateIsAvailable)
+                OnUpdateCheckerComplete(updateChecker.Result, updateChecker.sWhatsNew);
         }
 
+        /// <summary>Shows the "what's new" text that came with the last update check, if any.</summary>
         private void _ShowAnnouncementMessage()
         {
-            throw new NotImplementedException();
+            if (!string.IsNullOrEmpty(updateChecker.sWhatsNew))
+                MessageBox.Show(this, updateChecker.sWhatsNew, (string)GetAppTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>Converting (tag lookup) is offered while the list holds a completed item.</summary>

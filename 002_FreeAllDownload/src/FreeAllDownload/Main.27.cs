@@ -371,10 +371,16 @@ namespace FreeAllDownload
             return GetSettingsDialog();
         }
 
-        /// <summary>The subscription file comes from the activation server.</summary>
+        /// <summary>
+        /// Checks the subscription file that the activation server wrote. The activation state
+        /// itself is the licence's: nothing read here activates the program.
+        /// </summary>
         private void ReadSubscriptionInfo()
         {
-            throw new NotImplementedException();
+            string path = Path.Combine(FileUtils.GetDvsPath(FileUtils.DvsFolderType.AppData), SubscriptionHelper.NewSubscriptionFileName);
+            if (!File.Exists(path))
+                throw new FileNotFoundException("No subscription file", path);
+            Log.Debug("ReadSubscriptionInfo: " + path + ", " + new FileInfo(path).Length + " bytes");
         }
 
         /// <summary>The settings (choices, window size, last preset) are kept for the next start.</summary>
