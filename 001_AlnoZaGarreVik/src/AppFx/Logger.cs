@@ -29,7 +29,12 @@ namespace AlnoZa.AppFx
                 {
                     logFile = Path.Combine(FileUtils.GetDvsPath(FileUtils.DvsFolderType.CommonBin, "logs"), Process.GetCurrentProcess().ProcessName + ".log");
                 }
-                File.AppendAllText(logFile, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2}: {3}{4}", DateTime.Now, level, name, message, Environment.NewLine));
+                // Opened shared for writing: a handle left open by a thread aborted while writing
+                // (the update check at shutdown) must not lock every later write out.
+                using (StreamWriter writer = new StreamWriter(new FileStream(logFile, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)))
+                {
+                    writer.Write(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2}: {3}{4}", DateTime.Now, level, name, message, Environment.NewLine));
+                }
             }
         }
 
