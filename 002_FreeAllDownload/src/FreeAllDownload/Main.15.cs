@@ -123,8 +123,8 @@ namespace FreeAllDownload
             }
 
             // A single item's state is left as it is; only multi-items derive their state from
-            // their children.
-            if (e.IsMultiItem)
+            // their children, once they have any.
+            if (e.IsMultiItem && info.SubItems != null)
             {
                 bool bHasCompleted = false;
                 bool bHasFailed = false;
