@@ -429,7 +429,14 @@ namespace AlnoZa.AppFx
             new Thread(() =>
             {
                 Utils.AdsHelper.getAdsParams();
-                showBanner(GetAdsUrl(), delayInMs);
+                // A window closed meanwhile shows no banner.
+                try
+                {
+                    showBanner(GetAdsUrl(), delayInMs);
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }) { IsBackground = true }.Start();
         }
 
