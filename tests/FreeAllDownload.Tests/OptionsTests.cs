@@ -1,0 +1,335 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AlnoZa.AppFxApi;
+using AlnoZa.Controls;
+using AlnoZa.dlhpr_extern;
+using AlnoZa.Utils;
+using Xunit;
+
+namespace FreeAllDownload.Tests
+{
+    public class OptionsTests
+    {
+        [Fact]
+        public void OkStoresTheChangedValuesAndTheProgramUsesThem()
+        {
+            using (var site = new MediaSite())
+            {
+                Main main = Drive.Open(site.Folder);
+                try
+                {
+                    string folder = Path.Combine(site.Folder, "chosen");
+                    OptionsForm dialog = Drive.OpenOptions(main);
+                    ListView parts = Drive.Get<ListView>(dialog, "presetListView");
+                    Ui.Run(() =>
+                    {
+                        Drive.Get<TextBox>(dialog, "outputFolderTextBox").Text = folder;
+                        Drive.Get<NumericUpDown>(dialog, "ConnectionsUpDown").Value = 5;
+                        Drive.Get<ComboBox>(dialog, "presetComboBox").SelectedIndex = 2;
+                        // The author moves up to the top of the name (one up-click per row above it).
+                        int author = parts.Items.Cast<ListViewItem>().ToList().FindIndex(r => (OptionsForm.NamePart)r.Tag == OptionsForm.NamePart.Author);
+                        parts.Items[author].Selected = true;
+                        for (int i = 0; i < author; i++)
+                            Drive.Call(Drive.Get<Control>(dialog, "refreshPresetsButton"), "OnClick", EventArgs.Empty);
+                        Drive.Get<Button>(dialog, "okButton").PerformClick();
+                    });
+                    Drive.WaitClosed(dialog);
+
+                    PropsProvider settings = main.GetProvider();
+                    Assert.Equal(folder, settings.getString("OutputFolder"));
+                    Assert.Equal(2, settings.getInt("SeparatorIndex"));
+                    Assert.Equal(5, settings.getInt("NumberOfConnections"));
+                    // The download helper takes the connection count the dialog set.
+                    Assert.Equal(5, DlhprNative.GetNumber(dlhpr.s_pszConfig_downloadThreadCount, 0));
+                    // The order is stored as part ids (the separator between them is a hidden
+                    // string); the author's id comes first, and the dialog opens in that order.
+                    Assert.StartsWith(((int)OptionsForm.NamePart.Author).ToString(), settings.getString("NameFormatOrder"));
+                    dialog = Drive.OpenOptions(main);
+                    Assert.Equal(OptionsForm.NamePart.Author, Ui.Run(() => (OptionsForm.NamePart)Drive.Get<ListView>(dialog, "presetListView").Items[0].Tag));
+                    Assert.Equal(2, Ui.Run(() => Drive.Get<ComboBox>(dialog, "presetComboBox").SelectedIndex));
+                    Ui.Run(() => Drive.Get<Button>(dialog, "cancelButton").PerformClick());
+                    Drive.WaitClosed(dialog);
+
+                    // A download goes to the folder chosen.
+                    DliItem item = Drive.Add(main, site.Put("clip.mp4", 50000)).Single();
+                    Assert.True(Drive.WaitState(item, DliItem.ItemState.Completed));
+                    Assert.StartsWith(folder + Path.DirectorySeparatorChar, Ui.Run(() => ((DliItemInfo)item.UserData).OutputFileNameAfterDownloading));
+                    Assert.NotEmpty(Directory.GetFiles(folder));
+                }
+                finally
+                {
+                    Drive.Close(main);
+                }
+            }
+        }
+
+        [Fact]
+        public void CancelLeavesTheSettingsAsTheyWere()
+        {
+            Main main = Drive.Open(Path.GetTempPath());
+            try
+            {
+                OptionsForm dialog = Drive.OpenOptions(main);
+                string before = Ui.Run(() => (string)Drive.Call(main, "SerializeSettings", main.GetProvider()));
+                Ui.Run(() =>
+                {
+                    Drive.Get<TextBox>(dialog, "outputFolderTextBox").Text = "/tmp/elsewhere";
+                    Drive.Get<NumericUpDown>(dialog, "ConnectionsUpDown").Value = 7;
+                    Drive.Get<ComboBox>(dialog, "proxyTypeComboBox").SelectedIndex = 2;
+                    Drive.Get<TextBox>(dialog, "proxyHostTextBox").Text = "127.0.0.1";
+                    Drive.Get<ComboBox>(dialog, "presetComboBox").SelectedIndex = 3;
+                    Drive.Get<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Drive.WaitClosed(dialog);
+                Assert.Equal(before, Ui.Run(() => (string)Drive.Call(main, "SerializeSettings", main.GetProvider())));
+
+                // Opened again, the dialog shows the stored values, not the cancelled ones.
+                dialog = Drive.OpenOptions(main);
+                Assert.Equal(main.GetProvider().getString("OutputFolder"), Ui.Run(() => Drive.Get<TextBox>(dialog, "outputFolderTextBox").Text));
+                Ui.Run(() => Drive.Get<Button>(dialog, "cancelButton").PerformClick());
+                Drive.WaitClosed(dialog);
+            }
+            finally
+            {
+                Drive.Close(main);
+            }
+        }
+
+        [Fact]
+        public void ProxySetInTheDialogIsTheOneTheDownloadHelperUses()
+        {
+            Main main = Drive.Open(Path.GetTempPath());
+            // No request is made: the proxy a request would take is read (loopback links bypass proxies).
+            var link = new Uri("http://media.example/clip.mp4");
+            try
+            {
+                SetProxy(main, 2, "127.0.0.1", "3128", "user", "secret");
+                IWebProxy proxy = DlhprNative.CreateRequest(link).Proxy;
+                Assert.Equal(new Uri("http://127.0.0.1:3128/"), proxy.GetProxy(link));
+                Assert.Equal("user", proxy.Credentials.GetCredential(link, "Basic").UserName);
+                Assert.Equal("secret", proxy.Credentials.GetCredential(link, "Basic").Password);
+                // The program's own web requests (update check, covers) take the same proxy.
+                Assert.Equal(new Uri("http://127.0.0.1:3128/"), WebRequest.DefaultWebProxy.GetProxy(link));
+
+                SetProxy(main, 0, "127.0.0.1", "3128", "", "");
+                Assert.Null(DlhprNative.CreateRequest(link).Proxy);
+            }
+            finally
+            {
+                SetProxy(main, 0, "", "", "", "");
+                Drive.Close(main);
+            }
+        }
+
+        static void SetProxy(Main main, int type, string host, string port, string user, string password)
+        {
+            OptionsForm dialog = Drive.OpenOptions(main);
+            Ui.Run(() =>
+            {
+                Drive.Get<ComboBox>(dialog, "proxyTypeComboBox").SelectedIndex = type;
+                Drive.Get<TextBox>(dialog, "proxyHostTextBox").Text = host;
+                Drive.Get<TextBox>(dialog, "proxyPortTextBox").Text = port;
+                Drive.Get<TextBox>(dialog, "proxyUserTextBox").Text = user;
+                Drive.Get<TextBox>(dialog, "proxyPasswordTextBox").Text = password;
+                Drive.Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Drive.WaitClosed(dialog);
+        }
+    }
+
+    /// <summary>
+    /// Drives the main window and the windows it opens as the user does: menus and buttons are
+    /// clicked on the UI thread; a modal window is opened with BeginInvoke, so the test can reach
+    /// it while the UI thread waits in it.
+    /// </summary>
+    internal static class Drive
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>Creates and shows the main window with downloads going to the folder.</summary>
+        public static Main Open(string outputFolder, bool autoDownload = true)
+        {
+            Main main = Ui.Run(() =>
+            {
+                var m = new Main();
+                m.GetProvider().set("OutputFolder", outputFolder);
+                m.GetProvider().set("AutoDownload", autoDownload);
+                m.Show();
+                return m;
+            });
+            Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
+            return main;
+        }
+
+        /// <summary>Closes the main window once no link is being worked on, as the user exits.</summary>
+        public static void Close(Main main)
+        {
+            Ui.WaitFor(() => View(main).Items.All(i => !i.IsInProgress && i.State != DliItem.ItemState.Opening));
+            Ui.Run(() => main.Close());
+        }
+
+        public static T Get<T>(object target, string field)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, Any);
+                if (f != null)
+                    return (T)f.GetValue(target);
+            }
+            throw new MissingFieldException(field);
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethods(Any).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                if (m != null)
+                    return m.Invoke(target, args);
+            }
+            throw new MissingMethodException(method);
+        }
+
+        public static Dl2View View(Main main)
+        {
+            return Get<Dl2View>(main, "downloadView");
+        }
+
+        static IAsyncResult pending;
+
+        /// <summary>Clicks a main-window menu item whose click opens a modal window.</summary>
+        public static void ClickLater(Main main, string menuItem)
+        {
+            Later(main, () => Get<ToolStripItem>(main, menuItem).PerformClick());
+        }
+
+        /// <summary>Runs an action of the main window that opens a modal window; WaitClosed waits for its end.</summary>
+        public static void Later(Main main, Action action)
+        {
+            pending = Ui.Run(() => main.BeginInvoke(action));
+        }
+
+        /// <summary>Options menu → the settings dialog, as ApplySettings opens it.</summary>
+        public static OptionsForm OpenOptions(Main main)
+        {
+            ClickLater(main, "settingsMenuItem");
+            return WaitForm<OptionsForm>();
+        }
+
+        public static T WaitForm<T>() where T : Form
+        {
+            T form = null;
+            Assert.True(Ui.WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null), typeof(T).Name + " did not show");
+            return form;
+        }
+
+        /// <summary>Waits until the form is closed and the action that opened it has ended.</summary>
+        public static void WaitClosed(Form form)
+        {
+            Assert.True(Ui.WaitFor(() => !form.Visible && pending.IsCompleted));
+        }
+
+        /// <summary>Waits for a message box, returns its caption and text and presses the button.</summary>
+        public static string[] AnswerMessageBox(DialogResult answer)
+        {
+            Form box = null;
+            Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")) != null), "no message box");
+            return Ui.Run(() =>
+            {
+                string[] shown = { box.Text, Get<string>(box, "msgbox_text") };
+                box.DialogResult = answer;
+                return shown;
+            });
+        }
+
+        /// <summary>Adds links as a paste does; returns their new rows.</summary>
+        public static DliItem[] Add(Main main, params string[] links)
+        {
+            return Ui.Run(() =>
+            {
+                var before = View(main).Items.ToList();
+                Call(main, "ProcessUrls", string.Join(Environment.NewLine, links), false, false, true, false, false);
+                return View(main).Items.Where(i => !before.Contains(i)).ToArray();
+            });
+        }
+
+        public static bool WaitState(DliItem item, DliItem.ItemState state)
+        {
+            return Ui.WaitFor(() => item.State == state);
+        }
+
+        /// <summary>Clicks a button of a row of a list view (Check, Format, Remove, LearnMore, ...) with the mouse.</summary>
+        public static void ClickRow(Dl2View view, DliItem item, string button)
+        {
+            view.SelectItem(item);
+            object which = Enum.Parse(typeof(Dl2View).GetNestedType("RowButton", BindingFlags.NonPublic), button);
+            var bounds = (Rectangle)typeof(Dl2View).GetMethod("ButtonBounds", Any).Invoke(view, new[] { view.Items.IndexOf(item), which });
+            var click = new MouseEventArgs(MouseButtons.Left, 1, bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(view, new object[] { click });
+            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(view, new object[] { click });
+        }
+    }
+
+    /// <summary>A web site on 127.0.0.1 (python3's http.server) serving a temporary folder.</summary>
+    internal sealed class MediaSite : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "t911-" + Guid.NewGuid().ToString("N"));
+        public readonly string Url;
+        readonly Process server;
+
+        public MediaSite()
+        {
+            Directory.CreateDirectory(Folder);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port + "/";
+            server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + Folder + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+            });
+            server.BeginErrorReadLine();
+            server.BeginOutputReadLine();
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port))
+                        return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        /// <summary>Writes a file of random bytes into the site; returns its link.</summary>
+        public string Put(string name, int size)
+        {
+            var bytes = new byte[size];
+            new Random(size).NextBytes(bytes);
+            File.WriteAllBytes(Path.Combine(Folder, name), bytes);
+            return Url + name;
+        }
+
+        public void Dispose()
+        {
+            if (!server.HasExited)
+                server.Kill();
+            server.WaitForExit();
+            Directory.Delete(Folder, true);
+        }
+    }
+}
