@@ -54,6 +54,9 @@ namespace FreeAllDownload
 		public HistoryForm(Form mainForm)
 		{
 			InitializeComponent();
+			// The least height WM_GETMINMAXINFO gives on Windows (DoNCRButtonDown), which other
+			// systems do not ask for; the window opens at its minimum height.
+			MinimumSize = new Size(MinimumSize.Width, 385);
 			fMainForm = mainForm;
 			historyItemsToRemove = new List<DliItem>();
 			searchTextBox.OnSearchTimerTick += new EventHandler(searchTextBox_OnSearchTimerTick);
