@@ -36,6 +36,7 @@ namespace FreeAllDownload
 			// The closing handler is attached before ShowHistory so that it is already in place
 			// however soon the form is closed.
 			GetHistoryForm().FormClosing += new FormClosingEventHandler(OnHistoryFormClosing);
+			shownHistory = new List<DliItem>(history);
 			GetHistoryForm().ShowHistory(history, GetProvider());
 		}
 
@@ -323,12 +324,25 @@ namespace FreeAllDownload
 		private HistoryForm GetHistoryForm()
 		{
 			if (historyForm == null || historyForm.IsDisposed)
+			{
 				historyForm = new HistoryForm(this);
+				historyForm.RedownloadActionClick += new VoidStringDelegate(OnRedownloadAction);
+				historyForm.ExportHistory += new VoidDelegate(ExportUrls);
+				historyForm.ClearHistory += new VoidDelegate(ClearHistory);
+			}
 			return historyForm;
 		}
 
+		/// <summary>The history as it was shown, to find the items removed from it in the window.</summary>
+		List<DliItem> shownHistory;
+
+		/// <summary>The items removed in the history window leave the list and the stored history.</summary>
 		private void OnHistoryFormClosing(object sender, FormClosingEventArgs e)
 		{
+			HistoryForm form = (HistoryForm)sender;
+			if (shownHistory != null && form.HistoryItems != null)
+				RemoveItems(shownHistory.FindAll(item => !form.HistoryItems.Contains(item)));
+			shownHistory = null;
 			historyForm = null;
 		}
 
