@@ -433,10 +433,11 @@ namespace FreeAllDownload
             return IsConversionNeeded();
         }
 
-        /// <summary>A finished item or playlist entry shows a full bar.</summary>
+        /// <summary>A finished item or playlist entry shows a full bar and gets its download date (the history's order).</summary>
         void NotifyItemCompleted(DliItem item)
         {
             item.Progress = 100f;
+            MarkItemDownloaded(item);
         }
     }
 }
