@@ -348,10 +348,10 @@ namespace FreeAllDownload
 		}
 		#endregion
 
-		/// <summary>The store's current item follows the first selected row, or none.</summary>
+		/// <summary>The store's Items follow the finished rows of the list (the history of this run).</summary>
 		void SyncSelectionState(PlaylistStore store)
 		{
-			store.CurrentItem = downloadView.SelectedItems.Count > 0 ? downloadView.SelectedItems[0] : null;
+			store.RefreshItems();
 		}
 
 		void ClearStoreItems(PlaylistStore store)
