@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -8,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
 using AlnoZa.Controls;
 using AlnoZa.dlhpr_extern;
@@ -205,10 +205,21 @@ namespace FreeAllDownload.Tests
 
         static IAsyncResult pending;
 
+        /// <summary>Opens the menu that holds a main-window menu item (so it updates its items) and clicks the item.</summary>
+        public static void Click(Main main, string menuItem)
+        {
+            ToolStripItem item = Get<ToolStripItem>(main, menuItem);
+            var menu = (ToolStripMenuItem)item.OwnerItem;
+            menu.ShowDropDown();
+            Assert.True(item.Enabled, menuItem + " is disabled");
+            menu.HideDropDown();
+            item.PerformClick();
+        }
+
         /// <summary>Clicks a main-window menu item whose click opens a modal window.</summary>
         public static void ClickLater(Main main, string menuItem)
         {
-            Later(main, () => Get<ToolStripItem>(main, menuItem).PerformClick());
+            Later(main, () => Click(main, menuItem));
         }
 
         /// <summary>Runs an action of the main window that opens a modal window; WaitClosed waits for its end.</summary>
@@ -266,15 +277,14 @@ namespace FreeAllDownload.Tests
             return Ui.WaitFor(() => item.State == state);
         }
 
-        /// <summary>Clicks a button of a row of a list view (Check, Format, Remove, LearnMore, ...) with the mouse.</summary>
-        public static void ClickRow(Dl2View view, DliItem item, string button)
+        /// <summary>
+        /// Clicks a button of a row of a list view as the view reports it (the views have no
+        /// layout here, so the click is not placed by the mouse): Check, Format, Remove, LearnMore, ...
+        /// </summary>
+        public static void ClickRow(Dl2View view, DliItem item, ListItemActionType button)
         {
             view.SelectItem(item);
-            object which = Enum.Parse(typeof(Dl2View).GetNestedType("RowButton", BindingFlags.NonPublic), button);
-            var bounds = (Rectangle)typeof(Dl2View).GetMethod("ButtonBounds", Any).Invoke(view, new[] { view.Items.IndexOf(item), which });
-            var click = new MouseEventArgs(MouseButtons.Left, 1, bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2, 0);
-            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(view, new object[] { click });
-            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(view, new object[] { click });
+            Call(view, "RaiseRowAction", button, item, button == ListItemActionType.CheckClicked ? (object)!item.Checked : null);
         }
     }
 
