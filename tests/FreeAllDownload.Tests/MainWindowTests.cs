@@ -1,9 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using AlnoZa.Controls;
+using AlnoZa.Utils;
 using Xunit;
 
 namespace FreeAllDownload.Tests
 {
-    public class MainWindowTests
+    /// <summary>
+    /// A local web site: python3's http.server over a folder the test fills, on a free port.
+    /// </summary>
+    public sealed class LocalSite : IDisposable
     {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
+        public readonly string Url;
+        private readonly Process server;
+
+        public LocalSite(params string[] files)
+        {
+            Directory.CreateDirectory(Dir);
+            foreach (string f in files)
+                File.WriteAllBytes(Path.Combine(Dir, f), new byte[4096]);
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            server = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory \"{Dir}\"")
+            { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            server.BeginErrorReadLine();
+            server.BeginOutputReadLine();
+            Url = $"http://127.0.0.1:{port}/";
+            for (int i = 0; i < 100; i++)
+            {
+                try { new TcpClient("127.0.0.1", port).Close(); return; }
+                catch (SocketException) { System.Threading.Thread.Sleep(100); }
+            }
+        }
+
+        public void Dispose()
+        {
+            server.Kill();
+            server.WaitForExit();
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    public class MainWindowTests : IDisposable
+    {
+        readonly LocalSite site = new LocalSite("a.mp4", "b.mp4", "c.mp4");
+
+        public void Dispose() => site.Dispose();
+
+        /// <summary>A private field of the window (its controls), found by name.</summary>
+        internal static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (f != null)
+                    return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        internal static Main Open()
+        {
+            Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });
+            Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
+            return main;
+        }
+
+        /// <summary>Clears the list (Actions, Clear) so that no run leaves rows to the next, and closes.</summary>
+        internal static void Close(Main main)
+        {
+            // A question that a failed test left open goes first, so that the window can close.
+            Ui.Run(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToArray()) f.Close(); });
+            Ui.Run(() => { Field<ToolStripItem>(main, "selectAllMenuItem").PerformClick(); main.Close(); });
+        }
+
+        internal static Dl2View View(Main main) => Field<Dl2View>(main, "downloadView");
+
+        internal static string[] Urls(Main main) => Ui.Run(() => View(main).Items.Select(i => i.Url).ToArray());
+
+        /// <summary>Puts the text on the clipboard and clicks Paste; returns at once (a question may open).</summary>
+        internal static IAsyncResult Paste(Main main, string text)
+        {
+            return Ui.Run(() =>
+            {
+                Clipboard.SetText(text);
+                return main.BeginInvoke(new MethodInvoker(Field<Button>(main, "cancelButton").PerformClick));
+            });
+        }
+
+        /// <summary>Waits until every row is detected.</summary>
+        static bool Detected(Main main, int rows) =>
+            Ui.WaitFor(() => View(main).Items.Count == rows && View(main).Items.All(i => i.State == DliItem.ItemState.Ready));
+
+        /// <summary>Answers the open or save dialog of Mono with the path, by its own button.</summary>
+        static void AnswerFileDialog(string path, string button)
+        {
+            Func<Form> dialog = () => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+            Assert.True(Ui.WaitFor(() => dialog() != null));
+            Ui.Run(() =>
+            {
+                Form d = dialog();
+                d.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                d.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            });
+        }
+
         [Fact]
         public void MainStartsAndShows()
         {
@@ -15,6 +126,109 @@ namespace FreeAllDownload.Tests
             finally
             {
                 Ui.Run(() => main.Close());
+            }
+        }
+
+        [Fact]
+        public void PastedTextWithTwoLinksGivesTwoDetectedRows()
+        {
+            Main main = Open();
+            try
+            {
+                Paste(main, "first " + site.Url + "a.mp4, and then\r\n" + site.Url + "b.mp4.");
+
+                // Each link is put on top, and detection names the row after its file.
+                Assert.True(Detected(main, 2));
+                Assert.Equal(new[] { site.Url + "b.mp4", site.Url + "a.mp4" }, Urls(main));
+                Assert.Equal(new[] { "b", "a" }, Ui.Run(() => View(main).Items.Select(i => i.Title).ToArray()));
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void ListSavedOnCloseIsBackInANewMain()
+        {
+            Main main = Open();
+            string[] urls;
+            try
+            {
+                // Dropped text is added like a paste; the window closes before detection ends.
+                Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
+                    new object[] { new DragEventArgs(new DataObject(DataFormats.Text, site.Url + "a.mp4 " + site.Url + "b.mp4"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+                urls = Urls(main);
+                Assert.Equal(2, urls.Length);
+            }
+            finally
+            {
+                Ui.Run(() => main.Close());
+            }
+
+            main = Open();
+            try
+            {
+                Assert.Equal(urls, Urls(main));
+                Assert.True(Detected(main, 2));
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void ImportAddsTheLinksOfAFileAndExportWritesOneEntryPerRow()
+        {
+            string list = Path.Combine(site.Dir, "list.txt"), export = Path.Combine(site.Dir, "export.txt");
+            File.WriteAllText(list, site.Url + "a.mp4\n" + site.Url + "b.mp4\n");
+            Main main = Open();
+            try
+            {
+                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Field<ToolStripItem>(main, "importListMenuItem").PerformClick)));
+                AnswerFileDialog(list, "Open");
+                Assert.True(Detected(main, 2));
+                Assert.Equal(new[] { site.Url + "b.mp4", site.Url + "a.mp4" }, Urls(main));
+
+                // The line format is a hidden string (s13600), so only its count per row shows.
+                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Field<ToolStripItem>(main, "clearAllMenuItem").PerformClick)));
+                AnswerFileDialog(export, "Save");
+                Assert.True(Ui.WaitFor(() => File.Exists(export)));
+                Assert.Equal(2, Regex.Matches(File.ReadAllText(export), "s13600").Count);
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        [Fact]
+        public void MoveUpAndDownReorderTheRows()
+        {
+            Main main = Open();
+            try
+            {
+                Paste(main, site.Url + "a.mp4 " + site.Url + "b.mp4 " + site.Url + "c.mp4");
+                Assert.True(Detected(main, 3));
+                string a = site.Url + "a.mp4", b = site.Url + "b.mp4", c = site.Url + "c.mp4";
+                Func<string, string[]> move = item => Ui.Run(() =>
+                {
+                    View(main).SelectItem(View(main).Items.First(i => i.Url == b));
+                    Field<ToolStripItem>(main, item).PerformClick();
+                    return View(main).Items.Select(i => i.Url).ToArray();
+                });
+
+                Assert.Equal(new[] { b, c, a }, move("moveSelectedUpItem"));
+                Assert.Equal(new[] { b, c, a }, move("moveSelectedUpItem")); // the top row stays
+                Assert.Equal(new[] { c, b, a }, move("moveSelectedDownItem"));
+                Assert.Equal(new[] { c, a, b }, move("moveSelectedDownItem"));
+                Assert.Equal(new[] { c, a, b }, move("moveSelectedDownItem")); // the bottom row stays
+                Assert.Equal(new[] { b }, Ui.Run(() => View(main).SelectedItems.Select(i => i.Url).ToArray()));
+            }
+            finally
+            {
+                Close(main);
             }
         }
     }
