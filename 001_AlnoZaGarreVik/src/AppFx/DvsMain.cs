@@ -429,7 +429,9 @@ namespace AlnoZa.AppFx
             new Thread(() =>
             {
                 Utils.AdsHelper.getAdsParams();
-                showBanner(GetAdsUrl(), delayInMs);
+                // A window closed meanwhile is not called back.
+                if (!appExitRequestedEvent.WaitOne(0))
+                    showBanner(GetAdsUrl(), delayInMs);
             }) { IsBackground = true }.Start();
         }
 
