@@ -40,7 +40,7 @@ namespace FreeAllDownload
 				if (sDynUpdate != sSavedDynUpdate) {
 					lock (stateHandle) {
 						Regedit.WriteValue (false, "SOFTWARE\\AlnoZa\\FreeAllDownload", "DynUpdate", sDynUpdate);
-						this.Invoke (new MethodInvoker (notifier.ShowDynUpdateMessage));
+						this.BeginInvoke (new MethodInvoker (notifier.ShowDynUpdateMessage));
 					}
 				}
 			}
