@@ -130,6 +130,27 @@ namespace FreeAllDownload.Tests
         }
 
         [Fact]
+        public void TheProgramDownloadsALinkOfItsCommandLineAndExits()
+        {
+            // A first run, as the README starts it: its update check and the link meet at start-up.
+            string home = Path.Combine(site.Dir, "home");
+            var psi = new ProcessStartInfo("mono", $"\"{typeof(Main).Assembly.Location}\" -url {site.Url}a.mp4 -exit")
+            { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
+            using (Process p = Process.Start(psi))
+            {
+                p.BeginErrorReadLine();
+                p.BeginOutputReadLine();
+                if (!p.WaitForExit(60000))
+                    p.Kill();
+                Assert.True(p.HasExited && p.ExitCode == 0);
+            }
+            Assert.Equal(4096, new FileInfo(Directory.GetFiles(Path.Combine(home, "Videos")).Single()).Length);
+        }
+
+        [Fact]
         public void PastedTextWithTwoLinksGivesTwoDetectedRows()
         {
             Main main = Open();
