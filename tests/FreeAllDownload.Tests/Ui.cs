@@ -16,17 +16,28 @@ namespace FreeAllDownload.Tests
         {
             var ready = new ManualResetEvent(false);
             Control c = null;
+            Exception failure = null;
             var t = new Thread(() =>
             {
-                c = new Control();
-                c.CreateControl();
+                try
+                {
+                    c = new Control();
+                    c.CreateControl();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
                 ready.Set();
-                Application.Run();
+                if (failure == null)
+                    Application.Run();
             });
             t.IsBackground = true;
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
             ready.WaitOne();
+            if (failure != null)
+                throw new InvalidOperationException("The UI thread could not start (no display?)", failure);
             marshal = c;
         }
 
