@@ -63,7 +63,7 @@ namespace AlnoZa.Utils
             }
         }
 
-        /// <summary>Serial number of the volume holding the path.</summary>
+        /// <summary>Serial number of the volume holding the path; 0 where it cannot be read.</summary>
         public static uint GetDiskSerialNumber(string path)
         {
             try
@@ -71,7 +71,7 @@ namespace AlnoZa.Utils
                 uint serial, maxLength, flags;
                 return GetVolumeInformation(Path.GetPathRoot(path), null, 0, out serial, out maxLength, out flags, null, 0) ? serial : 0;
             }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException || e is ArgumentException)
             {
                 return 0;
             }
