@@ -53,10 +53,10 @@ namespace AlnoZa.AppFx
             return FormatDvsStringWithCultureID(template, CultureInfo.CurrentUICulture.Name, option1, variant, option2);
         }
 
-        /// <summary>Puts the LCID of the named culture into the template's {0}.</summary>
+        /// <summary>Puts the LCID of the named culture into the template's {0}, and its language part into {lang}.</summary>
         public static string FormatDvsStringWithCultureID(string template, string cultureName, bool option1, int variant, bool option2)
         {
-            return string.Format(CultureInfo.InvariantCulture, template, CultureInfo.GetCultureInfo(cultureName).LCID);
+            return string.Format(CultureInfo.InvariantCulture, FillLanguagePart(template, cultureName), CultureInfo.GetCultureInfo(cultureName).LCID);
         }
 
         /// <summary>Puts the current UI culture's name into the template's {0}.</summary>
@@ -65,10 +65,20 @@ namespace AlnoZa.AppFx
             return FormatDvsStringWithCultureName(template, CultureInfo.CurrentUICulture.Name, option, variant);
         }
 
-        /// <summary>Puts the culture name into the template's {0}.</summary>
+        /// <summary>Puts the culture name into the template's {0}, and its language part into {lang}.</summary>
         public static string FormatDvsStringWithCultureName(string template, string cultureName, bool option, int variant)
         {
-            return string.Format(CultureInfo.InvariantCulture, template, cultureName);
+            return string.Format(CultureInfo.InvariantCulture, FillLanguagePart(template, cultureName), cultureName);
+        }
+
+        /// <summary>
+        /// The language part of a site address (DvsUrls' "{lang}"): the culture's language and a
+        /// slash, so "de-DE" gives "de/"; none for the invariant culture.
+        /// </summary>
+        private static string FillLanguagePart(string template, string cultureName)
+        {
+            string language = (cultureName ?? "").Split('-')[0].ToLowerInvariant();
+            return template.Replace("{lang}", language.Length == 0 ? "" : language + "/");
         }
     }
 }
