@@ -356,7 +356,7 @@ namespace FreeAllDownload
                     // silently.
                     if (this.IsInAppMode)
                     {
-                        MessageBox.Show("Download completed.", Programs.GetHumanName(legacyDvsProgId),
+                        MessageBox.Show((string)GetVersionUpToDateMessage(), Programs.GetHumanName(legacyDvsProgId),
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     break;
