@@ -219,8 +219,12 @@ namespace AlnoZa.Utils
         /// <summary>Stops and drops every task at shutdown.</summary>
         public void Close()
         {
+            m_closed = true;
             Stop();
         }
+
+        /// <summary>Set by Close: the owner's window may be gone before a task's last answer reaches it.</summary>
+        private volatile bool m_closed;
 
         private List<Task> Tasks(DliItem item)
         {
@@ -282,7 +286,16 @@ namespace AlnoZa.Utils
                     {
                         task.Transfer.Cancelled = false;
                     }
-                    new Thread(() => Run(task)) { IsBackground = true }.Start();
+                    new Thread(() =>
+                    {
+                        try
+                        {
+                            Run(task);
+                        }
+                        catch (InvalidOperationException) when (m_closed)
+                        {
+                        }
+                    }) { IsBackground = true }.Start();
                 }
             }
         }
