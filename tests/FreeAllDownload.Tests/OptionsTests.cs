@@ -169,10 +169,23 @@ namespace FreeAllDownload.Tests
             return main;
         }
 
-        /// <summary>Closes the main window once no link is being worked on, as the user exits.</summary>
+        /// <summary>
+        /// Closes the main window once no link is being worked on, as the user exits; a window a
+        /// failed test left open is cancelled first.
+        /// </summary>
         public static void Close(Main main)
         {
-            Ui.WaitFor(() => View(main).Items.All(i => !i.IsInProgress && i.State != DliItem.ItemState.Opening));
+            Ui.WaitFor(() =>
+            {
+                Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                if (open != null)
+                    open.DialogResult = DialogResult.Cancel;
+                return open == null && (pending == null || pending.IsCompleted);
+            });
+            // A helper's last answer may still be on its way to the window (it goes back through Invoke).
+            Ui.WaitFor(() => View(main).Items.All(i => !i.IsInProgress && i.State != DliItem.ItemState.Opening)
+                && new[] { "downloadHelper", "secondaryDownloader" }.All(h => Get<VideoDownloadHelper>(main, h)?.IsFinished != false));
+            Thread.Sleep(300);
             Ui.Run(() => main.Close());
         }
 
@@ -183,6 +196,9 @@ namespace FreeAllDownload.Tests
                 FieldInfo f = t.GetField(field, Any);
                 if (f != null)
                     return (T)f.GetValue(target);
+                PropertyInfo p = t.GetProperty(field, Any);
+                if (p != null)
+                    return (T)p.GetValue(target);
             }
             throw new MissingFieldException(field);
         }
@@ -204,16 +220,22 @@ namespace FreeAllDownload.Tests
         }
 
         static IAsyncResult pending;
+        static Exception failure;
 
-        /// <summary>Opens the menu that holds a main-window menu item (so it updates its items) and clicks the item.</summary>
-        public static void Click(Main main, string menuItem)
+        /// <summary>Opens the menu that holds a main-window menu item (so it updates its items); the item must be offered.</summary>
+        public static ToolStripItem OpenMenu(Main main, string menuItem)
         {
             ToolStripItem item = Get<ToolStripItem>(main, menuItem);
             var menu = (ToolStripMenuItem)item.OwnerItem;
             menu.ShowDropDown();
-            Assert.True(item.Enabled, menuItem + " is disabled");
+            Assert.True(item.Enabled && item.Visible, menuItem + " is not offered");
             menu.HideDropDown();
-            item.PerformClick();
+            return item;
+        }
+
+        public static void Click(Main main, string menuItem)
+        {
+            OpenMenu(main, menuItem).PerformClick();
         }
 
         /// <summary>Clicks a main-window menu item whose click opens a modal window.</summary>
@@ -225,7 +247,18 @@ namespace FreeAllDownload.Tests
         /// <summary>Runs an action of the main window that opens a modal window; WaitClosed waits for its end.</summary>
         public static void Later(Main main, Action action)
         {
-            pending = Ui.Run(() => main.BeginInvoke(action));
+            failure = null;
+            pending = Ui.Run(() => main.BeginInvoke(new Action(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            })));
         }
 
         /// <summary>Options menu → the settings dialog, as ApplySettings opens it.</summary>
@@ -238,7 +271,8 @@ namespace FreeAllDownload.Tests
         public static T WaitForm<T>() where T : Form
         {
             T form = null;
-            Assert.True(Ui.WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null), typeof(T).Name + " did not show");
+            Assert.True(Ui.WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null || failure != null), typeof(T).Name + " did not show");
+            Assert.Null(failure);
             return form;
         }
 
@@ -246,6 +280,7 @@ namespace FreeAllDownload.Tests
         public static void WaitClosed(Form form)
         {
             Assert.True(Ui.WaitFor(() => !form.Visible && pending.IsCompleted));
+            Assert.Null(failure);
         }
 
         /// <summary>Waits for a message box, returns its caption and text and presses the button.</summary>
