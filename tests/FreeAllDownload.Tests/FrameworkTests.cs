@@ -96,7 +96,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void TheAnswerToTheDuplicateQuestionDecidesThePaste()
         {
-            using (var site = new LocalSite("a.mp4"))
+            using (var site = MainWindowTests.NewSite("a.mp4"))
             {
                 Main main = MainWindowTests.Open();
                 Func<CheckedMessageBox> box = () => Application.OpenForms.OfType<CheckedMessageBox>().FirstOrDefault();

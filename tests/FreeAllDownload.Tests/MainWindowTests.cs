@@ -13,49 +13,19 @@ using Xunit;
 
 namespace FreeAllDownload.Tests
 {
-    /// <summary>
-    /// A local web site: python3's http.server over a folder the test fills, on a free port.
-    /// </summary>
-    public sealed class LocalSite : IDisposable
-    {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
-        public readonly string Url;
-        private readonly Process server;
-
-        public LocalSite(params string[] files)
-        {
-            Directory.CreateDirectory(Dir);
-            foreach (string f in files)
-                File.WriteAllBytes(Path.Combine(Dir, f), new byte[4096]);
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            server = Process.Start(new ProcessStartInfo("python3", $"-m http.server {port} --bind 127.0.0.1 --directory \"{Dir}\"")
-            { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            server.BeginErrorReadLine();
-            server.BeginOutputReadLine();
-            Url = $"http://127.0.0.1:{port}/";
-            for (int i = 0; i < 100; i++)
-            {
-                try { new TcpClient("127.0.0.1", port).Close(); return; }
-                catch (SocketException) { System.Threading.Thread.Sleep(100); }
-            }
-        }
-
-        public void Dispose()
-        {
-            server.Kill();
-            server.WaitForExit();
-            Directory.Delete(Dir, true);
-        }
-    }
-
     public class MainWindowTests : IDisposable
     {
-        readonly LocalSite site = new LocalSite("a.mp4", "b.mp4", "c.mp4");
+        readonly LocalSite site = NewSite("a.mp4", "b.mp4", "c.mp4");
 
         public void Dispose() => site.Dispose();
+
+        internal static LocalSite NewSite(params string[] files)
+        {
+            var site = new LocalSite();
+            foreach (string f in files)
+                site.Put(f, new byte[4096]);
+            return site;
+        }
 
         /// <summary>A private field of the window (its controls), found by name.</summary>
         internal static T Field<T>(object o, string name)
@@ -133,7 +103,7 @@ namespace FreeAllDownload.Tests
         public void TheProgramDownloadsALinkOfItsCommandLineAndExits()
         {
             // A first run, as the README starts it: its update check and the link meet at start-up.
-            string home = Path.Combine(site.Dir, "home");
+            string home = Path.Combine(site.Folder, "home");
             var psi = new ProcessStartInfo("mono", $"\"{typeof(Main).Assembly.Location}\" -url {site.Url}a.mp4 -exit")
             { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
             psi.EnvironmentVariables["HOME"] = home;
@@ -202,7 +172,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void ImportAddsTheLinksOfAFileAndExportWritesOneEntryPerRow()
         {
-            string list = Path.Combine(site.Dir, "list.txt"), export = Path.Combine(site.Dir, "export.txt");
+            string list = Path.Combine(site.Folder, "list.txt"), export = Path.Combine(site.Folder, "export.txt");
             File.WriteAllText(list, site.Url + "a.mp4\n" + site.Url + "b.mp4\n");
             Main main = Open();
             try
