@@ -29,7 +29,15 @@ namespace AlnoZa.AppFx
                 {
                     logFile = Path.Combine(FileUtils.GetDvsPath(FileUtils.DvsFolderType.CommonBin, "logs"), Process.GetCurrentProcess().ProcessName + ".log");
                 }
-                File.AppendAllText(logFile, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2}: {3}{4}", DateTime.Now, level, name, message, Environment.NewLine));
+                // A line that cannot be written (the file still held by an aborted thread's
+                // writer) is dropped rather than failing the caller.
+                try
+                {
+                    File.AppendAllText(logFile, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2}: {3}{4}", DateTime.Now, level, name, message, Environment.NewLine));
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 
