@@ -283,16 +283,15 @@ namespace FreeAllDownload.Tests
             Assert.Null(failure);
         }
 
-        /// <summary>Waits for a message box, returns its caption and text and presses the button.</summary>
-        public static string[] AnswerMessageBox(DialogResult answer)
+        /// <summary>Waits for a message box, returns its text and presses the button.</summary>
+        public static string AnswerMessageBox(DialogResult answer)
         {
             Form box = null;
             Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm")) != null), "no message box");
             return Ui.Run(() =>
             {
-                string[] shown = { box.Text, Get<string>(box, "msgbox_text") };
                 box.DialogResult = answer;
-                return shown;
+                return Get<string>(box, "msgbox_text");
             });
         }
 

@@ -30,7 +30,7 @@ namespace FreeAllDownload.Tests
                         Drive.Get<TextBox>(dialog, "activationKeyTextBox").Text = "ABCD-EFGH-1234-5678";
                         Drive.Get<Button>(dialog, "activateButton").PerformClick();
                     });
-                    Assert.Equal(CommonData.WrongActivationKey, Drive.AnswerMessageBox(DialogResult.OK)[1]);
+                    Assert.Equal(CommonData.WrongActivationKey, Drive.AnswerMessageBox(DialogResult.OK));
                     Assert.True(Ui.WaitFor(() => Drive.Get<Button>(dialog, "activateButton").Enabled));
                     // The update-check choice stays locked.
                     Assert.False(Ui.Run(() => Drive.Get<ComboBox>(dialog, "updateCheckComboBox").Enabled));
@@ -59,7 +59,7 @@ namespace FreeAllDownload.Tests
             try
             {
                 Ui.Run(() => Drive.Click(main, "checkUpdatesMenuItem"));
-                Assert.Equal(CommonData.VersionIsUpToDate, Drive.AnswerMessageBox(DialogResult.OK)[1]);
+                Assert.Equal(CommonData.VersionIsUpToDate, Drive.AnswerMessageBox(DialogResult.OK));
                 Assert.Equal(UpdateCheckResult.NoUpdate, Drive.Get<UpdateChecker>(main, "updateChecker").Result);
             }
             finally
@@ -121,7 +121,7 @@ namespace FreeAllDownload.Tests
 
                     // A network error (connection refused): the proxy settings are offered.
                     Drive.Later(main, () => Drive.ClickRow(Drive.View(main), rows[1], ListItemActionType.LearnMoreButtonClicked));
-                    Assert.Contains(refused, Drive.AnswerMessageBox(DialogResult.Yes)[1]);
+                    Assert.Contains(refused, Drive.AnswerMessageBox(DialogResult.Yes));
                     OptionsForm dialog = Drive.WaitForm<OptionsForm>();
                     Assert.Same(Drive.Get<TabPage>(dialog, "proxyTabPage"), Ui.Run(() => Drive.Get<TabControl>(dialog, "optionsTabControl").SelectedTab));
                     Ui.Run(() => Drive.Get<Button>(dialog, "cancelButton").PerformClick());
