@@ -121,7 +121,7 @@ namespace FreeAllDownload.Tests
         }
 
         /// <summary>Makes two seconds of sound with ffmpeg in the site's folder; returns its link.</summary>
-        private static string Tone(LocalSite site, string name)
+        internal static string Tone(LocalSite site, string name)
         {
             Tool("ffmpeg", "-v error -f lavfi -i sine=d=2 \"" + Path.Combine(site.Folder, name) + "\"");
             return site.Url + name;

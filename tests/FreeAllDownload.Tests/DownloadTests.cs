@@ -35,6 +35,33 @@ namespace FreeAllDownload.Tests
             }
         }
 
+        /// <summary>Download with a page still being read in the list (a playlist row with no entries yet) starts the links that are ready.</summary>
+        [Fact]
+        public void DownloadStartsWhileAPageIsStillBeingRead()
+        {
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();     // takes connections and never answers
+            using (var site = new LocalSite())
+            {
+                Main main = Window.Open(site);
+                try
+                {
+                    DliItem page = Window.Paste(main, "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port + "/page.html");
+                    // A link with a length, so the total progress is counted over the rows.
+                    DliItem item = Window.Paste(main, ConversionTests.Tone(site, "tone.wav"));
+                    Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
+                    Assert.Equal(DliItem.ItemState.Opening, page.State);
+                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
+                }
+                finally
+                {
+                    Window.Close(main);
+                    silent.Stop();
+                }
+            }
+        }
+
         [Fact]
         public void PageWithThreeMediaLinksBecomesAPlaylistOfThree()
         {
@@ -132,24 +159,49 @@ namespace FreeAllDownload.Tests
     /// </summary>
     internal static class Window
     {
-        private static readonly Dictionary<Main, List<KeyValuePair<string, object>>> saved = new Dictionary<Main, List<KeyValuePair<string, object>>>();
+        private static readonly Dictionary<Main, Dictionary<string, object>> saved = new Dictionary<Main, Dictionary<string, object>>();
 
-        /// <summary>Opens the window with the settings given as name, value pairs; Close puts them back.</summary>
+        /// <summary>
+        /// Opens the window with the settings given as name, value pairs, downloads waiting for the
+        /// Download button and the original format chosen; Close puts every setting back.
+        /// </summary>
         public static Main Open(LocalSite site, params object[] settings)
         {
             return Ui.Run(() =>
             {
                 var m = new Main();
-                var old = saved[m] = new List<KeyValuePair<string, object>>();
-                settings = new object[] { "OutputFolder", Path.Combine(site.Folder, "out") }.Concat(settings).ToArray();
+                Dictionary<string, object> old = Remember(m);
+                settings = new object[] { "OutputFolder", Path.Combine(site.Folder, "out"), "AutoDownload", false }.Concat(settings).ToArray();
                 for (int i = 0; i < settings.Length; i += 2)
                 {
-                    old.Add(new KeyValuePair<string, object>((string)settings[i], m.GetProvider().get<object>((string)settings[i])));
+                    if (!old.ContainsKey((string)settings[i]))
+                        old[(string)settings[i]] = m.GetProvider().get<object>((string)settings[i]);
                     m.GetProvider().set((string)settings[i], settings[i + 1]);
                 }
                 m.Show();
+                var combo = Control<ComboBox>(m, "presetComboBox");
+                combo.SelectedIndex = combo.Items.Cast<ComboBoxItem<AlnoZa.Presets.Preset>>().ToList().FindIndex(i => i.Value != null && i.Value.Name == "Original format");
                 return m;
             });
+        }
+
+        /// <summary>
+        /// Notes every stored setting of the program (they are shared by its windows and kept in the
+        /// run's home), so that Restore puts back what a test and its window changed: the next test
+        /// class starts from the same settings, whatever ran before it.
+        /// </summary>
+        internal static Dictionary<string, object> Remember(Main main)
+        {
+            var p = main.GetProvider();
+            return saved[main] = p.StorableKeys.ToDictionary(k => k, k => p.get<object>(k));
+        }
+
+        /// <summary>Puts the settings noted by Remember back (after the window closed, which saved its own).</summary>
+        internal static void Restore(Main main)
+        {
+            foreach (var setting in saved[main])
+                main.GetProvider().set(setting.Key, setting.Value);
+            saved.Remove(main);
         }
 
         public static T Control<T>(Main main, string name)
@@ -168,16 +220,14 @@ namespace FreeAllDownload.Tests
             });
         }
 
-        /// <summary>Clears the list (the next window starts empty), puts the settings back and closes the window.</summary>
+        /// <summary>Clears the list (the next window starts empty), closes the window and puts the settings back.</summary>
         public static void Close(Main main)
         {
             Ui.Run(() =>
             {
                 typeof(Main).GetMethod("OnClearSelectionRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
-                foreach (var setting in saved[main])
-                    main.GetProvider().set(setting.Key, setting.Value);
-                saved.Remove(main);
                 main.Close();
+                Restore(main);
             });
         }
     }

@@ -154,12 +154,13 @@ namespace FreeAllDownload.Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Creates and shows the main window with downloads going to the folder.</summary>
+        /// <summary>Creates and shows the main window with downloads going to the folder; Close puts every setting back.</summary>
         public static Main Open(string outputFolder, bool autoDownload = true)
         {
             Main main = Ui.Run(() =>
             {
                 var m = new Main();
+                Window.Remember(m);
                 m.GetProvider().set("OutputFolder", outputFolder);
                 m.GetProvider().set("AutoDownload", autoDownload);
                 m.Show();
@@ -173,7 +174,11 @@ namespace FreeAllDownload.Tests
         public static void Close(Main main)
         {
             Ui.WaitFor(() => View(main).Items.All(i => !i.IsInProgress && i.State != DliItem.ItemState.Opening));
-            Ui.Run(() => main.Close());
+            Ui.Run(() =>
+            {
+                main.Close();
+                Window.Restore(main);
+            });
         }
 
         public static T Get<T>(object target, string field)

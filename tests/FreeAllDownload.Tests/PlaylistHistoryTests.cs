@@ -114,6 +114,8 @@ namespace FreeAllDownload.Tests
                     Drive.WaitClosed(picker);
                     Assert.Equal(3, row.VideoCount);
                     Assert.Equal(1, row.CheckedVideoCount);
+                    // The row is removed, not left waiting for the next window to take it up again.
+                    Ui.Run(() => Drive.ClickRow(Drive.View(main), row, ListItemActionType.RemoveButtonClicked));
                 }
                 finally
                 {

@@ -250,7 +250,7 @@ namespace FreeAllDownload
 
                 if (it.IsMultiItem)
                 {
-                    if (it.UserData is DliItemInfo dlInfoForMultiItem)
+                    if (it.UserData is DliItemInfo dlInfoForMultiItem && dlInfoForMultiItem.CheckedSubItems != null)
                     {
                         // A multi-item adds its checked sub-items rather than itself. One with
                         // three checked sub-items adds 3 to the total.
