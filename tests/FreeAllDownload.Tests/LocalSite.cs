@@ -55,6 +55,14 @@ namespace FreeAllDownload.Tests
             return Url + name;
         }
 
+        /// <summary>Writes a file of random bytes into the site's folder; returns its link.</summary>
+        public string Put(string name, int size)
+        {
+            var bytes = new byte[size];
+            new Random(size).NextBytes(bytes);
+            return Put(name, bytes);
+        }
+
         public void Dispose()
         {
             if (!server.HasExited)

@@ -21,7 +21,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void OkStoresTheChangedValuesAndTheProgramUsesThem()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 Main main = Drive.Open(site.Folder);
                 try
@@ -324,61 +324,6 @@ namespace FreeAllDownload.Tests
         {
             view.SelectItem(item);
             Call(view, "RaiseRowAction", button, item, button == ListItemActionType.CheckClicked ? (object)!item.Checked : null);
-        }
-    }
-
-    /// <summary>A web site on 127.0.0.1 (python3's http.server) serving a temporary folder.</summary>
-    internal sealed class MediaSite : IDisposable
-    {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "t911-" + Guid.NewGuid().ToString("N"));
-        public readonly string Url;
-        readonly Process server;
-
-        public MediaSite()
-        {
-            Directory.CreateDirectory(Folder);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
-            server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + Folder + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardError = true,
-                RedirectStandardOutput = true,
-            });
-            server.BeginErrorReadLine();
-            server.BeginOutputReadLine();
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                        return;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-        }
-
-        /// <summary>Writes a file of random bytes into the site; returns its link.</summary>
-        public string Put(string name, int size)
-        {
-            var bytes = new byte[size];
-            new Random(size).NextBytes(bytes);
-            File.WriteAllBytes(Path.Combine(Folder, name), bytes);
-            return Url + name;
-        }
-
-        public void Dispose()
-        {
-            if (!server.HasExited)
-                server.Kill();
-            server.WaitForExit();
-            Directory.Delete(Folder, true);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void HistoryShowsFinishedItemsNewestFirstAndARemovedOneIsGoneAfterARestart()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 string first = site.Put("first.mp4", 40000), second = site.Put("second.mp4", 40000);
                 Main main = Drive.Open(site.Folder);
@@ -50,7 +50,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void RedownloadFromTheHistoryPutsTheLinkBackInTheList()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 string link = site.Put("again.mp4", 40000);
                 Main main = Drive.Open(site.Folder);
@@ -89,7 +89,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void UncheckingPlaylistItemsChangesTheRowsCount()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 string list = site.Url + "list.m3u";
                 System.IO.File.WriteAllLines(System.IO.Path.Combine(site.Folder, "list.m3u"),
@@ -125,7 +125,7 @@ namespace FreeAllDownload.Tests
         }
 
         /// <summary>The links of this test's site in a list, in its order (the history keeps other tests' items too).</summary>
-        static string[] Links(Dl2View rows, MediaSite site)
+        static string[] Links(Dl2View rows, LocalSite site)
         {
             return Ui.Run(() => rows.Items.Select(i => i.Url).Where(u => u.StartsWith(site.Url)).ToArray());
         }

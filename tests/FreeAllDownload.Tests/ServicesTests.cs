@@ -18,7 +18,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void ActivationWithAnyKeyIsRefusedAndTheLimitsStay()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 Main main = Drive.Open(site.Folder, autoDownload: false);
                 try
@@ -71,7 +71,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void StatisticsWindowCountsTheFinishedAndFailedItems()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 Main main = Drive.Open(site.Folder);
                 try
@@ -99,7 +99,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void LearnMoreOnAnErrorRowLeadsToTheHelpForItsCode()
         {
-            using (var site = new MediaSite())
+            using (var site = new LocalSite())
             {
                 Main main = Drive.Open(site.Folder);
                 try
