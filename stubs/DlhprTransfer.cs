@@ -98,6 +98,10 @@ namespace AlnoZa.dlhpr_extern
             }
             if (m_error != 0)
             {
+                if (Done == 0)
+                {
+                    System.IO.File.Delete(File);    // nothing came: the failed attempt leaves no empty file
+                }
                 return m_error;
             }
             if (m_size >= 0 && Done < m_size)

@@ -86,24 +86,63 @@ namespace FreeAllDownload.Tests
             }
         }
 
+        /// <summary>
+        /// With the default settings a link that fails, at detection or at download, is retried
+        /// three times at most (Main.5.cs), then stays Failed; its attempts leave no empty file, and
+        /// another item's file stays.
+        /// </summary>
         [Fact]
-        public void LinkAnswering404EndsFailedWithItsErrorText()
+        public void LinkAnswering404EndsFailedWithItsErrorTextAfterThreeRetries()
         {
             using (var site = new LocalSite())
             {
-                Main main = Window.Open(site, "AutoRedownloadFailedVideos", false);
+                byte[] bytes = Bytes(1000);
+                string done = Path.Combine(site.Folder, "out", "s63560");
+                Main main = Window.Open(site);
                 try
                 {
-                    DliItem item = Window.Paste(main, site.Url + "missing.mp4");
-                    Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Failed), item.State.ToString());
-                    Assert.Equal(404u, ((DliItemInfo)item.UserData).LastError);
-                    Assert.Equal(AlnoZa.YouTubeResources.Strings.DownloadingError, item.Status);
+                    // Detection asks once (HEAD); each download attempt asks twice (HEAD, GET).
+                    DliItem missing = Window.Paste(main, site.Url + "missing.mp4");
+                    Assert.True(Ui.WaitFor(() => missing.State == DliItem.ItemState.Failed), missing.State.ToString());
+                    Assert.InRange(Heard(site, "missing.mp4"), 1, 1 + 3 * 2);
+                    Ui.Run(() => Window.Clear(main));
+
+                    DliItem first = Window.Paste(main, site.Put("done.mp4", bytes));
+                    Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Ready));
+                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Completed), first.State.ToString());
+                    DliItem gone = Window.Paste(main, site.Put("gone.mp4", bytes));
+                    Assert.True(Ui.WaitFor(() => gone.State == DliItem.ItemState.Ready));
+                    File.Delete(Path.Combine(site.Folder, "gone.mp4"));
+                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Assert.InRange(Heard(site, "gone.mp4"), 3, 1 + (1 + 3) * 2);
+
+                    foreach (DliItem item in new[] { gone, missing })
+                    {
+                        Assert.Equal(DliItem.ItemState.Failed, item.State);
+                        Assert.Equal(404u, ((DliItemInfo)item.UserData).LastError);
+                        Assert.Equal(AlnoZa.YouTubeResources.Strings.DownloadingError, item.Status);
+                    }
+                    Assert.Equal(bytes, File.ReadAllBytes(done));
+                    Assert.DoesNotContain(Directory.GetFiles(Path.GetDirectoryName(done)), f => new FileInfo(f).Length == 0);
                 }
                 finally
                 {
                     Window.Close(main);
                 }
             }
+        }
+
+        /// <summary>The requests the site has heard for the file once they have stopped coming.</summary>
+        private static int Heard(LocalSite site, string name)
+        {
+            int heard = -1;
+            for (int i = 0; i < 10 && heard != site.Requests(name); i++)
+            {
+                heard = site.Requests(name);
+                Thread.Sleep(1500);
+            }
+            return heard;
         }
 
         [Fact]
@@ -220,12 +259,18 @@ namespace FreeAllDownload.Tests
             });
         }
 
+        /// <summary>Removes every row, as the list's Clear command does.</summary>
+        public static void Clear(Main main)
+        {
+            typeof(Main).GetMethod("OnClearSelectionRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+        }
+
         /// <summary>Clears the list (the next window starts empty), closes the window and puts the settings back.</summary>
         public static void Close(Main main)
         {
             Ui.Run(() =>
             {
-                typeof(Main).GetMethod("OnClearSelectionRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+                Clear(main);
                 main.Close();
                 Restore(main);
             });

@@ -16,6 +16,7 @@ namespace FreeAllDownload.Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N"));
         public readonly string Url;
         private readonly Process server;
+        private readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
 
         public LocalSite()
         {
@@ -31,6 +32,7 @@ namespace FreeAllDownload.Tests
                 RedirectStandardError = true,
                 RedirectStandardOutput = true,
             });
+            server.ErrorDataReceived += (s, e) => { lock (log) log.Add(e.Data); };
             server.BeginErrorReadLine();
             server.BeginOutputReadLine();
             for (int i = 0; i < 100; i++)
@@ -61,6 +63,13 @@ namespace FreeAllDownload.Tests
             var bytes = new byte[size];
             new Random(size).NextBytes(bytes);
             return Put(name, bytes);
+        }
+
+        /// <summary>How many requests for the file the site has logged so far.</summary>
+        public int Requests(string name)
+        {
+            lock (log)
+                return log.FindAll(l => l != null && l.Contains(" /" + name + " HTTP")).Count;
         }
 
         public void Dispose()

@@ -304,7 +304,7 @@ namespace AlnoZa.Utils
         {
             object detected = null;
             int code;
-            bool listDone, idle;
+            bool listDone, idle, rowEnded = false;
             try
             {
                 code = task.Detect ? Detect(task, out detected) : Download(task);
@@ -336,6 +336,9 @@ namespace AlnoZa.Utils
                     m_log.Debug("VideoDownloadHelper: " + task.Item.Url + " failed with " + code);
                 }
                 errorEventHandler?.Invoke(task.ItemId, task.SubItemId, code);
+                // The error handler runs the finish itself once its row has ended (a playlist's row
+                // ends only in the playlist handler below), so the row is not finished twice.
+                rowEnded = !(task.Parent ?? task.Item).IsInProgress;
             }
             else if (task.Detect)
             {
@@ -353,7 +356,7 @@ namespace AlnoZa.Utils
             {
                 playlistDownloadCompletedEventHandler?.Invoke(task.ItemId);
             }
-            if (idle && !task.Detect)
+            if (idle && !task.Detect && !rowEnded)
             {
                 fullCompleteEventHandler?.Invoke();
             }
