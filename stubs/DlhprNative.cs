@@ -133,7 +133,7 @@ namespace AlnoZa.dlhpr_extern
             foreach (string line in text.Split('\r', '\n'))
             {
                 string path = line.Trim();
-                if (path.Length > 0 && Path.IsPathRooted(path) && File.Exists(path))
+                if (path.Length > 0 && path.IndexOfAny(Path.GetInvalidPathChars()) < 0 && Path.IsPathRooted(path) && File.Exists(path))
                 {
                     urls.Add(path);
                     continue;

@@ -12,6 +12,16 @@ namespace FreeAllDownload.Tests
     {
         public static int Main(string[] args)
         {
+            if (Array.IndexOf(args, "-quality") >= 0)
+            {
+                // The main window reads the preset switches as it loads: the preset chosen and the quality asked for.
+                var main = new Main();
+                main.Show();
+                var combo = (System.Windows.Forms.ComboBox)typeof(Main).GetField("presetComboBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
+                Console.WriteLine("Preset=" + combo.SelectedIndex);
+                Console.WriteLine("Quality=" + main.GetProvider().get<int>("DesiredVideoQuality"));
+                Environment.Exit(0);
+            }
             CommandLineHelper.ReadCmdArgs();
             Console.WriteLine("Urls=" + CommandLineHelper.Urls);
             Console.WriteLine("OutputDir=" + CommandLineHelper.OutputDir);
@@ -32,6 +42,11 @@ namespace FreeAllDownload.Tests
                 RedirectStandardOutput = true,
                 WorkingDirectory = Path.GetDirectoryName(exe),
             };
+            // Its own home, so that the settings it saves stay its own.
+            string home = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "child-" + Guid.NewGuid().ToString("N"));
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
             psi.Arguments = "\"" + exe + "\"";
             foreach (string a in args)
                 psi.Arguments += " \"" + a + "\"";

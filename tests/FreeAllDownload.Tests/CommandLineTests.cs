@@ -17,5 +17,13 @@ namespace FreeAllDownload.Tests
             Assert.Contains("AutoDownload=True\n", output);
             Assert.Contains("UrlsFilePath=(null)\n", output);
         }
+
+        /// <summary>-quality n and -f n take the n-th preset for n up to the number of presets; a larger n is ignored.</summary>
+        [Fact]
+        public void PresetSwitchesTakeTheNthPresetAndIgnoreOneOutOfRange()
+        {
+            Assert.Contains("Preset=1\nQuality=1\n", ChildProcess.Run("-quality", "2", "-f", "2"));
+            Assert.Contains("Preset=0\nQuality=0\n", ChildProcess.Run("-quality", "99", "-f", "99"));
+        }
     }
 }

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using AlnoZa.AppFx;
 using AlnoZa.Controls;
 using AlnoZa.Utils;
 using Xunit;
@@ -187,6 +188,62 @@ namespace FreeAllDownload.Tests
                 AnswerFileDialog(export, "Save");
                 Assert.True(Ui.WaitFor(() => File.Exists(export)));
                 Assert.Equal(2, Regex.Matches(File.ReadAllText(export), "s13600").Count);
+            }
+            finally
+            {
+                Close(main);
+            }
+        }
+
+        /// <summary>
+        /// Enter on a finished row opens its folder through the desktop, which Mono can't do here.
+        /// The key goes through Mono's message dispatcher, as a key press does: the program's crash
+        /// handler logs the failure and the window stays (without it the program ends).
+        /// </summary>
+        [Fact]
+        public void AFolderThatTheDesktopCannotOpenIsLoggedAndTheWindowStays()
+        {
+            IntPtr handle = IntPtr.Zero;
+            Ui.Run(() => SystemHelper.createCrashHandler(ref handle));     // as AppLauncher.Run starts the program
+            Main main = Open();
+            try
+            {
+                Paste(main, site.Url + "a.mp4");
+                Assert.True(Detected(main, 1));
+                DliItem row = Ui.Run(() => View(main).Items[0]);
+                Ui.Run(() => Field<Button>(main, "actionButton").PerformClick());
+                Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Completed));
+                Ui.Run(() =>
+                {
+                    View(main).SelectItem(row);
+                    Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+                    typeof(Control).Assembly.GetType("System.Windows.Forms.NativeWindow").GetMethod("WndProc", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                        .Invoke(null, new object[] { View(main).Handle, Enum.ToObject(msg, 0x100 /* WM_KEYDOWN */), (IntPtr)(int)Keys.Enter, IntPtr.Zero });
+                });
+                Assert.False(main.IsDisposed);
+                string log = (string)typeof(Logger).GetField("logFile", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                Assert.Contains("Win32Exception", new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd());
+            }
+            finally
+            {
+                if (!main.IsDisposed)
+                    Close(main);
+            }
+        }
+
+        /// <summary>A dropped media file holds no link: nothing is added and the window stays usable.</summary>
+        [Fact]
+        public void DroppedMediaFileAddsNothing()
+        {
+            Main main = Open();
+            try
+            {
+                Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
+                    new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(site.Folder, "a.mp4") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+                Assert.Empty(Urls(main));
+                Assert.Equal(Cursors.Default, Ui.Run(() => main.Cursor));
+                Paste(main, site.Url + "a.mp4");
+                Assert.True(Detected(main, 1));
             }
             finally
             {

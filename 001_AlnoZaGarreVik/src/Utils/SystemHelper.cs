@@ -20,12 +20,14 @@ namespace AlnoZa.Utils
 
         /// <summary>
         /// Installs the crash handler: an exception that no code catches is written to the log
-        /// before the process ends. The handle stays zero, as no native crash reporter is loaded.
+        /// before the process ends; one on the window's thread is logged and the program goes on.
+        /// The handle stays zero, as no native crash reporter is loaded.
         /// </summary>
         public static void createCrashHandler(ref IntPtr handle)
         {
             handle = IntPtr.Zero;
             AppDomain.CurrentDomain.UnhandledException += (sender, e) => DvsMain.Log.Error("Unhandled exception: " + e.ExceptionObject);
+            System.Windows.Forms.Application.ThreadException += (sender, e) => DvsMain.Log.Error("Unhandled exception: " + e.Exception);
         }
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace FreeAllDownload
 			Preset curComboPreset = presets.Presets[sortedComboPresetIdx];
 			if (appExtender is DummyExtender)
 			{
-				presetComboBox.SelectedIndex = presetComboBox.Items.Count > sortedComboPresetIdx + 1 ? sortedComboPresetIdx + 1 : 0;
+				presetComboBox.SelectedIndex = presetComboBox.Items.Count > sortedComboPresetIdx ? sortedComboPresetIdx : 0;
 				return;
 			}
 
@@ -181,7 +181,7 @@ namespace FreeAllDownload
 
 			if (CommandLineHelper.ReadCmdArgs())
 			{
-				if (CommandLineHelper.PresetDIndex > 0 && presetCollection.Presets.Length <= CommandLineHelper.PresetDIndex)
+				if (CommandLineHelper.PresetDIndex > 0 && CommandLineHelper.PresetDIndex <= presetCollection.Presets.Length)
 				{
 					GetProvider().set(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString(), CommandLineHelper.PresetDIndex-1);
 				}
@@ -192,7 +192,7 @@ namespace FreeAllDownload
 
 				if (CommandLineHelper.PresetCIndex > 0)
 				{
-					if (presets.Presets.Length <= CommandLineHelper.PresetCIndex)
+					if (CommandLineHelper.PresetCIndex <= presets.Presets.Length)
 					{
 						SelectPreset(CommandLineHelper.PresetCIndex-1);
 					}
@@ -266,6 +266,7 @@ namespace FreeAllDownload
 		{
 			if (string.IsNullOrEmpty(GetProvider().getString(Defs.PN.OutputFolder.ToString())))
 				GetProvider().set(Defs.PN.OutputFolder.ToString(), defaultOutputFolder);
+			TrayIcon.Icon = Properties.Resources.main_icon;
 			MinimizeToTray = TrayIcon.Visible = GetProvider().getBool(SettingKey.MinimizeToSystemTray.ToString());
 			sitesMenu.Visible = GetProvider().getBool(SettingKey.ShowPopularMenu.ToString());
 			UpdateMenuChecks(this, EventArgs.Empty);
