@@ -32,6 +32,14 @@ namespace FreeAllDownload.Tests
             return 0;
         }
 
+        /// <summary>Gives the child the home folder where the program keeps its settings, lists and log.</summary>
+        public static void UseHome(ProcessStartInfo psi, string home)
+        {
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
+        }
+
         /// <summary>Starts this test assembly under Mono with the given arguments; returns its output.</summary>
         public static string Run(params string[] args)
         {
@@ -43,10 +51,7 @@ namespace FreeAllDownload.Tests
                 WorkingDirectory = Path.GetDirectoryName(exe),
             };
             // Its own home, so that the settings it saves stay its own.
-            string home = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "child-" + Guid.NewGuid().ToString("N"));
-            psi.EnvironmentVariables["HOME"] = home;
-            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
-            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
+            UseHome(psi, Path.Combine(Environment.GetEnvironmentVariable("HOME"), "child-" + Guid.NewGuid().ToString("N")));
             psi.Arguments = "\"" + exe + "\"";
             foreach (string a in args)
                 psi.Arguments += " \"" + a + "\"";

@@ -69,6 +69,11 @@ namespace FreeAllDownload.Tests
             });
         }
 
+        /// <summary>Drops the data on the list, as the view raises its DragDrop.</summary>
+        static void Drop(Main main, DataObject data) =>
+            Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
+                new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+
         /// <summary>Waits until every row is detected.</summary>
         static bool Detected(Main main, int rows) =>
             Ui.WaitFor(() => View(main).Items.Count == rows && View(main).Items.All(i => i.State == DliItem.ItemState.Ready));
@@ -107,9 +112,7 @@ namespace FreeAllDownload.Tests
             string home = Path.Combine(site.Folder, "home");
             var psi = new ProcessStartInfo("mono", $"\"{typeof(Main).Assembly.Location}\" -url {site.Url}a.mp4 -exit")
             { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
-            psi.EnvironmentVariables["HOME"] = home;
-            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
-            psi.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(home, ".local", "share");
+            ChildProcess.UseHome(psi, home);
             using (Process p = Process.Start(psi))
             {
                 p.BeginErrorReadLine();
@@ -148,8 +151,7 @@ namespace FreeAllDownload.Tests
             try
             {
                 // Dropped text is added like a paste; the window closes before detection ends.
-                Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
-                    new object[] { new DragEventArgs(new DataObject(DataFormats.Text, site.Url + "a.mp4 " + site.Url + "b.mp4"), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+                Drop(main, new DataObject(DataFormats.Text, site.Url + "a.mp4 " + site.Url + "b.mp4"));
                 urls = Urls(main);
                 Assert.Equal(2, urls.Length);
             }
@@ -238,8 +240,7 @@ namespace FreeAllDownload.Tests
             Main main = Open();
             try
             {
-                Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
-                    new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { Path.Combine(site.Folder, "a.mp4") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+                Drop(main, new DataObject(DataFormats.FileDrop, new[] { Path.Combine(site.Folder, "a.mp4") }));
                 Assert.Empty(Urls(main));
                 Assert.Equal(Cursors.Default, Ui.Run(() => main.Cursor));
                 Paste(main, site.Url + "a.mp4");
