@@ -17,11 +17,13 @@ namespace FreeAllDownload.Tests
         /// <summary>
         /// The default category and preset are among the bundled ones (WriteDefaultSettings stores
         /// their indexes), and the window's format list holds every preset with the stored one selected.
+        /// The user's choice is selected again at the next start.
         /// </summary>
         [Fact]
         public void BundledPresetsFillTheFormatListAndItsDefaults()
         {
             Main main = ModelTests.Start();
+            int last = -1;
             try
             {
                 Ui.Run(() =>
@@ -34,8 +36,27 @@ namespace FreeAllDownload.Tests
                     Assert.InRange(presets.DefaultPreset, 0, presets.Presets.Count - 1);
                     Assert.Equal(presets.Presets, combo.Items.Cast<ComboBoxItem<Preset>>().Select(i => i.Value));
                     // The stored index is the default until the user picks another preset.
-                    int last = main.GetProvider().getInt(Defs.PN.LastPresetIndex.ToString());
+                    last = main.GetProvider().getInt(Defs.PN.LastPresetIndex.ToString());
                     Assert.Same(presets.Presets[last], ((ComboBoxItem<Preset>)combo.SelectedItem).Value);
+                    combo.SelectedIndex = last == 1 ? 2 : 1;
+                });
+            }
+            finally
+            {
+                Ui.Run(() => main.Close());
+            }
+
+            // The next window selects it when it is built. It is checked before Show, whose command
+            // line handling selects the first entry for the test runner's arguments (no -quality).
+            main = Ui.Run(() => new Main());
+            try
+            {
+                Ui.Run(() =>
+                {
+                    ComboBox combo = ModelTests.Field<ComboBox>(main, "presetComboBox");
+                    Assert.Equal(last == 1 ? 2 : 1, combo.SelectedIndex);
+                    main.Show();
+                    combo.SelectedIndex = last;
                 });
             }
             finally

@@ -216,8 +216,8 @@ namespace FreeAllDownload
 
         private void OnFormLoad(object sender, EventArgs e)
         {
-            // Runs only until IsInitialized is set, so loading the form again leaves the presets
-            // alone.
+            // Skipped while IsInitialized is set: the window is being built and its format list
+            // is not filled yet.
             if (IsInitialized)
                 return;
 

@@ -259,8 +259,8 @@ namespace FreeAllDownload
         DetectionMode detectionMode;
 
         /// <summary>
-        /// Set at the end of construction; preset changes made while the window is built are stored,
-        /// later ones go through their own handlers.
+        /// Set while the window is built until its format list is filled; the preset handler skips
+        /// the changes made before then.
         /// </summary>
         bool IsInitialized;
 
@@ -270,6 +270,7 @@ namespace FreeAllDownload
         /// </summary>
         public Main()
         {
+            IsInitialized = true;
             InitializeComponent();
             this_ = this;
             selectionState = new PlaylistStore(downloadView.Items, FileUtils.GetBrareniaPath(FileUtils.BrareniaFolderType.AppData));
@@ -279,13 +280,13 @@ namespace FreeAllDownload
             LoadSettings();
             WriteDefaultSettings();
             InitializeMainWindow();
+            IsInitialized = false;
             InitializeActionCombo();
             InitializeBanner();
             BuildDownloadMenu();
             BuildOptionsMenu();
             InitializeStatManager();
             FormClosing += OnMainFormClosing;
-            IsInitialized = true;
         }
 
         Size GetDefaultFormSize()
