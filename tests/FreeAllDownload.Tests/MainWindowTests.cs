@@ -252,6 +252,34 @@ namespace FreeAllDownload.Tests
             }
         }
 
+        /// <summary>Actions, Remove on a downloading row deletes its file and stops its transfer (jobs.md 18).</summary>
+        [Fact]
+        public void RemovingADownloadingRowStopsItsTransfer()
+        {
+            Main main = Window.Open(site, "DownloadMaxSpeed", 200);
+            dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "200");
+            try
+            {
+                DliItem row = Window.Paste(main, site.Put("long.mp4", 2000000));
+                Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Ready));
+                Ui.Run(() => Field<Button>(main, "actionButton").PerformClick());
+                Assert.True(Ui.WaitFor(() => row.Progress > 5));
+                Ui.Run(() =>
+                {
+                    View(main).SelectItem(row);
+                    Field<ToolStripItem>(main, "removeSelectedMenuItem").PerformClick();
+                });
+                Assert.Empty(Urls(main));
+                Assert.True(Ui.WaitFor(() => Field<VideoDownloadHelper>(main, "downloadHelper").IsFinished, 3000));
+                Assert.Empty(Directory.GetFiles(Path.Combine(site.Folder, "out")));
+            }
+            finally
+            {
+                dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "0");
+                Window.Close(main);
+            }
+        }
+
         [Fact]
         public void MoveUpAndDownReorderTheRows()
         {

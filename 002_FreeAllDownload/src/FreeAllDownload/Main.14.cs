@@ -125,9 +125,9 @@ namespace FreeAllDownload
 
             _DeleteTempFiles(e);
 
-            // In a batch (isMulti true), the helper and converter tasks are left alone here. When
-            // RemoveItems is called with null, it has already cleared all tasks before the batch.
-            if (!isMulti)
+            // The item's helper and converter tasks are dropped, in a batch too (isMulti true).
+            // When RemoveItems is called with null, it has already cleared all tasks, and the
+            // finished helpers are skipped here.
             {
                 if (!CreateDownloadHelper().IsFinished)
                 {
