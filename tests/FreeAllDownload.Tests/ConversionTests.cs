@@ -108,11 +108,7 @@ namespace FreeAllDownload.Tests
         /// <summary>Chooses the preset in the window, pastes the links, downloads them and waits until each has ended.</summary>
         private static DliItem[] Convert(Main main, string preset, params string[] links)
         {
-            Ui.Run(() =>
-            {
-                var combo = Window.Control<ComboBox>(main, "presetComboBox");
-                combo.SelectedIndex = combo.Items.Cast<ComboBoxItem<Preset>>().ToList().FindIndex(i => i.Value != null && i.Value.Name == preset);
-            });
+            Ui.Run(() => Window.ChoosePreset(main, preset));
             DliItem[] items = links.Select(l => Window.Paste(main, l)).ToArray();
             Assert.True(Ui.WaitFor(() => items.All(i => i.State == DliItem.ItemState.Ready)));
             Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());

@@ -145,8 +145,9 @@ namespace FreeAllDownload.Tests
             return heard;
         }
 
+        /// <summary>A download cancelled (jobs.md 17), started again, paused and resumed (jobs.md 16).</summary>
         [Fact]
-        public void PausedDownloadResumedEndsWithTheWholeFile()
+        public void PausedOrCancelledDownloadStartedAgainEndsWithTheWholeFile()
         {
             using (var site = new LocalSite())
             {
@@ -159,6 +160,12 @@ namespace FreeAllDownload.Tests
                 {
                     DliItem item = Window.Paste(main, site.Put("long.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
+                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Assert.True(Ui.WaitFor(() => item.Progress > 10));
+
+                    // Cancel all deletes the file and resets the row, which Download takes again.
+                    Ui.Run(() => Window.Control<Button>(main, "actionButton3").PerformClick());
+                    Assert.False(File.Exists(file));
                     Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
@@ -218,10 +225,16 @@ namespace FreeAllDownload.Tests
                     m.GetProvider().set((string)settings[i], settings[i + 1]);
                 }
                 m.Show();
-                var combo = Control<ComboBox>(m, "presetComboBox");
-                combo.SelectedIndex = combo.Items.Cast<ComboBoxItem<AlnoZa.Presets.Preset>>().ToList().FindIndex(i => i.Value != null && i.Value.Name == "Original format");
+                ChoosePreset(m, "Original format");
                 return m;
             });
+        }
+
+        /// <summary>Chooses the preset of that name in the window's format list, as the user does.</summary>
+        public static void ChoosePreset(Main main, string name)
+        {
+            var combo = Control<ComboBox>(main, "presetComboBox");
+            combo.SelectedIndex = combo.Items.Cast<ComboBoxItem<AlnoZa.Presets.Preset>>().ToList().FindIndex(i => i.Value != null && i.Value.Name == name);
         }
 
         /// <summary>

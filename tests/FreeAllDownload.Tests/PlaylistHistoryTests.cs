@@ -14,10 +14,12 @@ namespace FreeAllDownload.Tests
         {
             using (var site = new LocalSite())
             {
-                string first = site.Put("first.mp4", 40000), second = site.Put("second.mp4", 40000);
+                // Both are converted after their download (an MP3 preset).
+                string first = ConversionTests.Tone(site, "first.wav"), second = ConversionTests.Tone(site, "second.wav");
                 Main main = Drive.Open(site.Folder);
                 try
                 {
+                    Ui.Run(() => Window.ChoosePreset(main, "MP3 128 kbps"));
                     foreach (string link in new[] { first, second })
                         Assert.True(Drive.WaitState(Drive.Add(main, link).Single(), DliItem.ItemState.Completed));
 

@@ -26,10 +26,13 @@ namespace AlnoZa.Utils
         public enum ItemState
         {
             Opening,
-            PreReady,
-            Ready,
-            VideoReady,
-            AudioReady,
+            // The states a reset row gets (ResetItemState), so that it can start again: Ready when
+            // its items are ready to download, else PreReady. Declared first, so that the row text
+            // and the saved list show Ready and PreReady (Mono's Enum.ToString takes those here).
+            VideoReady = 2,
+            AudioReady = 1,
+            PreReady = 1,
+            Ready = 2,
             Enqueued,
             Downloading,
             Processing,

@@ -435,11 +435,16 @@ namespace FreeAllDownload
             return IsConversionNeeded();
         }
 
-        /// <summary>A finished item or playlist entry shows a full bar and gets its download date (the history's order).</summary>
+        /// <summary>
+        /// A finished item or playlist entry shows a full bar and gets its download date (the
+        /// history's order); a finished row joins the downloaded list that the history shows.
+        /// </summary>
         void NotifyItemCompleted(DliItem item)
         {
             item.Progress = 100f;
             MarkItemDownloaded(item);
+            if (downloadView.Items.Contains(item) && !downloadItems.Contains(item))
+                downloadItems.Add(item);
         }
     }
 }
