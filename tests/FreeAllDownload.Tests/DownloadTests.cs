@@ -153,9 +153,7 @@ namespace FreeAllDownload.Tests
             {
                 byte[] bytes = Bytes(1000000);
                 string file = Path.Combine(site.Folder, "out", "s63560");
-                // 200 KB/s, set as the options dialog sets it (the setting, passed on to the helper).
-                Main main = Window.Open(site, "DownloadMaxSpeed", 200);
-                dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "200");
+                Main main = Window.OpenThrottled(site);
                 try
                 {
                     DliItem item = Window.Paste(main, site.Put("long.mp4", bytes));
@@ -185,7 +183,6 @@ namespace FreeAllDownload.Tests
                 }
                 finally
                 {
-                    dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "0");
                     Window.Close(main);
                 }
             }
@@ -228,6 +225,14 @@ namespace FreeAllDownload.Tests
                 ChoosePreset(m, "Original format");
                 return m;
             });
+        }
+
+        /// <summary>Opens the window with downloads at 200 KB/s, set as the options dialog sets it (the setting, passed on to the helper).</summary>
+        public static Main OpenThrottled(LocalSite site)
+        {
+            Main main = Open(site, "DownloadMaxSpeed", 200);
+            dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "200");
+            return main;
         }
 
         /// <summary>Chooses the preset of that name in the window's format list, as the user does.</summary>
@@ -278,7 +283,7 @@ namespace FreeAllDownload.Tests
             typeof(Main).GetMethod("OnClearSelectionRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
         }
 
-        /// <summary>Clears the list (the next window starts empty), closes the window and puts the settings back.</summary>
+        /// <summary>Clears the list (the next window starts empty), closes the window and puts the settings back (the helper's speed too).</summary>
         public static void Close(Main main)
         {
             Ui.Run(() =>
@@ -287,6 +292,7 @@ namespace FreeAllDownload.Tests
                 main.Close();
                 Restore(main);
             });
+            dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "0");
         }
     }
 }

@@ -256,8 +256,7 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void RemovingADownloadingRowStopsItsTransfer()
         {
-            Main main = Window.Open(site, "DownloadMaxSpeed", 200);
-            dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "200");
+            Main main = Window.OpenThrottled(site);
             try
             {
                 DliItem row = Window.Paste(main, site.Put("long.mp4", 2000000));
@@ -275,7 +274,6 @@ namespace FreeAllDownload.Tests
             }
             finally
             {
-                dlhpr.setProperty(dlhpr.s_pszConfig_maxDownloadSpeed, "0");
                 Window.Close(main);
             }
         }
