@@ -101,7 +101,8 @@ namespace FreeAllDownload.Tests
                 Main main = Window.Open(site);
                 try
                 {
-                    // Detection asks once (HEAD); each download attempt asks twice (HEAD, GET).
+                    // Detection asks once (HEAD) for a missing file, twice (HEAD, GET) for one that is there;
+                    // each download attempt asks twice (HEAD, GET).
                     DliItem missing = Window.Paste(main, site.Url + "missing.mp4");
                     Assert.True(Ui.WaitFor(() => missing.State == DliItem.ItemState.Failed), missing.State.ToString());
                     Assert.InRange(Heard(site, "missing.mp4"), 1, 1 + 3 * 2);
@@ -115,7 +116,7 @@ namespace FreeAllDownload.Tests
                     Assert.True(Ui.WaitFor(() => gone.State == DliItem.ItemState.Ready));
                     File.Delete(Path.Combine(site.Folder, "gone.mp4"));
                     Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
-                    Assert.InRange(Heard(site, "gone.mp4"), 3, 1 + (1 + 3) * 2);
+                    Assert.InRange(Heard(site, "gone.mp4"), 4, 2 + (1 + 3) * 2);
 
                     foreach (DliItem item in new[] { gone, missing })
                     {
