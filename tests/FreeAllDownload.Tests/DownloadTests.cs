@@ -24,7 +24,7 @@ namespace FreeAllDownload.Tests
                     DliItem item = Window.Paste(main, site.Put("clip.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready), item.State.ToString());
                     Assert.Equal("clip", item.Title);
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                     Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(site.Folder, "out", "s63560")));
                 }
@@ -51,7 +51,7 @@ namespace FreeAllDownload.Tests
                     DliItem item = Window.Paste(main, ConversionTests.Tone(site, "tone.wav"));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
                     Assert.Equal(DliItem.ItemState.Opening, page.State);
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                 }
                 finally
@@ -110,12 +110,12 @@ namespace FreeAllDownload.Tests
 
                     DliItem first = Window.Paste(main, site.Put("done.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Ready));
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Completed), first.State.ToString());
                     DliItem gone = Window.Paste(main, site.Put("gone.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => gone.State == DliItem.ItemState.Ready));
                     File.Delete(Path.Combine(site.Folder, "gone.mp4"));
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.InRange(Heard(site, "gone.mp4"), 4, 2 + (1 + 3) * 2);
 
                     foreach (DliItem item in new[] { gone, missing })
@@ -159,17 +159,17 @@ namespace FreeAllDownload.Tests
                 {
                     DliItem item = Window.Paste(main, site.Put("long.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
                     // Cancel all deletes the file and resets the row, which Download takes again.
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton3").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton3").PerformClick());
                     Assert.False(File.Exists(file));
-                    Ui.Run(() => Window.Control<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
                     // The Actions menu's "Start" pauses the selected item (jobs.md 16).
-                    Ui.Run(() => Window.Control<ToolStripMenuItem>(main, "startMenuItem").PerformClick());
+                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "startMenuItem").PerformClick());
                     Assert.Equal(DliItem.ItemState.Paused, item.State);
                     Thread.Sleep(300);
                     long size = new FileInfo(file).Length;
@@ -178,7 +178,7 @@ namespace FreeAllDownload.Tests
                     Assert.True(size < bytes.Length);
 
                     // ... and its "Stop" resumes it.
-                    Ui.Run(() => Window.Control<ToolStripMenuItem>(main, "stopMenuItem").PerformClick());
+                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "stopMenuItem").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                     Assert.Equal(bytes, File.ReadAllBytes(file));
                 }
@@ -239,7 +239,7 @@ namespace FreeAllDownload.Tests
         /// <summary>Chooses the preset of that name in the window's format list, as the user does.</summary>
         public static void ChoosePreset(Main main, string name)
         {
-            var combo = Control<ComboBox>(main, "presetComboBox");
+            var combo = Drive.Get<ComboBox>(main, "presetComboBox");
             combo.SelectedIndex = combo.Items.Cast<ComboBoxItem<AlnoZa.Presets.Preset>>().ToList().FindIndex(i => i.Value != null && i.Value.Name == name);
         }
 
@@ -262,19 +262,14 @@ namespace FreeAllDownload.Tests
             saved.Remove(main);
         }
 
-        public static T Control<T>(Main main, string name)
-        {
-            return (T)typeof(Main).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-        }
-
         /// <summary>Copies the link and clicks Paste; returns its new row.</summary>
         public static DliItem Paste(Main main, string link)
         {
             return Ui.Run(() =>
             {
                 Clipboard.SetText(link);
-                Control<Button>(main, "cancelButton").PerformClick();
-                return Control<AlnoZa.Controls.Dl2View>(main, "downloadView").Items.First(i => i.Url == link);
+                Drive.Get<Button>(main, "cancelButton").PerformClick();
+                return Drive.View(main).Items.First(i => i.Url == link);
             });
         }
 

@@ -26,12 +26,12 @@ namespace FreeAllDownload.Tests
             Main main = MainWindowTests.Open();
             try
             {
-                Ui.Run(() => MainWindowTests.Field<ToolStripItem>(main, "skipDownloadingMenuItem").PerformClick());
+                Ui.Run(() => Drive.Get<ToolStripItem>(main, "skipDownloadingMenuItem").PerformClick());
                 Assert.True(new PropsProvider(file).getBool(Main.SettingKey.SkipDownloading.ToString()));
             }
             finally
             {
-                Ui.Run(() => { MainWindowTests.Field<ToolStripItem>(main, "skipDownloadingMenuItem").PerformClick(); main.Close(); });
+                Ui.Run(() => { Drive.Get<ToolStripItem>(main, "skipDownloadingMenuItem").PerformClick(); main.Close(); });
             }
             Assert.False(new PropsProvider(file).getBool(Main.SettingKey.SkipDownloading.ToString()));
 

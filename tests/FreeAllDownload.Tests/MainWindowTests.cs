@@ -29,17 +29,6 @@ namespace FreeAllDownload.Tests
         }
 
         /// <summary>A private field of the window (its controls), found by name.</summary>
-        internal static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
         internal static Main Open()
         {
             Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });
@@ -52,12 +41,10 @@ namespace FreeAllDownload.Tests
         {
             // A question that a failed test left open goes first, so that the window can close.
             Ui.Run(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToArray()) f.Close(); });
-            Ui.Run(() => { Field<ToolStripItem>(main, "selectAllMenuItem").PerformClick(); main.Close(); });
+            Ui.Run(() => { Drive.Get<ToolStripItem>(main, "selectAllMenuItem").PerformClick(); main.Close(); });
         }
 
-        internal static Dl2View View(Main main) => Field<Dl2View>(main, "downloadView");
-
-        internal static string[] Urls(Main main) => Ui.Run(() => View(main).Items.Select(i => i.Url).ToArray());
+        internal static string[] Urls(Main main) => Ui.Run(() => Drive.View(main).Items.Select(i => i.Url).ToArray());
 
         /// <summary>Puts the text on the clipboard and clicks Paste; returns at once (a question may open).</summary>
         internal static IAsyncResult Paste(Main main, string text)
@@ -65,18 +52,18 @@ namespace FreeAllDownload.Tests
             return Ui.Run(() =>
             {
                 Clipboard.SetText(text);
-                return main.BeginInvoke(new MethodInvoker(Field<Button>(main, "cancelButton").PerformClick));
+                return main.BeginInvoke(new MethodInvoker(Drive.Get<Button>(main, "cancelButton").PerformClick));
             });
         }
 
         /// <summary>Drops the data on the list, as the view raises its DragDrop.</summary>
         static void Drop(Main main, DataObject data) =>
-            Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(View(main),
+            Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Drive.View(main),
                 new object[] { new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
 
         /// <summary>Waits until every row is detected.</summary>
         static bool Detected(Main main, int rows) =>
-            Ui.WaitFor(() => View(main).Items.Count == rows && View(main).Items.All(i => i.State == DliItem.ItemState.Ready));
+            Ui.WaitFor(() => Drive.View(main).Items.Count == rows && Drive.View(main).Items.All(i => i.State == DliItem.ItemState.Ready));
 
         /// <summary>Answers the open or save dialog of Mono with the path, by its own button.</summary>
         static void AnswerFileDialog(string path, string button)
@@ -135,7 +122,7 @@ namespace FreeAllDownload.Tests
                 // Each link is put on top, and detection names the row after its file.
                 Assert.True(Detected(main, 2));
                 Assert.Equal(new[] { site.Url + "b.mp4", site.Url + "a.mp4" }, Urls(main));
-                Assert.Equal(new[] { "b", "a" }, Ui.Run(() => View(main).Items.Select(i => i.Title).ToArray()));
+                Assert.Equal(new[] { "b", "a" }, Ui.Run(() => Drive.View(main).Items.Select(i => i.Title).ToArray()));
             }
             finally
             {
@@ -180,13 +167,13 @@ namespace FreeAllDownload.Tests
             Main main = Open();
             try
             {
-                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Field<ToolStripItem>(main, "importListMenuItem").PerformClick)));
+                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Drive.Get<ToolStripItem>(main, "importListMenuItem").PerformClick)));
                 AnswerFileDialog(list, "Open");
                 Assert.True(Detected(main, 2));
                 Assert.Equal(new[] { site.Url + "b.mp4", site.Url + "a.mp4" }, Urls(main));
 
                 // The line format is a hidden string (s13600), so only its count per row shows.
-                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Field<ToolStripItem>(main, "clearAllMenuItem").PerformClick)));
+                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Drive.Get<ToolStripItem>(main, "clearAllMenuItem").PerformClick)));
                 AnswerFileDialog(export, "Save");
                 Assert.True(Ui.WaitFor(() => File.Exists(export)));
                 Assert.Equal(2, Regex.Matches(File.ReadAllText(export), "s13600").Count);
@@ -212,15 +199,15 @@ namespace FreeAllDownload.Tests
             {
                 Paste(main, site.Url + "a.mp4");
                 Assert.True(Detected(main, 1));
-                DliItem row = Ui.Run(() => View(main).Items[0]);
-                Ui.Run(() => Field<Button>(main, "actionButton").PerformClick());
+                DliItem row = Ui.Run(() => Drive.View(main).Items[0]);
+                Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                 Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Completed));
                 Ui.Run(() =>
                 {
-                    View(main).SelectItem(row);
+                    Drive.View(main).SelectItem(row);
                     Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
                     typeof(Control).Assembly.GetType("System.Windows.Forms.NativeWindow").GetMethod("WndProc", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
-                        .Invoke(null, new object[] { View(main).Handle, Enum.ToObject(msg, 0x100 /* WM_KEYDOWN */), (IntPtr)(int)Keys.Enter, IntPtr.Zero });
+                        .Invoke(null, new object[] { Drive.View(main).Handle, Enum.ToObject(msg, 0x100 /* WM_KEYDOWN */), (IntPtr)(int)Keys.Enter, IntPtr.Zero });
                 });
                 Assert.False(main.IsDisposed);
                 string log = (string)typeof(Logger).GetField("logFile", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -261,15 +248,15 @@ namespace FreeAllDownload.Tests
             {
                 DliItem row = Window.Paste(main, site.Put("long.mp4", 2000000));
                 Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Ready));
-                Ui.Run(() => Field<Button>(main, "actionButton").PerformClick());
+                Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                 Assert.True(Ui.WaitFor(() => row.Progress > 5));
                 Ui.Run(() =>
                 {
-                    View(main).SelectItem(row);
-                    Field<ToolStripItem>(main, "removeSelectedMenuItem").PerformClick();
+                    Drive.View(main).SelectItem(row);
+                    Drive.Get<ToolStripItem>(main, "removeSelectedMenuItem").PerformClick();
                 });
                 Assert.Empty(Urls(main));
-                Assert.True(Ui.WaitFor(() => Field<VideoDownloadHelper>(main, "downloadHelper").IsFinished, 3000));
+                Assert.True(Ui.WaitFor(() => Drive.Get<VideoDownloadHelper>(main, "downloadHelper").IsFinished, 3000));
                 Assert.Empty(Directory.GetFiles(Path.Combine(site.Folder, "out")));
             }
             finally
@@ -289,9 +276,9 @@ namespace FreeAllDownload.Tests
                 string a = site.Url + "a.mp4", b = site.Url + "b.mp4", c = site.Url + "c.mp4";
                 Func<string, string[]> move = item => Ui.Run(() =>
                 {
-                    View(main).SelectItem(View(main).Items.First(i => i.Url == b));
-                    Field<ToolStripItem>(main, item).PerformClick();
-                    return View(main).Items.Select(i => i.Url).ToArray();
+                    Drive.View(main).SelectItem(Drive.View(main).Items.First(i => i.Url == b));
+                    Drive.Get<ToolStripItem>(main, item).PerformClick();
+                    return Drive.View(main).Items.Select(i => i.Url).ToArray();
                 });
 
                 Assert.Equal(new[] { b, c, a }, move("moveSelectedUpItem"));
@@ -299,7 +286,7 @@ namespace FreeAllDownload.Tests
                 Assert.Equal(new[] { c, b, a }, move("moveSelectedDownItem"));
                 Assert.Equal(new[] { c, a, b }, move("moveSelectedDownItem"));
                 Assert.Equal(new[] { c, a, b }, move("moveSelectedDownItem")); // the bottom row stays
-                Assert.Equal(new[] { b }, Ui.Run(() => View(main).SelectedItems.Select(i => i.Url).ToArray()));
+                Assert.Equal(new[] { b }, Ui.Run(() => Drive.View(main).SelectedItems.Select(i => i.Url).ToArray()));
             }
             finally
             {

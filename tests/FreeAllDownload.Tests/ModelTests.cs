@@ -17,18 +17,6 @@ namespace FreeAllDownload.Tests
     /// <summary>The download list's model: saving and restoring it, stream choice, sorting, error texts.</summary>
     public class ModelTests
     {
-        internal static T Field<T>(object o, string name)
-        {
-            return (T)typeof(Main).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-
-        internal static Main Start()
-        {
-            Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });
-            Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
-            return main;
-        }
-
         /// <summary>Everything the saved list keeps of an item and its sub-items, on one line each.</summary>
         static string Describe(DliItem i)
         {
@@ -63,15 +51,15 @@ namespace FreeAllDownload.Tests
             var playlist = new DliItem(DliItem.ItemKind.Playlist) { Url = "http://127.0.0.1/list", State = DliItem.ItemState.Completed,
                 Title = "List", Duration = 61, VideoCount = 2, CheckedVideoCount = 1, Status = "Done", UserData = listInfo };
 
-            Main first = Start();
+            Main first = MainWindowTests.Open();
             Ui.Run(() =>
             {
-                Field<Dl2View>(first, "downloadView").Items.Add(single);
-                Field<Dl2View>(first, "downloadView").Items.Add(playlist);
+                Drive.View(first).Items.Add(single);
+                Drive.View(first).Items.Add(playlist);
                 first.Close();
             });
-            Main second = Start();
-            PlaylistStore store = Field<PlaylistStore>(second, "selectionState");
+            Main second = MainWindowTests.Open();
+            PlaylistStore store = Drive.Get<PlaylistStore>(second, "selectionState");
             try
             {
                 List<DliItem> history = Ui.Run(() => new List<DliItem>(store.PendingItems));

@@ -22,14 +22,14 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void BundledPresetsFillTheFormatListAndItsDefaults()
         {
-            Main main = ModelTests.Start();
+            Main main = MainWindowTests.Open();
             int last = -1;
             try
             {
                 Ui.Run(() =>
                 {
-                    PresetCollection presets = ModelTests.Field<PresetCollection>(main, "presetCollection");
-                    ComboBox combo = ModelTests.Field<ComboBox>(main, "presetComboBox");
+                    PresetCollection presets = Drive.Get<PresetCollection>(main, "presetCollection");
+                    ComboBox combo = Drive.Get<ComboBox>(main, "presetComboBox");
                     Assert.NotEmpty(presets.Presets);
                     Assert.All(presets.Presets, p => Assert.Contains(p.Category, presets.Categories));
                     Assert.Contains(presets.DefaultCategory, presets.Categories);
@@ -53,7 +53,7 @@ namespace FreeAllDownload.Tests
             {
                 Ui.Run(() =>
                 {
-                    ComboBox combo = ModelTests.Field<ComboBox>(main, "presetComboBox");
+                    ComboBox combo = Drive.Get<ComboBox>(main, "presetComboBox");
                     Assert.Equal(last == 1 ? 2 : 1, combo.SelectedIndex);
                     main.Show();
                     combo.SelectedIndex = last;
@@ -81,7 +81,7 @@ namespace FreeAllDownload.Tests
         static VssHelpers.StreamDef Apply(Main main, DliItem item, Preset preset)
         {
             Ui.Run(() => typeof(Main).GetMethod("ApplyPresetToItems", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(main, new object[] { new List<DliItem> { item }, ModelTests.Field<PresetCollection>(main, "presetCollection").Presets.IndexOf(preset) }));
+                .Invoke(main, new object[] { new List<DliItem> { item }, Drive.Get<PresetCollection>(main, "presetCollection").Presets.IndexOf(preset) }));
             return ((DliItemInfo)item.UserData).GetSelectedFormat();
         }
 
@@ -92,10 +92,10 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void LoadedPresetsGiveTheirQualityAndStream()
         {
-            Main main = ModelTests.Start();
+            Main main = MainWindowTests.Open();
             try
             {
-                PresetList presets = ModelTests.Field<PresetCollection>(main, "presetCollection").Presets;
+                PresetList presets = Drive.Get<PresetCollection>(main, "presetCollection").Presets;
                 Preset original = presets.Find(p => p.AudioFormat == Preset.AudioFormatOriginal);
                 Preset mp3 = presets.Find(p => p.Extension == "mp3");
                 Assert.Equal(-1, DownloadHelpers.GetPresetQualityCode(original));
@@ -120,10 +120,10 @@ namespace FreeAllDownload.Tests
         [Fact]
         public void PresetExtensionDecidesTheFileFormat()
         {
-            Main main = ModelTests.Start();
+            Main main = MainWindowTests.Open();
             try
             {
-                Preset mp4 = ModelTests.Field<PresetCollection>(main, "presetCollection").Presets.Find(p => p.Extension == "mp4" && p.VideoHeight == 720);
+                Preset mp4 = Drive.Get<PresetCollection>(main, "presetCollection").Presets.Find(p => p.Extension == "mp4" && p.VideoHeight == 720);
                 VssHelpers.StreamDef taken = Apply(main, Streams(), mp4);
                 Assert.Equal(2UL, taken.Id);
                 Assert.Equal(mp4.Extension, MediaFormatHelper.fileExtensionByFormat(taken.VideoFormat));
