@@ -14,14 +14,16 @@ namespace FreeAllDownload.Tests
         {
             using (var site = new LocalSite())
             {
-                // Both are converted after their download (an MP3 preset).
+                // The first is downloaded as it is, the second converted after its download (an MP3 preset).
                 string first = ConversionTests.Tone(site, "first.wav"), second = ConversionTests.Tone(site, "second.wav");
                 Main main = Drive.Open(site.Folder);
                 try
                 {
-                    Ui.Run(() => Window.ChoosePreset(main, "MP3 128 kbps"));
-                    foreach (string link in new[] { first, second })
-                        Assert.True(Drive.WaitState(Drive.Add(main, link).Single(), DliItem.ItemState.Completed));
+                    foreach (string preset in new[] { "Original format", "MP3 128 kbps" })
+                    {
+                        Ui.Run(() => Window.ChoosePreset(main, preset));
+                        Assert.True(Drive.WaitState(Drive.Add(main, preset == "MP3 128 kbps" ? second : first).Single(), DliItem.ItemState.Completed));
+                    }
 
                     HistoryForm history = OpenHistory(main);
                     Dl2View rows = Drive.Get<Dl2View>(history, "listView");

@@ -92,8 +92,8 @@ namespace FreeAllDownload
             if (playlistForm != null)
                 playlistForm.DisableControls((item.UserData as DliItemInfo).Id);
 
-            // Only completed items are added to the downloaded list.
-            if (item.State == DliItem.ItemState.Completed)
+            // Only completed items are added to the downloaded list, once (NotifyItemCompleted may have added it).
+            if (item.State == DliItem.ItemState.Completed && !downloadItems.Contains(item))
                 downloadItems.Add(item);
 
             downloadView.Refresh(true);
