@@ -108,6 +108,15 @@ namespace FreeAllDownload.Tests
                     Assert.InRange(Heard(site, "missing.mp4"), 1, 1 + 3 * 2);
                     Ui.Run(() => Window.Clear(main));
 
+                    // Two missing links in one paste, then Download: each gets at most one attempt and three retries.
+                    Window.Paste(main, site.Url + "none1.mp4", site.Url + "none2.mp4");
+                    DliItem[] none = Ui.Run(() => Drive.View(main).Items.Where(i => i.Url.Contains("/none")).ToArray());
+                    Assert.True(Ui.WaitFor(() => none.All(i => i.State == DliItem.ItemState.Failed)));
+                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    foreach (string name in new[] { "none1.mp4", "none2.mp4" })
+                        Assert.InRange(Heard(site, name), 1, 1 + (1 + 3) * 2);
+                    Ui.Run(() => Window.Clear(main));
+
                     DliItem first = Window.Paste(main, site.Put("done.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Ready));
                     Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
@@ -118,7 +127,7 @@ namespace FreeAllDownload.Tests
                     Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.InRange(Heard(site, "gone.mp4"), 4, 2 + (1 + 3) * 2);
 
-                    foreach (DliItem item in new[] { gone, missing })
+                    foreach (DliItem item in none.Concat(new[] { gone, missing }))
                     {
                         Assert.Equal(DliItem.ItemState.Failed, item.State);
                         Assert.Equal(404u, ((DliItemInfo)item.UserData).LastError);
@@ -262,14 +271,14 @@ namespace FreeAllDownload.Tests
             saved.Remove(main);
         }
 
-        /// <summary>Copies the link and clicks Paste; returns its new row.</summary>
-        public static DliItem Paste(Main main, string link)
+        /// <summary>Copies the links (one a line) and clicks Paste; returns the first one's new row.</summary>
+        public static DliItem Paste(Main main, params string[] links)
         {
             return Ui.Run(() =>
             {
-                Clipboard.SetText(link);
+                Clipboard.SetText(string.Join("\n", links));
                 Drive.Get<Button>(main, "cancelButton").PerformClick();
-                return Drive.View(main).Items.First(i => i.Url == link);
+                return Drive.View(main).Items.First(i => i.Url == links[0]);
             });
         }
 

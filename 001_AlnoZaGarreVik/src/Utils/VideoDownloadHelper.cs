@@ -134,6 +134,11 @@ namespace AlnoZa.Utils
                     {
                         m_queue.Insert(position++, task);
                     }
+                    if (!detect)
+                    {
+                        // A row whose download waits or runs is not finished, as after the Download button.
+                        task.Item.State = item.State = DliItem.ItemState.Enqueued;
+                    }
                 }
             }
             Pump();
@@ -337,8 +342,9 @@ namespace AlnoZa.Utils
                 }
                 errorEventHandler?.Invoke(task.ItemId, task.SubItemId, code);
                 // The error handler runs the finish itself once its row has ended (a playlist's row
-                // ends only in the playlist handler below), so the row is not finished twice.
-                rowEnded = !(task.Parent ?? task.Item).IsInProgress;
+                // ends only in the playlist handler below), so the row is not finished twice; a retry
+                // that its finish queued again ends later and finishes then.
+                rowEnded = !(task.Parent ?? task.Item).IsInProgress || !IsFinished;
             }
             else if (task.Detect)
             {
