@@ -137,7 +137,7 @@ namespace AlnoZa.Utils
                     if (!detect)
                     {
                         // A row whose download waits or runs is not finished, as after the Download button.
-                        task.Item.State = item.State = DliItem.ItemState.Enqueued;
+                        task.Item.State = DliItem.ItemState.Enqueued;
                     }
                 }
             }
