@@ -216,7 +216,8 @@ namespace FreeAllDownload.Tests
 
         /// <summary>
         /// Opens the window with the settings given as name, value pairs, downloads waiting for the
-        /// Download button and the original format chosen; Close puts every setting back.
+        /// Download button, no finish sound (Mono's player spins for ever without a sound device) and
+        /// the original format chosen; Close puts every setting back.
         /// </summary>
         public static Main Open(LocalSite site, params object[] settings)
         {
@@ -224,7 +225,7 @@ namespace FreeAllDownload.Tests
             {
                 var m = new Main();
                 Dictionary<string, object> old = Remember(m);
-                settings = new object[] { "OutputFolder", Path.Combine(site.Folder, "out"), "AutoDownload", false }.Concat(settings).ToArray();
+                settings = new object[] { "OutputFolder", Path.Combine(site.Folder, "out"), "AutoDownload", false, "EnableSounds", false }.Concat(settings).ToArray();
                 for (int i = 0; i < settings.Length; i += 2)
                 {
                     if (!old.ContainsKey((string)settings[i]))

@@ -154,7 +154,7 @@ namespace FreeAllDownload.Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Creates and shows the main window with downloads going to the folder; Close puts every setting back.</summary>
+        /// <summary>Creates and shows the main window with downloads going to the folder and no finish sound (as Window.Open); Close puts every setting back.</summary>
         public static Main Open(string outputFolder, bool autoDownload = true)
         {
             Main main = Ui.Run(() =>
@@ -163,6 +163,7 @@ namespace FreeAllDownload.Tests
                 Window.Remember(m);
                 m.GetProvider().set("OutputFolder", outputFolder);
                 m.GetProvider().set("AutoDownload", autoDownload);
+                m.GetProvider().set("EnableSounds", false);
                 m.Show();
                 return m;
             });
