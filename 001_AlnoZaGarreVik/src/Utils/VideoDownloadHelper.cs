@@ -342,9 +342,8 @@ namespace AlnoZa.Utils
                 }
                 errorEventHandler?.Invoke(task.ItemId, task.SubItemId, code);
                 // The error handler runs the finish itself once its row has ended (a playlist's row
-                // ends only in the playlist handler below), so the row is not finished twice; a retry
-                // that its finish queued again ends later and finishes then.
-                rowEnded = !(task.Parent ?? task.Item).IsInProgress || !IsFinished;
+                // ends only in the playlist handler below), so the row is not finished twice.
+                rowEnded = !(task.Parent ?? task.Item).IsInProgress;
             }
             else if (task.Detect)
             {
