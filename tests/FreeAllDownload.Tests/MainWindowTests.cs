@@ -28,7 +28,7 @@ namespace FreeAllDownload.Tests
             return site;
         }
 
-        /// <summary>A private field of the window (its controls), found by name.</summary>
+        /// <summary>Creates and shows the main window.</summary>
         internal static Main Open()
         {
             Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });

@@ -19,10 +19,10 @@ namespace FreeAllDownload.Tests
                 Main main = Drive.Open(site.Folder);
                 try
                 {
-                    foreach (string preset in new[] { "Original format", "MP3 128 kbps" })
+                    foreach (var (preset, link) in new[] { ("Original format", first), ("MP3 128 kbps", second) })
                     {
                         Ui.Run(() => Window.ChoosePreset(main, preset));
-                        Assert.True(Drive.WaitState(Drive.Add(main, preset == "MP3 128 kbps" ? second : first).Single(), DliItem.ItemState.Completed));
+                        Assert.True(Drive.WaitState(Drive.Add(main, link).Single(), DliItem.ItemState.Completed));
                     }
 
                     HistoryForm history = OpenHistory(main);
