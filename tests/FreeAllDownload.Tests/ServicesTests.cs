@@ -39,11 +39,14 @@ namespace FreeAllDownload.Tests
 
                     Assert.False(Drive.Get<bool>(main, "m_bActivated"));
                     Ui.Run(() => Drive.OpenMenu(main, "activateMenuItem"));     // activation is still offered
-                    // A playlist keeps the unactivated limit of 20 videos, whatever the setting says.
-                    File.WriteAllLines(Path.Combine(site.Folder, "long.m3u"), Enumerable.Range(1, 25).Select(i => site.Url + i + ".mp4"));
+                    // A playlist keeps the unactivated limit of 20 videos, whatever the setting says. Its videos are
+                    // there, so its row stays Ready (one whose videos all fail their detection ends Failed at once).
+                    File.WriteAllLines(Path.Combine(site.Folder, "long.m3u"), Enumerable.Range(1, 25).Select(i => site.Put(i + ".mp4", 4096)));
                     DliItem row = Drive.Add(main, site.Url + "long.m3u").Single();
                     Assert.True(Drive.WaitState(row, DliItem.ItemState.Ready));
                     Assert.Equal(20, row.VideoCount);
+                    // The row is removed, not left waiting for the next window to take it up again.
+                    Ui.Run(() => Drive.ClickRow(Drive.View(main), row, ListItemActionType.RemoveButtonClicked));
                 }
                 finally
                 {
