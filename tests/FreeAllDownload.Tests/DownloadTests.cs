@@ -221,7 +221,7 @@ namespace FreeAllDownload.Tests
         /// </summary>
         public static Main Open(LocalSite site, params object[] settings)
         {
-            return Ui.Run(() =>
+            Main main = Ui.Run(() =>
             {
                 var m = new Main();
                 Dictionary<string, object> old = Remember(m);
@@ -236,6 +236,8 @@ namespace FreeAllDownload.Tests
                 ChoosePreset(m, "Original format");
                 return m;
             });
+            Assert.True(Drive.Shown(main));
+            return main;
         }
 
         /// <summary>Opens the window with downloads at 200 KB/s, set as the options dialog sets it (the setting, passed on to the helper).</summary>

@@ -28,11 +28,11 @@ namespace FreeAllDownload.Tests
             return site;
         }
 
-        /// <summary>Creates and shows the main window.</summary>
+        /// <summary>Creates and shows the main window, with the finish sound off (Mono's player spins without a sound device).</summary>
         internal static Main Open()
         {
-            Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });
-            Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
+            Main main = Ui.Run(() => { var m = new Main(); m.GetProvider().set("EnableSounds", false); m.Show(); return m; });
+            Assert.True(Drive.Shown(main));
             return main;
         }
 
@@ -84,7 +84,7 @@ namespace FreeAllDownload.Tests
             Main main = Ui.Run(() => { var m = new Main(); m.Show(); return m; });
             try
             {
-                Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
+                Assert.True(Drive.Shown(main));
             }
             finally
             {

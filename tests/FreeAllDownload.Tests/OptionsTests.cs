@@ -167,9 +167,17 @@ namespace FreeAllDownload.Tests
                 m.Show();
                 return m;
             });
-            Assert.True(Ui.WaitFor(() => main.Visible && main.IsHandleCreated));
+            Assert.True(Shown(main));
             return main;
         }
+
+        /// <summary>
+        /// Waits until the window shows and its start-up update check has ended: closing it before
+        /// aborts the check, which under Mono can leave the registry file locked, so that the
+        /// closing window's own save fails.
+        /// </summary>
+        public static bool Shown(Main main) =>
+            Ui.WaitFor(() => main.Visible && main.IsHandleCreated && Get<Thread>(main, "backgroundThread")?.IsAlive != true);
 
         /// <summary>
         /// Closes the main window once no link is being worked on, as the user exits; a window a

@@ -61,6 +61,7 @@ namespace FreeAllDownload.Tests
             }
             finally
             {
+                Drive.Shown(main);
                 Ui.Run(() => main.Close());
             }
         }
