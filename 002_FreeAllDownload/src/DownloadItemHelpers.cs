@@ -529,9 +529,9 @@ internal class DownloadItemHelpers {
         double sizeInMb = Math.Round(size / 1048576.0, 1);
         double sizeInGb = sizeInMb / 1024;
         bool useGb = sizeInGb >= 1;
-        // The second argument is 0 when the rounded MB value is whole and 1 otherwise. The
+        // The second argument is 0 when the value shown is whole and 1 otherwise. The
         // approximate mark is left off for a zero size.
-        string format = string.Format(pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64478), approximate && size > 0 ? pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64520) : "", sizeInMb - (int)sizeInMb == 0d ? 0 : 1);
+        string format = string.Format(pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64478), approximate && size > 0 ? pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64520) : "", (useGb ? sizeInGb : sizeInMb) % 1 == 0d ? 0 : 1);
         return string.Format(format, useGb ? sizeInGb : sizeInMb, useGb ? pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64536) : pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64528));
     }
 
@@ -711,12 +711,12 @@ internal class DownloadItemHelpers {
             return;
         }
         if (preset.AdditionalParams.Equals((string)BestQualityParams) || preset.VideoHeight == 0 || preset.VideoWidth == 0) {
-            // The search starts from the last stream, which may not be audio. If no audio stream
-            // is found, that last stream stays non-audio, the check below fails and the code goes
-            // on to frame size matching.
+            // The search starts from the last stream, which may not be audio; any audio stream
+            // replaces a non-audio one. If no audio stream is found, the check below fails and
+            // the code goes on to frame size matching.
             VssHelpers.StreamDef bestAudioStream = info.StreamDefs[info.StreamDefs.Count - 1];
             foreach (VssHelpers.StreamDef stream in info.StreamDefs) {
-                if (stream.VideoFormat == AlnoZa.dlhpr_extern.WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO && bestAudioStream.Size < stream.Size) {
+                if (stream.VideoFormat == AlnoZa.dlhpr_extern.WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO && (bestAudioStream.VideoFormat != AlnoZa.dlhpr_extern.WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO || bestAudioStream.Size < stream.Size)) {
                     bestAudioStream = stream;
                 }
             }

@@ -325,6 +325,10 @@ namespace DownloadListPersistence
             }
             if (state != DliItem.ItemState.Completed)
             {
+                if (kind > 0)
+                {
+                    SkipItemContent();
+                }
                 return;
             }
             string url = (string)GetAttributeValue(reader, UrlAttributeName);
@@ -365,8 +369,8 @@ namespace DownloadListPersistence
                 // file, which throws here, then leaves the error code in place and only the image
                 // unset.
                 uint.TryParse((string)GetAttributeValue(reader, LastErrorAttributeName), out lastError);
-                // Image.FromFile keeps the file open for as long as the returned Image exists. A
-                // null or empty path throws, and the exception is swallowed.
+                // The image is copied, so the file is not kept open. A null or empty path throws,
+                // and the exception is swallowed.
                 item.Image = (System.Drawing.Image)LoadImageFromFile(imagePath);
             }
             catch
@@ -1007,7 +1011,8 @@ namespace DownloadListPersistence
 
         internal static object LoadImageFromFile(object e)
         {
-            return System.Drawing.Image.FromFile((string)e);
+            using (System.Drawing.Image image = System.Drawing.Image.FromFile((string)e))
+                return new System.Drawing.Bitmap(image);
         }
 
         internal static bool IsEmptyElement(object e)

@@ -311,8 +311,7 @@ namespace FreeYouTubeToMP3Converter
             {
                 try
                 {
-                    // PopularItems is emptied before parsing, so a failed load can leave it empty
-                    // or partly filled.
+                    // PopularItems is emptied before parsing, and a failed load empties it again.
                     PopularItems.Clear();
                     ReadDeclaration();
                     ReadRootElement(PopularElement);
@@ -339,7 +338,7 @@ namespace FreeYouTubeToMP3Converter
                     {
                         log.Warning(string.Format(knJ1REaDgltNhSAeHO.ScofSi45MQ0iF0X401.xG97KPDse2(70530), ex.Message));
                     }
-                    LoadedItems.Clear();
+                    PopularItems.Clear();
                 }
                 catch (Exception ex)
                 {
@@ -347,7 +346,7 @@ namespace FreeYouTubeToMP3Converter
                     {
                         log.Warning(string.Format(knJ1REaDgltNhSAeHO.ScofSi45MQ0iF0X401.xG97KPDse2(70688), ex.Message));
                     }
-                    LoadedItems.Clear();
+                    PopularItems.Clear();
                 }
             }
             finally
@@ -515,6 +514,10 @@ namespace FreeYouTubeToMP3Converter
             // Completed items go on into LoadedItems.
             if (state != DliItem.ItemState.Completed)
             {
+                if (kind > 0)
+                {
+                    SkipPlaylist();
+                }
                 return;
             }
             HasHistory = true;

@@ -365,7 +365,8 @@ namespace FreeYouTubeToMP3Converter
 				// thumbnailFile is null or empty, Image.FromFile throws and the empty catch
 				// absorbs it.
 				uint.TryParse(xmlReader.GetAttribute(VideoErrorCode), out errorCode);
-				item.Image = Image.FromFile(thumbnailFile);
+				using (Image image = Image.FromFile(thumbnailFile))
+					item.Image = new Bitmap(image);
 			}
 			catch (Exception)
 			{
@@ -482,7 +483,8 @@ namespace FreeYouTubeToMP3Converter
 				int.TryParse(xmlReader.GetAttribute(VideoItemsCount), out videoCount);
 				int.TryParse(xmlReader.GetAttribute(VideoCheckedCount), out checkedVideoCount);
 				int.TryParse(xmlReader.GetAttribute(VideoDefaultFormatForPlaylist), out defaultFormat);
-				item.Image = Image.FromFile(thumbnailFile);
+				using (Image image = Image.FromFile(thumbnailFile))
+					item.Image = new Bitmap(image);
 			}
 			catch (Exception)
 			{

@@ -304,9 +304,9 @@ namespace FreeYouTubeToMP3Converter.Helpers
 			double valGb = val / 1024;
 			bool bGb = valGb >= 1;
 
-			// The digit count (0 or 1) comes from the MB value, even when GB is shown. The extra
-			// prefix is added only when still downloading and size is non-zero.
-			string format = string.Format( Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34318), calculateDownload && size > 0 ? Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34360) : "", val - (int)val == 0 ? 0 : 1 );
+			// The digit count (0 or 1) comes from the value shown. The extra prefix is added only
+			// when still downloading and size is non-zero.
+			string format = string.Format( Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34318), calculateDownload && size > 0 ? Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34360) : "", (bGb ? valGb : val) % 1 == 0 ? 0 : 1 );
 
 			return string.Format( format, bGb ? valGb : val, bGb ? Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34376) : Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34368) );
 		}
@@ -469,7 +469,7 @@ namespace FreeYouTubeToMP3Converter.Helpers
 				// An out-of-range preset id falls back to the first file.
 				if (presetId < 0 || presetId >= presets.Count)
 				{
-					if (itemInfo.ItemFiles.Count > 0)
+					if (itemInfo.ItemFiles != null && itemInfo.ItemFiles.Count > 0)
 					{
 						itemInfo.SelectedItemFileId = itemInfo.ItemFiles[0].Id;
 						((DliItem)e).SelectedFormat = itemInfo.GetSelectedFormat().ToString();
@@ -479,7 +479,7 @@ namespace FreeYouTubeToMP3Converter.Helpers
 
 				AlnoZa.Presets.Preset preset = presets[presetId];
 
-				if (itemInfo.ItemFiles == null)
+				if (itemInfo.ItemFiles == null || itemInfo.ItemFiles.Count == 0)
 					return;
 
 				uint nCurVideoWidth = 0;
