@@ -14,7 +14,7 @@ namespace FreeAllDownload.Tests
             Assert.Contains("OutputDir=/tmp/out\n", output);
             Assert.Contains("PresetDIndex=3\n", output);
             Assert.Contains("Exit=True\n", output);
-            Assert.Contains("AutoDownload=True\n", output);
+            Assert.Contains("AutoDownload=False\n", output);
             Assert.Contains("UrlsFilePath=(null)\n", output);
         }
 

@@ -177,8 +177,8 @@ namespace FreeAllDownload.Tests
                     Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
-                    // The Actions menu's "Start" pauses the selected item (jobs.md 16).
-                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "startMenuItem").PerformClick());
+                    // The Actions menu's "Stop" pauses the selected item (jobs.md 16).
+                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "stopMenuItem").PerformClick());
                     Assert.Equal(DliItem.ItemState.Paused, item.State);
                     Thread.Sleep(300);
                     long size = new FileInfo(file).Length;
@@ -186,8 +186,8 @@ namespace FreeAllDownload.Tests
                     Assert.Equal(size, new FileInfo(file).Length);
                     Assert.True(size < bytes.Length);
 
-                    // ... and its "Stop" resumes it.
-                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "stopMenuItem").PerformClick());
+                    // ... and its "Start" resumes it.
+                    Ui.Run(() => Drive.Get<ToolStripMenuItem>(main, "startMenuItem").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                     Assert.Equal(bytes, File.ReadAllBytes(file));
                 }

@@ -97,7 +97,7 @@ namespace FreeAllDownload.Tests
         {
             // A first run, as the README starts it: its update check and the link meet at start-up.
             string home = Path.Combine(site.Folder, "home");
-            var psi = new ProcessStartInfo("mono", $"\"{typeof(Main).Assembly.Location}\" -url {site.Url}a.mp4 -exit")
+            var psi = new ProcessStartInfo("mono", $"\"{typeof(Main).Assembly.Location}\" -url {site.Url}a.mp4 -autodownload -exit")
             { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
             ChildProcess.UseHome(psi, home);
             using (Process p = Process.Start(psi))
@@ -117,6 +117,13 @@ namespace FreeAllDownload.Tests
             Main main = Open();
             try
             {
+                // Start all on the empty list does nothing; a paste without a valid link is refused,
+                // and the list goes on following its count.
+                Ui.Run(() => Drive.Call(main, "OnStartAllClicked", null, EventArgs.Empty));
+                Paste(main, "see http://nodots");
+                Drive.AnswerMessageBox(DialogResult.OK);
+                Assert.True(Ui.WaitFor(() => Drive.View(main).RefreshUpdateOnItemCountChanged));
+
                 Paste(main, "first " + site.Url + "a.mp4, and then\r\n" + site.Url + "b.mp4.");
 
                 // Each link is put on top, and detection names the row after its file.

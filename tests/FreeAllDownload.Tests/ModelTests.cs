@@ -84,6 +84,10 @@ namespace FreeAllDownload.Tests
             rows.Add(new DliItem("http://127.0.0.1/ready") { State = DliItem.ItemState.Ready, UserData = new DliItemInfo() });
             rows.Add(new DliItem("http://127.0.0.1/opening"));
             rows.Add(new DliItem(DliItem.ItemKind.Playlist) { Url = "http://127.0.0.1/list", State = DliItem.ItemState.Ready, UserData = listInfo });
+            // A failed playlist is dropped with its entries, a finished one too.
+            var failedInfo = new DliItemInfo();
+            failedInfo.AddSubItem(new DliItem("http://127.0.0.1/failed/1") { State = DliItem.ItemState.Completed, UserData = new DliItemInfo() });
+            rows.Add(new DliItem(DliItem.ItemKind.Playlist) { Url = "http://127.0.0.1/failed", State = DliItem.ItemState.Failed, UserData = failedInfo });
             try
             {
                 IList<string> urls = Ui.Run(() =>
@@ -94,6 +98,7 @@ namespace FreeAllDownload.Tests
                     {
                         store.Load();
                         Assert.Empty(store.PendingItems);
+                        Assert.Empty(store.Items);
                         return new List<string>(store.GetUrls());
                     }
                 });
@@ -173,6 +178,10 @@ namespace FreeAllDownload.Tests
 
             DownloadHelpers.SetItemErrorStatus(item, VssErrCodes.ERROR_INTERNET_TIMEOUT, "engine text");
             Assert.Equal(Strings.InternetConnectionError, item.Status);
+
+            // A restricted video keeps its own code, age or verification.
+            Assert.Equal(VssErrCodes.AgeRestrictedContent, VssErrCodes.ComponentErrorToInternalError(VssErrCodes.AgeRestrictedContent));
+            Assert.Equal(VssErrCodes.EnterVerificationCode, VssErrCodes.ComponentErrorToInternalError(VssErrCodes.EnterVerificationCode));
 
             DownloadHelpers.SetItemErrorStatus(item, 500, "server error");
             Assert.Equal("server error", item.Status);

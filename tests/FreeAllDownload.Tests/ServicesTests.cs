@@ -9,6 +9,7 @@ using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
 using AlnoZa.Resources;
 using AlnoZa.Utils;
+using Microsoft.Win32;
 using Xunit;
 
 namespace FreeAllDownload.Tests
@@ -64,6 +65,21 @@ namespace FreeAllDownload.Tests
                 Ui.Run(() => Drive.Click(main, "checkUpdatesMenuItem"));
                 Assert.Equal(CommonData.VersionIsUpToDate, Drive.AnswerMessageBox(DialogResult.OK));
                 Assert.Equal(UpdateCheckResult.NoUpdate, Drive.Get<UpdateChecker>(main, "updateChecker").Result);
+
+                // An update directory that names only the versions, with no '#' part.
+                string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, BrareniaUrls.VersionsAnswerName), "0.0|1.0");
+                Registry.SetValue(@"HKEY_CURRENT_USER\SOFTWARE\AlnoZa\FreeAllDownload", "UpdateDirectoryUrl", new Uri(folder + "/").AbsoluteUri);
+                try
+                {
+                    typeof(Main).GetMethod("CheckForUpdates", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object) }, null).Invoke(main, new object[] { false });
+                }
+                finally
+                {
+                    Registry.SetValue(@"HKEY_CURRENT_USER\SOFTWARE\AlnoZa\FreeAllDownload", "UpdateDirectoryUrl", "");
+                    Directory.Delete(folder, true);
+                }
             }
             finally
             {
@@ -129,6 +145,9 @@ namespace FreeAllDownload.Tests
                     Assert.Same(Drive.Get<TabPage>(dialog, "proxyTabPage"), Ui.Run(() => Drive.Get<TabControl>(dialog, "optionsTabControl").SelectedTab));
                     Ui.Run(() => Drive.Get<Button>(dialog, "cancelButton").PerformClick());
                     Drive.WaitClosed(dialog);
+
+                    // A row with no info yet gets the help page.
+                    Ui.Run(() => Drive.Call(main, "HandleDownloadError", new DliItem(site.Url + "opening.mp4")));
                 }
                 finally
                 {

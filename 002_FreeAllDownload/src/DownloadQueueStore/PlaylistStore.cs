@@ -364,8 +364,7 @@ namespace DownloadQueueStore
 			{
 				try
 				{
-					// Previous suggestions are cleared first, so a failed read leaves only the
-					// entries that came before the error.
+					// Previous suggestions are cleared first, and a failed read clears them again.
 					PopularItems.Clear();
 					ReadDeclaration();
 					// The suggestion file uses the same element name for the root and for each
@@ -392,7 +391,7 @@ namespace DownloadQueueStore
 					{
 						log.Warning(string.Format(DebugMessages.StringTable.GetString(72036), e.Message));
 					}
-					PendingItems.Clear();
+					PopularItems.Clear();
 				}
 				catch (Exception e)
 				{
@@ -400,7 +399,7 @@ namespace DownloadQueueStore
 					{
 						log.Warning(string.Format(DebugMessages.StringTable.GetString(72194), e.Message));
 					}
-					PendingItems.Clear();
+					PopularItems.Clear();
 				}
 			}
 			finally
@@ -568,9 +567,13 @@ namespace DownloadQueueStore
 				return;
 			}
 			// Only Ready and Completed entries are kept. Failed and Cancelled top-level entries
-			// are dropped on load.
+			// are dropped on load, a playlist with its children.
 			if (state != DliItem.ItemState.Completed)
 			{
+				if (kind > 0)
+				{
+					SkipSubItems();
+				}
 				return;
 			}
 

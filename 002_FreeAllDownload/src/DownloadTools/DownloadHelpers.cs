@@ -895,11 +895,11 @@ namespace DownloadTools
          Double sizeMb = Math.Round( size / 1048576.0, 1 );
          Double sizeGb = sizeMb / 1024d;
          Boolean useGb = sizeGb >= 1d;
-         // The number of decimals (0 or 1) is chosen from the rounded MB value, even when GB is
-         // shown. The approximate prefix is added only for a non-zero size.
+         // The number of decimals (0 or 1) is chosen from the value shown. The approximate prefix
+         // is added only for a non-zero size.
          String format = String.Format( StringTable.XGdfynyn9s( 64272 ),
             approximate && size > 0 ? StringTable.XGdfynyn9s( 64314 ) : "",
-            sizeMb - (Int32)sizeMb == 0d ? 0 : 1 );
+            ( useGb ? sizeGb : sizeMb ) % 1 == 0d ? 0 : 1 );
          return String.Format( format,
             useGb ? sizeGb : sizeMb,
             useGb ? StringTable.XGdfynyn9s( 64330 ) : StringTable.XGdfynyn9s( 64322 ) );
@@ -1107,7 +1107,7 @@ namespace DownloadTools
             // format text, not the estimated size.
             if( preset < 0 || preset >= presets.Count )
             {
-               if( dliInfo.StreamDefs.Count > 0 )
+               if( dliInfo.StreamDefs != null && dliInfo.StreamDefs.Count > 0 )
                {
                   dliInfo.SelectedItemFileId = dliInfo.StreamDefs[ 0 ].Id;
                   ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
@@ -1156,7 +1156,7 @@ namespace DownloadTools
                VssHelpers.StreamDef maxSDef = dliInfo.StreamDefs[ dliInfo.StreamDefs.Count - 1 ];
                foreach( VssHelpers.StreamDef sDef in dliInfo.StreamDefs )
                {
-                  if( sDef.VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO && maxSDef.Size < sDef.Size )
+                  if( sDef.VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO && ( maxSDef.VideoFormat != WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO || maxSDef.Size < sDef.Size ) )
                   {
                      maxSDef = sDef;
                   }

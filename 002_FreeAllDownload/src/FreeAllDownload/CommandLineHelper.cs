@@ -152,7 +152,7 @@ namespace FreeAllDownload
 
         public static bool AutoDownload
         {
-            get { return cmdArgs.ContainsKey("-autodownload") == false; }
+            get { return cmdArgs.ContainsKey("-autodownload"); }
         }
 
         public static bool Fast

@@ -113,7 +113,7 @@ namespace FreeAllDownload
             string fileName = File.Exists(itemInfo.OutputFileNameAfterConversion)
                                   ? itemInfo.OutputFileNameAfterConversion
                                   : itemInfo.OutputFileNameAfterDownloading;
-            fileName = FileUtils.CutFileNameSuffix(fileName, ".mp4");
+            fileName = FileUtils.CutFileNameSuffix(fileName, Path.GetExtension(fileName));
 
             string[] ccUrls = itemInfo.CcUrls;
             for (int i = 0; i < ccUrls.Length; i++)
@@ -123,7 +123,7 @@ namespace FreeAllDownload
                 WebClient client = new WebClient();
                 if (GetWebProxy() != null)
                     client.Proxy = GetWebProxy();
-                // The caption track is first saved under the media name without ".mp4" as a
+                // The caption track is first saved under the media name without its extension as a
                 // temporary file, then converted to SRT and deleted, so each track reuses the same
                 // temporary name.
                 client.DownloadFile(url, fileName);
@@ -131,12 +131,16 @@ namespace FreeAllDownload
                 string language = "";
                 try
                 {
-                    // The language is the text between "lang=" and the next "&", e.g.
-                    // "...lang=en&fmt=x" gives "en". If parsing throws, it is logged and the
-                    // language stays empty.
-                    int start = url.IndexOf("lang=") + 5;
-                    int end = url.IndexOf("&", start);
-                    language = url.Substring(start, end - start);
+                    // The language is the text between "lang=" and the next "&" or the end, e.g.
+                    // "...lang=en&fmt=x" gives "en"; without "lang=" it stays empty. If parsing
+                    // throws, it is logged and the language stays empty.
+                    int start = url.IndexOf("lang=");
+                    if (start != -1)
+                    {
+                        start += 5;
+                        int end = url.IndexOf("&", start);
+                        language = url.Substring(start, (end == -1 ? url.Length : end) - start);
+                    }
                 }
                 catch (Exception ex)
                 {

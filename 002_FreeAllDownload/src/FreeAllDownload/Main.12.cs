@@ -62,6 +62,7 @@ namespace FreeAllDownload
             {
                 RemoveItem(di, false);
                 ProcessUrls(di_info.OriginalUrl, false, true, true, false, false);
+                return;
             }
 
             // Metadata entries must come first. The loop stops at the first entry that does not
@@ -88,9 +89,8 @@ namespace FreeAllDownload
                     pos = urlNames[i].IndexOf(DebugMessages.StringTable.GetString(11726));
                     if(pos != -1)
                         thumbnailUrl = urlNames[i].Substring(pos + 1);
-                    // This runs even when the marker was not found, so it relies on thumbnailUrl
-                    // having been set.
-                    if(thumbnailUrl.StartsWith(DebugMessages.StringTable.GetString(11732)))
+                    // An entry without the marker leaves thumbnailUrl null.
+                    if(thumbnailUrl != null && thumbnailUrl.StartsWith(DebugMessages.StringTable.GetString(11732)))
                         thumbnailUrl = DebugMessages.StringTable.GetString(11740) + thumbnailUrl;
                 }
             }

@@ -238,7 +238,10 @@ namespace FreeAllDownload
 
                     foreach (DliItem child in itemInfo.CheckedSubItems)
                     {
-                        ((DliItemInfo)child.UserData).IndexToAddToFileName = itemInfo.CheckedSubItems.IndexOf(child);
+                        ((DliItemInfo)child.UserData).IndexToAddToFileName =
+                            GetProvider().getBool(SettingKey.ReverseEnumeration.ToString())
+                            ? itemInfo.CheckedSubItems.Count - itemInfo.CheckedSubItems.IndexOf(child) - 1
+                            : itemInfo.CheckedSubItems.IndexOf(child);
                     }
                 }
                 else

@@ -267,7 +267,7 @@ namespace FreeAllDownload
 			// With nothing selected, Start acts on the whole list instead of on a selection.
 			if(0 == downloadView.SelectedItems.Count)
 			{
-				StopDownloadingItem(null);
+				ResumePausedItem(null);
 				ProcessViewItems();
 			}
 			else
@@ -280,7 +280,7 @@ namespace FreeAllDownload
 		{
 			if(0 == downloadView.SelectedItems.Count)
 			{
-				ResumePausedItem(null);
+				StopDownloadingItem(null);
 			}
 			else
 			{
@@ -333,7 +333,11 @@ namespace FreeAllDownload
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnStartAllClicked(object sender, System.EventArgs e)
 		{
-			// Reads the first row before any check, so an empty list throws here.
+			// An empty list has no first row to start.
+			if(downloadView.Items.Count == 0)
+			{
+				return;
+			}
 			DliItem item = downloadView.Items[0];
 			if(!ConfirmRetryDownload())
 			{

@@ -45,9 +45,8 @@ namespace FreeAllDownload
 				}
 				else
 				{
-					// A non-multi item with no DliItemInfo in UserData makes info null, so this
-					// line throws for it.
-					if (dl2Item.State == DliItem.ItemState.Failed && info.LastError != 4003u)
+					// A non-multi item with no DliItemInfo in UserData is not retried.
+					if (dl2Item.State == DliItem.ItemState.Failed && info != null && info.LastError != 4003u)
 						CreateDownloadHelper().AddTask(dl2Item, mode, -1);
 				}
 			}
@@ -144,7 +143,7 @@ namespace FreeAllDownload
 
 			// The panel is pushed 20 pixels below the account link only for the site variants that
 			// show that link.
-			if (!isGenericDownload && !isCoubDownload)
+			if (!isGenericDownload && !isCoubDownload && !isInstagramDownload)
 				contentPanel2.Top = accountLinkLabel.Top + accountLinkLabel.Height + 20;
 
 			if (isInstagramDownload && locMgr.CurrentCulture == DebugMessages.StringTable.XGdfynyn9s(13680))

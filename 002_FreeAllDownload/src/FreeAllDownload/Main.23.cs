@@ -42,8 +42,10 @@ namespace FreeAllDownload
                     checkItem = i;
             }
 
-            (languageMenu.DropDownItems[oldItem] as ToolStripMenuItem).Checked = false;
-            (languageMenu.DropDownItems[checkItem] as ToolStripMenuItem).Checked = true;
+            if (oldItem != -1)
+                (languageMenu.DropDownItems[oldItem] as ToolStripMenuItem).Checked = false;
+            if (checkItem != -1)
+                (languageMenu.DropDownItems[checkItem] as ToolStripMenuItem).Checked = true;
 
             // Applies the culture before saving it, so the stored culture is the one now in
             // effect.

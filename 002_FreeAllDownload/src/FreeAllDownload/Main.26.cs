@@ -27,7 +27,8 @@ namespace FreeAllDownload
 			if (string.IsNullOrEmpty (sUpdateDirectory))
 				return;
 
-			String sVersionsToCheck = null;
+			// An answer without '#' holds only the versions.
+			String sVersionsToCheck = sUpdateDirectory;
 			int iHashIndex = sUpdateDirectory.IndexOf ('#');
 			if (iHashIndex != -1) {
 				sVersionsToCheck = sUpdateDirectory.Substring (0, iHashIndex);

@@ -194,7 +194,7 @@ namespace FreeAllDownload
             m = e;
 
             o[0] = m;
-            o[1] = "?";
+            o[1] = "";
             o[2] = DvsUrls.GuidesUrlPart;
             o[3] = Programs.GetHumanName(Id).Replace(' ', '-');
             o[4] = "/";
@@ -273,7 +273,7 @@ namespace FreeAllDownload
         {
             foreach (DliItem openItem in downloadView.SelectedItems)
             {
-                StopDownloadingItem(openItem);
+                ResumePausedItem(openItem);
             }
         }
 
@@ -281,7 +281,7 @@ namespace FreeAllDownload
         {
             foreach (DliItem openItem in downloadView.SelectedItems)
             {
-                ResumePausedItem(openItem);
+                StopDownloadingItem(openItem);
             }
         }
 

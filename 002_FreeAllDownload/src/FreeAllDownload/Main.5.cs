@@ -98,8 +98,8 @@ namespace FreeAllDownload
             string
               StrOutputFolder = appExtender.Get(Defs.PN.OutputFolder) as string;
 
-            // Every item's output paths, including both file-name fields, are set to the folder
-            // itself, but only when the folder exists on disk.
+            // Every item's output folder is set to the folder, and its file names keep their names
+            // in it, but only when the folder exists on disk.
             if (String.IsNullOrEmpty(StrOutputFolder) == false && Directory.Exists(StrOutputFolder))
             {
               foreach (DliItem newItem in downloadView.Items)
@@ -109,8 +109,10 @@ namespace FreeAllDownload
                 DliItemInfo itemInfo = newItem.UserData as DliItemInfo;
 
                 itemInfo.OutputFolder = StrOutputFolder;
-                itemInfo.OutputFileNameAfterConversion = StrOutputFolder;
-                itemInfo.OutputFileNameAfterDownloading = StrOutputFolder;
+                if (!String.IsNullOrEmpty(itemInfo.OutputFileNameAfterConversion))
+                  itemInfo.OutputFileNameAfterConversion = Path.Combine(StrOutputFolder, Path.GetFileName(itemInfo.OutputFileNameAfterConversion));
+                if (!String.IsNullOrEmpty(itemInfo.OutputFileNameAfterDownloading))
+                  itemInfo.OutputFileNameAfterDownloading = Path.Combine(StrOutputFolder, Path.GetFileName(itemInfo.OutputFileNameAfterDownloading));
               }
             }
 

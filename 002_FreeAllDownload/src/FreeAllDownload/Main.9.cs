@@ -163,6 +163,7 @@ namespace FreeAllDownload
                         {
                             downloadView.Refresh();
                             MessageBox.Show(ex.Message);
+                            continue;
                         }
                         // The buffer capacity is passed as the maximum size the helper may write
                         // back.
@@ -202,6 +203,7 @@ namespace FreeAllDownload
                                 item.State = DownloadListItem.ItemState.Failed;
                                 downloadView.Refresh(true);
                                 UpdateEmptyState();
+                                downloadView.RefreshUpdateOnItemCountChanged = true;
                                 return;
                             }
                         }
@@ -372,6 +374,7 @@ namespace FreeAllDownload
                     if (untrustedURLtype && !bFromUpdater)
                     {
                         ShowMessage("");
+                        downloadView.RefreshUpdateOnItemCountChanged = true;
                         return;
                     }
                 }

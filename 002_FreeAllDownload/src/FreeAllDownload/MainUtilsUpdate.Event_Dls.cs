@@ -34,8 +34,7 @@ namespace FreeAllDownload
             Log.Debug(String.Format(DebugMessages.StringTable.XGdfynyn9s(16206), nErrorCode));
 
             DliItemInfo itemInfo = null;
-            // Without item info, itemInfo stays null, and the LastError checks further down would
-            // throw.
+            // Without item info, itemInfo stays null and the checks below read the code 1.
             if (DownloadHelpers.TryGetInfo(item, out itemInfo))
             {
                 sErrorMsg = itemInfo.LastErrorMessage;
@@ -108,13 +107,13 @@ namespace FreeAllDownload
             }
             String sErrorUrl = sSiteUrl + DvsUrls.FaqErrDldPart;
 
-            if (itemInfo.LastError == 825)
+            if (nErrorCode == 825)
             {
                 MessageBox.Show(this, DebugMessages.StringTable.XGdfynyn9s(16422), lcres.lc.Error, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
-            if (itemInfo.LastError == 3000)
+            if (nErrorCode == 3000)
             {
                 if (MessageBox.Show(this, sErrorMsg, lcres.lc.Error, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                 {
@@ -127,7 +126,7 @@ namespace FreeAllDownload
                 return;
             }
 
-            if (itemInfo.LastError == 3001)
+            if (nErrorCode == 3001)
             {
                 // The item is removed and the poll timer restarts detection of the same URL, which
                 // is passed through the Tag.
@@ -170,7 +169,7 @@ namespace FreeAllDownload
 
             // Error 2005 always opens the Output settings tab. Error 10003 opens it only when the
             // dialog returns OK.
-            if (itemInfo.LastError == 2005 || (itemInfo.LastError == 10003 && result == DialogResult.OK))
+            if (nErrorCode == 2005 || (nErrorCode == 10003 && result == DialogResult.OK))
             {
                 GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Output);
                 ApplySettings(this, null);

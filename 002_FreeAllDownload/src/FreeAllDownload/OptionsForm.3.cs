@@ -156,7 +156,7 @@ namespace FreeAllDownload
 
         /// <summary>
         /// The parent checkbox sets both sub-options, and any checked sub-option checks the parent;
-        /// the two handlers feed each other through CheckedChanged.
+        /// the handlers run on Click, so setting Checked here does not call the other one.
         /// </summary>
         private void UpdateSubOptionsEnabled(object sender, EventArgs e)
         {

@@ -193,7 +193,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
     {
       // With nothing selected, the focused row is removed instead; the index is read from
       // whichever view is active.
-      int focusedIndex = IsPlaylistFilterDisabled() ? itemListView.FocusedItem.Index : playlistView.FocusedIndex;
+      int focusedIndex = IsPlaylistFilterDisabled() ? (itemListView.FocusedItem == null ? -1 : itemListView.FocusedItem.Index) : playlistView.FocusedIndex;
 
       if (focusedIndex != -1)
       {

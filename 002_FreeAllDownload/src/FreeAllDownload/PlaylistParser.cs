@@ -237,11 +237,12 @@ namespace FreeAllDownload
             while ( m_queue.Count > 0 )
             {
                 // Выбираем следующее задание из очереди
-                m_currentTask = GetNextTask();
+                // The task is also kept here, as RemoveTask may clear m_currentTask during the parse.
+                PlaylistTask task = m_currentTask = GetNextTask();
 
                 // GetNextTask has already taken this task off the queue. After a stop it is
-                // dropped without a completion callback.
-                if ( m_isStoppedByUser )         // Если остановка пользователем, то не возвращаем результат наверх
+                // dropped without a completion callback; a queue emptied meanwhile ends the loop.
+                if ( m_isStoppedByUser || task == null )         // Если остановка пользователем, то не возвращаем результат наверх
                     break;
 
                 m_playlist.Length = 0;
@@ -250,13 +251,13 @@ namespace FreeAllDownload
                 // The native helper fills both builders up to the given lengths. Both builders
                 // must have been created with at least these capacities, which Start does right
                 // before each thread run.
-                errCode = AlnoZa.Utils.dlhpr.parsePlaylist((string)m_currentTask.PlaylistUrl, m_currentTask.OriginalUrlType, m_currentTask.SubType, m_playlinks, s_playlinksBufferLen, m_playlist, s_playlistBufferLen);
+                errCode = AlnoZa.Utils.dlhpr.parsePlaylist((string)task.PlaylistUrl, task.OriginalUrlType, task.SubType, m_playlinks, s_playlinksBufferLen, m_playlist, s_playlistBufferLen);
 
                 // The native job is removed after every parse, whatever the error code.
-                AlnoZa.Utils.dlhpr.dlhpr_removeJob(m_currentTask.ID);
+                AlnoZa.Utils.dlhpr.dlhpr_removeJob(task.ID);
 
                 if ( completedEventHandler != null )
-                    completedEventHandler(m_currentTask.ID, errCode, AlnoZa.Utils.Functions.Utf8ToUnicode(m_playlinks.ToString()).ToString(), AlnoZa.Utils.Functions.Utf8ToUnicode(m_playlist.ToString()));
+                    completedEventHandler(task.ID, errCode, AlnoZa.Utils.Functions.Utf8ToUnicode(m_playlinks.ToString()).ToString(), AlnoZa.Utils.Functions.Utf8ToUnicode(m_playlist.ToString()));
             }
 
             // Освобождаем буферы
@@ -272,6 +273,15 @@ namespace FreeAllDownload
 
             if ( m_log != null )
                 m_log.Debug("PlaylistParser.ThreadProcess - end");
+
+            // This thread is done: the next Start makes a new one. A task added after the loop
+            // ended found this thread still alive, so Start did nothing; a new thread takes it.
+            lock ( m_synchObject )
+            {
+                m_workingThread = null;
+                if ( m_queue.Count > 0 && !m_isStoppedByUser )
+                    Start();
+            }
         }
 
 

@@ -86,9 +86,9 @@ namespace FreeAllDownload
                         return (tmp);
                     //3000 range                    
                     case AgeRestrictedContent:
-                        return (EnterVerificationCode);
-                    case EnterVerificationCode:
                         return (AgeRestrictedContent);
+                    case EnterVerificationCode:
+                        return (EnterVerificationCode);
                     //4000 range                    
                     case ProtocolNotSupported:
                     case RtmpNotSupported:

@@ -289,9 +289,8 @@ namespace FreeAllDownload
                 subItem.State = DliItem.ItemState.Failed;
                 WriteTestLog(subItem, TestResult.ConversionFailed, true);
 
-                // This check compares against all parts and the video count, not the checked
-                // parts, so the parent view refreshes only when the very last part fails.
-                if (itemInfo.SubItems.IndexOf(subItem) == item.VideoCount - 1)
+                // The parent view refreshes when its last checked part fails.
+                if (itemInfo.CheckedSubItems.IndexOf(subItem) == itemInfo.CheckedSubItems.Count - 1)
                     UpdateItemView(item);
 
                 int SubItemIndex = itemInfo.CheckedSubItems.IndexOf(subItem);

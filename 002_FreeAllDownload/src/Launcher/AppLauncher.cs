@@ -49,7 +49,7 @@ namespace Launcher {
 						string url = args[1];
 						// The link is taken only from the first argument after the executable
 						// path. Any further arguments are ignored here.
-						if (IndexOfText(url, DebugMessages.StringTable.GetString(47828)) != 0 || IndexOfText(url, DebugMessages.StringTable.GetString(47854)) != 0) {
+						if (IndexOfText(url, DebugMessages.StringTable.GetString(47828)) == 0 || IndexOfText(url, DebugMessages.StringTable.GetString(47854)) == 0) {
 							mainForm.m_sUrlFromTheCommandLine = url;
 						}
 					}
