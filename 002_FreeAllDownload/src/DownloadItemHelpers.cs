@@ -560,11 +560,11 @@ internal class DownloadItemHelpers {
     internal static void OpenForumUrl(object searchText) {
         string url = DvsUrls.CompanyRootUrl + DvsUrls.ForumsUrlPart + pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64544);
         List<string> keywords = SplitKeywords(searchText);
+        int count = 0;
         foreach (string keyword in keywords) {
             url += keyword;
-            // IndexOf finds the first copy, so a repeated word earlier in the list is followed by
-            // the joiner even when a later copy is last.
-            if (keywords.IndexOf(keyword) < keywords.Count - 1) {
+            // Every word but the last is followed by the joiner.
+            if (++count < keywords.Count) {
                 url += pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64574);
             }
         }

@@ -1190,7 +1190,7 @@ namespace DownloadQueueStore
 			{
 				// The date is written with _dateFormat, and ParseDownloadDate reads it back with
 				// the same format under the invariant culture.
-				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat));
+				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat, CultureInfo.InvariantCulture));
 				writer.WriteAttributeString(CultureAttribute, Thread.CurrentThread.CurrentUICulture.Name);
 			}
 			// A playlist's sub-items go inside its element, which the caller closes.
@@ -1226,7 +1226,7 @@ namespace DownloadQueueStore
 				writer.WriteAttributeString(OutputFileNameAttribute, info.OutputFileNameAfterDownloading);
 				writer.WriteAttributeString(LastErrorAttribute, info.LastError.ToString());
 				writer.WriteAttributeString(LastErrorMessageAttribute, info.LastErrorMessage);
-				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat));
+				writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(_dateFormat, CultureInfo.InvariantCulture));
 			}
 			writer.WriteEndElement();
 		}

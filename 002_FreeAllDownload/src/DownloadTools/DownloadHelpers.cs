@@ -149,11 +149,14 @@ namespace DownloadTools
          try
          {
             Uri downloadUri = new Uri( diItem.ThumbnailUrl );
-            WebClient wc = new WebClient();
-            Image image = Image.FromStream( wc.OpenRead( downloadUri ) );
-            diItem.Thumbnail = GraphicsUtils.AdjustYouTubeThumbnail( image, 70, 40 );
-            image.Dispose();
-            image = null;
+            using( WebClient wc = new WebClient() )
+            using( System.IO.Stream stream = wc.OpenRead( downloadUri ) )
+            {
+               Image image = Image.FromStream( stream );
+               diItem.Thumbnail = GraphicsUtils.AdjustYouTubeThumbnail( image, 70, 40 );
+               image.Dispose();
+               image = null;
+            }
          }
          catch ( Exception )
          {
@@ -934,10 +937,11 @@ namespace DownloadTools
       {
          String url = DvsUrls.CompanyRootUrl + DvsUrls.ForumsUrlPart + StringTable.XGdfynyn9s( 64338 );
          List<String> parts = ExtractVersionParts( path );
+         int count = 0;
          foreach( String part in parts )
          {
             url += part;
-            if( parts.IndexOf( part ) < parts.Count - 1 )
+            if( ++count < parts.Count )
             {
                url += StringTable.XGdfynyn9s( 64368 );
             }

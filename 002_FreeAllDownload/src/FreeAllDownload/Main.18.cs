@@ -99,8 +99,8 @@ namespace FreeAllDownload
 
 					Rectangle screenBounds = Screen.GetBounds(this.Location);
 					// The window is re-centred vertically on the screen that holds its location.
-					// For example, on a 1080-pixel screen a 600-pixel form gets a top of 240.
-					SetLocation(new Point(this.Left, (screenBounds.Height - formHeight) / 2));
+					// For example, on a 1080-pixel screen at top 0 a 600-pixel form gets a top of 240.
+					SetLocation(new Point(this.Left, screenBounds.Top + (screenBounds.Height - formHeight) / 2));
 				}
 
 				((IPropsSaveToHelper) GetProvider()).addStorableValue(SettingKey.HistoryFormLocation.ToString(),

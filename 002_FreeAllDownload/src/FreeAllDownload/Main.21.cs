@@ -203,7 +203,8 @@ namespace FreeAllDownload
             e.DrawBackground();
             e.DrawFocusRectangle();
 
-            e.Graphics.DrawString(presetName, Font, new SolidBrush(SystemColors.WindowText), e.Bounds);
+            using (SolidBrush brush = new SolidBrush(SystemColors.WindowText))
+                e.Graphics.DrawString(presetName, Font, brush, e.Bounds);
         }
 
         private void OnMeasurePresetItem(object sender, MeasureItemEventArgs e)

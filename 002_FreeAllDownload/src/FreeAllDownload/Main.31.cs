@@ -249,9 +249,9 @@ namespace FreeAllDownload
           // keep tags from one file out of the next.
           helper.Clear();
         }
-        // CloseForm is called only when invoked from a thread other than the form's, which holds
-        // whenever this method runs on the worker thread started above.
-        if ((this.gettingTagsForm != null) && this.gettingTagsForm.InvokeRequired)
+        // CloseForm also works before the form's handle exists (the scan can end first), so the
+        // form then does not open at all.
+        if (this.gettingTagsForm != null)
         {
           this.gettingTagsForm.CloseForm();
         }

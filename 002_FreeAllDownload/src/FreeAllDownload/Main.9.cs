@@ -264,7 +264,7 @@ namespace FreeAllDownload
                         }
                         Cursor = Cursors.Default;
 
-                        info.OriginalUrl = item.Url;
+                        info.OriginalUrl = itemURL;
                         info.UrlType = normalizeReturnCode;
                         info.Id = urlId;
 

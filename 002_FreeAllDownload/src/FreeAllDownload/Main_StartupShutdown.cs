@@ -57,18 +57,15 @@ namespace FreeAllDownload
                 subInfo.DownloadSpeed = 0;
                 subInfo.LastError = (uint)errorCode;
 
-                // This tests the parent's LastError and message, not the sub-item's code just
-                // stored.
-                if (info.LastError == 4003u)
+                if (subInfo.LastError == 4003u)
                 {
                     IList<string> urls;
-                    if (TryParseUrlList(info.LastErrorMessage, out urls))
+                    if (TryParseUrlList(subInfo.LastErrorMessage, out urls))
                         ReportSignatureError(urls);
                 }
 
-                // An existing message on the parent suppresses the sub-item's generated text, so
-                // the sub-item keeps whatever message it already had.
-                if (string.IsNullOrEmpty(info.LastErrorMessage))
+                // A sub-item that already has a message keeps it.
+                if (string.IsNullOrEmpty(subInfo.LastErrorMessage))
                 {
                     string subMessage = GetErrorText(subInfo.LastError);
                     if (string.IsNullOrEmpty(subMessage))

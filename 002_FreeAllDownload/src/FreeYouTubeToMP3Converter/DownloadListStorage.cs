@@ -1134,9 +1134,9 @@ namespace FreeYouTubeToMP3Converter
             }
             if (item.State == DliItem.ItemState.Completed)
             {
-                // The date is written with the same dateFormat that ParseDate uses with
-                // ParseExact, so both must stay in step.
-                writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(dateFormat));
+                // The date is written with the same dateFormat and culture that ParseDate uses
+                // with ParseExact, so both must stay in step.
+                writer.WriteAttributeString(DownloadDateAttribute, info.DownloadDate.ToString(dateFormat, CultureInfo.InvariantCulture));
                 writer.WriteAttributeString(CultureAttribute, Thread.CurrentThread.CurrentUICulture.Name);
             }
             return true;

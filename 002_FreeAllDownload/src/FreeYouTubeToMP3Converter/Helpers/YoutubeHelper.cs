@@ -333,12 +333,13 @@ namespace FreeYouTubeToMP3Converter.Helpers
 			string url = string.Concat(DvsUrls.CompanyRootUrl, DvsUrls.ForumsUrlPart, Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34384)); 
 
 			List<string> list = SplitWords(text);
+			int count = 0;
 
 			foreach(string word in list)
 			{
 				url += word;
 
-				if (list.IndexOf(word) < list.Count - 1)
+				if (++count < list.Count)
 					url += Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34414);
 			}
 
