@@ -72,7 +72,7 @@ namespace FreeAllDownload
             if (!(obj is ActivationData))
                 return;
 
-            LNons2SQXa.Debug(StringTable.XGdfynyn9s(50716));
+            OptionsLog.Debug(StringTable.XGdfynyn9s(50716));
             ActivationData data = obj as ActivationData;
             ActivationResult result = new ActivationResult();
             try
@@ -86,7 +86,7 @@ namespace FreeAllDownload
                 result = new ActivationResult();
                 result.ErrorCode = ex.SystemError;
                 result.ExtendedErrorCode = ex.CustomError;
-                LNons2SQXa.Debug(StringTable.XGdfynyn9s(50786) + ex.SystemError + StringTable.XGdfynyn9s(50868) + ex.CustomError + StringTable.XGdfynyn9s(50910) + ex.ToString());
+                OptionsLog.Debug(StringTable.XGdfynyn9s(50786) + ex.SystemError + StringTable.XGdfynyn9s(50868) + ex.CustomError + StringTable.XGdfynyn9s(50910) + ex.ToString());
             }
             catch (Exception ex)
             {
@@ -96,7 +96,7 @@ namespace FreeAllDownload
                 result.ErrorCode = 100001;
                 result.ExtendedErrorCode = 100001;
 
-                LNons2SQXa.Debug(StringTable.XGdfynyn9s(50916) + ex.ToString());
+                OptionsLog.Debug(StringTable.XGdfynyn9s(50916) + ex.ToString());
             }
             // Cleared before the callback so a retry is allowed again once the result is shown.
             isActivating = false;
@@ -105,7 +105,7 @@ namespace FreeAllDownload
             // to a form without a window handle.
             if (IsHandleCreated)
                 AfterPerformRegistration(result);
-            LNons2SQXa.Debug(StringTable.XGdfynyn9s(50992));
+            OptionsLog.Debug(StringTable.XGdfynyn9s(50992));
         }
 
         private void OnResetOutputFolder(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace FreeAllDownload
             if (value == EGpuTranscoder.kGpu_ATI)
                 url = DvsUrls.AboutAti;
             if (NetUtils.OpenUrlInBrowser(url) != 0)
-                LNons2SQXa.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
+                OptionsLog.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
         }
 
         private void OnLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -144,7 +144,7 @@ namespace FreeAllDownload
             {
                 if (NetUtils.OpenStoreUrl() != 0)
                 {
-                    LNons2SQXa.Error(StringTable.XGdfynyn9s(51134));
+                    OptionsLog.Error(StringTable.XGdfynyn9s(51134));
                 }
             }
             else if (linkType == LinkType.InstallToolbar)
@@ -373,7 +373,7 @@ namespace FreeAllDownload
         private void OpenPage(string url)
         {
             if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
-                LNons2SQXa.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
+                OptionsLog.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
         }
 
         private void OnFooterLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -406,7 +406,7 @@ namespace FreeAllDownload
             }
             catch (Exception ex)
             {
-                LNons2SQXa.Error(ex.Message);
+                OptionsLog.Error(ex.Message);
             }
         }
 

@@ -6,13 +6,13 @@ namespace AlnoZa.Controls
     /// <summary>
     /// The options window's log: writes through the program's logger.
     /// </summary>
-    public static class LNons2SQXa
+    public static class OptionsLog
     {
         private static ILogWriter log;
 
         private static ILogWriter Log
         {
-            get { return log ?? (log = Logger.GetLogger(typeof(LNons2SQXa).FullName)); }
+            get { return log ?? (log = Logger.GetLogger(typeof(OptionsLog).FullName)); }
         }
 
         public static void Debug(string message)
