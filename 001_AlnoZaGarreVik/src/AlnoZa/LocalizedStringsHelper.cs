@@ -4,8 +4,7 @@ namespace AlnoZa
     public static class LocalizedStringsHelper
     {
         /// <summary>
-        /// The text with this number. The numbers index the hidden string table, so the result is
-        /// its stand-in's token.
+        /// The text with this number in the string table (<c>DebugMessages.StringTable.GetString</c>).
         /// </summary>
         public static T get<T>(int id)
         {

@@ -10,7 +10,8 @@ namespace AlnoZa.AppFx
         /// <summary>
         /// The update directory (ending with a slash): it holds the versions answer and the
         /// installers. It is the setting "UpdateDirectoryUrl" under HKCU\SOFTWARE\AlnoZa\FreeAllDownload
-        /// when present (e.g. http://127.0.0.1:8000/), otherwise the local stand-in's folder.
+        /// when present (e.g. http://127.0.0.1:8000/), otherwise UpdateDirectoryStandIn.Url, a local
+        /// folder whose answer offers no newer version.
         /// </summary>
         public static string UpdateDirectoryUrl
         {

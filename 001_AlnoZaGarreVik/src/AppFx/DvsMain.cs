@@ -399,8 +399,8 @@ namespace AlnoZa.AppFx
         }
 
         /// <summary>
-        /// Sends a usage event to the analytics server. That server is not part of this build
-        /// (see stubs/StatMgr.cs), so nothing is sent.
+        /// Sends a usage event to the analytics server. The program has no such server, so
+        /// nothing is sent.
         /// </summary>
         protected void sendDvsAnalyticsEvent(List<string> eventPath)
         {
