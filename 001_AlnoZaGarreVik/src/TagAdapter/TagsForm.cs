@@ -137,12 +137,12 @@ namespace TagAdapter
             to.Track = from.Track;
             to.Comment = from.Comment;
             to.AttachPicture = from.AttachPicture;
-            TagsInfo f = from as TagsInfo, t = to as TagsInfo;
-            if (f != null && t != null)
+            TagsInfo fromTags = from as TagsInfo, toTags = to as TagsInfo;
+            if (fromTags != null && toTags != null)
             {
-                t.Artist = f.Artist;
-                t.Album = f.Album;
-                t.Genre = f.Genre;
+                toTags.Artist = fromTags.Artist;
+                toTags.Album = fromTags.Album;
+                toTags.Genre = fromTags.Genre;
             }
         }
 

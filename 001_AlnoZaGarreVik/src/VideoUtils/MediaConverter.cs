@@ -390,10 +390,10 @@ namespace AlnoZa.VideoUtils
         {
             foreach (string stream in ProbeStreams(source))
             {
-                string[] f = stream.Split(',');
-                if (f.Length < 2 || f[1] != "audio")
+                string[] fields = stream.Split(',');
+                if (fields.Length < 2 || fields[1] != "audio")
                     continue;
-                switch (f[0])
+                switch (fields[0])
                 {
                     case "aac": return ".m4a";
                     case "mp3": return ".mp3";
