@@ -7,7 +7,7 @@ namespace AlnoZa.GarreVik {
     /// Pack=2 with three shorts gives a 6-byte struct with no padding; changing Pack or field order
     /// breaks marshalling against the native layout.
     /// </summary>
-    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack=2)]
+    [StructLayout(LayoutKind.Sequential, Pack=2)]
     [Guid("0C6349BF-72DE-4BB0-8021-47E9F1AA7E48")]
     public struct TItemDate {
         public short nYear;
@@ -21,7 +21,7 @@ namespace AlnoZa.GarreVik {
     /// <summary>
     /// Pack=4 keeps the enum and uint at offsets 0 and 4, an 8-byte struct.
     /// </summary>
-    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack=4)]
+    [StructLayout(LayoutKind.Sequential, Pack=4)]
     [Guid("85418F6B-E27C-4658-A088-391EC4D94315")]
     public struct TPastTime {
         public TTypeOfTimeUnit nType;
