@@ -44,7 +44,7 @@ namespace FreeAllDownload
 		private void OpenStartPage(object e, EventArgs m)
 		{
 			// Only the fourth argument is true here. The start page and the two top-list handlers
-			// above share this flag pattern.
+			// below share this flag pattern.
 			NavigateTo(DebugMessages.StringTable.GetString(22090), false, false, true, false, false);
 		}
 
