@@ -15,7 +15,7 @@ namespace FreeAllDownload
 		/// form.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ShowDownloadHistory(object e, EventArgs m)
+		private void ShowDownloadHistory(object sender, EventArgs e)
 		{
 			// Sync the playlist store first so that PendingItems reflects the current selection
 			// before it is copied.
@@ -41,7 +41,7 @@ namespace FreeAllDownload
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenStartPage(object e, EventArgs m)
+		private void OpenStartPage(object sender, EventArgs e)
 		{
 			// Only the fourth argument is true here. The start page and the two top-list handlers
 			// below share this flag pattern.
@@ -49,7 +49,7 @@ namespace FreeAllDownload
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenWeeklyTopList(object e, EventArgs m)
+		private void OpenWeeklyTopList(object sender, EventArgs e)
 		{
 			// The list URL is the base string with a date string added by YouTubeHelper, so the
 			// page opened depends on the current top-list date.
@@ -57,13 +57,13 @@ namespace FreeAllDownload
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenBillboardTopList(object e, EventArgs m)
+		private void OpenBillboardTopList(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(22264) + YouTubeHelper.GetYouTubeTopListsDateString(YouTubeHelper.YoutubeTopListType.Billboard20), false, false, true, false, false);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void RunTroubleshooter(object e, EventArgs m)
+		private void RunTroubleshooter(object sender, EventArgs e)
 		{
 			// The troubleshooter shares the app's provider and log, so its network checks and
 			// messages go through the same setup as the main window.
@@ -88,7 +88,7 @@ namespace FreeAllDownload
 		/// shared code first.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenCompanyPage(object e, EventArgs m)
+		private void OpenCompanyPage(object sender, EventArgs e)
 		{
 			// lang keeps the current language code unless one of the three codes below replaces
 			// it.
@@ -122,7 +122,7 @@ namespace FreeAllDownload
 		/// string entries.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenCompanySupportPage(object e, EventArgs m)
+		private void OpenCompanySupportPage(object sender, EventArgs e)
 		{
 			string lang = GetLanguageCode();
 			string current = GetLanguageCode();
@@ -147,173 +147,173 @@ namespace FreeAllDownload
 		/// Requires at least one selected item, because index 0 throws on an empty selection. When
 		/// several items are selected, only the first one is edited.
 		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private void EditSelectedTitle(object e, EventArgs m) { downloadView.SelectedItems[0].EditTitle(); }
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private void EditSelectedTitle(object sender, EventArgs e) { downloadView.SelectedItems[0].EditTitle(); }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry01(object e, EventArgs m)
+		private void NavigateMenuEntry01(object sender, EventArgs e)
 		{
 			// All flags are false here. This is the only difference from the handlers that pass
 			// true in the fourth argument.
 			NavigateTo(DebugMessages.StringTable.GetString(22716), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenWeeklyTopListInPlace(object e, EventArgs m)
+		private void OpenWeeklyTopListInPlace(object sender, EventArgs e)
 		{
 			// Builds the same kind of URL as OpenWeeklyTopList, but passes false in the fourth
 			// argument.
 			NavigateTo(DebugMessages.StringTable.GetString(22802) + YouTubeHelper.GetYouTubeTopListsDateString(YouTubeHelper.YoutubeTopListType.WeeklyTop), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OpenBillboardTopListInPlace(object e, EventArgs m)
+		private void OpenBillboardTopListInPlace(object sender, EventArgs e)
 		{
 			// Builds the same kind of URL as OpenBillboardTopList, but passes false in the fourth
 			// argument.
 			NavigateTo(DebugMessages.StringTable.GetString(22890) + YouTubeHelper.GetYouTubeTopListsDateString(YouTubeHelper.YoutubeTopListType.Billboard20), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry02(object e, EventArgs m)
+		private void NavigateMenuEntry02(object sender, EventArgs e)
 		{
 			// Each NavigateMenuEntry handler differs only in its string entry, and all pass the
 			// same five false flags.
 			NavigateTo(DebugMessages.StringTable.GetString(22972), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry03(object e, EventArgs m)
+		private void NavigateMenuEntry03(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23034), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry04(object e, EventArgs m)
+		private void NavigateMenuEntry04(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23140), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry05(object e, EventArgs m)
+		private void NavigateMenuEntry05(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23234), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry06(object e, EventArgs m)
+		private void NavigateMenuEntry06(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23316), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry07(object e, EventArgs m)
+		private void NavigateMenuEntry07(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23412), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry08(object e, EventArgs m)
+		private void NavigateMenuEntry08(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23518), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry09(object e, EventArgs m)
+		private void NavigateMenuEntry09(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23612), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry10(object e, EventArgs m)
+		private void NavigateMenuEntry10(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23708), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry11(object e, EventArgs m)
+		private void NavigateMenuEntry11(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23816), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry12(object e, EventArgs m)
+		private void NavigateMenuEntry12(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(23914), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry13(object e, EventArgs m)
+		private void NavigateMenuEntry13(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24008), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry14(object e, EventArgs m)
+		private void NavigateMenuEntry14(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24106), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry15(object e, EventArgs m)
+		private void NavigateMenuEntry15(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24194), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry16(object e, EventArgs m)
+		private void NavigateMenuEntry16(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24292), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry17(object e, EventArgs m)
+		private void NavigateMenuEntry17(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24400), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry18(object e, EventArgs m)
+		private void NavigateMenuEntry18(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24490), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry19(object e, EventArgs m)
+		private void NavigateMenuEntry19(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24572), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry20(object e, EventArgs m)
+		private void NavigateMenuEntry20(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24664), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry21(object e, EventArgs m)
+		private void NavigateMenuEntry21(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24754), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry22(object e, EventArgs m)
+		private void NavigateMenuEntry22(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24848), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry23(object e, EventArgs m)
+		private void NavigateMenuEntry23(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(24952), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry24(object e, EventArgs m)
+		private void NavigateMenuEntry24(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25098), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry25(object e, EventArgs m)
+		private void NavigateMenuEntry25(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25146), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry26(object e, EventArgs m)
+		private void NavigateMenuEntry26(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25206), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry27(object e, EventArgs m)
+		private void NavigateMenuEntry27(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25268), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry28(object e, EventArgs m)
+		private void NavigateMenuEntry28(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25326), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry29(object e, EventArgs m)
+		private void NavigateMenuEntry29(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25388), false, false, false, false, false);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void NavigateMenuEntry30(object e, EventArgs m)
+		private void NavigateMenuEntry30(object sender, EventArgs e)
 		{
 			NavigateTo(DebugMessages.StringTable.GetString(25450), false, false, false, false, false);
 		}
