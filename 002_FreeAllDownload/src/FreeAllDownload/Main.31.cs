@@ -95,10 +95,10 @@ namespace FreeAllDownload
       }
       // The stored quality is an index into the drop-down, so it relies on the items keeping the
       // order of presetCollection.Presets; an index past the end leaves nothing checked.
-      int num = GetProvider().getInt(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString());
-      if (this.downloadMenuItem.DropDownItems.Count > num)
+      int qualityIndex = GetProvider().getInt(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString());
+      if (this.downloadMenuItem.DropDownItems.Count > qualityIndex)
       {
-        (this.downloadMenuItem.DropDownItems[num] as ToolStripMenuItem).Checked = true;
+        (this.downloadMenuItem.DropDownItems[qualityIndex] as ToolStripMenuItem).Checked = true;
       }
     }
 
@@ -198,9 +198,9 @@ namespace FreeAllDownload
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void ConfigureHistoryTimer()
     {
-      int num = GetProvider().@get<int>(Main.SettingKey.ClearHistoryIndex.ToString(), 1);
+      int clearHistoryIndex = GetProvider().@get<int>(Main.SettingKey.ClearHistoryIndex.ToString(), 1);
       System.Windows.Forms.Timer timer = this.historyTimer;
-      switch (num)
+      switch (clearHistoryIndex)
       {
         case 0:
           timer.Interval = (int) OneDayMilliseconds;
@@ -230,11 +230,11 @@ namespace FreeAllDownload
       IList<DliItem> list = state as IList<DliItem>;
       if (list != null)
       {
-        DictHelper helper = new DictHelper();
-        AlnoZa.RockIdHelper.RockIdHelper helper2 = new AlnoZa.RockIdHelper.RockIdHelper();
-        foreach (DliItem itemSelf in list)
+        DictHelper dictHelper = new DictHelper();
+        AlnoZa.RockIdHelper.RockIdHelper rockIdHelper = new AlnoZa.RockIdHelper.RockIdHelper();
+        foreach (DliItem item in list)
         {
-          DliItemInfo info = itemSelf.UserData as DliItemInfo;
+          DliItemInfo info = item.UserData as DliItemInfo;
           // The converted file is preferred; the downloaded file is the fallback, and items with
           // neither file on disk are skipped without updating the progress form.
           string fileName = File.Exists(info.OutputFileNameAfterConversion) ? info.OutputFileNameAfterConversion : info.OutputFileNameAfterDownloading;
@@ -243,11 +243,11 @@ namespace FreeAllDownload
             continue;
           }
           this.gettingTagsForm.SetScannedFileName(Path.GetFileName(fileName));
-          int num = helper2.Analyze(fileName, helper);
-          this.LookupTagsForItem(info.ConvItem.Info as TagsInfo, num, helper, true);
+          int code = rockIdHelper.Analyze(fileName, dictHelper);
+          this.LookupTagsForItem(info.ConvItem.Info as TagsInfo, code, dictHelper, true);
           // The same DictHelper is reused for every file, so it is cleared after each lookup to
           // keep tags from one file out of the next.
-          helper.Clear();
+          dictHelper.Clear();
         }
         // CloseForm also works before the form's handle exists (the scan can end first), so the
         // form then does not open at all.
