@@ -53,12 +53,12 @@ namespace FreeAllDownload
             // the description.
             switch (wininetErrorCode)
             {
-                case 12015:
-                case 12030:
+                case VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
+                case VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                 case 103006:
                     serverResponseNamespace = (string)GetInternetConnectionErrorText() + DebugMessages.StringTable.XGdfynyn9s(42796);
                     break;
-                case 12002:
+                case VssErrCodes.ERROR_INTERNET_TIMEOUT:
                 case 103007:
                     serverResponseNamespace = (string)GetNetworkConnectionRefusedText() + DebugMessages.StringTable.XGdfynyn9s(42790);
                     break;
