@@ -266,15 +266,15 @@ namespace FreeAllDownload
         private partial class DpiLayoutAdjuster
         {
             /// <summary>Layout values read through Get(0) and Get(1): the designed height and width.</summary>
-            readonly object[] specificFlags;
+            readonly object[] designedSize;
 
             public DpiLayoutAdjuster(Main owner)
             {
                 this.owner = owner;
-                specificFlags = new object[] { owner.Height, owner.Width };
+                designedSize = new object[] { owner.Height, owner.Width };
             }
             /// <summary>The form height first seen, by key (Get(2)).</summary>
-            readonly System.Collections.Generic.Dictionary<string, int> initialDimensionsWidth = new System.Collections.Generic.Dictionary<string, int>();
+            readonly System.Collections.Generic.Dictionary<string, int> initialHeights = new System.Collections.Generic.Dictionary<string, int>();
 
             static object GetControlFont(object control) { return ((Control)control).Font; }
             static void SetControlFont(object control, Font font) { ((Control)control).Font = font; }

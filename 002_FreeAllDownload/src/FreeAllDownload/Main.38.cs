@@ -107,28 +107,28 @@ namespace FreeAllDownload {
 			}
 
 			/// <summary>
-			/// Index 0 and 1 read specific flags, 2 yields a stored height; any other index returns
+			/// Index 0 and 1 read the designed size, 2 yields a stored height; any other index returns
 			/// -1.
 			/// </summary>
 			public override object Get (int n) {
 				switch (n) {
 					case 0:
-						return specificFlags [0];
+						return designedSize [0];
 					case 1:
 						if (NativeMethods.IsThemeActive () != 0)
-							return specificFlags [1];
+							return designedSize [1];
 						// With no visual theme active, the stored value is reduced by 8 pixels;
 						// the theme check decides the offset on every call, not once.
-						return (int) specificFlags [1] - 8;
+						return (int) designedSize [1] - 8;
 					case 2:
 						// The first request caches the form's current height under this key, so
 						// later calls return that first height even if the form is resized.
-						if (!initialDimensionsWidth.ContainsKey (Main.MaximizedModeMaxWidth.ToString ()))
-							initialDimensionsWidth [Main.MaximizedModeMaxWidth.ToString ()] = ((Control) owner).Height;
+						if (!initialHeights.ContainsKey (Main.MaximizedModeMaxWidth.ToString ()))
+							initialHeights [Main.MaximizedModeMaxWidth.ToString ()] = ((Control) owner).Height;
 
 						// Same 8-pixel reduction as case 1 when no theme is active, applied to the
 						// cached height.
-						return initialDimensionsWidth [Main.MaximizedModeMaxWidth.ToString ()] - (NativeMethods.IsThemeActive () != 0 ? 0 : 8);
+						return initialHeights [Main.MaximizedModeMaxWidth.ToString ()] - (NativeMethods.IsThemeActive () != 0 ? 0 : 8);
 					default:
 						return -1;
 				}
