@@ -13,6 +13,7 @@ using AlnoZa.YouTubeResources;
 using AlnoZa.VideoUtils;
 using AlnoZa.Presets;
 using AlnoZa.AdsHelper;
+using AlnoZa.dlhpr_extern;
 
 using TagAdapter;
 
@@ -191,7 +192,7 @@ namespace FreeAllDownload
                     // download is switched off. Item completion then happens in the conversion
                     // callbacks, not here.
                     ApplyPresetSettings();
-                    EnsureMediaConverter().addTask(subItemInfo.OutputFileNameAfterDownloading, subItemInfo.OutputFileNameAfterConversion, subItemInfo, GetSelectedPreset().AudioFormat == -2, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
+                    EnsureMediaConverter().addTask(subItemInfo.OutputFileNameAfterDownloading, subItemInfo.OutputFileNameAfterConversion, subItemInfo, GetSelectedPreset().AudioFormat == Preset.AudioFormatOriginal, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
                 }
                 else
                 {
@@ -241,7 +242,7 @@ namespace FreeAllDownload
 
                 // UrlType values 7600 and 7601 are never converted, even when the preset asks for
                 // conversion. They fall through to the plain completion path.
-                if (NeedsConversion() && itemInfo.UrlType != 7601 && itemInfo.UrlType != 7600)
+                if (NeedsConversion() && itemInfo.UrlType != (int)UrlType.k_INSTAGRAM_PHOTO && itemInfo.UrlType != (int)UrlType.k_INSTAGRAM_VIDEO)
                 {
                     // Passing -1 as the index leaves the file name of a single item without a
                     // playlist number.
@@ -266,7 +267,7 @@ namespace FreeAllDownload
                     itemInfo.OutputFileNameAfterConversion = FileUtils.MakeCorrectPathLenght(convertedFileName);
 
                     ApplyPresetSettings();
-                    EnsureMediaConverter().addTask(itemInfo.OutputFileNameAfterDownloading, itemInfo.OutputFileNameAfterConversion, itemInfo, GetSelectedPreset().AudioFormat == -2, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
+                    EnsureMediaConverter().addTask(itemInfo.OutputFileNameAfterDownloading, itemInfo.OutputFileNameAfterConversion, itemInfo, GetSelectedPreset().AudioFormat == Preset.AudioFormatOriginal, !GetProvider().getBool(SettingKey.ConversionAfterDownload.ToString()));
                 }
                 else
                 {
