@@ -41,10 +41,10 @@ namespace FreeAllDownload
                 nErrorCode = itemInfo.LastError;
                 // Codes 1006 and 3000 only inform the user: they skip the browser help page and
                 // get a dialog with no link.
-                bInfoOnly = itemInfo.LastError == 1006 || itemInfo.LastError == 3000;
+                bInfoOnly = itemInfo.LastError == VssErrCodes.NotAvailableInYourCountry || itemInfo.LastError == VssErrCodes.AgeRestrictedContent;
             }
 
-            if (nErrorCode == 4002)
+            if (nErrorCode == VssErrCodes.AdobePluginMissed)
             {
                 if (MessageBox.Show(lcres.lc.ReinstallProductMsg, lcres.lc.Error, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                 {
@@ -68,13 +68,13 @@ namespace FreeAllDownload
                 return;
             }
 
-            if (nErrorCode == 1001)
+            if (nErrorCode == VssErrCodes.MustBeLoggedInToGetVideo)
             {
                 BuildMessageLayout();
                 return;
             }
 
-            if (nErrorCode == 4001)
+            if (nErrorCode == VssErrCodes.RtmpNotSupported)
             {
                 // The Tag value 1 is read by the retry timer handler; the retry happens later, on
                 // that timer, not here.
@@ -107,13 +107,13 @@ namespace FreeAllDownload
             }
             String sErrorUrl = sSiteUrl + DvsUrls.FaqErrDldPart;
 
-            if (nErrorCode == 825)
+            if (nErrorCode == VssErrCodes.ProbablyMustBeLoggedInToGetRtmpVideo)
             {
                 MessageBox.Show(this, DebugMessages.StringTable.XGdfynyn9s(16422), lcres.lc.Error, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
-            if (nErrorCode == 3000)
+            if (nErrorCode == VssErrCodes.AgeRestrictedContent)
             {
                 if (MessageBox.Show(this, sErrorMsg, lcres.lc.Error, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
                 {
@@ -126,7 +126,7 @@ namespace FreeAllDownload
                 return;
             }
 
-            if (nErrorCode == 3001)
+            if (nErrorCode == VssErrCodes.EnterVerificationCode)
             {
                 // The item is removed and the poll timer restarts detection of the same URL, which
                 // is passed through the Tag.

@@ -57,7 +57,7 @@ namespace FreeAllDownload
                 subInfo.DownloadSpeed = 0;
                 subInfo.LastError = (uint)errorCode;
 
-                if (subInfo.LastError == 4003u)
+                if (subInfo.LastError == VssErrCodes.SignatureNotFound)
                 {
                     IList<string> urls;
                     if (TryParseUrlList(subInfo.LastErrorMessage, out urls))
@@ -107,7 +107,7 @@ namespace FreeAllDownload
             {
                 info.LastError = (uint)errorCode;
 
-                if (info.LastError == 4003u)
+                if (info.LastError == VssErrCodes.SignatureNotFound)
                 {
                     IList<string> urls;
                     if (TryParseUrlList(info.LastErrorMessage, out urls))
