@@ -173,7 +173,7 @@ namespace FreeAllDownload
                 }
             }
 
-            // Failure statistics are sent only while the form is active; multi-items send no URL.
+            // Failure statistics are sent only while IsActive is set; multi-items send no URL.
             if (IsActive)
             {
                 if (!item.IsMultiItem)
