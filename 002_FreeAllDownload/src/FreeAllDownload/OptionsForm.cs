@@ -31,7 +31,7 @@ namespace FreeAllDownload
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void SaveNicoVideoSetting()
+        private void LoadCookieSites()
         {
             // The list always holds a single entry, NicoVideo, which is selected.
             cookiesComboBox.Items.Clear();
@@ -467,7 +467,7 @@ namespace FreeAllDownload
             LoadProxyControls();
             cookiePolicyComboBox.SelectedIndex = -1;
             LoadCookiePolicy();
-            SaveNicoVideoSetting();
+            LoadCookieSites();
             cookiesTextBox1.Text = provider.getString(Main.SettingKey.NicoVideoLogin.ToString()) ?? "";
             cookiesTextBox2.Text = ecdc.make(provider.getString(Main.SettingKey.NicoVideoPasswd.ToString()), Main.SettingKey.NicoVideoPasswd.ToString(), false) ?? "";
             UpdateNamePreview();
