@@ -28,8 +28,8 @@ namespace FreeAllDownload
 
             // Both counters start at the same limit, MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION,
             // whether or not acceleration ends up allowed.
-            ConnectionsUpDown.Value = (Decimal)Main.MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION;
-            AccelerationConnectionsUpDown.Value = (Decimal)Main.MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION;
+            ConnectionsUpDown.Value = Main.MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION;
+            AccelerationConnectionsUpDown.Value = Main.MAX_NR_OF_CONNECTIONS_WITH_ACCELERATION;
 
             EGpuTranscoder eAvailableType = (EGpuTranscoder)provider.get<int>(PN.TranscoderAvailableType.ToString(), 0);
             // A missing availability entry defaults to -1, which differs from the enum's default
@@ -68,25 +68,25 @@ namespace FreeAllDownload
             SystemHelper.ETranscoderAvailability eTranscoderAvailability = (SystemHelper.ETranscoderAvailability)provider.get<int>(PN.TranscoderAvailability.ToString(), -1);
             EGpuTranscoder eAvailableType = (EGpuTranscoder)provider.get<int>(PN.TranscoderAvailableType.ToString(), 0);
 
-            string filengame = DebugMessages.StringTable.XGdfynyn9s(49744);
+            string imageName = DebugMessages.StringTable.XGdfynyn9s(49744);
             switch (eAvailableType)
             { 
                 case EGpuTranscoder.kGpu_CUDA:
-                    filengame += DebugMessages.StringTable.XGdfynyn9s(49814);
+                    imageName += DebugMessages.StringTable.XGdfynyn9s(49814);
                     break;
 
                 case EGpuTranscoder.kGpu_ATI:
-                    filengame += DebugMessages.StringTable.XGdfynyn9s(49838);
+                    imageName += DebugMessages.StringTable.XGdfynyn9s(49838);
                     break;
 
                 default:
                     // A null name hides the picture box below instead of loading a resource.
-                    filengame = null;
+                    imageName = null;
                     break;
             }
 
             GpuStatusPictureBox.SizeMode = PictureBoxSizeMode.AutoSize;
-            if (string.IsNullOrEmpty(filengame))
+            if (string.IsNullOrEmpty(imageName))
             {
                 GpuStatusPictureBox.Visible = false;
             }
@@ -95,7 +95,7 @@ namespace FreeAllDownload
                 // The first format argument is empty when the transcoder is available and a suffix
                 // otherwise, so the available and unavailable cases load different images.
                 GpuStatusPictureBox.Image = ImageOrBlank(typeof(CommonData).Assembly.GetManifestResourceStream(
-                    string.Format(filengame,
+                    string.Format(imageName,
                         (eTranscoderAvailability == default(SystemHelper.ETranscoderAvailability)) ? "" : DebugMessages.StringTable.XGdfynyn9s(49856),
                         DebugMessages.StringTable.XGdfynyn9s(49870))));
             }
