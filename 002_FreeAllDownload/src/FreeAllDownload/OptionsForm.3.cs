@@ -129,10 +129,10 @@ namespace FreeAllDownload
             string url = DvsUrls.AboutCuda;
             // The help page follows the available GPU transcoder: ATI gets its own page, and every
             // other value, including the default 0, gets the CUDA page.
-            EGpuTranscoder value = (EGpuTranscoder)provider.get<int>(AlnoZa.AppFxApi.Defs.PN.TranscoderAvailableType.ToString(), 0);
-            if (value == EGpuTranscoder.kGpu_ATI)
+            EGpuTranscoder transcoder = (EGpuTranscoder)provider.get<int>(AlnoZa.AppFxApi.Defs.PN.TranscoderAvailableType.ToString(), 0);
+            if (transcoder == EGpuTranscoder.kGpu_ATI)
                 url = DvsUrls.AboutAti;
-            if (NetUtils.OpenUrlInBrowser(url) != 0)
+            if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
                 OptionsLog.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
         }
 
@@ -142,7 +142,7 @@ namespace FreeAllDownload
             LinkType linkType = (LinkType)(e.Link.LinkData);
             if (linkType == LinkType.BuySubscription)
             {
-                if (NetUtils.OpenStoreUrl() != 0)
+                if (NetUtils.OpenStoreUrl() != NetUtils.ErrorCodes.NO_ERROR)
                 {
                     OptionsLog.Error(StringTable.XGdfynyn9s(51134));
                 }
