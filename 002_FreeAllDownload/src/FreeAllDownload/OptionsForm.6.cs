@@ -192,13 +192,13 @@ public partial class OptionsForm : OptionsFormBase
 	{
 		public object OwnerForm;
 
-		int SecondControlHeight;
-		int FirstControlHeight;
-		int ThirdControlHeight;
-		System.Drawing.Point FirstControlLocation;
-		System.Drawing.Point SecondControlLocation;
-		System.Drawing.Point ThirdControlLocation;
-		System.Drawing.Size ControlMaximumSize;
+		int PresetListHeight;
+		int TabControlHeight;
+		int UpdateCheckComboHeight;
+		System.Drawing.Point OkButtonLocation;
+		System.Drawing.Point ActivateButtonLocation;
+		System.Drawing.Point ActivationKeyLabelLocation;
+		System.Drawing.Size AccelerationPanelMaximumSize;
 
 		/// <summary>
 		/// Call this before any DPI adjustment. Every offset is added to the values recorded here,
@@ -209,13 +209,13 @@ public partial class OptionsForm : OptionsFormBase
 		{
 			base.Init(form);
 
-			SecondControlHeight = ((OptionsForm)OwnerForm).presetListView.Height;
-			FirstControlHeight = ((OptionsForm)OwnerForm).optionsTabControl.Height;
-			ThirdControlHeight = ((OptionsForm)OwnerForm).updateCheckComboBox.Height;
-			FirstControlLocation = ((OptionsForm)OwnerForm).okButton.Location;
-			SecondControlLocation = ((OptionsForm)OwnerForm).activateButton.Location;
-			ThirdControlLocation = ((OptionsForm)OwnerForm).activationKeyLabel.Location;
-			ControlMaximumSize = ((OptionsForm)OwnerForm).accelerationPanel.MaximumSize;
+			PresetListHeight = ((OptionsForm)OwnerForm).presetListView.Height;
+			TabControlHeight = ((OptionsForm)OwnerForm).optionsTabControl.Height;
+			UpdateCheckComboHeight = ((OptionsForm)OwnerForm).updateCheckComboBox.Height;
+			OkButtonLocation = ((OptionsForm)OwnerForm).okButton.Location;
+			ActivateButtonLocation = ((OptionsForm)OwnerForm).activateButton.Location;
+			ActivationKeyLabelLocation = ((OptionsForm)OwnerForm).activationKeyLabel.Location;
+			AccelerationPanelMaximumSize = ((OptionsForm)OwnerForm).accelerationPanel.MaximumSize;
 		}
 
 		public override void AdjustOnDpiChange()
@@ -229,13 +229,13 @@ public partial class OptionsForm : OptionsFormBase
 			// offset. For example, a list view recorded at 200 px becomes 209 px and stays 209 px.
 			if (isHighResMode)
 			{
-				((OptionsForm)OwnerForm).presetListView.Height = SecondControlHeight + 9;
-				((OptionsForm)OwnerForm).optionsTabControl.Height = FirstControlHeight + 9;
-				((OptionsForm)OwnerForm).updateCheckComboBox.Height = ThirdControlHeight + 9;
-				((OptionsForm)OwnerForm).okButton.Location = new System.Drawing.Point(FirstControlLocation.X, FirstControlLocation.Y + 9);
-				((OptionsForm)OwnerForm).activateButton.Location = new System.Drawing.Point(SecondControlLocation.X, SecondControlLocation.Y + 1);
-				((OptionsForm)OwnerForm).activationKeyLabel.Location = new System.Drawing.Point(ThirdControlLocation.X, ThirdControlLocation.Y + 2);
-				((OptionsForm)OwnerForm).accelerationPanel.MaximumSize = new System.Drawing.Size(ControlMaximumSize.Width, ControlMaximumSize.Height + 4);
+				((OptionsForm)OwnerForm).presetListView.Height = PresetListHeight + 9;
+				((OptionsForm)OwnerForm).optionsTabControl.Height = TabControlHeight + 9;
+				((OptionsForm)OwnerForm).updateCheckComboBox.Height = UpdateCheckComboHeight + 9;
+				((OptionsForm)OwnerForm).okButton.Location = new System.Drawing.Point(OkButtonLocation.X, OkButtonLocation.Y + 9);
+				((OptionsForm)OwnerForm).activateButton.Location = new System.Drawing.Point(ActivateButtonLocation.X, ActivateButtonLocation.Y + 1);
+				((OptionsForm)OwnerForm).activationKeyLabel.Location = new System.Drawing.Point(ActivationKeyLabelLocation.X, ActivationKeyLabelLocation.Y + 2);
+				((OptionsForm)OwnerForm).accelerationPanel.MaximumSize = new System.Drawing.Size(AccelerationPanelMaximumSize.Width, AccelerationPanelMaximumSize.Height + 4);
 			}
 		}
 	}
