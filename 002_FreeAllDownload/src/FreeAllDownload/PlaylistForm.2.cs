@@ -182,7 +182,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
   {
     foreach (DliItem item in GetSelectedVideoItems())
     {
-      m_parameterUpdateEvent?.Invoke(item.Url);
+      redownloadHandler?.Invoke(item.Url);
     }
   }
 

@@ -54,18 +54,18 @@ namespace FreeAllDownload
                 return;
             }
 
-            if (onCompleted != null)
+            if (setDefaultFormatHandler != null)
             {
                 // save some settings
                 propsProvider.set(Defs.PN.DesiredVideoQuality.ToString(), qualityMenu.DropDownItems.IndexOf(e.ClickedItem));
 
-                onCompleted();
+                setDefaultFormatHandler();
             }
         }
 
         private ToolStripMenuItem CreateShowAllFormatsMenuItem()
         {
-            showAllFormatsMenuItem = new ToolStripMenuItem(Text_ShowAllGrab);
+            showAllFormatsMenuItem = new ToolStripMenuItem(ShowAllFormatsText);
             showAllFormatsMenuItem.Click += new EventHandler(this.OnShowAllFormatsMenuClick);
             return showAllFormatsMenuItem;
         }

@@ -111,9 +111,9 @@ namespace FreeAllDownload
 					ChangeItemFormat(e.Item);
 					break;
 				case ListItemActionType.LearnMoreButtonClicked:
-					if (removeItemHandler != null)
+					if (learnMoreHandler != null)
 					{
-						removeItemHandler(e.Item, 0);
+						learnMoreHandler(e.Item, 0);
 					}
 					break;
 				case ListItemActionType.PlayButtonClicked:
@@ -266,12 +266,12 @@ namespace FreeAllDownload
 			}
 
 			// This runs on an uncheck when nothing is in progress and at least one item is
-			// completed. It passes 0 to batchActionHandler and leaves the download state inactive.
+			// completed. It passes 0 to cancelActionHandler and leaves the download state inactive.
 			if (!hasActive && !state && hasCompleted)
 			{
-				if (batchActionHandler != null)
+				if (cancelActionHandler != null)
 				{
-					batchActionHandler(currentItem, 0);
+					cancelActionHandler(currentItem, 0);
 				}
 				UpdateDownloadState(false);
 			}
@@ -307,7 +307,7 @@ namespace FreeAllDownload
 			}
 		}
 
-		private void _searchTermTextBox_KeyPress(object sender, KeyPressEventArgs e)
+		private void OnSearchTextBoxKeyPress(object sender, KeyPressEventArgs e)
 		{
 			if (e.KeyChar == (char)Keys.Back)
 			{
@@ -382,12 +382,12 @@ namespace FreeAllDownload
 		/// <summary>True while the check marks of the simplified list are set from the videos, which is no change by the user.</summary>
 		private bool syncingChecks;
 
-		private TaskActionClickDelegate showAllFormatsClickHandler, removeItemHandler, batchActionHandler, startItemHandler, pauseItemHandler;
-		private VoidStringDelegate m_parameterUpdateEvent;
-		private VoidDelegate onCompleted;
+		private TaskActionClickDelegate showAllFormatsClickHandler, learnMoreHandler, cancelActionHandler, startItemHandler, pauseItemHandler;
+		private VoidStringDelegate redownloadHandler;
+		private VoidDelegate setDefaultFormatHandler;
 		private TagsClickDelegate tagsClickHandler;
 
-		private static string Text_ShowAllGrab
+		private static string ShowAllFormatsText
 		{
 			get { return Strings.ShowAllFormatsForThisVideo; }
 		}
@@ -404,29 +404,29 @@ namespace FreeAllDownload
 		/// <summary>The "learn more" of a video's error.</summary>
 		public event TaskActionClickDelegate LearnMoreActionClick
 		{
-			add { removeItemHandler += value; }
-			remove { removeItemHandler -= value; }
+			add { learnMoreHandler += value; }
+			remove { learnMoreHandler -= value; }
 		}
 
 		/// <summary>Ends the playlist's download when the videos left unchecked leave nothing to download.</summary>
 		public event TaskActionClickDelegate CancelActionClick
 		{
-			add { batchActionHandler += value; }
-			remove { batchActionHandler -= value; }
+			add { cancelActionHandler += value; }
+			remove { cancelActionHandler -= value; }
 		}
 
 		/// <summary>Puts a video's link into the download list again.</summary>
 		public event VoidStringDelegate RedownloadActionClick
 		{
-			add { m_parameterUpdateEvent += value; }
-			remove { m_parameterUpdateEvent -= value; }
+			add { redownloadHandler += value; }
+			remove { redownloadHandler -= value; }
 		}
 
 		/// <summary>A new default format was chosen from a video's format list.</summary>
 		public event VoidDelegate setDefaultFormatClick
 		{
-			add { onCompleted += value; }
-			remove { onCompleted -= value; }
+			add { setDefaultFormatHandler += value; }
+			remove { setDefaultFormatHandler -= value; }
 		}
 
 		/// <summary>Edits the tags of the selected videos.</summary>
