@@ -144,19 +144,19 @@ namespace FreeAllDownload
             return false;
         }
 
-        private bool HasMatchingStream(Preset f)
+        private bool HasMatchingStream(Preset preset)
         {
-            foreach (DliItem dl in playlistInfo.SubItems)
+            foreach (DliItem item in playlistInfo.SubItems)
             {
-                DliItemInfo dii = dl.UserData as DliItemInfo;
-                if (dii != null && dii.StreamDefs != null)
+                DliItemInfo info = item.UserData as DliItemInfo;
+                if (info != null && info.StreamDefs != null)
                 {
-                    foreach (var s in dii.StreamDefs)
+                    foreach (var stream in info.StreamDefs)
                     {
                         // A preset matches when its extension's format equals the stream's and its
                         // video height maps to the same DR standard.
-                        if (MediaFormatHelper.GetFormatByExt(f.Extension) == s.VideoFormat &&
-                            VssHelpers.GetDRStandard((uint)f.VideoHeight) == s.DRStandard)
+                        if (MediaFormatHelper.GetFormatByExt(preset.Extension) == stream.VideoFormat &&
+                            VssHelpers.GetDRStandard((uint)preset.VideoHeight) == stream.DRStandard)
                         {
                             return true;
                         }
@@ -189,7 +189,7 @@ namespace FreeAllDownload
             {
                 // Picking the same sort type again flips the order, but type 0 never toggles and
                 // always re-sorts ascending.
-                if (GetSortComparer().SortKey == sortType && (int)sortType != 0)
+                if (GetSortComparer().SortKey == sortType && sortType != MediaFormatHelper.SortType.ById)
                 {
                     GetSortComparer().SortDirection = GetSortComparer().SortDirection == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
                 }
@@ -205,7 +205,7 @@ namespace FreeAllDownload
 
                 // The UI order is taken from a copy, and the playlist's own lists are then sorted
                 // in place with the same comparer so both agree.
-                List<DliItem> subItemsSorted = getSubItemsSorted();
+                List<DliItem> subItemsSorted = GetSubItemsCopy();
                 subItemsSorted.Sort(GetSortComparer());
                 UpdateItemsOrder(subItemsSorted);
 
@@ -214,7 +214,7 @@ namespace FreeAllDownload
             }
         }
 
-        private List<DliItem> getSubItemsSorted()
+        private List<DliItem> GetSubItemsCopy()
         {
             List<DliItem> items = new List<DliItem>();
             foreach (DliItem item in playlistInfo.SubItems)
@@ -260,18 +260,18 @@ namespace FreeAllDownload
             // be empty; the rest are kept only once each, and only if some stream matches.
             selectedPresets.Add(presetList[0]);
 
-            foreach (Preset f in presetList)
+            foreach (Preset preset in presetList)
             {
-                if (selectedPresets.IndexOf(f) >= 0)
+                if (selectedPresets.IndexOf(preset) >= 0)
                 {
                     continue;
                 }
 
-                if (!HasMatchingStream(f))
+                if (!HasMatchingStream(preset))
                 {
                     continue;
                 }
-                selectedPresets.Add(f);
+                selectedPresets.Add(preset);
             }
             return selectedPresets.Count != 0;
         }
