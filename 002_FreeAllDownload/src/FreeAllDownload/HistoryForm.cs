@@ -54,7 +54,7 @@ namespace FreeAllDownload
 		public HistoryForm(Form mainForm)
 		{
 			InitializeComponent();
-			// The least height WM_GETMINMAXINFO gives on Windows (DoNCRButtonDown), which other
+			// The least height WM_GETMINMAXINFO gives on Windows (OnGetMinMaxInfo), which other
 			// systems do not ask for; the window opens at its minimum height.
 			MinimumSize = new Size(MinimumSize.Width, 385);
 			fMainForm = mainForm;
@@ -95,7 +95,7 @@ namespace FreeAllDownload
 			switch (m.Msg)
 			{
 				case WinApi.WM_GETMINMAXINFO:
-					DoNCRButtonDown(m.HWnd, m.LParam);
+					OnGetMinMaxInfo(m.HWnd, m.LParam);
 					break;
 				default:
 					base.WndProc(ref m);
@@ -103,7 +103,7 @@ namespace FreeAllDownload
 			}
 		}
 
-		private static void DoNCRButtonDown(IntPtr hwnd, IntPtr lParam)
+		private static void OnGetMinMaxInfo(IntPtr hwnd, IntPtr lParam)
 		{
 			var minmaxinfo = (MINMAXINFO) Marshal.PtrToStructure(lParam, typeof(MINMAXINFO));
 			IntPtr monitor = WinApiGraphics.MonitorFromWindow(hwnd, WinApiGraphics.MONITOR_DEFAULTTONEAREST);
@@ -192,7 +192,7 @@ namespace FreeAllDownload
 			searchTextBox.Focus();
 		}
 
-		private void ButtonRestore_Click(object sender, EventArgs e)
+		private void OnClearHistoryClick(object sender, EventArgs e)
 		{
 			if (onClearHistory != null)
 				onClearHistory();
@@ -286,9 +286,8 @@ namespace FreeAllDownload
 				case ListItemActionType.LearnMoreButtonClicked:
 					return;
 				case ListItemActionType.OutputFolderButtonClicked:
-					DliItem item = e.Item;
 					DliItemInfo info;
-					if (!DownloadHelpers.TryGetInfo(item, out info))
+					if (!DownloadHelpers.TryGetInfo(e.Item, out info))
 						return;
 					FileUtils.OpenContainingFolder(info.OutputFileNameAfterDownloading);
 					return;
@@ -505,7 +504,7 @@ namespace FreeAllDownload
 			// 
 			this.miClearHistory.Name = "miClearHistory";
 			resources.ApplyResources(this.miClearHistory, "miClearHistory");
-			this.miClearHistory.Click += new EventHandler(this.ButtonRestore_Click);
+			this.miClearHistory.Click += new EventHandler(this.OnClearHistoryClick);
 			// 
 			// miSeparator1
 			// 
