@@ -17,15 +17,15 @@ namespace FreeAllDownload
         private class PlaylistTask
         {
             public uint ID;                            // Идентификатор задания
-            public object PlaylistUrl;                 // URL плейлиста
+            public string PlaylistUrl;                 // URL плейлиста
             public int OriginalUrlType;                // Тип исходного URL'а
             public int SubType;                        // Подтип
-            public PlaylistTask(uint nID, string sSourceURL, int nOriginalURLType, int nParam)
+            public PlaylistTask(uint nID, string sSourceURL, int nOriginalURLType, int nSubType)
             {
                 ID = nID;
                 PlaylistUrl = sSourceURL;
                 OriginalUrlType = nOriginalURLType;
-                SubType = nParam;
+                SubType = nSubType;
             }
         };
 
@@ -118,7 +118,7 @@ namespace FreeAllDownload
                 // cancelled through the native helper, keyed by its URL.
                 if ( m_currentTask != null && m_currentTask.ID == taskId )
                 {
-                    AlnoZa.Utils.dlhpr.stopParsingPlaylist((string)m_currentTask.PlaylistUrl);
+                    AlnoZa.Utils.dlhpr.stopParsingPlaylist(m_currentTask.PlaylistUrl);
                     m_currentTask = null;
                 }
 
@@ -214,7 +214,7 @@ namespace FreeAllDownload
             // dequeues the next one and sees the flag.
             m_isStoppedByUser = true;                // Останавливать парсинг сразу
             if ( m_currentTask != null )
-                AlnoZa.Utils.dlhpr.stopParsingPlaylist((string)m_currentTask.PlaylistUrl);
+                AlnoZa.Utils.dlhpr.stopParsingPlaylist(m_currentTask.PlaylistUrl);
 
             return true;
         }
@@ -251,7 +251,7 @@ namespace FreeAllDownload
                 // The native helper fills both builders up to the given lengths. Both builders
                 // must have been created with at least these capacities, which Start does right
                 // before each thread run.
-                errCode = AlnoZa.Utils.dlhpr.parsePlaylist((string)task.PlaylistUrl, task.OriginalUrlType, task.SubType, m_playlinks, s_playlinksBufferLen, m_playlist, s_playlistBufferLen);
+                errCode = AlnoZa.Utils.dlhpr.parsePlaylist(task.PlaylistUrl, task.OriginalUrlType, task.SubType, m_playlinks, s_playlinksBufferLen, m_playlist, s_playlistBufferLen);
 
                 // The native job is removed after every parse, whatever the error code.
                 AlnoZa.Utils.dlhpr.dlhpr_removeJob(task.ID);
