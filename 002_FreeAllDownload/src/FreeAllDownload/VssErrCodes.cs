@@ -68,8 +68,7 @@ namespace FreeAllDownload
             // as 12002, fall through to the final return unchanged.
             if (errorCode < WinInetErrorCodeBase)
             {
-                uint tmp = errorCode;
-                switch (tmp)
+                switch (errorCode)
                 {
                     case Success:
                         return (Success);
@@ -83,7 +82,7 @@ namespace FreeAllDownload
                     case VideoRemovedByUser:
                     case VideoIsPrivate:
                     case VideoNoLongerAvailable:
-                        return (tmp);
+                        return (errorCode);
                     //3000 range                    
                     case AgeRestrictedContent:
                         return (AgeRestrictedContent);
@@ -92,7 +91,7 @@ namespace FreeAllDownload
                     //4000 range                    
                     case ProtocolNotSupported:
                     case RtmpNotSupported:
-                        return (tmp);
+                        return (errorCode);
                     // Any code reaching the switch that is not listed, for example 2000, becomes
                     // UnknownError.
                     default:
@@ -114,7 +113,7 @@ namespace FreeAllDownload
         static VssErrCodes()
         {
             HttpErrorCodeBase = 100;
-            DvsErrorCodeBase = (uint)GetVideoInfoFailed;
+            DvsErrorCodeBase = GetVideoInfoFailed;
             WinInetErrorCodeBase = 12000;
         }
     }
