@@ -59,14 +59,14 @@ namespace FreeAllDownload
             return playlistParser;
         }
 
-        private void OnConversionProgress(ulong e, double m)
+        private void OnConversionProgress(ulong conversionId, double percent)
         {
             // Converter callbacks arrive on a worker thread; the call is re-posted to the UI
             // thread through Invoke, which blocks the converter until the form has handled it.
             if (InvokeRequired)
             {
                 VideoUtils.MediaConverter.OnProgressEventHandler handler = new VideoUtils.MediaConverter.OnProgressEventHandler(OnConversionProgress);
-                Invoke(handler, new object[] { e, m });
+                Invoke(handler, new object[] { conversionId, percent });
                 return;
             }
 
@@ -77,21 +77,21 @@ namespace FreeAllDownload
 
             // Only values in the range above 0 up to 100 are shown; zero, negative and larger
             // values are ignored rather than clamped.
-            if (m <= 0)
+            if (percent <= 0)
                 return;
 
-            if (m > 100)
+            if (percent > 100)
                 return;
 
             DliItem item;
             DliItem subItem;
-            if (!TryFindConversionItem(e, out item, out subItem))
+            if (!TryFindConversionItem(conversionId, out item, out subItem))
                 return;
 
             if (item.IsMultiItem)
             {
                 subItem.State = DliItem.ItemState.Converting;
-                subItem.Progress = (float)m;
+                subItem.Progress = (float)percent;
 
                 // For a multi-part item the parent bar shows the combined value across its parts,
                 // which is never stored below zero.
@@ -108,7 +108,7 @@ namespace FreeAllDownload
             else
             {
                 item.State = DliItem.ItemState.Converting;
-                item.Progress = (float)m;
+                item.Progress = (float)percent;
                 RefreshTotalProgress(false);
             }
         }
@@ -117,12 +117,12 @@ namespace FreeAllDownload
         /// Runs when the converter reports a finished conversion for the item or part with the
         /// given id; unknown ids are ignored.
         /// </summary>
-        private void OnConversionCompleted(ulong e)
+        private void OnConversionCompleted(ulong conversionId)
         {
             if (InvokeRequired)
             {
                 VideoUtils.MediaConverter.OnCompletedEventHandler handler = new VideoUtils.MediaConverter.OnCompletedEventHandler(OnConversionCompleted);
-                Invoke(handler, new object[] { e });
+                Invoke(handler, new object[] { conversionId });
                 return;
             }
 
@@ -130,7 +130,7 @@ namespace FreeAllDownload
             DliItem subItem;
             DliItemInfo itemInfo;
             DliItemInfo subItemInfo;
-            if (!TryFindConversionItem(e, out item, out subItem))
+            if (!TryFindConversionItem(conversionId, out item, out subItem))
                 return;
 
             itemInfo = item.UserData as DliItemInfo;
@@ -225,9 +225,9 @@ namespace FreeAllDownload
                         RemoveItems(new List<DliItem>() { item });
                         WriteTestLog(item, testResult, true);
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Log.Debug("Update test system error: " + e2.ToString());
+                        Log.Debug("Update test system error: " + ex.ToString());
                         WriteTestLog(item, testResult, false);
                     }
                 }
@@ -247,12 +247,12 @@ namespace FreeAllDownload
         /// Runs when the converter reports an error code for the item or part with the given id;
         /// unknown ids are ignored.
         /// </summary>
-        private void OnConversionError(ulong e, int m)
+        private void OnConversionError(ulong conversionId, int errorCode)
         {
             if (InvokeRequired)
             {
                 VideoUtils.MediaConverter.OnErrorEventHandler handler = new VideoUtils.MediaConverter.OnErrorEventHandler(OnConversionError);
-                Invoke(handler, new object[] { e, m });
+                Invoke(handler, new object[] { conversionId, errorCode });
                 return;
             }
 
@@ -260,7 +260,7 @@ namespace FreeAllDownload
             DliItem subItem;
             
             string lastErrorMessage;
-            if (!TryFindConversionItem(e, out item, out subItem))
+            if (!TryFindConversionItem(conversionId, out item, out subItem))
                 return;
             
             DliItemInfo itemInfo;
@@ -273,7 +273,7 @@ namespace FreeAllDownload
                 subItemInfo = subItem.UserData as DliItemInfo;
                 subItem.State = DliItem.ItemState.Completed;
 
-                subItemInfo.LastError = (uint)m;
+                subItemInfo.LastError = (uint)errorCode;
                 lastErrorMessage = GetProvider().GetLastErrorMessage(subItemInfo.LastError);
                 // A message from the provider takes priority; the converter description is used
                 // only when the provider has none.
@@ -301,7 +301,7 @@ namespace FreeAllDownload
                 if (SubItemIndex != itemInfo.CheckedSubItems.Count - 1)
                 {
                     if (IsActive)
-                        statistics_onConvertMediaItemFailed(m);
+                        statistics_onConvertMediaItemFailed(errorCode);
 
                     if (AllItemsFinished())
                         HandleFullComplete();
@@ -312,7 +312,7 @@ namespace FreeAllDownload
             }
             else
             {
-                itemInfo.LastError = (uint)m;
+                itemInfo.LastError = (uint)errorCode;
                 lastErrorMessage = GetProvider().GetLastErrorMessage(itemInfo.LastError);
                 if (string.IsNullOrEmpty(lastErrorMessage))
                 {
@@ -335,9 +335,9 @@ namespace FreeAllDownload
                     RemoveItems(new List<DliItem>() { item });
                     WriteTestLog(item, testResult, true);
                 }
-                catch (Exception e2)
+                catch (Exception ex)
                 {
-                    Log.Debug("Update test system error: " + e2.ToString());
+                    Log.Debug("Update test system error: " + ex.ToString());
                     WriteTestLog(item, testResult, false);
                 }
             }
@@ -347,7 +347,7 @@ namespace FreeAllDownload
             }
 
             if (IsActive)
-                statistics_onConvertMediaItemFailed(m);
+                statistics_onConvertMediaItemFailed(errorCode);
 
             if (AllItemsFinished())
                 HandleFullComplete();
