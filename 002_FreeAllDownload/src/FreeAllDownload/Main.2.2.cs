@@ -80,7 +80,6 @@ namespace FreeAllDownload
         private void HandleDrop(object sender, DragEventArgs e)
         {
             string[] names;
-            string text;
 
             if ((names = (string[]) e.Data.GetData(DataFormats.FileDrop)) != null)
             {
@@ -91,8 +90,7 @@ namespace FreeAllDownload
             }
             else
             {
-                text = (string) e.Data.GetData(DataFormats.Text);
-                ProcessUrls(text, false, false, true, false, false);
+                ProcessUrls((string) e.Data.GetData(DataFormats.Text), false, false, true, false, false);
             }
         }
 

@@ -32,7 +32,7 @@ namespace FreeAllDownload
 
 			// Clearing the items resets SelectedIndex to -1, so the previous selection is kept
 			// here to restore it afterwards.
-			int e = presetComboBox.SelectedIndex;
+			int index = presetComboBox.SelectedIndex;
 			presetComboBox.Items.Clear();
 
 			if (Programs.GetProgramID(Id) == Programs.ID.FreeYTVDownloader
@@ -41,33 +41,32 @@ namespace FreeAllDownload
 			{
 				// This first entry holds a null preset, and LoadDesiredPresetSelection may later
 				// fill it in.
-				string title = AutoPresetTitle;
-				presetComboBox.Items.Add(new AlnoZa.Utils.ComboBoxItem<Preset>(null, title));
+				presetComboBox.Items.Add(new AlnoZa.Utils.ComboBoxItem<Preset>(null, AutoPresetTitle));
 			}
 
 			SetActionComboItems(presets.Presets);
 
 			// The stored LastPresetIndex is used only when nothing was selected before the refill.
 			// Its default is the current index, which is -1 after the clear.
-			if (e == -1)
+			if (index == -1)
 			{
-				e = GetProvider().get<int>(Defs.PN.LastPresetIndex.ToString(), presetComboBox.SelectedIndex);
+				index = GetProvider().get<int>(Defs.PN.LastPresetIndex.ToString(), presetComboBox.SelectedIndex);
 			}
 
 			if (presetComboBox.Items.Count > 0)
 			{
 				// A stale index falls back to the first item. For example, a stored 7 with 5 items
 				// becomes 0.
-				if (e == -1 || e > presetComboBox.Items.Count - 1)
+				if (index == -1 || index > presetComboBox.Items.Count - 1)
 				{
-					e = 0;
+					index = 0;
 				}
 			}
 			else
 			{
-				e = -1;
+				index = -1;
 			}
-			presetComboBox.SelectedIndex = e;
+			presetComboBox.SelectedIndex = index;
 
 			// This must run after SelectedIndex is set, because it acts only when index 0 is
 			// selected.
@@ -98,13 +97,13 @@ namespace FreeAllDownload
 
 				// Presets whose name contains preset_name are labelled as audio extraction, and
 				// all others as video download.
-				string s = p.Name.Contains(AlnoZa.Resources.PresetsTitle.preset_name)
+				string actionLabel = p.Name.Contains(AlnoZa.Resources.PresetsTitle.preset_name)
 						? AlnoZa.Resources.CommonData.Action_ExtractAudioOriginal
 						: AlnoZa.Resources.CommonData.Action_DownloadVideo;
 
 				// The lookup key is "<Category>: <label>". A missing or empty resource falls back
 				// to the def text.
-				string key = string.Format("{0}: {1}", p.Category, s);
+				string key = string.Format("{0}: {1}", p.Category, actionLabel);
 				string locStr = resManager.GetString(key);
 				presetComboBox.Items.Add(new AlnoZa.Utils.ComboBoxItem<Preset>(p, string.IsNullOrEmpty(locStr) ? def : locStr));
 			}
