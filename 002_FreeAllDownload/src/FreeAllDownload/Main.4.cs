@@ -18,7 +18,7 @@ namespace FreeAllDownload
         {
             // The extra lines are written only when the setting is above 1. The default of 0 turns
             // them off.
-            if (((Main)this_).GetProvider().get<int>(SettingKey.EnableExtraDebugLogs.ToString(), 0) > 1)
+            if (this_.GetProvider().get<int>(SettingKey.EnableExtraDebugLogs.ToString(), 0) > 1)
             {
                 if (!string.IsNullOrEmpty(sFirstLine))
                     WriteExtraDebugLog(sFirstLine, 1);
@@ -194,7 +194,7 @@ namespace FreeAllDownload
             {
                 // Same filter as the M3U playlist: skip items already recorded, unfinished items
                 // and items whose UrlType is 7601.
-                if (!downloadedItems.Contains(it) && it.State == DliItem.ItemState.Completed && (it.UserData as DliItemInfo).UrlType != 7601)
+                if (!downloadedItems.Contains(it) && it.State == DliItem.ItemState.Completed && (it.UserData as DliItemInfo).UrlType != (int)AlnoZa.dlhpr_extern.UrlType.k_INSTAGRAM_PHOTO)
                 {
                     iinfo = it.UserData as DliItemInfo;
                     if (!it.IsMultiItem)
