@@ -27,9 +27,7 @@ namespace FreeAllDownload
           // thread because it reads and changes the list view and shows dialogs.
           if (InvokeRequired)
           {
-            VoidDelegate callback = new VoidDelegate(OnItemsFinish);
-
-            Invoke(callback);
+            Invoke(new VoidDelegate(OnItemsFinish));
             return;
           }
 
@@ -172,10 +170,7 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowDownloadCompleteForm()
         {
-          DownloadCompleteForm
-            Form = new DownloadCompleteForm(this);
-
-          Form.ShowModal(getOutputFolder());
+          new DownloadCompleteForm(this).ShowModal(getOutputFolder());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -194,7 +189,7 @@ namespace FreeAllDownload
             // With cookies switched off, errors 3000 and 1001 ask the user first, while 3001 turns
             // cookies on without asking. In both cases the URL is re-added after the delay and the
             // failed item is removed.
-            if (itemInfo.LastError == 3000u || itemInfo.LastError == 1001u)
+            if (itemInfo.LastError == VssErrCodes.AgeRestrictedContent || itemInfo.LastError == VssErrCodes.MustBeLoggedInToGetVideo)
             {
               if (!useCookies)
               {
@@ -216,7 +211,7 @@ namespace FreeAllDownload
                 }
               }
             }
-            else if (itemInfo.LastError == 3001u)
+            else if (itemInfo.LastError == VssErrCodes.EnterVerificationCode)
             {
               if (!useCookies)
               {
@@ -247,11 +242,11 @@ namespace FreeAllDownload
               ShowProxyErrorDialog(103007u, newItem.Url);
             }
 
-            string errorMessage = (string)GetErrorText(itemInfo.LastError);
+            string errorMessage = GetErrorText(itemInfo.LastError);
 
             if (String.IsNullOrEmpty(errorMessage))
             {
-              errorMessage = (string)GetDefaultErrorText();
+              errorMessage = GetDefaultErrorText();
             }
 
             // The item is removed before its URL is added again, so the list never holds the old
@@ -299,7 +294,7 @@ namespace FreeAllDownload
           List<string> 
             failedUrlsList;
           List<DliItem> 
-            implicitFailedUrls;
+            failedItems;
 
           if (waitForm != null)
           {
@@ -307,7 +302,7 @@ namespace FreeAllDownload
           }
 
           failedUrlsList = new List<string>();
-          implicitFailedUrls = new List<DliItem>();
+          failedItems = new List<DliItem>();
 
           // Failed items are removed and their URLs added again only after a proxy change; the
           // URLs are copied first because the items are gone once removed.
@@ -320,11 +315,11 @@ namespace FreeAllDownload
               {
                 failedUrlsList.Add(Item.Url);
 
-                implicitFailedUrls.Add(Item);
+                failedItems.Add(Item);
               }
             }
 
-            RemoveItems(implicitFailedUrls);
+            RemoveItems(failedItems);
 
             foreach (string Url in failedUrlsList)
             {
