@@ -109,32 +109,32 @@ namespace FreeAllDownload
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void RecordFailureAttempt(double progress)
+    private void LogProgressStep(double progress)
     {
       ulong i = 0, j = 0, key;
       int percent;
       // i and j are both zero, so every call shares the single entry under key 0.
       key = i + j;
       percent = (int)progress;
-      if (!attemptCounts.ContainsKey(key))
+      if (!loggedProgress.ContainsKey(key))
       {
-        attemptCounts.Add(key, 0);
+        loggedProgress.Add(key, 0);
       }
       // If progress has fallen below the last logged value, as on a restarted download, the
       // baseline resets to 0.
-      if (attemptCounts[key] > percent)
+      if (loggedProgress[key] > percent)
       {
-        attemptCounts[key] = 0;
+        loggedProgress[key] = 0;
       }
       // Progress is logged only after it rises more than 10 points. For example, with a baseline
       // of 20, a progress of 30.9 truncates to 30 and is skipped, while 31 is logged and becomes
       // the new baseline.
-      if (percent - attemptCounts[key] <= 10)
+      if (percent - loggedProgress[key] <= 10)
       {
         return;
       }
       LogDownloadProgress(StringTable.XGdfynyn9s(8376) + j + StringTable.XGdfynyn9s(8456) + i.ToString() + StringTable.XGdfynyn9s(8462), StringTable.XGdfynyn9s(8470), "", (float)progress);
-      attemptCounts[key] = percent;
+      loggedProgress[key] = percent;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -297,15 +297,15 @@ namespace FreeAllDownload
     [MethodImpl(MethodImplOptions.NoInlining)]
     private string ResolveArtworkFile(AlnoZa.Utils.DliItem item)
     {
-      string dir3, ret;
+      string folder, ret;
       Log.Debug("ConvInfo Set Custom Value");
-      dir3 = (item.UserData as AlnoZa.Utils.DliItemInfo).OutputFolder;
+      folder = (item.UserData as AlnoZa.Utils.DliItemInfo).OutputFolder;
       // A blank output folder falls back to the clipboard directory.
-      if (string.IsNullOrWhiteSpace(dir3))
+      if (string.IsNullOrWhiteSpace(folder))
       {
-        dir3 = FileUtils.GetClipboardDir();
+        folder = FileUtils.GetClipboardDir();
       }
-      ret = AlnoZa.Utils.FileUtils.GetTempFileName(item.Title, dir3, StringTable.XGdfynyn9s(8520) + item.Title) + StringTable.XGdfynyn9s(8544);
+      ret = AlnoZa.Utils.FileUtils.GetTempFileName(item.Title, folder, StringTable.XGdfynyn9s(8520) + item.Title) + StringTable.XGdfynyn9s(8544);
       try
       {
         item.Thumbnail.Save(ret);
@@ -355,8 +355,8 @@ namespace FreeAllDownload
       }
     }
 
-  /// <summary>Progress last logged for a download, by key (RecordFailureAttempt).</summary>
-  readonly System.Collections.Generic.Dictionary<ulong, int> attemptCounts = new System.Collections.Generic.Dictionary<ulong, int>();
+  /// <summary>Progress last logged for a download, by key (LogProgressStep).</summary>
+  readonly System.Collections.Generic.Dictionary<ulong, int> loggedProgress = new System.Collections.Generic.Dictionary<ulong, int>();
   /// <summary>Tag lookups run one at a time.</summary>
   readonly object tagAnalysisLock = new object();
   TagAdapter.TagFile tagFile;
