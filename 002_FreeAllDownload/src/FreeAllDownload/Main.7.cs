@@ -90,8 +90,6 @@ namespace FreeAllDownload
         [MethodImpl( MethodImplOptions.NoInlining )]
         private bool TryFindItemById( ulong id, out DliItem item )
         {
-            bool result;
-
             if ( Log.IsDebugEnabled )
                 Log.Debug( DebugMessages.StringTable.GetString( 9176 ) );
 
@@ -108,8 +106,7 @@ namespace FreeAllDownload
                     break;
                 }
             }
-            result = bRes;
-            return result;
+            return bRes;
         }
 
         #endregion
@@ -140,24 +137,24 @@ namespace FreeAllDownload
         [MethodImpl( MethodImplOptions.NoInlining )]
         private bool TryFindConversionItem( ulong conversionId, out DliItem parentItem, out DliItem item )
         {
-            DliItemInfo info1;
+            DliItemInfo info;
 
             parentItem = null;
             item = null;
             foreach ( DliItem current in downloadView.Items )
             {
-                info1 = current.UserData as DliItemInfo;
-                if ( null != info1 )
+                info = current.UserData as DliItemInfo;
+                if ( null != info )
                 {
                     // For a multi item only its sub-items are compared, not the parent's own
                     // ConversionId; when a sub-item matches, item is the sub and parentItem is its
                     // container.
-                    if ( current.IsMultiItem && null != info1.SubItems )
+                    if ( current.IsMultiItem && null != info.SubItems )
                     {
-                        foreach ( DliItem sub in info1.SubItems )
+                        foreach ( DliItem sub in info.SubItems )
                         {
-                            DliItemInfo info2 = sub.UserData as DliItemInfo;
-                            if ( info2.ConversionId == conversionId )
+                            DliItemInfo subInfo = sub.UserData as DliItemInfo;
+                            if ( subInfo.ConversionId == conversionId )
                             {
                                 item = sub;
                                 parentItem = current;
@@ -165,7 +162,7 @@ namespace FreeAllDownload
                             }
                         }
                     }
-                    else if ( info1.ConversionId == conversionId )
+                    else if ( info.ConversionId == conversionId )
                     {
                         parentItem = current;
                         break;
@@ -280,15 +277,11 @@ namespace FreeAllDownload
         [MethodImpl( MethodImplOptions.NoInlining )]
         public static double GetEstimatedSize( double commonDuration, int audioBitrate, int videoBitrate )
         {
-            double estimatedSize = 0;
-
             // Each bitrate is divided by 8 and gets 1 added, so even a zero video bitrate adds 1
             // per unit of duration. For example, duration 100, audio 128 and video 0 give 100 *
             // (16 + 1 + 0 + 1) = 1800.
-            estimatedSize =
+            return
                 ( commonDuration * ( audioBitrate / 8.0 + 1 + videoBitrate / 8.0 + 1 ) );
-
-            return estimatedSize;
         }
 
         #endregion
@@ -330,15 +323,15 @@ namespace FreeAllDownload
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void LogCurrentPreset()
         {
-            Preset cp;
+            Preset preset;
 
             if ( Log.IsDebugEnabled )
             {
-                cp = GetSelectedPreset();
+                preset = GetSelectedPreset();
                 // Nothing is logged when no preset is selected.
-                if ( null != cp )
+                if ( null != preset )
                 {
-                    Log.Debug( DebugMessages.StringTable.GetString( 9304 ) + cp.AsString() );
+                    Log.Debug( DebugMessages.StringTable.GetString( 9304 ) + preset.AsString() );
                 }
             }
         }
@@ -401,7 +394,7 @@ namespace FreeAllDownload
             DliItemInfo info;
 
             // The variable holds a total duration, not a size; it starts at 0.
-            double estimatedSize = new double();
+            double totalDuration = 0;
             foreach ( DliItem item in downloadView.Items )
             {
                 // An item counts if its checkbox is checked or it is contained in processingItems.
@@ -413,14 +406,14 @@ namespace FreeAllDownload
                 {
                     // A multi item adds only the duration of its selected videos, not its full
                     // Duration.
-                    estimatedSize += info.SelectedVideosDuration;
+                    totalDuration += info.SelectedVideosDuration;
                 }
                 else
                 {
-                    estimatedSize += item.Duration;
+                    totalDuration += item.Duration;
                 }
             }
-            return estimatedSize;
+            return totalDuration;
         }
 
         #endregion
