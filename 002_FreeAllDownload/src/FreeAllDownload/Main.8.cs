@@ -100,9 +100,9 @@ namespace FreeAllDownload
                 return;
             }
 
-            var errorDescription = (item.UserData as DliItemInfo).LastError;
+            var errorCode = (item.UserData as DliItemInfo).LastError;
             // A null or empty error falls back to the localized default message.
-            item.SetNonSelectable(errorDescription,
+            item.SetNonSelectable(errorCode,
                 string.IsNullOrEmpty(error)
                     ? ResourcesManager.GetString("csDefaultError")
                     : error);
@@ -177,11 +177,11 @@ namespace FreeAllDownload
 
             bool oldParseplaylists = AlnoZa.Utils.Regedit.ReadInt(false, Programs.DVS_REG_ROOT + Programs.ID.FreeStudio, SettingKey.ParseDMPlaylists.ToString(), 1) > 0;
 
-            bool result = GetProvider().get<bool>(Defs.CommonPN.UseCookies.ToString(), true);
+            bool useCookies = GetProvider().get<bool>(Defs.CommonPN.UseCookies.ToString(), true);
 
-            if (oldUseCookies != result)
+            if (oldUseCookies != useCookies)
             {
-                AlnoZa.Utils.Regedit.WriteValue(false, Programs.GetRegKey(Programs.ID.FreeStudio), Defs.CommonPN.UseCookies.ToString(), result ? 1 : 0);
+                AlnoZa.Utils.Regedit.WriteValue(false, Programs.GetRegKey(Programs.ID.FreeStudio), Defs.CommonPN.UseCookies.ToString(), useCookies ? 1 : 0);
             }
 
             bool parseplaylists = GetProvider().get<bool>(SettingKey.ParseDMPlaylists.ToString(), true);
@@ -318,7 +318,7 @@ namespace FreeAllDownload
             {
                 return;
             }
-            if (!(!webBanner.Visible))
+            if (webBanner.Visible)
             {
                 return;
             }
