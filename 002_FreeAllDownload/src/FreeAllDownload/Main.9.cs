@@ -72,8 +72,7 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]
         private DialogResult ShowMessage(string InstructionText)
         {
-            string text = AlnoZa.Properties.Resources.strNoURLs;
-            return MessageBoxEx.Show(this, text, AlnoZa.Properties.Resources.cption_NoURL_pasted, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+            return MessageBoxEx.Show(this, AlnoZa.Properties.Resources.strNoURLs, AlnoZa.Properties.Resources.cption_NoURL_pasted, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,8 +94,8 @@ namespace FreeAllDownload
 
             dlhpr.setProperty(dlhpr.s_pszConfig_videoCountLimitForPlaylists, videoCount.ToString());
 
-            var value = GetProvider().getInt(Defs.PN.LastPresetIndex.ToString());
-            dlhpr.setProperty(dlhpr.s_pszConfig_instagramType, value.ToString());
+            var lastPresetIndex = GetProvider().getInt(Defs.PN.LastPresetIndex.ToString());
+            dlhpr.setProperty(dlhpr.s_pszConfig_instagramType, lastPresetIndex.ToString());
 
             bool show3dFormats = GetProvider().Get(SettingKey.Show3DFormats.ToString(), false);
             dlhpr.setProperty(dlhpr.s_pszConfig_optionsShow3DFormats, (show3dFormats) ? "true" : "false");
@@ -123,12 +122,12 @@ namespace FreeAllDownload
                     {
                         // Long links are cut to 70 characters for the dialog. A 100-character link
                         // shows its first 70 characters followed by " ...".
-                        string s = itemURL.Substring(0, Math.Min(itemURL.Length, 70));
+                        string shownUrl = itemURL.Substring(0, Math.Min(itemURL.Length, 70));
 
-                        if (s.Length != itemURL.Length)
-                            s += " ...";
+                        if (shownUrl.Length != itemURL.Length)
+                            shownUrl += " ...";
 
-                        MessageBox.Show(string.Format("{0}\n\n{1}\n{2}", s, GetTooManyVideosMessage(), GetChooseSpecificVideosMessage()), GetInformationText(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(string.Format("{0}\n\n{1}\n{2}", shownUrl, GetTooManyVideosMessage(), GetChooseSpecificVideosMessage()), GetInformationText(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else if (!IsValidUrl(itemURL))
                     {
@@ -279,10 +278,10 @@ namespace FreeAllDownload
                         // the no-video text when that is empty.
                         if (normalizeReturnCode == -3 || normalizeReturnCode == -2 || normalizeReturnCode == -1)
                         {
-                            info.LastError = 1000;
+                            info.LastError = VssErrCodes.GetVideoInfoFailed;
                             if (string.IsNullOrEmpty((info.LastErrorMessage)))
                             {
-                                var text = (String)GetErrorText((uint)info.LastError);
+                                var text = GetErrorText(info.LastError);
                                 if (string.IsNullOrEmpty(text))
                                 {
                                     text = GetNoVideoToDownloadMessage();
@@ -333,7 +332,6 @@ namespace FreeAllDownload
                                 normalizePlaylistReturnedCode = dlhpr.normalizePlaylistUrl(urlId, item.Url, ref normalizePlaylistReturnedCode_urlType, ref normalizePlaylistReturnedCode_subType, normalizedUrl, (uint)maxUrlSize);
                                 if (normalizePlaylistReturnedCode == 0)
                                 {
-                                    normalizedUrl.ToString();
                                     item.Url = normalizedUrl.ToString();
 
                                     info.UrlType = normalizePlaylistReturnedCode_urlType;
@@ -390,7 +388,7 @@ namespace FreeAllDownload
                 }
 
                 if (Log != null)
-                    Log.Debug(String.Format("Paste operation completed."));
+                    Log.Debug("Paste operation completed.");
             }
         }
 
