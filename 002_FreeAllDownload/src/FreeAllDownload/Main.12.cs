@@ -24,7 +24,7 @@ namespace FreeAllDownload
         {
             List<string> separators, urlNames;
             string title, user, thumbnailUrl;
-            List<string> _joined;
+            List<string> playlistEntries;
             DliItem di;
             DliItemInfo di_info;
             int pos;
@@ -48,7 +48,7 @@ namespace FreeAllDownload
             title = null;
             user = null;
             thumbnailUrl = null;
-            _joined = new List<string>();
+            playlistEntries = new List<string>();
 
             // The item may already have been removed while parsing ran. In that case the result is
             // dropped.
@@ -111,9 +111,9 @@ namespace FreeAllDownload
             // playlistUrls is dereferenced here without a null check, while the earlier test used
             // IsNullOrEmpty.
             if(playlistUrls.Length > 0)
-                _joined = new List<string>(playlistUrls.Split(separators.ToArray(), StringSplitOptions.RemoveEmptyEntries));
+                playlistEntries = new List<string>(playlistUrls.Split(separators.ToArray(), StringSplitOptions.RemoveEmptyEntries));
 
-            if(_joined.Count > 0)
+            if(playlistEntries.Count > 0)
             {
                 di.Kind = DliItem.ItemKind.Playlist;
                 di.Title = title;
@@ -121,8 +121,8 @@ namespace FreeAllDownload
                 (di.UserData as DliItemInfo).InfoDetectedSuccessfully = true;
                 // Summary text: the playlist label, the number of entries and the items label. For
                 // example, 25 entries appear as that count between the two labels.
-                di.SelectedFormat = string.Format(DebugMessages.StringTable.GetString(11776), GetPlaylistText(), _joined.Count, GetItemsText());
-                ProcessPlaylistUrls(di, _joined, di.Thumbnail);
+                di.SelectedFormat = string.Format(DebugMessages.StringTable.GetString(11776), GetPlaylistText(), playlistEntries.Count, GetItemsText());
+                ProcessPlaylistUrls(di, playlistEntries, di.Thumbnail);
                 di.State = DliItem.ItemState.Ready;
                 RefreshItems();
                 UpdateControlStates();
@@ -139,7 +139,7 @@ namespace FreeAllDownload
                 }
 
                 if(!(appExtender is DummyExtender))
-                    appExtender.DoAction(Defs.ACT.UpdateSize, (Form)this, (object)EstimateTotalSize(), (object)null, (object)null);
+                    appExtender.DoAction(Defs.ACT.UpdateSize, this, EstimateTotalSize(), null, null);
             }
             else
             {
@@ -158,7 +158,7 @@ namespace FreeAllDownload
                 }
                 SetItemError(di, di_info.LastError, GetDetectionErrorText());
 
-                if(GetProvider().@get<int>(SettingKey.EnableTestLogs.ToString(), 0) == 1)
+                if(GetProvider().get<int>(SettingKey.EnableTestLogs.ToString(), 0) == 1)
                 {
                     testResult = TestResult.DetectionFailed;
                     if(CommandLineHelper.RemoveUrlAfterProcessing)
@@ -201,15 +201,15 @@ namespace FreeAllDownload
 
         private IList<string> ParseUrlsFromText(string u)
         {
-            string s;
+            string playlistPrefix;
             if(string.IsNullOrEmpty(u))
                 return null;
 
             if(DvsMain.Log.IsDebugEnabled)
                 DvsMain.Log.Debug("ParseUrlsFromInputString: " + u);
 
-            s = "https://www.youtube.com/playlist?list=";
-            string url = s + DebugMessages.StringTable.GetString(11884);
+            playlistPrefix = "https://www.youtube.com/playlist?list=";
+            string url = playlistPrefix + DebugMessages.StringTable.GetString(11884);
             // Matches this playlist prefix plus a table-defined id. It only applies when at most 3
             // characters follow the match, and then the whole input is replaced.
             int st = u.IndexOf(url);
@@ -218,10 +218,10 @@ namespace FreeAllDownload
             string parsedUrls = "";
             // Fixed buffer size handed to the parser. The capacity is dropped to 0 afterwards so
             // the large buffer is released.
-            uint ncap2 = 28000;
+            uint bufferSize = 28000;
             this.Cursor = Cursors.WaitCursor;
-            StringBuilder sb = new StringBuilder((int)ncap2);
-            dlhpr.parseUrlsFromText(u, sb, ncap2);
+            StringBuilder sb = new StringBuilder((int)bufferSize);
+            dlhpr.parseUrlsFromText(u, sb, bufferSize);
             parsedUrls = sb.ToString();
             sb.Length = 0;
             sb.Capacity = 0;
@@ -229,28 +229,28 @@ namespace FreeAllDownload
             List<string> urlNames = new List<string>();
             if(!string.IsNullOrEmpty(parsedUrls))
             {
-                List<string> _joined = new List<string>() { DebugMessages.StringTable.GetString(11890) };
+                List<string> separators = new List<string>() { DebugMessages.StringTable.GetString(11890) };
 
-                urlNames = new List<string>(parsedUrls.Split(_joined.ToArray(), StringSplitOptions.RemoveEmptyEntries));
+                urlNames = new List<string>(parsedUrls.Split(separators.ToArray(), StringSplitOptions.RemoveEmptyEntries));
             }
             DvsMain.Log.Debug("   [http]: " + u.Length.ToString());
             {
-                int ival2 = u.IndexOf(s);
+                int prefixIndex = u.IndexOf(playlistPrefix);
                 // Only for short playlist links (at most 3 characters after the prefix): the
                 // result is capped at the first 10 URLs.
-                if((ival2 >= 0) && (u.Length <= ival2 + s.Length + 3) && (urlNames.Count > 10))
+                if((prefixIndex >= 0) && (u.Length <= prefixIndex + playlistPrefix.Length + 3) && (urlNames.Count > 10))
                 {
                     urlNames.RemoveRange(10, urlNames.Count - 10);
                 }
 
                 // With playlist parsing disabled in settings, only the first URL is kept.
-                if((ival2 >= 0) && !GetProvider().getBool(SettingKey.ParseDMPlaylists.ToString()) && (urlNames.Count > 1))
+                if((prefixIndex >= 0) && !GetProvider().getBool(SettingKey.ParseDMPlaylists.ToString()) && (urlNames.Count > 1))
                 {
                     urlNames.RemoveRange(1, urlNames.Count - 1);
                 }
 
                 // Reversing happens after truncation, so it reorders only the URLs that were kept.
-                if((ival2 >= 0) && (urlNames.Count > 1))
+                if((prefixIndex >= 0) && (urlNames.Count > 1))
                 {
                     urlNames.Reverse();
                 }
@@ -259,13 +259,13 @@ namespace FreeAllDownload
             }
         }
 
-        private DliItem CreateItem(string e1)
+        private DliItem CreateItem(string url)
         {
             DliItem di;
             DliItemInfo di_info;
             if(DvsMain.Log.IsDebugEnabled)
                 DvsMain.Log.Debug("CreateDliItem: ");
-            di = new DliItem(e1);
+            di = new DliItem(url);
             di_info = new DliItemInfo();
             di.UserData = di_info;
             // New items start in the Opening state, with an empty DliItemInfo attached as
@@ -284,35 +284,35 @@ namespace FreeAllDownload
             Activate();
         }
 
-        private bool AskPasteAsPlaylist(string urlName1)
+        private bool AskPasteAsPlaylist(string url)
         {
             CheckedMessageBox messageBox;
-            bool checkBox_cr;
+            bool dontAskAgain;
             DialogResult dlgResult;
 
-            messageBox = new CheckedMessageBox((Form)this);
-            checkBox_cr = false;
+            messageBox = new CheckedMessageBox(this);
+            dontAskAgain = false;
             RestoreWindow();
-            dlgResult = messageBox.Show(GetAppTitle(), GetPasteAsPlaylistQuestion(), (string)GetDontAskAgainText2(), ref checkBox_cr);
+            dlgResult = messageBox.Show(GetAppTitle(), GetPasteAsPlaylistQuestion(), (string)GetDontAskAgainText2(), ref dontAskAgain);
 
             // The answer is stored as the setting, and the setting is read back as the return
             // value. Ticking the checkbox turns off future asking.
-            GetProvider().@set(((SettingKey.PasteVideoAsPlaylist).ToString()), (object)(dlgResult == DialogResult.Yes));
-            GetProvider().@set(((SettingKey.AskToPastePlaylist).ToString()), (object)!checkBox_cr);
-            return GetProvider().getBool(((SettingKey.PasteVideoAsPlaylist).ToString()));
+            GetProvider().set(SettingKey.PasteVideoAsPlaylist.ToString(), dlgResult == DialogResult.Yes);
+            GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), !dontAskAgain);
+            return GetProvider().getBool(SettingKey.PasteVideoAsPlaylist.ToString());
         }
 
         private void AskPasteAddedUrls(string urlString, string urlName)
         {
             DialogResult result;
-            bool checkBox_cr;
+            bool dontAskAgain;
             string strMessageText;
             // When asking is disabled, the stored PasteAddedUrls choice stays as it is.
-            if(!GetProvider().getBool(((SettingKey.AskToPasteAddedUrls).ToString())))
+            if(!GetProvider().getBool(SettingKey.AskToPasteAddedUrls.ToString()))
                 return;
 
-            CheckedMessageBox messageBox = new CheckedMessageBox((Form)this);
-            checkBox_cr = false;
+            CheckedMessageBox messageBox = new CheckedMessageBox(this);
+            dontAskAgain = false;
             strMessageText = "";
             // The message format depends on whether a name is available. The named variant takes
             // one extra argument, placed before urlString.
@@ -321,9 +321,9 @@ namespace FreeAllDownload
             else
                 strMessageText = string.Format(DebugMessages.StringTable.GetString(12048), new object[] { GetItemsText(), urlName, urlString, GetPasteQuestionText(), GetPasteHintText() });
             RestoreWindow();
-            result = messageBox.Show(GetAppTitle(), strMessageText, (string)GetDontAskAgainText2(), ref checkBox_cr);
-            GetProvider().@set(((SettingKey.PasteAddedUrls).ToString()), (object)(result == DialogResult.Yes));
-            GetProvider().@set(((SettingKey.AskToPasteAddedUrls).ToString()), (object)!checkBox_cr);
+            result = messageBox.Show(GetAppTitle(), strMessageText, (string)GetDontAskAgainText2(), ref dontAskAgain);
+            GetProvider().set(SettingKey.PasteAddedUrls.ToString(), result == DialogResult.Yes);
+            GetProvider().set(SettingKey.AskToPasteAddedUrls.ToString(), !dontAskAgain);
         }
 
         private void RefreshItems()
