@@ -127,8 +127,8 @@ namespace FreeAllDownload
             // finishPending goes false, so the two calls stay paired.
             if (!finishPending)
             {
-                int locker = SysUtils.DeactivateSystemSleep();
-                Log.Debug(string.Format(DebugMessages.StringTable.Get(12166), locker));
+                int previousState = SysUtils.DeactivateSystemSleep();
+                Log.Debug(string.Format(DebugMessages.StringTable.Get(12166), previousState));
             }
 
             finishPending = true;
@@ -344,15 +344,15 @@ namespace FreeAllDownload
             UpdateControlStates();
             UpdateStatusInfo();
 
-            // This must come after UpdateControls, because finishPending is taken from the button
+            // This must come after UpdateControlStates, because finishPending is taken from the button
             // state that call sets.
             finishPending = actionButton3.Enabled;
             SetPresetComboEnabled(!actionButton3.Enabled);
 
             if (!finishPending)
             {
-                int locker = SysUtils.ActivateSystemSleep();
-                Log.Debug(string.Format(DebugMessages.StringTable.Get(12314), locker));
+                int previousState = SysUtils.ActivateSystemSleep();
+                Log.Debug(string.Format(DebugMessages.StringTable.Get(12314), previousState));
             }
 
             if (Log.IsDebugEnabled)
