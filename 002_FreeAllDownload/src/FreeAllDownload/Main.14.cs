@@ -32,17 +32,17 @@ namespace FreeAllDownload
 
         #region Обработчики событий
 
-        private void ResumePausedItem(DliItem e)
+        private void ResumePausedItem(DliItem item)
         {
             if (Log.IsDebugEnabled)
             {
                 Log.Debug(DebugMessages.StringTable.GetString(12476));
             }
 
-            LogItemDebugInfo(DebugMessages.StringTable.GetString(12510), e);
+            LogItemDebugInfo(DebugMessages.StringTable.GetString(12510), item);
 
             // A null item means every paused item in the view is resumed.
-            if (e == null)
+            if (item == null)
             {
                 foreach (DliItem i in downloadView.Items)
                 {
@@ -52,9 +52,9 @@ namespace FreeAllDownload
                     }
                 }
             }
-            else if (e.State == DliItem.ItemState.Paused)
+            else if (item.State == DliItem.ItemState.Paused)
             {
-                ResumeItem2(e);
+                ResumeItem2(item);
             }
 
             _UpdateSleepMode();
@@ -66,17 +66,17 @@ namespace FreeAllDownload
             Log.Debug(DebugMessages.StringTable.GetString(12526));
         }
 
-        private void StopDownloadingItem(DliItem e)
+        private void StopDownloadingItem(DliItem item)
         {
             if (Log.IsDebugEnabled)
             {
                 Log.Debug(DebugMessages.StringTable.GetString(12560));
             }
 
-            LogItemDebugInfo(DebugMessages.StringTable.GetString(12592), e);
+            LogItemDebugInfo(DebugMessages.StringTable.GetString(12592), item);
 
             // A null item means every downloading item in the view is paused.
-            if (e == null)
+            if (item == null)
             {
                 foreach (DliItem i in downloadView.Items)
                 {
@@ -86,9 +86,9 @@ namespace FreeAllDownload
                     }
                 }
             }
-            else if (e.State == DliItem.ItemState.Downloading)
+            else if (item.State == DliItem.ItemState.Downloading)
             {
-                PauseSingleItem(e);
+                PauseSingleItem(item);
             }
 
             _UpdateSleepMode();
@@ -105,25 +105,25 @@ namespace FreeAllDownload
 
         #region Item remove methods
 
-        private void RemoveItem(DliItem e, bool isMulti = false)
+        private void RemoveItem(DliItem item, bool isMulti = false)
         {
-            LogItemDebugInfo(DebugMessages.StringTable.GetString(12638), e);
+            LogItemDebugInfo(DebugMessages.StringTable.GetString(12638), item);
 
             DliItemInfo _info;
             // Parsing is stopped only for a playlist that is still opening and has item info.
-            if (DownloadHelpers.TryGetInfo(e, out _info)
-                && e.Kind == DliItem.ItemKind.Playlist
-                && e.State == DliItem.ItemState.Opening)
+            if (DownloadHelpers.TryGetInfo(item, out _info)
+                && item.Kind == DliItem.ItemKind.Playlist
+                && item.State == DliItem.ItemState.Opening)
             {
                 dlhpr.stopParsingPlaylist(null);
             }
 
             if (!GetProvider().getBool(SettingKey.SaveCover.ToString()))
             {
-                DownloadHelpers.DeleteItemFiles(e);
+                DownloadHelpers.DeleteItemFiles(item);
             }
 
-            _DeleteTempFiles(e);
+            _DeleteTempFiles(item);
 
             // The item's helper and converter tasks are dropped, in a batch too (isMulti true).
             // When RemoveItems is called with null, it has already cleared all tasks, and the
@@ -131,19 +131,19 @@ namespace FreeAllDownload
             {
                 if (!CreateDownloadHelper().IsFinished)
                 {
-                    CreateDownloadHelper().RemoveTask(e, false);
+                    CreateDownloadHelper().RemoveTask(item, false);
                 }
 
                 if (!EnsureVideoDownloadHelper().IsFinished)
                 {
-                    EnsureVideoDownloadHelper().RemoveTask(e, false);
+                    EnsureVideoDownloadHelper().RemoveTask(item, false);
                 }
 
                 if (!EnsureMediaConverter().isFinished)
                 {
                     // For a multi-item, the tasks belong to its checked sub-items. After removing
                     // them, the converter is started again.
-                    if (e.IsMultiItem)
+                    if (item.IsMultiItem)
                     {
                         IList<object> _tasks = new List<object>();
                         foreach (DliItem i in _info.CheckedSubItems)
@@ -156,33 +156,33 @@ namespace FreeAllDownload
                     }
                     else
                     {
-                        EnsureMediaConverter().removeTask(e.UserData);
+                        EnsureMediaConverter().removeTask(item.UserData);
                     }
                 }
             }
 
-            if (e.State == DliItem.ItemState.Opening)
+            if (item.State == DliItem.ItemState.Opening)
             {
-                StopPlaylistParsing(e);
+                StopPlaylistParsing(item);
             }
 
-            downloadView.Items.Remove(e, isMulti);
+            downloadView.Items.Remove(item, isMulti);
             downloadView.Refresh(true);
 
-            selectionState.Items.Remove(e);
-            selectionState.PendingItems.Remove(e);
+            selectionState.Items.Remove(item);
+            selectionState.PendingItems.Remove(item);
 
             // The current item becomes the last entry in selectionState.Items, or null when that
             // list is empty. It is then cleared if the view no longer holds it.
             selectionState.CurrentItem = selectionState.Items.Count == 0 ? null : selectionState.Items[selectionState.Items.Count - 1];
-            if (!downloadView.Items.Contains((DliItem)selectionState.CurrentItem))
+            if (!downloadView.Items.Contains(selectionState.CurrentItem))
             {
                 selectionState.CurrentItem = null;
             }
 
-            readyItems.Remove(e);
-            downloadItems.Remove(e);
-            pendingItems.Remove(e);
+            readyItems.Remove(item);
+            downloadItems.Remove(item);
+            pendingItems.Remove(item);
 
             // After a removal, conversion restarts only when downloading is finished, conversion
             // is allowed, convert-after-download is on, and the converter has queued tasks.
@@ -329,11 +329,11 @@ namespace FreeAllDownload
             _UpdateAudioConverterVisibility();
         }
 
-        private void ApplyConversionSettings(DliItem e)
+        private void ApplyConversionSettings(DliItem item)
         {
             // Conversion settings are filled only once. An item that already has a ConvItem keeps
             // it.
-            if ((e.UserData as DliItemInfo).ConvItem != null)
+            if ((item.UserData as DliItemInfo).ConvItem != null)
             {
                 return;
             }
@@ -345,19 +345,19 @@ namespace FreeAllDownload
             _conversionInfo.Comment = GetProvider().getString(AlnoZa.AppFxApi.Defs.PN.DefaultComment.ToString());
             // Title is the item's title only when the UseYTTitle setting is on; otherwise it is
             // empty.
-            _conversionInfo.Title = GetProvider().getBool(SettingKey.UseYTTitle.ToString()) ? e.Title : "";
+            _conversionInfo.Title = GetProvider().getBool(SettingKey.UseYTTitle.ToString()) ? item.Title : "";
             _conversionInfo.AttachPicture = GetProvider().getBool(AlnoZa.AppFxApi.Defs.PN.AddArtwork.ToString());
 
             TagsFormStateData _tagsState = new TagsFormStateData();
             ConversionItem _conversionItem = new ConversionItem("", "", _conversionInfo, (TrackSet)null, _tagsState);
 
-            (e.UserData as DliItemInfo).ConvItem = _conversionItem;
+            (item.UserData as DliItemInfo).ConvItem = _conversionItem;
         }
 
-        private void ProcessPlaylistUrls(DliItem e, IList<string> urls, Image thumbnail)
+        private void ProcessPlaylistUrls(DliItem item, IList<string> urls, Image thumbnail)
         {
             DliItemInfo _info;
-            if (!DownloadHelpers.TryGetInfo(e, out _info))
+            if (!DownloadHelpers.TryGetInfo(item, out _info))
             {
                 return;
             }
@@ -365,7 +365,7 @@ namespace FreeAllDownload
             int _quality = GetProvider().getInt(AlnoZa.AppFxApi.Defs.PN.DesiredVideoQuality.ToString());
             _info.DefaultFormatForPlaylist = _quality;
 
-            string _folderName = FileUtils.MakeSafeName(e.Title);
+            string _folderName = FileUtils.MakeSafeName(item.Title);
             // The characters of the looked-up string are trimmed from the end of the folder name.
             _folderName = _folderName.TrimEnd(DebugMessages.StringTable.GetString(12850).ToCharArray());
 
@@ -376,9 +376,9 @@ namespace FreeAllDownload
                 : GetProvider().getString(AlnoZa.AppFxApi.Defs.PN.OutputFolder.ToString());
 
             // The parent gets its conversion settings before any sub-item is built.
-            ApplyConversionSettings(e);
+            ApplyConversionSettings(item);
 
-            DliItemInfo _parentInfo = (DliItemInfo)e.UserData;
+            DliItemInfo _parentInfo = (DliItemInfo)item.UserData;
             for (int index = 0; index < urls.Count; index++)
             {
                 string _line = urls[index];
@@ -391,7 +391,9 @@ namespace FreeAllDownload
                 DliItem _subItem = new DliItem(DliItem.ItemKind.Video);
                 // For these three UrlType values the first part is taken as a complete URL. Any
                 // other type treats it as a video id and builds the URL with makeVideoUrl.
-                if (_parentInfo.UrlType == 7602 || _parentInfo.UrlType == 7701 || _parentInfo.UrlType == 7110)
+                if (_parentInfo.UrlType == (int)AlnoZa.dlhpr_extern.UrlType.k_INSTAGRAM_PLIST
+                    || _parentInfo.UrlType == (int)AlnoZa.dlhpr_extern.UrlType.k_COUB_PLIST
+                    || _parentInfo.UrlType == (int)AlnoZa.dlhpr_extern.UrlType.k_DM_URL_PLIST)
                 {
                     _subItem.Url = _parts[0];
                 }
@@ -440,15 +442,15 @@ namespace FreeAllDownload
 
             // Every sub-item is created with Checked set to true, so the checked count equals the
             // total count. With no sub-items both counts are 0.
-            e.VideoCount = _info.SubItems == null ? 0 : _info.SubItems.Count;
-            e.CheckedVideoCount = e.VideoCount;
-            e.Duration = (int)_info.SelectedVideosDuration;
-            (e.UserData as DliItemInfo).ItemsReadyToDownload = false;
+            item.VideoCount = _info.SubItems == null ? 0 : _info.SubItems.Count;
+            item.CheckedVideoCount = item.VideoCount;
+            item.Duration = (int)_info.SelectedVideosDuration;
+            (item.UserData as DliItemInfo).ItemsReadyToDownload = false;
 
             // The parent is handed to RemoveItemFromView on a separate thread, so this method goes
             // on without waiting for it.
             Thread _removeThread = new Thread(new ParameterizedThreadStart(RemoveItemFromView));
-            _removeThread.Start(e);
+            _removeThread.Start(item);
 
             // In fast test-log mode, sub-items are not queued for detection. Only the test result
             // is written, and the app may exit.
@@ -461,17 +463,17 @@ namespace FreeAllDownload
                     {
                         // If removal throws, the test log is still written, with false in place of
                         // true.
-                        RemoveItems(new List<DliItem> { e });
-                        WriteTestLog(e, _result, true);
+                        RemoveItems(new List<DliItem> { item });
+                        WriteTestLog(item, _result, true);
                     }
                     catch (Exception)
                     {
-                        WriteTestLog(e, _result, false);
+                        WriteTestLog(item, _result, false);
                     }
                 }
                 else
                 {
-                    WriteTestLog(e, _result, true);
+                    WriteTestLog(item, _result, true);
                 }
 
                 // The app exits only when nothing is pending and the Exit option was given.
@@ -505,10 +507,10 @@ namespace FreeAllDownload
         }
 
         /// <summary>A removed item that never completed leaves no partial download behind.</summary>
-        private void _DeleteTempFiles(DliItem e)
+        private void _DeleteTempFiles(DliItem item)
         {
             DliItemInfo info;
-            if (e.State == DliItem.ItemState.Completed || !DownloadHelpers.TryGetInfo(e, out info) || !File.Exists(info.OutputFileNameAfterDownloading))
+            if (item.State == DliItem.ItemState.Completed || !DownloadHelpers.TryGetInfo(item, out info) || !File.Exists(info.OutputFileNameAfterDownloading))
                 return;
             try
             {
@@ -536,7 +538,7 @@ namespace FreeAllDownload
         private void _ShowAnnouncementMessage()
         {
             if (!string.IsNullOrEmpty(updateChecker.sWhatsNew))
-                MessageBox.Show(this, updateChecker.sWhatsNew, (string)GetAppTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(this, updateChecker.sWhatsNew, GetAppTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>Converting (tag lookup) is offered while the list holds a completed item.</summary>
