@@ -70,7 +70,7 @@ namespace FreeAllDownload
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private DialogResult ShowMessage(string InstructionText)
+        private DialogResult ShowNoUrlsMessage(string InstructionText)
         {
             return MessageBoxEx.Show(this, AlnoZa.Properties.Resources.strNoURLs, AlnoZa.Properties.Resources.cption_NoURL_pasted, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }
@@ -371,7 +371,7 @@ namespace FreeAllDownload
                 {
                     if (untrustedURLtype && !bFromUpdater)
                     {
-                        ShowMessage("");
+                        ShowNoUrlsMessage("");
                         downloadView.RefreshUpdateOnItemCountChanged = true;
                         return;
                     }
