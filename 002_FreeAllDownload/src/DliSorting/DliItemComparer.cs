@@ -31,26 +31,24 @@ namespace DliSorting
             set => sortDirection = value;
         }
 
-        public int Compare(DliItem e, DliItem m)
+        public int Compare(DliItem x, DliItem y)
         {
             int result = 0;
-            double z;
-            double Za;
-            DliItemInfo YZ, YQ;
+            double xDuration;
+            double yDuration;
+            DliItemInfo xInfo, yInfo;
 
             // The per-entry info comes from UserData; a null here turns into an exception in the
             // index, size and date cases, which those cases treat as equal.
-            YZ = e.UserData as DliItemInfo;
-            YQ = m.UserData as DliItemInfo;
+            xInfo = x.UserData as DliItemInfo;
+            yInfo = y.UserData as DliItemInfo;
 
-            MediaFormatHelper.SortType type = SortKey;
-
-            switch (type)
+            switch (SortKey)
             {
                 case MediaFormatHelper.SortType.ById:
                     try
                     {
-                        result = YZ.VideoIndex.CompareTo(YQ.VideoIndex);
+                        result = xInfo.VideoIndex.CompareTo(yInfo.VideoIndex);
                     }
                     catch (Exception ex)
                     {
@@ -60,26 +58,26 @@ namespace DliSorting
                 case MediaFormatHelper.SortType.ByTitle:
                     // Title comparison is culture-sensitive, and a null left title throws out of
                     // Compare because this case has no catch.
-                    if (e.Title.CompareTo(m.Title) > 0)
+                    if (x.Title.CompareTo(y.Title) > 0)
                     {
                         result = 1;
                     }
-                    else if (e.Title.CompareTo(m.Title) < 0)
+                    else if (x.Title.CompareTo(y.Title) < 0)
                     {
                         result = -1;
                     }
                     break;
                 case MediaFormatHelper.SortType.ByDuration:
-                    z = e.Duration;
-                    Za = m.Duration;
+                    xDuration = x.Duration;
+                    yDuration = y.Duration;
 
                     // A NaN duration is neither greater nor less, so it compares equal to
                     // everything.
-                    if (z > Za)
+                    if (xDuration > yDuration)
                     {
                         result = 1;
                     }
-                    else if (z < Za)
+                    else if (xDuration < yDuration)
                     {
                         result = -1;
                     }
@@ -89,8 +87,8 @@ namespace DliSorting
                     {
                         // Size comes from the entry's selected format, so changing the selection
                         // can reorder the list.
-                        UInt64 sz1 = YZ.GetSelectedFormat().Size;
-                        UInt64 sz2 = YQ.GetSelectedFormat().Size;
+                        UInt64 sz1 = xInfo.GetSelectedFormat().Size;
+                        UInt64 sz2 = yInfo.GetSelectedFormat().Size;
 
                         if (sz1 > sz2)
                         {
@@ -112,7 +110,7 @@ namespace DliSorting
                 case MediaFormatHelper.SortType.ByUploadDate:
                     try
                     {
-                        result = YZ.UploadDate.CompareTo(YQ.UploadDate);
+                        result = xInfo.UploadDate.CompareTo(yInfo.UploadDate);
                     }
                     catch (Exception ex)
                     {
@@ -122,7 +120,7 @@ namespace DliSorting
                 case MediaFormatHelper.SortType.ByDownloadDate:
                     try
                     {
-                        result = YZ.DownloadDate.CompareTo(YQ.DownloadDate);
+                        result = xInfo.DownloadDate.CompareTo(yInfo.DownloadDate);
                     }
                     catch (Exception ex)
                     {
