@@ -10,12 +10,12 @@ namespace StreamSorting
     {
         private System.Windows.Forms.SortOrder sortOrder;
 
-        bool useFallbackOrder, byFrameSize, byVideoFormat;
+        bool bySize, byFrameSize, byVideoFormat;
 
-        public bool UseFallbackOrder
+        public bool BySize
         {
-            get => useFallbackOrder;
-            set => useFallbackOrder = value;
+            get => bySize;
+            set => bySize = value;
         }
 
         public bool ByFrameSize
@@ -73,7 +73,7 @@ namespace StreamSorting
                 }
                 else
                 {
-                    if (this.UseFallbackOrder)
+                    if (this.BySize)
                     {
                         if (e.Size < m.Size)
                             result = -1;
@@ -116,7 +116,7 @@ namespace StreamSorting
 
                 // This runs after the frame comparison and overwrites it, so with both flags on,
                 // size alone decides in this branch.
-                if (this.UseFallbackOrder)
+                if (this.BySize)
                 {
                     if (e.Size < m.Size)
                         result = -1;
