@@ -10,18 +10,18 @@ namespace App.StreamSorting
         #region Parameters
 
         private SortOrder sortOrder;
-        public bool PreferFrameSize
+        public bool BySize
         {
             set;
             get;
         }
 
-        public bool PreferVideoFormat
+        public bool ByFrameSize
         {
             set;
             get;
         }
-        public bool PreferStreamSize
+        public bool ByVideoFormat
         {
             set;
             get;
@@ -35,7 +35,7 @@ namespace App.StreamSorting
             SlJDNe3gX7Ijf6csTk2(this);
             // By default the comparer sorts descending using frame dimensions only.
             sortOrder = SortOrder.Descending;
-            PreferVideoFormat = true;
+            ByFrameSize = true;
         }
 
         public int Compare(StreamDef x, StreamDef y)
@@ -53,7 +53,7 @@ namespace App.StreamSorting
                 else
                     result = 0;
             }
-            else if (PreferStreamSize)
+            else if (ByVideoFormat)
             {
                 if (x.VideoFormat != y.VideoFormat)
                 {
@@ -73,9 +73,9 @@ namespace App.StreamSorting
                 }
                 else
                 {
-                    // PreferFrameSize compares Size here, and PreferVideoFormat compares
+                    // BySize compares Size here, and ByFrameSize compares
                     // FrameHeight below.
-                    if (PreferFrameSize)
+                    if (BySize)
                     {
                         if (x.Size < y.Size)
                             result = -1;
@@ -87,7 +87,7 @@ namespace App.StreamSorting
 
                     // When both flags are set, this height comparison runs last and overwrites the
                     // size result.
-                    if (PreferVideoFormat)
+                    if (ByFrameSize)
                     {
                         if (x.FrameHeight < y.FrameHeight)
                             result = -1;
@@ -100,7 +100,7 @@ namespace App.StreamSorting
             }
             else
             {
-                if (PreferVideoFormat)
+                if (ByFrameSize)
                 {
                     if (x.FrameHeight < y.FrameHeight)
                         result = -1;
@@ -116,7 +116,7 @@ namespace App.StreamSorting
 
                 // When both flags are set, this size comparison runs last and replaces the height
                 // and width result.
-                if (PreferFrameSize)
+                if (BySize)
                 {
                     if (x.Size < y.Size)
                         result = -1;
