@@ -45,11 +45,11 @@ internal class StreamDefComparer : IComparer<VssHelpers.StreamDef>
 
     public int Compare(VssHelpers.StreamDef e, VssHelpers.StreamDef m)
     {
-        int num = 0;
+        int result = 0;
         // Two audio streams are always ranked by size, whatever the sort flags say.
         if (e.VideoFormat == m.VideoFormat && e.VideoFormat == dlhpr_extern.WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO)
         {
-            num = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
+            result = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
         }
         else if (SortByFormat)
         {
@@ -59,25 +59,25 @@ internal class StreamDefComparer : IComparer<VssHelpers.StreamDef>
                 // flip, so it comes first when descending.
                 if (e.VideoFormat > 0 && m.VideoFormat > 0)
                 {
-                    num = ((e.VideoFormat > m.VideoFormat) ? (-1) : 1);
+                    result = ((e.VideoFormat > m.VideoFormat) ? (-1) : 1);
                 }
                 else
                 {
                     // A zero format ranks below any other format before the order flip.
-                    num = ((e.VideoFormat == 0) ? (-1) : 1);
+                    result = ((e.VideoFormat == 0) ? (-1) : 1);
                 }
             }
             else
             {
                 if (SortBySize)
                 {
-                    num = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
+                    result = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
                 }
                 // Runs after the size check, so when both flags are set resolution decides the
                 // result.
                 if (SortByResolution)
                 {
-                    num = ((e.FrameHeight < m.FrameHeight) ? (-1) : ((e.FrameHeight > m.FrameHeight) ? 1 : 0));
+                    result = ((e.FrameHeight < m.FrameHeight) ? (-1) : ((e.FrameHeight > m.FrameHeight) ? 1 : 0));
                 }
             }
         }
@@ -85,22 +85,22 @@ internal class StreamDefComparer : IComparer<VssHelpers.StreamDef>
         {
             if (SortByResolution)
             {
-                num = ((e.FrameHeight < m.FrameHeight) ? (-1) : ((e.FrameHeight > m.FrameHeight) ? 1 : ((e.FrameWidth < m.FrameWidth) ? (-1) : ((e.FrameWidth > m.FrameWidth) ? 1 : 0))));
+                result = ((e.FrameHeight < m.FrameHeight) ? (-1) : ((e.FrameHeight > m.FrameHeight) ? 1 : ((e.FrameWidth < m.FrameWidth) ? (-1) : ((e.FrameWidth > m.FrameWidth) ? 1 : 0))));
             }
             // Runs last, so size overrides resolution when both flags are set.
             if (SortBySize)
             {
-                num = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
+                result = ((e.Size < m.Size) ? (-1) : ((e.Size > m.Size) ? 1 : 0));
             }
         }
 
         if (sortOrder == SortOrder.Ascending)
         {
-            return num;
+            return result;
         }
         if (sortOrder == SortOrder.Descending)
         {
-            return -num;
+            return -result;
         }
         // Any order other than Ascending or Descending treats all streams as equal.
         return 0;

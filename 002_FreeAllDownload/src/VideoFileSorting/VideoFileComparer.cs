@@ -5,7 +5,7 @@ namespace VideoFileSorting
         private System.Windows.Forms.SortOrder sortOrder;
         private bool sortBySize;
         private bool sortByHeight;
-        private bool sortByWidth;
+        private bool sortByFormat;
 
         public bool GetSortBySize() { return sortBySize; }
 
@@ -15,9 +15,9 @@ namespace VideoFileSorting
 
         public void SetSortByHeight(bool value) { sortByHeight = value; }
 
-        public bool GetSortByWidth() { return sortByWidth; }
+        public bool GetSortByFormat() { return sortByFormat; }
 
-        public void SetSortByWidth(bool value) { sortByWidth = value; }
+        public void SetSortByFormat(bool value) { sortByFormat = value; }
 
         /// <summary>
         /// Defaults to height only, largest first.
@@ -30,14 +30,14 @@ namespace VideoFileSorting
 
         /// <summary>
         /// Returns a negative value when first goes before second. The format branch runs only when
-        /// the width flag is set. When both size and height are enabled, the height result replaces
+        /// the format flag is set. When both size and height are enabled, the height result replaces
         /// the size result.
         /// </summary>
         public int Compare(AlnoZa.Utils.YoutubeRelatedTypes.VideoFileInfo first, AlnoZa.Utils.YoutubeRelatedTypes.VideoFileInfo second)
         {
-            int @as = 0;
+            int result = 0;
 
-            if (GetSortByWidth())
+            if (GetSortByFormat())
             {
                 if (first.VideoFormat != second.VideoFormat)
                 {
@@ -45,24 +45,24 @@ namespace VideoFileSorting
                     {
                         // Between two nonzero formats, the larger value ranks first, before the
                         // sort order is applied.
-                        @as = first.VideoFormat > second.VideoFormat ? -1 : 1;
+                        result = first.VideoFormat > second.VideoFormat ? -1 : 1;
                     }
                     else
                     {
                         // A zero format ranks before any nonzero one, before the sort order is
                         // applied.
-                        @as = first.VideoFormat == 0 ? -1 : 1;
+                        result = first.VideoFormat == 0 ? -1 : 1;
                     }
                 }
                 else
                 {
                     if (GetSortBySize())
                     {
-                        @as = first.Size < second.Size ? -1 : first.Size > second.Size ? 1 : 0;
+                        result = first.Size < second.Size ? -1 : first.Size > second.Size ? 1 : 0;
                     }
                     if (GetSortByHeight())
                     {
-                        @as = first.FrameHeight < second.FrameHeight ? -1 : first.FrameHeight > second.FrameHeight ? 1 : 0;
+                        result = first.FrameHeight < second.FrameHeight ? -1 : first.FrameHeight > second.FrameHeight ? 1 : 0;
                     }
                 }
             }
@@ -70,13 +70,13 @@ namespace VideoFileSorting
             {
                 if (GetSortBySize())
                 {
-                    @as = first.Size < second.Size ? -1 : first.Size > second.Size ? 1 : 0;
+                    result = first.Size < second.Size ? -1 : first.Size > second.Size ? 1 : 0;
                 }
                 if (GetSortByHeight())
                 {
                     // Ties on frame height fall back to frame width. The format branch above has
                     // no width tie-break.
-                    @as = first.FrameHeight < second.FrameHeight ? -1
+                    result = first.FrameHeight < second.FrameHeight ? -1
                         : first.FrameHeight > second.FrameHeight ? 1
                         : first.FrameWidth < second.FrameWidth ? -1
                         : first.FrameWidth > second.FrameWidth ? 1 : 0;
@@ -85,13 +85,13 @@ namespace VideoFileSorting
 
             if (sortOrder == System.Windows.Forms.SortOrder.Ascending)
             {
-                return @as;
+                return result;
             }
             // Descending negates the result, so 1080 versus 720 gives -1 and the taller frame is
             // listed first. Any other order treats every pair as equal.
             if (sortOrder == System.Windows.Forms.SortOrder.Descending)
             {
-                return -@as;
+                return -result;
             }
 
             return 0;
