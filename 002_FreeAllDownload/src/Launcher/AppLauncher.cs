@@ -21,7 +21,7 @@ namespace Launcher {
 			EnableVisualStyles();
 			// This must run before any window is created, or Windows Forms throws.
 			SetCompatibleTextRenderingDefault(false);
-			ShutdownServices();
+			InitializeAppBootstrap();
 			string[] args = (string[])GetCommandLineArgs();
 			string appName = (string)GetAssemblyShortName(GetAssemblyName(GetExecutingAssembly()));
 			FreeAllDownload.Main mainForm = null;
@@ -63,18 +63,18 @@ namespace Launcher {
 					if (splash != null) {
 						CloseForm(splash);
 					}
-					string msg1 = (string)ConcatThreeStrings(GetSystemErrorCaption(), DebugMessages.StringTable.GetString(47874), GetExceptionMessage(e));
-					AlnoZa.DialogForms.ShowRetCodeForm f = new AlnoZa.DialogForms.ShowRetCodeForm(AlnoZa.Utils.Programs.GetHumanName(appName), msg1, AlnoZa.DialogForms.ShowRetCodeForm.Mode.SystemError);
+					string message = (string)ConcatThreeStrings(GetSystemErrorCaption(), DebugMessages.StringTable.GetString(47874), GetExceptionMessage(e));
+					AlnoZa.DialogForms.ShowRetCodeForm f = new AlnoZa.DialogForms.ShowRetCodeForm(AlnoZa.Utils.Programs.GetHumanName(appName), message, AlnoZa.DialogForms.ShowRetCodeForm.Mode.SystemError);
 					SetFormIcon(f, FreeAllDownload.Properties.Resources.main_icon);
-					f.ShowModal((IWin32Window)null);
-				} catch (Exception e2) {
+					f.ShowModal(null);
+				} catch (Exception e) {
 					if (splash != null) {
 						CloseForm(splash);
 					}
-					AlnoZa.DialogForms.ShowRetCodeForm f = new AlnoZa.DialogForms.ShowRetCodeForm(AlnoZa.Utils.Programs.GetHumanName(appName), (string)GetExceptionMessage(e2), AlnoZa.DialogForms.ShowRetCodeForm.Mode.InternalError);
+					AlnoZa.DialogForms.ShowRetCodeForm f = new AlnoZa.DialogForms.ShowRetCodeForm(AlnoZa.Utils.Programs.GetHumanName(appName), (string)GetExceptionMessage(e), AlnoZa.DialogForms.ShowRetCodeForm.Mode.InternalError);
 					f.ProgramPageUrlSubstring = AlnoZa.Utils.Programs.GetProgramPageUrlSubstring(appName);
 					SetFormIcon(f, FreeAllDownload.Properties.Resources.main_icon);
-					f.ShowModal((IWin32Window)null);
+					f.ShowModal(null);
 				}
 				// The first copy never forwards its arguments. Once its window closes or fails,
 				// startup ends here.
@@ -120,9 +120,9 @@ namespace Launcher {
 				// The byte count adds one for the terminating null. For example, "a.exe" and "x"
 				// with a one-character separator encode to 8 bytes, so 9 is sent.
 				cds.cbData = length + 1;
-				// Message 74 is WM_COPYDATA. SendMessage blocks until the running copy's window
+				// SendMessage blocks until the running copy's window
 				// has handled it, so the text is still valid while that window reads it.
-				AlnoZa.Utils.WinApi.SendMessage(hWnd, 74, 0, ref cds);
+				AlnoZa.Utils.WinApi.SendMessage(hWnd, AlnoZa.Utils.WinApi.WM_COPYDATA, 0, ref cds);
 				AlnoZa.Utils.WinApi.SetForegroundWindow(hWnd);
 			}
 			ExitApplication();
@@ -133,7 +133,7 @@ namespace Launcher {
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static void SetCompatibleTextRenderingDefault(bool e) {
 			System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(e);
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static  void ShutdownServices() {
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static  void InitializeAppBootstrap() {
 			ResourceHost.AppBootstrap.Initialize();
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]internal static object GetCommandLineArgs() {
