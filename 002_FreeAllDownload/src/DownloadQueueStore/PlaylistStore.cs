@@ -60,7 +60,7 @@ namespace DownloadQueueStore
 		private bool _hasChanges;
 		private string _storageDirectory;
 		private string _playlistFilePath;
-		private string _activeFilePath;
+		private string _popularFilePath;
 		private string _backupFilePath;
 		private XmlTextReader _reader;
 		private List<string> _readyUrls;
@@ -126,7 +126,7 @@ namespace DownloadQueueStore
 			_collection = collection;
 			_storageDirectory = Path.Combine(dataFolder, StorageName);
 			_playlistFilePath = Path.Combine(_storageDirectory, StorageName + DebugMessages.StringTable.GetString(70946));
-			_activeFilePath = Path.Combine(_storageDirectory, PopularFileBaseName + DebugMessages.StringTable.GetString(70958));
+			_popularFilePath = Path.Combine(_storageDirectory, PopularFileBaseName + DebugMessages.StringTable.GetString(70958));
 			_backupFilePath = Path.Combine(_storageDirectory, StorageName + DebugMessages.StringTable.GetString(70970));
 
 			// Storage from the older AppData location is moved over only when no playlist file
@@ -159,7 +159,7 @@ namespace DownloadQueueStore
 
 			// The same move is attempted for the suggestion file. If the first block already moved
 			// the folder, the old file no longer exists and nothing happens.
-			if (!File.Exists(_activeFilePath))
+			if (!File.Exists(_popularFilePath))
 			{
 				try
 				{
@@ -236,7 +236,7 @@ namespace DownloadQueueStore
 		{
 			get
 			{
-				return _activeFilePath;
+				return _popularFilePath;
 			}
 		}
 
@@ -276,7 +276,7 @@ namespace DownloadQueueStore
 				log.Info(DebugMessages.StringTable.GetString(71240));
 			}
 			// Deletes the stored files and thumbnails, then clears the change flag.
-			FileUtils.EmptyDirectory(_storageDirectory, (IList<string>)null);
+			FileUtils.EmptyDirectory(_storageDirectory, null);
 			_hasChanges = false;
 		}
 
@@ -344,14 +344,14 @@ namespace DownloadQueueStore
 			{
 				log.Debug(DebugMessages.StringTable.GetString(71772));
 			}
-			if (!File.Exists(_activeFilePath))
+			if (!File.Exists(_popularFilePath))
 			{
 				return;
 			}
 
 			try
 			{
-				_reader = new XmlTextReader(_activeFilePath) { XmlResolver = null };
+				_reader = new XmlTextReader(_popularFilePath) { XmlResolver = null };
 			}
 			catch (Exception e)
 			{
@@ -494,8 +494,7 @@ namespace DownloadQueueStore
 			bool rootClosed = false;
 			while (_reader.Read())
 			{
-				XmlNodeType nodeType = _reader.NodeType;
-				switch (nodeType)
+				switch (_reader.NodeType)
 				{
 					case XmlNodeType.Element:
 						if (IsKnownElement(_reader.Name))
@@ -724,8 +723,7 @@ namespace DownloadQueueStore
 
 			while (_reader.Read())
 			{
-				XmlNodeType nodeType = _reader.NodeType;
-				switch (nodeType)
+				switch (_reader.NodeType)
 				{
 					case XmlNodeType.Element:
 						if (!IsKnownElement(_reader.Name))
@@ -833,8 +831,7 @@ namespace DownloadQueueStore
 		{
 			while (_reader.Read())
 			{
-				XmlNodeType nodeType = _reader.NodeType;
-				switch (nodeType)
+				switch (_reader.NodeType)
 				{
 					case XmlNodeType.Element:
 						if (_reader.Name != SubItemElementName)
@@ -964,7 +961,7 @@ namespace DownloadQueueStore
 
 			try
 			{
-				using (XmlTextWriter writer = new XmlTextWriter(_activeFilePath, null))
+				using (XmlTextWriter writer = new XmlTextWriter(_popularFilePath, null))
 				{
 					writer.WriteStartDocument();
 					writer.WriteStartElement(ItemElementName);
