@@ -171,7 +171,7 @@ namespace DownloadTools
       /// skipped, and results from subfolders are ignored.
       /// </summary>
       [MethodImplAttribute( MethodImplOptions.NoInlining )]
-      private static Int32 AnotherFileInputFilter( Object expFilter, Object folderPath, Boolean isSubFolderInclude = false )
+      private static Int32 DeleteMatchingFiles( Object expFilter, Object folderPath, Boolean isSubFolderInclude = false )
       {
          Int32 result = 0;
          if( !Directory.Exists( folderPath as String ) )
@@ -198,7 +198,7 @@ namespace DownloadTools
                String[] dirNames = Directory.GetDirectories( folderPath as String );
                foreach( String dirName in dirNames )
                {
-                  AnotherFileInputFilter( expFilter, dirName, isSubFolderInclude );
+                  DeleteMatchingFiles( expFilter, dirName, isSubFolderInclude );
                }
             }
          }
@@ -213,14 +213,14 @@ namespace DownloadTools
       internal static Int32 DeleteTempFiles( Object folderPath, Boolean isSubFolderInclude = false )
       {
          String expFilter = StringTable.XGdfynyn9s( 62784 );
-         return AnotherFileInputFilter( expFilter, folderPath, isSubFolderInclude );
+         return DeleteMatchingFiles( expFilter, folderPath, isSubFolderInclude );
       }
 
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       internal static Int32 DeleteLogFiles( Object folderPath, Boolean isSubFolderInclude = false )
       {
          String expFilter = StringTable.XGdfynyn9s( 62810 );
-         return AnotherFileInputFilter( expFilter, folderPath, isSubFolderInclude );
+         return DeleteMatchingFiles( expFilter, folderPath, isSubFolderInclude );
       }
 
       /// <summary>
@@ -318,7 +318,7 @@ namespace DownloadTools
             convExt = StringTable.XGdfynyn9s( 62838 );
          }
 
-         String themark = OptionsForm.GetSeparatorChar( propsProvider.getInt( Defs.PN.SeparatorIndex.ToString() ) );
+         String separator = OptionsForm.GetSeparatorChar( propsProvider.getInt( Defs.PN.SeparatorIndex.ToString() ) );
 
          String cleanFileName = propsProvider.getString( Defs.PN.NamePrefix.ToString() );
 
@@ -365,7 +365,7 @@ namespace DownloadTools
                            // one, and the same rule applies to every part below.
                            if( !String.IsNullOrEmpty( cleanFileName ) )
                            {
-                              cleanFileName += themark;
+                              cleanFileName += separator;
                            }
                            cleanFileName += strNumArg;
                         }
@@ -376,7 +376,7 @@ namespace DownloadTools
                      {
                         if( !String.IsNullOrEmpty( cleanFileName ) )
                         {
-                           cleanFileName += themark;
+                           cleanFileName += separator;
                         }
                         cleanFileName += title;
                      }
@@ -387,7 +387,7 @@ namespace DownloadTools
                      {
                         if( !String.IsNullOrEmpty( cleanFileName ) )
                         {
-                           cleanFileName += themark;
+                           cleanFileName += separator;
                         }
                         cleanFileName += diItem.User;
                      }
@@ -398,7 +398,7 @@ namespace DownloadTools
                      {
                         if( !String.IsNullOrEmpty( cleanFileName ) )
                         {
-                           cleanFileName += themark;
+                           cleanFileName += separator;
                         }
                         cleanFileName += VssHelpers.GetStreamDRStandardStr( streamDef );
                      }
@@ -409,7 +409,7 @@ namespace DownloadTools
                      {
                         if( !String.IsNullOrEmpty( cleanFileName ) )
                         {
-                           cleanFileName += themark;
+                           cleanFileName += separator;
                         }
 
                         DateTime date = DateTime.Now;
@@ -432,19 +432,17 @@ namespace DownloadTools
                      {
                         if( !String.IsNullOrEmpty( cleanFileName ) )
                         {
-                           cleanFileName += themark;
+                           cleanFileName += separator;
                         }
 
                         // A text upload date supplied by the source takes precedence over
                         // formatting the parsed upload date.
                         if ( !String.IsNullOrEmpty( ( diItem.UserData as DliItemInfo ).UploadDateStr ) )
                         {
-                           String dateToAdd = ( diItem.UserData as DliItemInfo ).UploadDateStr;
-                           cleanFileName += dateToAdd;
+                           cleanFileName += ( diItem.UserData as DliItemInfo ).UploadDateStr;
                         }
                         else
                         {
-                           String dateFormat = propsProvider.get<String>( SettingKey.DateFormat.ToString(), Main.DEFAULT_DATE_FORMAT );
                            try
                            {
                               cleanFileName += ( ( diItem.UserData as DliItemInfo ).UploadDate ).ToString( propsProvider.get<String>( SettingKey.DateFormat.ToString(), Main.DEFAULT_DATE_FORMAT ) );
@@ -495,7 +493,7 @@ namespace DownloadTools
          {
             if( !String.IsNullOrEmpty( cleanFileName ) )
             {
-               cleanFileName += themark;
+               cleanFileName += separator;
             }
             cleanFileName += postfix;
          }
@@ -957,9 +955,9 @@ namespace DownloadTools
       }
 
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
-      internal static Boolean ConfirmYesNo( Object parentForm, Object mesage )
+      internal static Boolean ConfirmYesNo( Object parentForm, Object message )
       {
-         return MessageBoxEx.Show( (IWin32Window)parentForm, (String)mesage, AlnoZa.Resources.CommonData.Information,
+         return MessageBoxEx.Show( (IWin32Window)parentForm, (String)message, AlnoZa.Resources.CommonData.Information,
             MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 ) != DialogResult.Yes
          ? false
          : true;
@@ -1082,21 +1080,21 @@ namespace DownloadTools
       /// size, or 0 when there is none, and is added into the displayed format and size.
       /// </summary>
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
-      internal static void SelectStreamForPreset( IList<Preset> presets, Int32 preset, Object saveSelection, Boolean useVideoOnly = false )
+      internal static void SelectStreamForPreset( IList<Preset> presets, Int32 presetIndex, Object di, Boolean useVideoOnly = false )
       {
          DliItemInfo dliInfo;
-         if( !( TryGetInfo( saveSelection, out dliInfo ) ) || presets == null )
+         if( !( TryGetInfo( di, out dliInfo ) ) || presets == null )
          {
             return;
          }
 
-         if( ( (DliItem)saveSelection ).IsMultiItem )
+         if( ( (DliItem)di ).IsMultiItem )
          {
             if( dliInfo.SubItems != null )
             {
                foreach( DliItem subDi in dliInfo.SubItems )
                {
-                  SelectStreamForPreset( presets, preset, subDi, useVideoOnly );
+                  SelectStreamForPreset( presets, presetIndex, subDi, useVideoOnly );
                }
             }
             return;
@@ -1109,22 +1107,22 @@ namespace DownloadTools
 
             // An index outside the preset list falls back to the first stream and updates only the
             // format text, not the estimated size.
-            if( preset < 0 || preset >= presets.Count )
+            if( presetIndex < 0 || presetIndex >= presets.Count )
             {
                if( dliInfo.StreamDefs != null && dliInfo.StreamDefs.Count > 0 )
                {
                   dliInfo.SelectedItemFileId = dliInfo.StreamDefs[ 0 ].Id;
-                  ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
+                  ( (DliItem)di ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
                }
 
                return;
             }
 
-            Preset p = presets[ preset ];
+            Preset p = presets[ presetIndex ];
             if(dliInfo.StreamDefs == null || dliInfo.StreamDefs.Count == 0)
             {
                VssHelpers.StreamDef invalidSelection = new VssHelpers.StreamDef( (UInt32)p.VideoWidth, (UInt32)p.VideoHeight, 0, 0, MediaFormatHelper.GetFormatByExt( p.Extension ), false );
-               ((DliItem)saveSelection).SelectedFormat = invalidSelection.ToString();
+               ((DliItem)di).SelectedFormat = invalidSelection.ToString();
                return;
             }
 
@@ -1149,9 +1147,9 @@ namespace DownloadTools
                      }
                   }
                   dliInfo.SelectedItemFileId = maxSDef.Id;
-                  ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
+                  ( (DliItem)di ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
 
-                  ( (DliItem)saveSelection ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
+                  ( (DliItem)di ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
                }
                return;
             }
@@ -1168,9 +1166,9 @@ namespace DownloadTools
                if( ( maxSDef.VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_AUDIO ) )
                {
                   dliInfo.SelectedItemFileId = maxSDef.Id;
-                  ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
+                  ( (DliItem)di ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
 
-                  ( (DliItem)saveSelection ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
+                  ( (DliItem)di ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
                   return;
                }
             }
@@ -1184,7 +1182,7 @@ namespace DownloadTools
             // With useVideoOnly set, the format-matching search runs first. The general
             // closest-size search runs only when it found nothing. Without the flag, the general
             // search always decides.
-            if( ( useVideoOnly && !PretendOptimalVideoStream( p, dliInfo.StreamDefs, ref saveSelectedItemFileId ) )
+            if( ( useVideoOnly && !FindOptimalStreamInPresetFormat( p, dliInfo.StreamDefs, ref saveSelectedItemFileId ) )
                 || !useVideoOnly )
             {
                FindMostOptimalVideoStream( p, dliInfo.StreamDefs, ref saveSelectedItemFileId );
@@ -1192,9 +1190,9 @@ namespace DownloadTools
 
             dliInfo.SelectedItemFileId = saveSelectedItemFileId;
 
-            ( (DliItem)saveSelection ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
+            ( (DliItem)di ).SelectedFormat = VssHelpers.StreamDefToLongString( dliInfo.GetSelectedFormat(), audioSize );
 
-            ( (DliItem)saveSelection ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
+            ( (DliItem)di ).EstimatedSize = VssHelpers.GetStreamSizeStr( dliInfo.GetSelectedFormat(), audioSize );
          }
       }
 
@@ -1206,11 +1204,11 @@ namespace DownloadTools
       /// when no stream has a matching format.
       /// </summary>
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
-      private static Boolean PretendOptimalVideoStream( Object presetObj, List<VssHelpers.StreamDef> filesInfo, ref ulong saveSelectedItemFileId )
+      private static Boolean FindOptimalStreamInPresetFormat( Object presetObj, List<VssHelpers.StreamDef> filesInfo, ref ulong saveSelectedItemFileId )
       {
          Preset preset = (Preset)presetObj;
          Boolean result = false;
-         Int32 maemax = -1, maemin = -1;
+         Int32 bestHeightDelta = -1, bestWidthDelta = -1;
 
          foreach( VssHelpers.StreamDef sd in filesInfo )
          {
@@ -1219,18 +1217,18 @@ namespace DownloadTools
                Int32 deltaH = (Int32)Math.Abs( sd.FrameHeight - preset.VideoHeight );
                Int32 deltaW = (Int32)Math.Abs( sd.FrameWidth - preset.VideoWidth );
 
-               if( maemax == -1 )
+               if( bestHeightDelta == -1 )
                {
-                  maemax = deltaH;
-                  maemin = deltaW;
+                  bestHeightDelta = deltaH;
+                  bestWidthDelta = deltaW;
                   saveSelectedItemFileId = sd.Id;
                   result = true;
                }
-               else if( deltaH < maemax
-                  || ( deltaH == maemax && deltaW < maemin ) )
+               else if( deltaH < bestHeightDelta
+                  || ( deltaH == bestHeightDelta && deltaW < bestWidthDelta ) )
                {
-                  maemax = deltaH;
-                  maemin = deltaW;
+                  bestHeightDelta = deltaH;
+                  bestWidthDelta = deltaW;
                   saveSelectedItemFileId = sd.Id;
                   result = true;
                }
@@ -1250,19 +1248,19 @@ namespace DownloadTools
       private static void FindMostOptimalVideoStream( Object presetObj, List<VssHelpers.StreamDef> filesInfo, ref ulong saveSelectedItemFileId )
       {
          Preset preset = (Preset)presetObj;
-         Int32 maemax = (Int32)Math.Abs( filesInfo[ 0 ].FrameHeight - preset.VideoHeight );
-         Int32 maemin = (Int32)Math.Abs( filesInfo[ 0 ].FrameWidth - preset.VideoWidth );
+         Int32 bestHeightDelta = (Int32)Math.Abs( filesInfo[ 0 ].FrameHeight - preset.VideoHeight );
+         Int32 bestWidthDelta = (Int32)Math.Abs( filesInfo[ 0 ].FrameWidth - preset.VideoWidth );
 
          foreach( VssHelpers.StreamDef sd in filesInfo )
          {
             Int32 deltaH = (Int32)Math.Abs( sd.FrameHeight - preset.VideoHeight );
             Int32 deltaW = (Int32)Math.Abs( sd.FrameWidth - preset.VideoWidth );
 
-            if( deltaH < maemax
-               || ( deltaH == maemax && deltaW < maemin ) )
+            if( deltaH < bestHeightDelta
+               || ( deltaH == bestHeightDelta && deltaW < bestWidthDelta ) )
             {
-               maemax = deltaH;
-               maemin = deltaW;
+               bestHeightDelta = deltaH;
+               bestWidthDelta = deltaW;
                saveSelectedItemFileId = sd.Id;
             }
          }
