@@ -718,15 +718,15 @@ namespace DownloadTools
          {
             switch ( errCode )
             {
-               case 12002:
+               case VssErrCodes.ERROR_INTERNET_TIMEOUT:
                   return StringTable.XGdfynyn9s( 63576 );
                case 103006:
                   return StringTable.XGdfynyn9s( 63624 );
                case 103007:
                   return StringTable.XGdfynyn9s( 63692 );
-               case 12015:
+               case VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
                   return StringTable.XGdfynyn9s( 63754 );
-               case 12030:
+               case VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                   return StringTable.XGdfynyn9s( 63814 );
                default:
                   break;
@@ -735,25 +735,25 @@ namespace DownloadTools
 
          switch ( errCode )
          {
-            case 1001:
+            case VssErrCodes.MustBeLoggedInToGetVideo:
                return String.Format( StringTable.XGdfynyn9s( 63986 ),
                   AlnoZa.YouTubeResources.Strings.VideoRequiresVerification,
                   AlnoZa.YouTubeResources.Strings.SignInTouTubeAndPasteLinkAgain );
-            case 1005:
+            case VssErrCodes.UnsupportedUrl:
                return AlnoZa.YouTubeResources.Strings.URLNotSupported;
-            case 1006:
+            case VssErrCodes.NotAvailableInYourCountry:
                return String.Format( StringTable.XGdfynyn9s( 64004 ),
                   AlnoZa.YouTubeResources.Strings.TryProxyFromOtherCountries,
                   AlnoZa.YouTubeResources.Strings.ConfigureProxyServer );
-            case 1008:
+            case VssErrCodes.VideoIsPrivate:
                return AlnoZa.YouTubeResources.Strings.ThisVideoIsPrivate;
-            case 3000:
+            case VssErrCodes.AgeRestrictedContent:
                return AlnoZa.YouTubeResources.Strings.VerifyAgeAndRedownloadLink.Replace( StringTable.XGdfynyn9s( 64022 ), StringTable.XGdfynyn9s( 64030 ) );
-            case 3001:
+            case VssErrCodes.EnterVerificationCode:
                return AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser;
-            case 4001:
+            case VssErrCodes.RtmpNotSupported:
                return AlnoZa.YouTubeResources.Strings.RTMPSupportedInPremium;
-            case 4002:
+            case VssErrCodes.AdobePluginMissed:
                return StringTable.XGdfynyn9s( 63942 );
             default:
                return null;
@@ -779,7 +779,7 @@ namespace DownloadTools
 
          if ( id >= VssErrCodes.HttpErrorCodeBase && id < VssErrCodes.DvsErrorCodeBase )
          {
-            if ( id == 404 )
+            if ( id == VssErrCodes.ERROR_HTTP_NOT_FOUND )
             {
                statusStr = StringTable.XGdfynyn9s( 64036 );
             }
@@ -788,12 +788,12 @@ namespace DownloadTools
          {
             switch ( id )
             {
-               case 12002:
+               case VssErrCodes.ERROR_INTERNET_TIMEOUT:
                case 103007:
                   statusStr = AlnoZa.YouTubeResources.Strings.InternetConnectionError;
                   break;
-               case 12015:
-               case 12030:
+               case VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
+               case VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                case 103006:
                   statusStr = AlnoZa.YouTubeResources.Strings.NetworkConnectionRefused;
                   break;
@@ -805,43 +805,43 @@ namespace DownloadTools
          {
             switch ( id )
             {
-               case 1000:
-               case 1005:
+               case VssErrCodes.GetVideoInfoFailed:
+               case VssErrCodes.UnsupportedUrl:
                   break;
-               case 1001:
+               case VssErrCodes.MustBeLoggedInToGetVideo:
                   statusStr = AlnoZa.YouTubeResources.Strings.YouTubeLoginIsRequired;
                   break;
-               case 1002:
+               case VssErrCodes.VideoIsUnavailable:
                   statusStr = AlnoZa.YouTubeResources.Strings.RequesetedVideoNotAvailable;
                   break;
-               case 1003:
+               case VssErrCodes.VideoIsPaid:
                   statusStr = StringTable.XGdfynyn9s( 64156 );
                   break;
-               case 1006:
+               case VssErrCodes.NotAvailableInYourCountry:
                   statusStr = AlnoZa.YouTubeResources.Strings.VideoNotAvailableInCountry;
                   break;
-               case 1007:
+               case VssErrCodes.VideoRemovedByUser:
                   statusStr = AlnoZa.YouTubeResources.Strings.VideoHasBeenRemovedByUser;
                   break;
-               case 1008:
+               case VssErrCodes.VideoIsPrivate:
                   statusStr = AlnoZa.YouTubeResources.Strings.ThisVideoIsPrivate;
                   break;
-               case 1009:
+               case VssErrCodes.VideoNoLongerAvailable:
                   statusStr = AlnoZa.YouTubeResources.Strings.ThisVideoIsNoLongerAvailable;
                   break;
-               case 3000:
+               case VssErrCodes.AgeRestrictedContent:
                   statusStr = AlnoZa.YouTubeResources.Strings.VideoHasAgeRestrictions;
                   break;
-               case 3001:
+               case VssErrCodes.EnterVerificationCode:
                   statusStr = AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser;
                   break;
-               case 4000:
+               case VssErrCodes.ProtocolNotSupported:
                   statusStr = AlnoZa.YouTubeResources.Strings.ThisVideoHasNoVideoStream;
                   break;
-               case 4001:
+               case VssErrCodes.RtmpNotSupported:
                   statusStr = AlnoZa.YouTubeResources.Strings.RTMPSupportedInPremium;
                   break;
-               case 4002:
+               case VssErrCodes.AdobePluginMissed:
                   statusStr = StringTable.XGdfynyn9s( 64112 );
                   break;
                default:
