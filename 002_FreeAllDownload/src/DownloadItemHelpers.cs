@@ -131,7 +131,7 @@ internal class DownloadItemHelpers {
     /// Deletes the original, downloaded and frame artwork files of the item's conversion, then of
     /// each sub item. A sub item is not reached when its parent has no conversion info.
     /// </summary>
-    internal static void CollectArtworkPaths(object item) {
+    internal static void DeleteArtworkFiles(object item) {
         DliItem dliItem = (DliItem)item;
         ConversionItem convItem = (dliItem.UserData as DliItemInfo).ConvItem;
         if (convItem == null) {
@@ -165,7 +165,7 @@ internal class DownloadItemHelpers {
             return;
         }
         foreach (DliItem subItem in (dliItem.UserData as DliItemInfo).SubItems) {
-            CollectArtworkPaths(subItem);
+            DeleteArtworkFiles(subItem);
         }
     }
 
@@ -416,32 +416,32 @@ internal class DownloadItemHelpers {
     internal static string GetVssErrorMessage(uint errorCode) {
         if (errorCode >= FreeAllDownload.VssErrCodes.WinInetErrorCodeBase) {
             switch (errorCode) {
-                case 12002:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_TIMEOUT:
                     return pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(63986);
                 case 103006:
                     return pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64034);
                 case 103007:
                     return pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64102);
-                case 12015:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
                     return pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64164);
-                case 12030:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                     return pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64224);
             }
         }
         switch (errorCode) {
-            case 1001:
+            case FreeAllDownload.VssErrCodes.MustBeLoggedInToGetVideo:
                 return string.Format(pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64352), AlnoZa.YouTubeResources.Strings.VideoRequiresVerification, AlnoZa.YouTubeResources.Strings.SignInTouTubeAndPasteLinkAgain);
-            case 1005:
+            case FreeAllDownload.VssErrCodes.UnsupportedUrl:
                 return AlnoZa.YouTubeResources.Strings.URLNotSupported;
-            case 1006:
+            case FreeAllDownload.VssErrCodes.NotAvailableInYourCountry:
                 return string.Format(pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64370), AlnoZa.YouTubeResources.Strings.TryProxyFromOtherCountries, AlnoZa.YouTubeResources.Strings.ConfigureProxyServer);
-            case 1008:
+            case FreeAllDownload.VssErrCodes.VideoIsPrivate:
                 return AlnoZa.YouTubeResources.Strings.ThisVideoIsPrivate;
-            case 3000:
+            case FreeAllDownload.VssErrCodes.AgeRestrictedContent:
                 return AlnoZa.YouTubeResources.Strings.VerifyAgeAndRedownloadLink.Replace(pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64388), pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64396));
-            case 3001:
+            case FreeAllDownload.VssErrCodes.EnterVerificationCode:
                 return AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser;
-            case 4001:
+            case FreeAllDownload.VssErrCodes.RtmpNotSupported:
                 return AlnoZa.YouTubeResources.Strings.RTMPNotSupported;
             default:
                 return null;
@@ -459,18 +459,18 @@ internal class DownloadItemHelpers {
         // Reset first so a status from an earlier failure does not stay fatal.
         dliItem.IsFailedFatally = false;
         if (errorCode >= FreeAllDownload.VssErrCodes.HttpErrorCodeBase && errorCode < FreeAllDownload.VssErrCodes.DvsErrorCodeBase) {
-            if (errorCode == 404) {
+            if (errorCode == FreeAllDownload.VssErrCodes.ERROR_HTTP_NOT_FOUND) {
                 status = pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64402);
             }
         }
         else if (errorCode >= FreeAllDownload.VssErrCodes.WinInetErrorCodeBase) {
             switch (errorCode) {
-                case 12002:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_TIMEOUT:
                 case 103007:
                     status = AlnoZa.YouTubeResources.Strings.InternetConnectionError;
                     break;
-                case 12015:
-                case 12030:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
+                case FreeAllDownload.VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                 case 103006:
                     status = AlnoZa.YouTubeResources.Strings.NetworkConnectionRefused;
                     break;
@@ -479,37 +479,37 @@ internal class DownloadItemHelpers {
         else {
             switch (errorCode) {
                 // These two codes keep the default text and are not fatal.
-                case 1000:
-                case 1005:
+                case FreeAllDownload.VssErrCodes.GetVideoInfoFailed:
+                case FreeAllDownload.VssErrCodes.UnsupportedUrl:
                     break;
-                case 1001:
+                case FreeAllDownload.VssErrCodes.MustBeLoggedInToGetVideo:
                     status = AlnoZa.YouTubeResources.Strings.YouTubeLoginIsRequired;
                     break;
-                case 1002:
+                case FreeAllDownload.VssErrCodes.VideoIsUnavailable:
                     status = AlnoZa.YouTubeResources.Strings.RequesetedVideoNotAvailable;
                     break;
-                case 1006:
+                case FreeAllDownload.VssErrCodes.NotAvailableInYourCountry:
                     status = AlnoZa.YouTubeResources.Strings.VideoNotAvailableInCountry;
                     break;
-                case 1007:
+                case FreeAllDownload.VssErrCodes.VideoRemovedByUser:
                     status = AlnoZa.YouTubeResources.Strings.VideoHasBeenRemovedByUser;
                     break;
-                case 1008:
+                case FreeAllDownload.VssErrCodes.VideoIsPrivate:
                     status = AlnoZa.YouTubeResources.Strings.ThisVideoIsPrivate;
                     break;
-                case 1009:
+                case FreeAllDownload.VssErrCodes.VideoNoLongerAvailable:
                     status = AlnoZa.YouTubeResources.Strings.ThisVideoIsNoLongerAvailable;
                     break;
-                case 3000:
+                case FreeAllDownload.VssErrCodes.AgeRestrictedContent:
                     status = AlnoZa.YouTubeResources.Strings.VideoHasAgeRestrictions;
                     break;
-                case 3001:
+                case FreeAllDownload.VssErrCodes.EnterVerificationCode:
                     status = AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser;
                     break;
-                case 4000:
+                case FreeAllDownload.VssErrCodes.ProtocolNotSupported:
                     status = AlnoZa.YouTubeResources.Strings.ThisVideoHasNoVideoStream;
                     break;
-                case 4001:
+                case FreeAllDownload.VssErrCodes.RtmpNotSupported:
                     status = AlnoZa.YouTubeResources.Strings.RTMPNotSupported;
                     break;
                 default:
@@ -573,12 +573,11 @@ internal class DownloadItemHelpers {
 
     private static List<string> SplitKeywords(object text) {
         string separators = pXJO3By1UMd0PJIDUj.x7Itr2CvAPcqrjio2P.M6rrVDhMfY(64580);
-        List<string> keywords = new List<string>(((string)text).Split(separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
-        return keywords;
+        return new List<string>(((string)text).Split(separators.ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
     }
 
     internal static bool AskYesNoQuestion(object owner, object question) {
-        DialogResult result = MessageBoxEx.Show((IWin32Window)owner, (string)question, (string)AlnoZa.Resources.CommonData.Information, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+        DialogResult result = MessageBoxEx.Show((IWin32Window)owner, (string)question, AlnoZa.Resources.CommonData.Information, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
         if (result != DialogResult.Yes) {
             return false;
         }
