@@ -119,7 +119,7 @@ namespace DownloadListPersistence
         }
 
         /// <summary>
-        /// urls is assigned only by ReadList, so this is valid after LogLoadState. The returned
+        /// urls is assigned only by ReadList, so this is valid after LoadList. The returned
         /// wrapper cannot be used to change the list.
         /// </summary>
         public IList<string> GetUrls()
@@ -170,7 +170,7 @@ namespace DownloadListPersistence
         /// <summary>
         /// Public entry point that loads the saved list into Items and urls.
         /// </summary>
-        public void LogLoadState()
+        public void LoadList()
         {
             if (logger.IsDebugEnabled)
             {
@@ -209,11 +209,11 @@ namespace DownloadListPersistence
                 ReadRootStart((string)RootElementName);
                 ReadBody();
             }
-            catch (XmlException m)
+            catch (XmlException e)
             {
                 if (logger.IsErrorEnabled)
                 {
-                    logger.Error((string)FormatText(LocalizedStrings.exrURy9mEymYZF1NBb.APWvdcy8yH(55778), GetExceptionMessage(m)));
+                    logger.Error((string)FormatText(LocalizedStrings.exrURy9mEymYZF1NBb.APWvdcy8yH(55778), GetExceptionMessage(e)));
                 }
                 // On a parse failure Items is cleared, but urls keeps the URLs gathered before the
                 // failure.
