@@ -112,7 +112,7 @@ namespace FreeYouTubeToMP3Converter
             V7AhnDsNOONOhnx8Bl.N270NKSvs6GseJdyPT.fRtVD3rzT6O7O();
             if (log == null)
             {
-                log = (ILogWriter)Logger.GetLogger(typeof(DownloadListStorage).Name);
+                log = Logger.GetLogger(typeof(DownloadListStorage).Name);
             }
             this.items = items;
             folderPath = Path.Combine(appDataFolder, FolderName);
@@ -222,7 +222,7 @@ namespace FreeYouTubeToMP3Converter
             {
                 log.Info(knJ1REaDgltNhSAeHO.ScofSi45MQ0iF0X401.xG97KPDse2(69734));
             }
-            FileUtils.EmptyDirectory(folderPath, (IList<string>)null);
+            FileUtils.EmptyDirectory(folderPath, null);
             hasHistory = false;
         }
 
@@ -555,7 +555,7 @@ namespace FreeYouTubeToMP3Converter
             uint category = 0u;
             uint.TryParse(categoryText, out category);
             MediaFormatHelper.PopularListItem item = new MediaFormatHelper.PopularListItem(url, title, groupId,
-                (MediaFormatHelper.PopularListCategory)(int)category, imageResourceName);
+                (MediaFormatHelper.PopularListCategory)category, imageResourceName);
             PopularItems.Add(item);
         }
 
@@ -1076,7 +1076,7 @@ namespace FreeYouTubeToMP3Converter
                 // The count of checked sub-items is preferred when that list exists. Otherwise the
                 // count stored on the item is kept.
                 writer.WriteAttributeString(CheckedCountAttribute, info.CheckedSubItems != null
-                    ? ((List<DliItem>)info.CheckedSubItems).Count.ToString()
+                    ? info.CheckedSubItems.Count.ToString()
                     : item.CheckedVideoCount.ToString());
                 writer.WriteAttributeString(DurationAttribute, TimeSpan.FromSeconds(item.Duration).ToString());
                 writer.WriteAttributeString(DefaultFormatAttribute, info.DefaultFormatForPlaylist.ToString());
@@ -1111,7 +1111,7 @@ namespace FreeYouTubeToMP3Converter
                 }
                 try
                 {
-                    ((System.Drawing.Image)item.Thumbnail).Save(imagePath);
+                    item.Thumbnail.Save(imagePath);
                     writer.WriteAttributeString(ImageAttribute, imagePath);
                     // ImagePath is updated only after the save succeeds. The next save then finds
                     // the file on disk and reuses it instead of writing a new copy.
