@@ -28,10 +28,10 @@ namespace FreeYouTubeToMP3Converter.Helpers
 		{
 			defaultText = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34564);
 
-			string[] agentCompareStrings = new string[2];
-			agentCompareStrings[0] = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34612); 
-			agentCompareStrings[1] = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34638); 
-			urlMarkers = agentCompareStrings;
+			string[] markers = new string[2];
+			markers[0] = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34612); 
+			markers[1] = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34638); 
+			urlMarkers = markers;
 
 			List<string> listUrls = new List<string>();
 
@@ -351,19 +351,18 @@ namespace FreeYouTubeToMP3Converter.Helpers
 			string sSeparator = Vn2OrMGWGW2Dc0ZLrg.Cg4IN9Q69rommVDl3I.KJOfLk2OhO(34420); 
 			// Empty entries are dropped, so runs of separators give no empty words. Empty text
 			// yields an empty list and the bare base URL.
-			List<string> list = new List<string>( ((string)text).Split( sSeparator.ToCharArray(), StringSplitOptions.RemoveEmptyEntries ) );
-			return list;
+			return new List<string>( ((string)text).Split( sSeparator.ToCharArray(), StringSplitOptions.RemoveEmptyEntries ) );
 		}
 
 		internal static void OpenUrl(object path)
 		{
-			ProcessStartInfo psiLogFile = new ProcessStartInfo( (string)path );
+			ProcessStartInfo startInfo = new ProcessStartInfo( (string)path );
 
-			psiLogFile.WindowStyle = ProcessWindowStyle.Maximized;
+			startInfo.WindowStyle = ProcessWindowStyle.Maximized;
 			try
 			{
 				// Launch failures are swallowed and nothing is reported.
-				Process.Start( psiLogFile );
+				Process.Start( startInfo );
 			}
 			catch
 			{
@@ -373,7 +372,7 @@ namespace FreeYouTubeToMP3Converter.Helpers
 		internal static bool AskQuestion(object owner, object text)
 		{
 			// Any result other than Yes, including closing the box, counts as No.
-			DialogResult rRes = MessageBoxEx.Show((IWin32Window)owner, (string)text, (string)AlnoZa.Resources.CommonData.Information, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+			DialogResult rRes = MessageBoxEx.Show((IWin32Window)owner, (string)text, AlnoZa.Resources.CommonData.Information, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 			
 			if (rRes != DialogResult.Yes)
 				return false;
