@@ -19,7 +19,7 @@ namespace FreeAllDownload
     public partial class Main : DvsMain
     {
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void RemoveItemFromView(object e)
+        private void RemoveItemFromView(object arg)
         {
             Log.Debug(DebugMessages.StringTable.GetString(12884));
 
@@ -27,17 +27,17 @@ namespace FreeAllDownload
             // processed.
             lock (pendingState)
             {
-                DliItem item = e as DliItem;
+                DliItem item = arg as DliItem;
 
                 if (item != null)
                 {
-                    var frmInfo = item.UserData as DliItemInfo;
+                    var info = item.UserData as DliItemInfo;
                     // Iterates over a copy because handling a child can change the parent's
                     // sub-item list.
-                    var list = new List<DliItem>();
-                    list.AddRange(frmInfo.SubItems);
+                    var subItems = new List<DliItem>();
+                    subItems.AddRange(info.SubItems);
 
-                    foreach (DliItem i in list)
+                    foreach (DliItem subItem in subItems)
                     {
                         // Stops at once when the application is shutting down, without waiting.
                         if (appExitRequestedEvent.WaitOne(0)) break;
@@ -45,7 +45,7 @@ namespace FreeAllDownload
                         // Stops if the parent has already left the view during this loop.
                         if (!downloadView.Items.Contains(item)) break;
 
-                        FinishItem(i);
+                        FinishItem(subItem);
                     }
                 }
             }
@@ -112,19 +112,19 @@ namespace FreeAllDownload
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void UpdateItemStatus(DliItem e)
+        private void UpdateItemStatus(DliItem item)
         {
             if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(13148));
 
             DliItemInfo info;
-            if (!DownloadHelpers.TryGetInfo(e, out info))
+            if (!DownloadHelpers.TryGetInfo(item, out info))
             {
                 return;
             }
 
             // A single item's state is left as it is; only multi-items derive their state from
             // their children (none yet while a playlist is being read).
-            if (e.IsMultiItem && info.SubItems != null)
+            if (item.IsMultiItem && info.SubItems != null)
             {
                 bool bHasCompleted = false;
                 bool bHasFailed = false;
@@ -167,16 +167,16 @@ namespace FreeAllDownload
                 // a partly successful item keeps its own status.
                 if (!bHasCompleted && bHasFailed)
                 {
-                    e.Status = strMessage;
+                    item.Status = strMessage;
                 }
 
                 // Any completed child makes the whole item Completed, even when siblings failed;
                 // Failed wins only when nothing completed, and Cancelled is the result when
                 // neither happened.
-                e.State = bHasCompleted ? DliItem.ItemState.Completed : bHasFailed ? DliItem.ItemState.Failed : DliItem.ItemState.Cancelled;
+                item.State = bHasCompleted ? DliItem.ItemState.Completed : bHasFailed ? DliItem.ItemState.Failed : DliItem.ItemState.Cancelled;
                 if (bHasCompleted)
                 {
-                    FinishItem(e);
+                    FinishItem(item);
                 }
             }
 
@@ -184,33 +184,33 @@ namespace FreeAllDownload
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void SetItemProgress(DliItem e, float progress, bool bIsDownload = false)
+        private void SetItemProgress(DliItem item, float progress, bool bIsDownload = false)
         {
             // Only running states take progress; a multi-item still opening takes it too, unless
             // the caller reports download progress.
-            if (e.State == DliItem.ItemState.Downloading
-                || e.State == DliItem.ItemState.Converting
-                || e.State == DliItem.ItemState.Processing
-                || (e.State == DliItem.ItemState.Opening && e.IsMultiItem && !bIsDownload))
+            if (item.State == DliItem.ItemState.Downloading
+                || item.State == DliItem.ItemState.Converting
+                || item.State == DliItem.ItemState.Processing
+                || (item.State == DliItem.ItemState.Opening && item.IsMultiItem && !bIsDownload))
             {
                 // Progress is never set below 1.0 here; for example 0.4 is stored as 1.0 and 37.5
                 // stays 37.5.
-                e.Progress = progress > 1.0f ? progress : 1.0f;
+                item.Progress = progress > 1.0f ? progress : 1.0f;
             }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void RefreshItemProgress(DliItem e)
+        private void RefreshItemProgress(DliItem item)
         {
-            if (!e.IsMultiItem)
+            if (!item.IsMultiItem)
             {
                 return;
             }
 
-            float fProgress = ConvertToFloat(e, GetProvider().getBool(nameof(SettingKey.ConversionNeeded)));
+            float fProgress = ConvertToFloat(item, GetProvider().getBool(nameof(SettingKey.ConversionNeeded)));
             // A negative sub-item progress is shown as 0.
-            e.Progress = fProgress > 0.0f ? fProgress : 0.0f;
-            e.Status = string.Format(DebugMessages.StringTable.GetString(13268), fProgress);
+            item.Progress = fProgress > 0.0f ? fProgress : 0.0f;
+            item.Status = string.Format(DebugMessages.StringTable.GetString(13268), fProgress);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
