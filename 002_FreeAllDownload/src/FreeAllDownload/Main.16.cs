@@ -167,11 +167,10 @@ namespace FreeAllDownload
                 }
                 found.Add(p);
 
-                string itemText = p.Name;
                 ToolStripMenuItem item;
-                CreateFormatMenuItem(itemText, out item);
+                CreateFormatMenuItem(p.Name, out item);
                 item.Tag = p;
-                item.Click += new EventHandler(OnPresetMenuClick);
+                item.Click += OnPresetMenuClick;
 
                 this.presetsMenu.DropDownItems.Add(item);
             }
@@ -204,12 +203,12 @@ namespace FreeAllDownload
             }
         }
         /// <summary>
-        /// sourceId is an index into presetCollection.Presets; a negative value is ignored. Active
+        /// presetIndex is an index into presetCollection.Presets; a negative value is ignored. Active
         /// items are left untouched.
         /// </summary>
-        private void ApplyPresetToItems(IList<Dvs.Utils.DliItem> items, int sourceId)
+        private void ApplyPresetToItems(IList<Dvs.Utils.DliItem> items, int presetIndex)
         {
-            if (sourceId >= 0)
+            if (presetIndex >= 0)
             {
                 foreach (Dvs.Utils.DliItem dmItem in items)
                 {
@@ -217,13 +216,13 @@ namespace FreeAllDownload
                     {
                         continue;
                     }
-                    DownloadTools.DownloadHelpers.SelectStreamForPreset(this.presetCollection.Presets, sourceId, dmItem, this.GetProvider().getBool(SettingKey.PreferMP4.ToString()));
+                    DownloadTools.DownloadHelpers.SelectStreamForPreset(this.presetCollection.Presets, presetIndex, dmItem, this.GetProvider().getBool(SettingKey.PreferMP4.ToString()));
                     Dvs.Utils.DliItemInfo itemInfo;
                     // For multi-items the chosen index also becomes the playlist's default format,
                     // and the size estimate is refreshed to match it.
                     if (dmItem.IsMultiItem && DownloadTools.DownloadHelpers.TryGetInfo(dmItem, out itemInfo))
                     {
-                        itemInfo.DefaultFormatForPlaylist = sourceId;
+                        itemInfo.DefaultFormatForPlaylist = presetIndex;
                         DownloadTools.DownloadHelpers.UpdateEstimatedSize(dmItem, false);
                     }
                 }
@@ -234,7 +233,7 @@ namespace FreeAllDownload
             item = new ToolStripMenuItem();
             // Names are numbered from the current dropdown count, so the first item built after a
             // Clear gets 1, the next 2, and so on.
-            item.Name = String.Format(CountLabelFormat, (object)(this.presetsMenu.DropDownItems.Count + 1));
+            item.Name = String.Format(CountLabelFormat, this.presetsMenu.DropDownItems.Count + 1);
             item.Size = new Size(164, 22);
             item.Text = text;
         }
@@ -244,27 +243,27 @@ namespace FreeAllDownload
         /// </summary>
         private bool StreamsMatchPreset(
             Comp.Preset preset,
-            Dvs.Utils.DliItemInfo item)
+            Dvs.Utils.DliItemInfo info)
         {
-            if (item == null)
+            if (info == null)
             {
                 return false;
             }
-            if (item.StreamDefs == null)
+            if (info.StreamDefs == null)
             {
                 return false;
             }
-            if (item.StreamDefs.Count == 0)
+            if (info.StreamDefs.Count == 0)
             {
                 return false;
             }
-            foreach (Dvs.Utils.VssHelpers.StreamDef info in item.StreamDefs)
+            foreach (Dvs.Utils.VssHelpers.StreamDef stream in info.StreamDefs)
             {
-                if (Dvs.Utils.MediaFormatHelper.GetFormatByExt(preset.Extension) != info.VideoFormat)
+                if (Dvs.Utils.MediaFormatHelper.GetFormatByExt(preset.Extension) != stream.VideoFormat)
                 {
                     continue;
                 }
-                if (Dvs.Utils.VssHelpers.GetDRStandard((uint)preset.VideoHeight) != info.DRStandard)
+                if (Dvs.Utils.VssHelpers.GetDRStandard((uint)preset.VideoHeight) != stream.DRStandard)
                 {
                     continue;
                 }
