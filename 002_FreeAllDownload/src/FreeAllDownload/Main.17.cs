@@ -187,12 +187,12 @@ namespace FreeAllDownload
 			}
 			using(IEnumerator<DliItem> it = downloadView.SelectedItems.GetEnumerator())
 			{
-				DliItem o;
+				DliItem item;
 				string url;
 				while(it.MoveNext())
 				{
-					o = it.Current;
-					url = o.Url;
+					item = it.Current;
+					url = item.Url;
 					// The first selected item with an empty URL stops the whole loop, so later
 					// selected items are not opened.
 					if(string.IsNullOrEmpty(url))
