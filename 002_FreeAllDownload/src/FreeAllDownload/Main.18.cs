@@ -35,7 +35,7 @@ namespace FreeAllDownload
 						{
 							// The break keeps a multi-item from being queued more than once when
 							// several of its sub-items failed.
-							if (subItem.State == DliItem.ItemState.Failed && (subItem.UserData as DliItemInfo).LastError != 4003u)
+							if (subItem.State == DliItem.ItemState.Failed && (subItem.UserData as DliItemInfo).LastError != VssErrCodes.SignatureNotFound)
 							{
 								CreateDownloadHelper().AddTask(dl2Item, mode, -1);
 								break;
@@ -46,7 +46,7 @@ namespace FreeAllDownload
 				else
 				{
 					// A non-multi item with no DliItemInfo in UserData is not retried.
-					if (dl2Item.State == DliItem.ItemState.Failed && info != null && info.LastError != 4003u)
+					if (dl2Item.State == DliItem.ItemState.Failed && info != null && info.LastError != VssErrCodes.SignatureNotFound)
 						CreateDownloadHelper().AddTask(dl2Item, mode, -1);
 				}
 			}
@@ -243,11 +243,10 @@ namespace FreeAllDownload
 		{
 			if (WindowState != FormWindowState.Minimized)
 			{
-				int nLeft = this.Left;
-				Rectangle s = Screen.PrimaryScreen.Bounds;
+				Rectangle screenBounds = Screen.PrimaryScreen.Bounds;
 				// Only the remainder is kept, giving the left edge relative to the primary
 				// screen's width. For example, with a 1920-pixel screen, a left of 2000 gives 80.
-				Math.DivRem(nLeft, s.Width, out MaximizedModeLeft);
+				Math.DivRem(this.Left, screenBounds.Width, out MaximizedModeLeft);
 			}
 
 			startupControl.UpdateGlobalControlsLocation(this.Location.X + downloadView.Left, this.Location.Y + downloadView.Top);
