@@ -72,14 +72,14 @@ namespace FreeAllDownload
                             // The flag stays true only if every stream has an unknown video
                             // format; the first element is tested twice, which does not change the
                             // result.
-                            bool flag = dliItemInfo.StreamDefs[0].VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_UNKNOWN;
+                            bool allFormatsUnknown = dliItemInfo.StreamDefs[0].VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_UNKNOWN;
                             foreach (VssHelpers.StreamDef streamDef in dliItemInfo.StreamDefs)
                             {
-                                flag &= (streamDef.VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_UNKNOWN);
+                                allFormatsUnknown &= (streamDef.VideoFormat == WebMediaFormatType.MEDIA_FORMAT_TYPE_UNKNOWN);
                             }
                             // If all streams lack a known video format, nothing is selectable, so
                             // the view is just reactivated.
-                            if (!flag)
+                            if (!allFormatsUnknown)
                             {
                                 ShowStreamMenu(e.Item);
                                 return;
@@ -205,19 +205,19 @@ namespace FreeAllDownload
         {
             contextMenu.Items.Clear();
             contextMenu.Tag = itm;
-            VssHelpers.StreamDef streamDef = itm.GetSelectedFormat();
+            VssHelpers.StreamDef selectedStream = itm.GetSelectedFormat();
             VssHelpers.StreamDef bestAudioStream = itm.GetBestAudioStream();
             // The best audio stream size is passed to every label so that video-only streams can
             // show a combined size; it is 0 when there is no audio stream.
-            ulong num = (bestAudioStream != null) ? ((ulong)((long)bestAudioStream.Size)) : 0UL;
-            foreach (VssHelpers.StreamDef streamDef2 in itm.StreamDefs)
+            ulong audioSize = (bestAudioStream != null) ? bestAudioStream.Size : 0UL;
+            foreach (VssHelpers.StreamDef stream in itm.StreamDefs)
             {
-                string label = VssHelpers.StreamDefToLongString(streamDef2, num);
+                string label = VssHelpers.StreamDefToLongString(stream, audioSize);
                 ToolStripMenuItem item = new ToolStripMenuItem(label);
                 item.Click += this.FormatMenuItemClick;
-                item.Tag = streamDef2;
+                item.Tag = stream;
                 // Only the currently selected stream gets a check mark.
-                if (streamDef.Equals(streamDef2))
+                if (selectedStream.Equals(stream))
                 {
                     item.Checked = true;
                 }
@@ -258,11 +258,11 @@ namespace FreeAllDownload
             {
                 Log.Debug(DebugMessages.StringTable.Get(14092));
             }
-            bool flag;
+            bool cancelled;
             // A set cancel flag means the user stopped the run, so no automatic download is
             // started.
-            ReadCancelState(out flag);
-            if (flag)
+            ReadCancelState(out cancelled);
+            if (cancelled)
             {
                 return;
             }
@@ -312,7 +312,7 @@ namespace FreeAllDownload
                 return;
             }
             VssHelpers.StreamDef bestAudioStream = itm.GetBestAudioStream();
-            ulong audioSize = (bestAudioStream != null) ? ((ulong)((long)bestAudioStream.Size)) : 0UL;
+            ulong audioSize = (bestAudioStream != null) ? bestAudioStream.Size : 0UL;
             // Formats cannot be chosen for multi-items; the audio size lookup above has no effect
             // in that case.
             if (dliItem.IsMultiItem)
