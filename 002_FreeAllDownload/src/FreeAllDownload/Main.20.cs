@@ -16,15 +16,13 @@ namespace FreeAllDownload
         /// Joins every storable key with its string value into one string, with a fixed separator
         /// after each key and after each value. An empty key list gives an empty string.
         /// </summary>
-        string SerializeSettings(PropsProvider e)
+        string SerializeSettings(PropsProvider provider)
         {
             string regStr = "";
-            IList<string> e_keys = e.StorableKeys;
-            string k;
-            for (int i = 0; i < e_keys.Count; i++)
+            IList<string> keys = provider.StorableKeys;
+            for (int i = 0; i < keys.Count; i++)
             {
-                k = e_keys[i] + DebugMessages.StringTable.Get(14364) + e.getAsString(e_keys[i]) + DebugMessages.StringTable.Get(14370);
-                regStr = regStr + k;
+                regStr += keys[i] + DebugMessages.StringTable.Get(14364) + provider.getAsString(keys[i]) + DebugMessages.StringTable.Get(14370);
             }
             return regStr;
         }
@@ -238,7 +236,7 @@ namespace FreeAllDownload
             }
 
             ApplyPresetSettings();
-            // The index is saved after UpdatePresetSelection, but it is the value read before that
+            // The index is saved after ApplyPresetSettings, but it is the value read before that
             // call.
             GetProvider().set(Defs.PN.LastPresetIndex.ToString(), presetIndex);
             GetProvider().set(SettingKey.ConversionNeeded.ToString(), IsConversionNeeded());
