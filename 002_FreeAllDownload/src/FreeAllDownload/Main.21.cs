@@ -27,9 +27,9 @@ namespace FreeAllDownload
         /// Runs on a worker thread started from OnEditTagsClick; the argument has to be an
         /// IList&lt;DliItem&gt;. Any other value leaves items null, and the foreach then throws.
         /// </summary>
-        private void CleanConversionItems(object e)
+        private void CleanConversionItems(object arg)
         {
-            IList<DliItem> items = e as IList<DliItem>;
+            IList<DliItem> items = arg as IList<DliItem>;
             Log.Debug("ConvertDownloadedItems: started");
             foreach (DliItem downloadedItem in items)
             {
