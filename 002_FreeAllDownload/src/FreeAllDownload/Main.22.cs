@@ -20,18 +20,18 @@ namespace FreeAllDownload
         /// </summary>
         private bool ConfirmItemRemoval()
         {
-            bool tryOpenYtSettingsForm = false;
+            bool hasActiveItem = false;
             // The scan stops at the first active item. With an empty list there is no prompt and
             // the method returns true.
             foreach (DliItem dliItem in downloadView.Items)
             {
                 if (DownloadTools.DownloadHelpers.IsItemActive(dliItem))
                 {
-                    tryOpenYtSettingsForm = true;
+                    hasActiveItem = true;
                     break;
                 }
             }
-            if (tryOpenYtSettingsForm)
+            if (hasActiveItem)
             {
                 // The localized text stores line breaks as a literal backslash-n, so they are
                 // turned into real newlines before being shown.
@@ -50,7 +50,7 @@ namespace FreeAllDownload
 
         private void BuildMessageLayout()
         {
-            List<Control> arr = new List<Control>();
+            List<Control> labels = new List<Control>();
             SizeF tempSize;
             float maxWidth = 0;
 
@@ -61,7 +61,7 @@ namespace FreeAllDownload
             lbl2.Size = new Size(353, 17);
             lbl2.TabStop = true;
             lbl2.Text = LocalizationManager.Instance.GetString("WHAT_S_NEW_TEXT_9");
-            arr.Add(lbl2);
+            labels.Add(lbl2);
             // Each label is measured in its own font. The widest one decides the dialog width.
             tempSize = GetGraphics().MeasureString(lbl2.Text, lbl2.Font);
             maxWidth = tempSize.Width;
@@ -76,7 +76,7 @@ namespace FreeAllDownload
             tempSize = GetGraphics().MeasureString(lbl1.Text, lbl1.Font);
             if (tempSize.Width > maxWidth)
                 maxWidth = tempSize.Width;
-            arr.Add(lbl1);
+            labels.Add(lbl1);
 
             Label lbl4 = new Label();
             lbl4.AutoSize = true;
@@ -88,7 +88,7 @@ namespace FreeAllDownload
             if (tempSize.Width > maxWidth)
                 maxWidth = tempSize.Width;
             lbl4.TabStop = true;
-            arr.Add(lbl4);
+            labels.Add(lbl4);
 
             Label lbl3 = new Label();
             lbl3.AutoSize = true;
@@ -100,7 +100,7 @@ namespace FreeAllDownload
             tempSize = GetGraphics().MeasureString(lbl3.Text, lbl3.Font);
             if (tempSize.Width > maxWidth)
                 maxWidth = tempSize.Width;
-            arr.Add(lbl3);
+            labels.Add(lbl3);
 
             Label lbl5 = new Label();
             lbl5.AutoSize = true;
@@ -112,7 +112,7 @@ namespace FreeAllDownload
             tempSize = GetGraphics().MeasureString(lbl5.Text, lbl5.Font);
             if (tempSize.Width > maxWidth)
                 maxWidth = tempSize.Width;
-            arr.Add(lbl5);
+            labels.Add(lbl5);
 
             CommonLinkedMsgBox dlg = new CommonLinkedMsgBox(this);
             // The width is the widest text plus a 50 px margin. For example, 400.6 is truncated to
@@ -123,7 +123,7 @@ namespace FreeAllDownload
             
             // The labels are passed in list order, which is the order they were added, not the
             // order of their names.
-            dlg.Show(arr, CommonLinkedMsgBox.Buttons.OkLater);
+            dlg.Show(labels, CommonLinkedMsgBox.Buttons.OkLater);
         }
 
         /// <summary>
