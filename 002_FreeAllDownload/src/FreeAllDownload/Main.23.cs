@@ -90,21 +90,21 @@ namespace FreeAllDownload
         /// Analyzes the output file and fills its tags.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RunTagAnalysis(ConversionItem e)
+        private void RunTagAnalysis(ConversionItem item)
         {
-            if (!File.Exists(e.OutFilePath))
+            if (!File.Exists(item.OutFilePath))
                 return;
 
             DictHelper rockIdDictHelper = new DictHelper();
             RockIdHelper rockId = new RockIdHelper();
 
-            int sdkCode = rockId.Analyze(e.OutFilePath, rockIdDictHelper);
+            int sdkCode = rockId.Analyze(item.OutFilePath, rockIdDictHelper);
 
             // Lookup failures, including a bad release date or artwork download, are swallowed so
             // the progress form below still gets closed.
             try
             {
-                LookupTagsForItem(e.Info as TagsInfo, sdkCode, rockIdDictHelper, false);
+                LookupTagsForItem(item.Info as TagsInfo, sdkCode, rockIdDictHelper, false);
             }
             catch (Exception)
             {
@@ -125,18 +125,18 @@ namespace FreeAllDownload
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void StartTagLookup(ConversionItem e)
+        private void StartTagLookup(ConversionItem item)
         {
-            if (!File.Exists(e.OutFilePath))
+            if (!File.Exists(item.OutFilePath))
                 return;
 
             // The thread starts before the modal form is shown because ShowModal blocks the UI
             // thread until the worker closes it.
             Thread thread = new Thread(new ParameterizedThreadStart(TagAnalysisThreadProc));
-            thread.Start(e);
+            thread.Start(item);
 
             gettingTagsForm = new GettingTagsForm(TagEditor);
-            gettingTagsForm.ShowModal(Path.GetFileName(e.OutFilePath));
+            gettingTagsForm.ShowModal(Path.GetFileName(item.OutFilePath));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -266,21 +266,21 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]
         private TagsInfo FindTagsForFile(string path)
         {
-            foreach (DliItem item1 in downloadView.Items)
+            foreach (DliItem item in downloadView.Items)
             {
-                DliItemInfo info1 = item1.UserData as DliItemInfo;
+                DliItemInfo info = item.UserData as DliItemInfo;
 
                 // Multi-items are matched only through their sub-items, never through their own
                 // conversion item.
-                if (item1.IsMultiItem)
+                if (item.IsMultiItem)
                 {
 
-                    foreach (DliItem item2 in info1.SubItems)
+                    foreach (DliItem subItem in info.SubItems)
                     {
-                        DliItemInfo info2 = item2.UserData as DliItemInfo;
-                        if (info2.ConvItem != null && string.Equals(info2.ConvItem.OutFilePath, path))
+                        DliItemInfo subInfo = subItem.UserData as DliItemInfo;
+                        if (subInfo.ConvItem != null && string.Equals(subInfo.ConvItem.OutFilePath, path))
                         {
-                            return info2.ConvItem.Info as TagsInfo;
+                            return subInfo.ConvItem.Info as TagsInfo;
                         }
                     }
 
@@ -288,9 +288,9 @@ namespace FreeAllDownload
                 else
                 {
 
-                    if (info1.ConvItem != null && string.Equals(info1.ConvItem.OutFilePath, path))
+                    if (info.ConvItem != null && string.Equals(info.ConvItem.OutFilePath, path))
                     {
-                        return info1.ConvItem.Info as TagsInfo;
+                        return info.ConvItem.Info as TagsInfo;
                     }
 
                 }
