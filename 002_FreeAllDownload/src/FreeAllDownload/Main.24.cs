@@ -46,7 +46,7 @@ namespace FreeAllDownload {
             // Zero free space is read as an unusable folder: the output folder setting is reset to
             // the default and the space is read again there, while requiredSize stays as computed.
             if (freeSpace == 0UL) {
-                GetProvider().@set(Defs.PN.OutputFolder.ToString(), defaultOutputFolder);
+                GetProvider().set(Defs.PN.OutputFolder.ToString(), defaultOutputFolder);
                 freeSpace = FileUtils.GetFreeSpaceOnDriveEx(getOutputFolder());
             }
             // Strict comparison, so exactly equal sizes count as not enough; for example 500 bytes
@@ -121,7 +121,7 @@ namespace FreeAllDownload {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PauseItemsForSize(DliItem item, ulong itemId) {
+        private void PauseItemOrSubItem(DliItem item, ulong itemId) {
             if (Log.IsDebugEnabled) {
                 Log.Debug(DebugMessages.StringTable.GetString(17276));
             }
@@ -187,7 +187,7 @@ namespace FreeAllDownload {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ResumeItemsForSize(DliItem item, ulong itemId) {
+        private void ResumeItemOrSubItem(DliItem item, ulong itemId) {
             if (Log.IsDebugEnabled) {
                 Log.Debug(DebugMessages.StringTable.GetString(17500));
             }
