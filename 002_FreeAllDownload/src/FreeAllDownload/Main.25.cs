@@ -156,9 +156,9 @@ namespace FreeAllDownload
             item.Progress = 0.0f;
             foreach (DliItem subItem in itemInfo.CheckedSubItems)
             {
-                // Sub-items not matching the check are reset only when their Kind is 0; others
+                // Sub-items not matching the check are reset only when their Kind is Single; others
                 // keep their state.
-                if (DownloadHelpers.IsItemActive(subItem) || subItem.Kind == 0)
+                if (DownloadHelpers.IsItemActive(subItem) || subItem.Kind == DliItem.ItemKind.Single)
                 {
                     subItem.State = DliItem.ItemState.Ready;
                     subItem.Progress = 0.0f;
@@ -191,7 +191,7 @@ namespace FreeAllDownload
         /// Returns 0 on success, 1 when the source does not exist, 2 when access is denied and 3 on
         /// any other failure.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]private int MoveFileWithRetry(string sourcePath, string destinationPath, bool showSupportOnAccessDenied = true)
+        [MethodImpl(MethodImplOptions.NoInlining)]private int MoveFileReplacing(string sourcePath, string destinationPath, bool showSupportOnAccessDenied = true)
         {
             MethodInvoker supportInvoker = null;
             Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17818));
@@ -213,14 +213,13 @@ namespace FreeAllDownload
             {
                 if (showSupportOnAccessDenied)
                 {
-                    Main owner = this;
                     if (supportInvoker == null)
                     {
                         supportInvoker = new MethodInvoker(OpenSupportPage);
                     }
                     // The support page is opened through the form, so this call can be made from a
                     // worker thread.
-                    owner.Invoke(supportInvoker);
+                    Invoke(supportInvoker);
                 }
                 Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17856), accessException.ToString()));
                 return 2;

@@ -17,11 +17,11 @@ namespace FreeAllDownload
 	public partial class Main : DvsMain
 	{
 		// --------------------------------------------------------------------
-		private void CheckForUpdates(object e) {
+		private void CheckForUpdates(object silent) {
 			DynUpdateNotifier notifier = new DynUpdateNotifier();
 			notifier.mainForm = this;
 			if (Log != null) Log.Debug ("runCheckingAVG: start");
-			notifier.silent = (bool)e;
+			notifier.silent = (bool)silent;
 
 			String sUpdateDirectory = DownloadUpdateDirectory ();
 			if (string.IsNullOrEmpty (sUpdateDirectory))
@@ -110,7 +110,7 @@ namespace FreeAllDownload
 				Log.Error("CheckVersions.CheckNewVersion: error: " + ex.ToString());
 				return;
 			}
-			exitPrompt.retCode = MoveFileWithRetry (sDownloadPath, runningExePath, true);
+			exitPrompt.retCode = MoveFileReplacing (sDownloadPath, runningExePath, true);
 			if (exitPrompt.retCode != 0)
 				this.Invoke (new MethodInvoker (exitPrompt.Run));
 		}
@@ -145,18 +145,18 @@ namespace FreeAllDownload
 				DvsMain.Log.Trace("Main.filterPresetsByCategory:");
 			}
 			
-			IList<Preset> listC = new List<Preset>();
+			IList<Preset> categoryPresets = new List<Preset>();
 			
-			string cName = presets.Categories[categoryIndex];
+			string categoryName = presets.Categories[categoryIndex];
 			foreach (Preset preset in presets.Presets)
 			{
-				if (preset.Category == cName)
+				if (preset.Category == categoryName)
 				{
-					listC.Add(preset);
+					categoryPresets.Add(preset);
 				}
 			}
 			
-			return listC;
+			return categoryPresets;
 		}
 
 		private void ProcessCommandLine()
@@ -210,7 +210,7 @@ namespace FreeAllDownload
 				}
 			}
 
-			bool isReadSavedUrls = GetProvider().getBool(SettingKey.AskToPastePlaylist.ToString());
+			bool askToPastePlaylist = GetProvider().getBool(SettingKey.AskToPastePlaylist.ToString());
 			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), false);
 			if (!string.IsNullOrEmpty(CommandLineHelper.Urls))
 			{
@@ -220,7 +220,7 @@ namespace FreeAllDownload
 			{
 				ProcessUrl(CommandLineHelper.UrlsFilePath, true, false);
 			}
-			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), isReadSavedUrls);
+			GetProvider().set(SettingKey.AskToPastePlaylist.ToString(), askToPastePlaylist);
 
 			if (GetProvider().getBool(SettingKey.SaveHistory.ToString()))
 			{
