@@ -56,7 +56,7 @@ namespace FreeAllDownload
             List<uint> groupId = new List<uint> { 0, 0, 0, 0, 0, 0 };
             List<int> categories = new List<int> { 0, 0, 0, 0, 0, 0 };
 
-            List<MediaFormatHelper.PopularListItem> tengs = new List<MediaFormatHelper.PopularListItem>();
+            List<MediaFormatHelper.PopularListItem> popularItems = new List<MediaFormatHelper.PopularListItem>();
             bool isYouTube = Programs.GetProgramID(Id) == Programs.ID.FreeYouTubeToMP3Converter;
 
             // The title, url, imageResourceName, groupId and categories lists are read by the same
@@ -104,10 +104,10 @@ namespace FreeAllDownload
                     new MediaFormatHelper.PopularListItem(url[i], title[i], groupId[i],
                                                           (MediaFormatHelper.PopularListCategory)categories[i],
                                                           imageResourceName[i]);
-                tengs.Add(item);
+                popularItems.Add(item);
             }
 
-            return tengs;
+            return popularItems;
         }
 
         private void PopulatePopularMenu(IList<MediaFormatHelper.PopularListItem> items)
