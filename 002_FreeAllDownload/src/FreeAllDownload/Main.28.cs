@@ -21,27 +21,27 @@ namespace FreeAllDownload
 				{
 					foreach (DliItem subItem in (item.UserData as DliItemInfo).SubItems)
 					{
-						if ((object)((subItem.UserData as DliItemInfo).ConvItem) == null)
+						if ((subItem.UserData as DliItemInfo).ConvItem == null)
 							continue;
 						ConversionInfo info = (subItem.UserData as DliItemInfo).ConvItem.Info as ConversionInfo;
-						if ((object)info == null)
+						if (info == null)
 							continue;
 						// Turning a setting off writes an empty string, which clears any earlier
 						// title or year.
-						info.Title = GetProvider().getBool(((object)(Main.SettingKey.UseYTTitle)).ToString()) ? subItem.Title : "";
-						info.Year = GetProvider().getBool(((object)(Defs.PN.WriteCurrentYearToTags)).ToString()) ? DateTime.Now.Year.ToString() : "";
-						info.AttachPicture = GetProvider().getBool(((object)(Defs.PN.AddArtwork)).ToString());
+						info.Title = GetProvider().getBool(Main.SettingKey.UseYTTitle.ToString()) ? subItem.Title : "";
+						info.Year = GetProvider().getBool(Defs.PN.WriteCurrentYearToTags.ToString()) ? DateTime.Now.Year.ToString() : "";
+						info.AttachPicture = GetProvider().getBool(Defs.PN.AddArtwork.ToString());
 					}
 					continue;
 				}
-				if ((object)((item.UserData as DliItemInfo).ConvItem) != null)
+				if ((item.UserData as DliItemInfo).ConvItem != null)
 				{
 					ConversionInfo info = (item.UserData as DliItemInfo).ConvItem.Info as ConversionInfo;
-					if ((object)info != null)
+					if (info != null)
 					{
-						info.Title = GetProvider().getBool(((object)(Main.SettingKey.UseYTTitle)).ToString()) ? item.Title : "";
-						info.Year = GetProvider().getBool(((object)(Defs.PN.WriteCurrentYearToTags)).ToString()) ? DateTime.Now.Year.ToString() : "";
-						info.AttachPicture = GetProvider().getBool(((object)(Defs.PN.AddArtwork)).ToString());
+						info.Title = GetProvider().getBool(Main.SettingKey.UseYTTitle.ToString()) ? item.Title : "";
+						info.Year = GetProvider().getBool(Defs.PN.WriteCurrentYearToTags.ToString()) ? DateTime.Now.Year.ToString() : "";
+						info.AttachPicture = GetProvider().getBool(Defs.PN.AddArtwork.ToString());
 					}
 				}
 			}
@@ -64,7 +64,7 @@ namespace FreeAllDownload
 			{
 				// With auto numbering on, tracks run 1, 2, 3 in collection order, e.g. three
 				// checked sub items get 1, 2 and 3. With it off, every track is 1.
-				info.Track = GetProvider().getBool(((object)(Defs.PN.AutoNumberTracks)).ToString()) ? track++ : 1;
+				info.Track = GetProvider().getBool(Defs.PN.AutoNumberTracks.ToString()) ? track++ : 1;
 			}
 		}
 
@@ -77,12 +77,12 @@ namespace FreeAllDownload
 			stateData = null;
 			// Tag form state is only used when there is exactly one playlist item that has a
 			// conversion item. Otherwise stateData stays null.
-			if (convItems.Count == 1 && convItems[0].IsMultiItem && (object)((convItems[0].UserData as DliItemInfo).ConvItem) != null)
+			if (convItems.Count == 1 && convItems[0].IsMultiItem && (convItems[0].UserData as DliItemInfo).ConvItem != null)
 			{
 				stateData = (convItems[0].UserData as DliItemInfo).ConvItem.StateData;
-				stateData.AutoNumberTracks = GetProvider().getBool(((object)(Defs.PN.AutoNumberTracks)).ToString());
-				stateData.UseYear = GetProvider().getBool(((object)(Defs.PN.WriteCurrentYearToTags)).ToString());
-				stateData.UseTitle = GetProvider().getBool(((object)(Main.SettingKey.UseYTTitle)).ToString());
+				stateData.AutoNumberTracks = GetProvider().getBool(Defs.PN.AutoNumberTracks.ToString());
+				stateData.UseYear = GetProvider().getBool(Defs.PN.WriteCurrentYearToTags.ToString());
+				stateData.UseTitle = GetProvider().getBool(Main.SettingKey.UseYTTitle.ToString());
 			}
 
 			foreach (DliItem item in convItems)
@@ -95,18 +95,18 @@ namespace FreeAllDownload
 					{
 						foreach (DliItem subItem in (item.UserData as DliItemInfo).CheckedSubItems)
 						{
-							if ((object)((subItem.UserData as DliItemInfo).ConvItem) != null)
+							if ((subItem.UserData as DliItemInfo).ConvItem != null)
 							{
 								ConversionInfo info = (subItem.UserData as DliItemInfo).ConvItem.Info as ConversionInfo;
-								if ((object)info != null)
+								if (info != null)
 									infos.Add(info);
 							}
 						}
 					}
-					else if ((object)((item.UserData as DliItemInfo).ConvItem) != null)
+					else if ((item.UserData as DliItemInfo).ConvItem != null)
 					{
 						ConversionInfo info = (item.UserData as DliItemInfo).ConvItem.Info as ConversionInfo;
-						if ((object)info != null)
+						if (info != null)
 							infos.Add(info);
 					}
 				}
@@ -123,7 +123,7 @@ namespace FreeAllDownload
 			int infosIdx = 0;
 
 			// Reads infos[0] without a count check, so the list must hold at least one element.
-			GetProvider().@set(((object)Main.SettingKey.AddArtWork).ToString(), (object)infos[0].AttachPicture);
+			GetProvider().set(Main.SettingKey.AddArtWork.ToString(), infos[0].AttachPicture);
 
 			// Infos are handed out in order across the selected items, so this list must come in
 			// the same order and cover the same items as the one that was collected. When the list
@@ -137,7 +137,7 @@ namespace FreeAllDownload
 						if (infosIdx < infos.Count)
 							(subItem.UserData as DliItemInfo).ConvItem.Info = infos[infosIdx++];
 					}
-					if ((object)stateData != null)
+					if (stateData != null)
 						(item.UserData as DliItemInfo).ConvItem.StateData = new TagsFormStateData(stateData);
 				}
 				else
@@ -155,7 +155,7 @@ namespace FreeAllDownload
 
 		private void ReadCancelState(out bool cancel)
 		{
-			object obj_res = null;
+			object cancelResult = null;
 			cancel = false;
 			// The action runs even for a DummyExtender, but that extender is never asked for the
 			// cancel flag, so cancel stays false.
@@ -164,9 +164,9 @@ namespace FreeAllDownload
 			{
 				return;
 			}
-			obj_res = appExtender.Get(Defs.PN.Cancel);
+			cancelResult = appExtender.Get(Defs.PN.Cancel);
 			// A missing result counts as not cancelled.
-			cancel = obj_res != null && (bool)obj_res;
+			cancel = cancelResult != null && (bool)cancelResult;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -175,7 +175,7 @@ namespace FreeAllDownload
 		{
 			string exePath = Regedit.ReadString(false, Programs.STARTUP_REG_KEY, appAsmName, "");
 
-			bool autorun = GetProvider().Get(((object)(Defs.PN.AutoStart)).ToString(), false);
+			bool autorun = GetProvider().Get(Defs.PN.AutoStart.ToString(), false);
 			// Writes an entry only when none exists and autostart is on. Removes the entry only
 			// when one exists and autostart is off. In every other case the registry is left
 			// unchanged.
@@ -249,10 +249,10 @@ namespace FreeAllDownload
 			string outputFolder = appFolderPath;
 			// A playlist gets its own subfolder only when CreateFolderForPlaylist is on. Single
 			// items always go straight into appFolderPath.
-			if (item.IsMultiItem && GetProvider().getBool(((object)Main.SettingKey.CreateFolderForPlaylist).ToString()))
+			if (item.IsMultiItem && GetProvider().getBool(Main.SettingKey.CreateFolderForPlaylist.ToString()))
 				outputFolder = System.IO.Path.Combine(appFolderPath, playlistFolderName);
 
-			if (item.IsMultiItem && GetProvider().getBool(((object)Main.SettingKey.CreateFolderForPlaylist).ToString()))
+			if (item.IsMultiItem && GetProvider().getBool(Main.SettingKey.CreateFolderForPlaylist.ToString()))
 				System.IO.Directory.CreateDirectory(System.IO.Path.Combine(appFolderPath, playlistFolderName));
 			else
 				System.IO.Directory.CreateDirectory(appFolderPath);
@@ -279,7 +279,7 @@ namespace FreeAllDownload
 			MINMAXINFO minMaxInfo = (MINMAXINFO)(Marshal.PtrToStructure(lParam, typeof(MINMAXINFO)));
 			// Flag value 2 asks for the nearest monitor, so a handle is normally returned even
 			// when the window is off screen.
-			nint hMonitor = WinApiGraphics.MonitorFromWindow(hwnd, 2u);
+			nint hMonitor = WinApiGraphics.MonitorFromWindow(hwnd, WinApiGraphics.MONITOR_DEFAULTTONEAREST);
 			// When no monitor handle comes back, the structure is written back as it was read.
 			if (hMonitor != IntPtr.Zero)
 			{
@@ -288,7 +288,7 @@ namespace FreeAllDownload
 				minMaxInfo.ptMaxPosition.X = MaximizedModeLeft;
 				minMaxInfo.ptMaxPosition.Y = 0;
 				minMaxInfo.ptMaxSize.X = MaximizedModeMaxWidth;
-				// Leaves 36 pixels of the height that the gGQP... chain returns uncovered by a
+				// Leaves 36 pixels of the height that GetScreenBounds returns uncovered by a
 				// maximized window. The maximized width is always MaximizedModeMaxWidth, and the
 				// window is placed at MaximizedModeLeft with its top at 0.
 				minMaxInfo.ptMaxSize.Y = GetScreenBounds(System.Windows.Forms.Cursor.Position).Height - 36;
