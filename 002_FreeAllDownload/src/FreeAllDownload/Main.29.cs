@@ -18,29 +18,29 @@ namespace FreeAllDownload
         /// Looks the preset up in the combo's current list first. If it is missing there, its
         /// category is selected so the list can be repopulated, and then it is looked up again.
         /// </summary>
-        private void SelectPreset(Preset e)
+        private void SelectPreset(Preset preset)
         {
-            int m = -1;
+            int index = -1;
 
-            m = IndexOfPreset(e);
+            index = IndexOfPreset(preset);
 
-            if (m == -1)
+            if (index == -1)
             {
-                m = presets.Presets.IndexOf(e);
+                index = presets.Presets.IndexOf(preset);
 
                 // A preset unknown to the preset collection leaves the current selection
                 // unchanged.
-                if (m == -1)
+                if (index == -1)
                 {
                     return;
                 }
 
-                presetComboBox.SelectedIndex = presetComboBox.Items.IndexOf(e.Category);
+                presetComboBox.SelectedIndex = presetComboBox.Items.IndexOf(preset.Category);
 
-                m = IndexOfPreset(e);
+                index = IndexOfPreset(preset);
             }
 
-            presetComboBox.SelectedIndex = m;
+            presetComboBox.SelectedIndex = index;
 
             presetComboBox.Refresh();
         }
@@ -52,17 +52,17 @@ namespace FreeAllDownload
         /// </summary>
         private void MoveSelectedUp(Object e, EventArgs m)
         {
-            int o = 0;
+            int firstIndex = 0;
 
             lock (stateHandle)
             {
                 if (downloadView.SelectedItems.Count != 0)
                 {
-                    o = downloadView.Items.IndexOf(downloadView.SelectedItems[0]);
+                    firstIndex = downloadView.Items.IndexOf(downloadView.SelectedItems[0]);
 
                     // The first row already sits at index 0, so moving it would push it past the
                     // top. The rows stay where they are.
-                    if (o < 1)
+                    if (firstIndex < 1)
                     {
                         downloadView.Refresh();
                         return;
@@ -81,7 +81,7 @@ namespace FreeAllDownload
 
         private void MoveSelectedDown(Object e, EventArgs m)
         {
-            int o = 0;
+            int lastIndex = 0;
 
             lock (stateHandle)
             {
@@ -89,9 +89,9 @@ namespace FreeAllDownload
                 // With 5 rows, an index above 3 means it is already last.
                 if (downloadView.SelectedItems.Count != 0)
                 {
-                    o = downloadView.Items.IndexOf(downloadView.SelectedItems[downloadView.SelectedItems.Count - 1]);
+                    lastIndex = downloadView.Items.IndexOf(downloadView.SelectedItems[downloadView.SelectedItems.Count - 1]);
 
-                    if (o > (downloadView.Items.Count - 2))
+                    if (lastIndex > (downloadView.Items.Count - 2))
                     {
                         downloadView.Refresh();
                         return;
@@ -145,13 +145,13 @@ namespace FreeAllDownload
 
         private void BrowseOutputFolder(Object e, EventArgs m)
         {
-            FolderBrowserDialog o = new FolderBrowserDialog();
+            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
 
-            String x = null;
+            String folder = null;
 
-            o.SelectedPath = getOutputFolder();
+            folderDialog.SelectedPath = getOutputFolder();
 
-            if (o.ShowDialog() != DialogResult.OK)
+            if (folderDialog.ShowDialog() != DialogResult.OK)
             {
                 return;
             }
@@ -159,13 +159,13 @@ namespace FreeAllDownload
             // The chosen folder is saved only when the verified path matches it, ignoring case and
             // a trailing backslash. "C:\Music\" and "c:\music" count as equal. Any other result
             // leaves the setting untouched.
-            x = AlnoZa.Utils.FileUtils.VerifyOutputFolder(o.SelectedPath, GetProvider().getString(Defs.PN.OutputFolder.ToString()));
+            folder = AlnoZa.Utils.FileUtils.VerifyOutputFolder(folderDialog.SelectedPath, GetProvider().getString(Defs.PN.OutputFolder.ToString()));
 
-            if (String.Compare(x.TrimEnd('\\'), o.SelectedPath.TrimEnd('\\'), true) == 0)
+            if (String.Compare(folder.TrimEnd('\\'), folderDialog.SelectedPath.TrimEnd('\\'), true) == 0)
             {
-                GetProvider().set(Defs.PN.OutputFolder.ToString(), x);
+                GetProvider().set(Defs.PN.OutputFolder.ToString(), folder);
 
-                ApplyOutputFolder(null, x);
+                ApplyOutputFolder(null, folder);
             }
         }
 
@@ -181,32 +181,30 @@ namespace FreeAllDownload
         /// </summary>
         private void OpenOnlineGuide()
         {
-            String e = null, m = null;
-            String[] o = new String[5];
+            String url = null;
+            String[] parts = new String[5];
 
-            e = DvsUrls.CompanyWwwRootUrlLangTemplate;
+            url = DvsUrls.CompanyWwwRootUrlLangTemplate;
 
-            if (e.StartsWith(DvsUrls.kHttpPrefix))
+            if (url.StartsWith(DvsUrls.kHttpPrefix))
             {
-                e = e.Remove(0, DvsUrls.kHttpPrefix.Length);
+                url = url.Remove(0, DvsUrls.kHttpPrefix.Length);
             }
 
-            m = e;
+            parts[0] = url;
+            parts[1] = "";
+            parts[2] = DvsUrls.GuidesUrlPart;
+            parts[3] = Programs.GetHumanName(Id).Replace(' ', '-');
+            parts[4] = "/";
 
-            o[0] = m;
-            o[1] = "";
-            o[2] = DvsUrls.GuidesUrlPart;
-            o[3] = Programs.GetHumanName(Id).Replace(' ', '-');
-            o[4] = "/";
+            url = String.Concat(parts);
 
-            e = String.Concat(o);
-
-            e = DvsUrls.kHttpPrefix + LocaleUtils.FormatDvsStringWithCultureID(e, false, 0, false).Replace(AlnoZa.Utils.DvsUrls.kHttpPrefix, AlnoZa.Utils.DvsUrls.kHttpsPrefix);
+            url = DvsUrls.kHttpPrefix + LocaleUtils.FormatDvsStringWithCultureID(url, false, 0, false).Replace(AlnoZa.Utils.DvsUrls.kHttpPrefix, AlnoZa.Utils.DvsUrls.kHttpsPrefix);
 
             // A non-zero result means the browser could not be opened, and that is only logged.
-            if (NetUtils.OpenUrlInBrowser(e) != 0)
+            if (NetUtils.OpenUrlInBrowser(url) != 0)
             {
-                DvsMain.Log.Error("Can\'t open " + e + ", due to unexpected url format");
+                DvsMain.Log.Error("Can\'t open " + url + ", due to unexpected url format");
             }
         }
 
