@@ -9,8 +9,6 @@ namespace DebugMessages
 
         internal static string Get(int id) => "s" + id;
 
-        internal static string XGdfynyn9s(int id) => "s" + id;
-
         internal static string Decrypt(int id) => "s" + id;
 
         internal static string DecompressString(int id) => "s" + id;

@@ -26,6 +26,6 @@ namespace AlnoZa.AppFx
         /// The name of the versions answer "min|new#dyn" in the update directory (a hidden string
         /// of the program, which reads the same answer).
         /// </summary>
-        internal static string VersionsAnswerName => DebugMessages.StringTable.XGdfynyn9s(17938);
+        internal static string VersionsAnswerName => DebugMessages.StringTable.GetString(17938);
     }
 }

@@ -34,7 +34,7 @@ namespace AlnoZa.Presets
                 Extension = "mp4",
                 // The marker together with any frame size makes the stream selection take the
                 // largest stream.
-                AdditionalParams = DebugMessages.StringTable.XGdfynyn9s(64922),
+                AdditionalParams = DebugMessages.StringTable.GetString(64922),
                 VideoCodec = "copy",
                 Container = "mp4",
                 VideoWidth = 1920,

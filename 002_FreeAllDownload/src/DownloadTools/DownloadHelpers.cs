@@ -28,9 +28,9 @@ namespace DownloadTools
    /// </summary>
    internal class DownloadHelpers
    {
-      internal static String SiteUrlPrefix = StringTable.XGdfynyn9s( 64438 );
+      internal static String SiteUrlPrefix = StringTable.GetString( 64438 );
 
-      internal static Object SiteUrlPath = StringTable.XGdfynyn9s( 64486 );
+      internal static Object SiteUrlPath = StringTable.GetString( 64486 );
 
       /// <summary>
       /// The program's page on the site: the site prefix followed by the site path.
@@ -45,20 +45,20 @@ namespace DownloadTools
       /// </summary>
       internal static String ReplacementPlaylistUrl = HomePageUrl;
 
-      internal static String TempExtension = StringTable.XGdfynyn9s( 64542 );
+      internal static String TempExtension = StringTable.GetString( 64542 );
 
       internal static IList<String> ExcludedFolders = new List<String>
       {
-         StringTable.XGdfynyn9s( 64612 ),
-         StringTable.XGdfynyn9s( 64682 ),
-         StringTable.XGdfynyn9s( 64736 ),
-         StringTable.XGdfynyn9s( 64784 ),
-         StringTable.XGdfynyn9s( 64832 )
+         StringTable.GetString( 64612 ),
+         StringTable.GetString( 64682 ),
+         StringTable.GetString( 64736 ),
+         StringTable.GetString( 64784 ),
+         StringTable.GetString( 64832 )
       };
 
-      internal static readonly Object FileNameSeparator = StringTable.XGdfynyn9s( 64884 );
+      internal static readonly Object FileNameSeparator = StringTable.GetString( 64884 );
 
-      private static Object SubstringIndexerValue = StringTable.XGdfynyn9s( 64922 );
+      private static Object SubstringIndexerValue = StringTable.GetString( 64922 );
 
       /// <summary>
       /// Returns false as soon as the text contains any entry of ExcludedFolders, and true
@@ -212,14 +212,14 @@ namespace DownloadTools
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       internal static Int32 DeleteTempFiles( Object folderPath, Boolean isSubFolderInclude = false )
       {
-         String expFilter = StringTable.XGdfynyn9s( 62784 );
+         String expFilter = StringTable.GetString( 62784 );
          return DeleteMatchingFiles( expFilter, folderPath, isSubFolderInclude );
       }
 
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       internal static Int32 DeleteLogFiles( Object folderPath, Boolean isSubFolderInclude = false )
       {
-         String expFilter = StringTable.XGdfynyn9s( 62810 );
+         String expFilter = StringTable.GetString( 62810 );
          return DeleteMatchingFiles( expFilter, folderPath, isSubFolderInclude );
       }
 
@@ -315,14 +315,14 @@ namespace DownloadTools
          }
          else
          {
-            convExt = StringTable.XGdfynyn9s( 62838 );
+            convExt = StringTable.GetString( 62838 );
          }
 
          String separator = OptionsForm.GetSeparatorChar( propsProvider.getInt( Defs.PN.SeparatorIndex.ToString() ) );
 
          String cleanFileName = propsProvider.getString( Defs.PN.NamePrefix.ToString() );
 
-         String[] namePartsOrder = propsProvider.getString( SettingKey.NameFormatOrder.ToString() ).Split( StringTable.XGdfynyn9s( 62850 ).ToCharArray(), StringSplitOptions.RemoveEmptyEntries );
+         String[] namePartsOrder = propsProvider.getString( SettingKey.NameFormatOrder.ToString() ).Split( StringTable.GetString( 62850 ).ToCharArray(), StringSplitOptions.RemoveEmptyEntries );
 
          // An empty order setting falls back to parts 0 to 3 only.
          if( namePartsOrder.Length <= 0 )
@@ -354,11 +354,11 @@ namespace DownloadTools
                            String strNumArg = itemCount.ToString();
                            if( itemCount < 10 )
                            {
-                              strNumArg = StringTable.XGdfynyn9s( 62860 ) + strNumArg;
+                              strNumArg = StringTable.GetString( 62860 ) + strNumArg;
                            }
                            if( itemCount < 100 )
                            {
-                              strNumArg = StringTable.XGdfynyn9s( 62866 ) + strNumArg;
+                              strNumArg = StringTable.GetString( 62866 ) + strNumArg;
                            }
 
                            // The separator is added only between parts, never before the first
@@ -456,28 +456,28 @@ namespace DownloadTools
                         // These removals run over the whole name built so far, not only over the
                         // date, so they also strip matching text from the prefix, number, title or
                         // author added earlier.
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 62872 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 62902 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 62930 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 62972 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63012 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63042 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63068 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63094 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63130 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63158 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63188 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63216 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63246 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63274 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63316 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63354 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63400 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63432 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63472 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63502 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63516 ), "" );
-                        cleanFileName = cleanFileName.Replace( StringTable.XGdfynyn9s( 63530 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 62872 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 62902 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 62930 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 62972 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63012 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63042 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63068 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63094 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63130 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63158 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63188 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63216 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63246 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63274 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63316 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63354 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63400 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63432 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63472 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63502 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63516 ), "" );
+                        cleanFileName = cleanFileName.Replace( StringTable.GetString( 63530 ), "" );
                      }
                      break;
 
@@ -504,7 +504,7 @@ namespace DownloadTools
             cleanFileName = title;
          }
 
-         if( !String.IsNullOrEmpty( cleanFileName ) && cleanFileName.EndsWith( StringTable.XGdfynyn9s( 63542 ) ) )
+         if( !String.IsNullOrEmpty( cleanFileName ) && cleanFileName.EndsWith( StringTable.GetString( 63542 ) ) )
          {
             cleanFileName = cleanFileName.Remove( cleanFileName.Length - 1 );
          }
@@ -554,14 +554,14 @@ namespace DownloadTools
             cleanFileName = FormattingFunctions.ReplaceUmlauts( cleanFileName );
          }
 
-         if( !convExt.StartsWith( StringTable.XGdfynyn9s( 63548 ) ) )
+         if( !convExt.StartsWith( StringTable.GetString( 63548 ) ) )
          {
-            convExt = StringTable.XGdfynyn9s( 63554 ) + convExt;
+            convExt = StringTable.GetString( 63554 ) + convExt;
          }
 
          // MakeSafeName runs last so that it also sees the separators, dates and user text added
          // above.
-         return FileUtils.MakeSafeName( String.Format( StringTable.XGdfynyn9s( 63560 ), cleanFileName, convExt ) );
+         return FileUtils.MakeSafeName( String.Format( StringTable.GetString( 63560 ), cleanFileName, convExt ) );
       }
 
       /// <summary>
@@ -719,15 +719,15 @@ namespace DownloadTools
             switch ( errCode )
             {
                case VssErrCodes.ERROR_INTERNET_TIMEOUT:
-                  return StringTable.XGdfynyn9s( 63576 );
+                  return StringTable.GetString( 63576 );
                case 103006:
-                  return StringTable.XGdfynyn9s( 63624 );
+                  return StringTable.GetString( 63624 );
                case 103007:
-                  return StringTable.XGdfynyn9s( 63692 );
+                  return StringTable.GetString( 63692 );
                case VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
-                  return StringTable.XGdfynyn9s( 63754 );
+                  return StringTable.GetString( 63754 );
                case VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
-                  return StringTable.XGdfynyn9s( 63814 );
+                  return StringTable.GetString( 63814 );
                default:
                   break;
             }
@@ -736,25 +736,25 @@ namespace DownloadTools
          switch ( errCode )
          {
             case VssErrCodes.MustBeLoggedInToGetVideo:
-               return String.Format( StringTable.XGdfynyn9s( 63986 ),
+               return String.Format( StringTable.GetString( 63986 ),
                   AlnoZa.YouTubeResources.Strings.VideoRequiresVerification,
                   AlnoZa.YouTubeResources.Strings.SignInTouTubeAndPasteLinkAgain );
             case VssErrCodes.UnsupportedUrl:
                return AlnoZa.YouTubeResources.Strings.URLNotSupported;
             case VssErrCodes.NotAvailableInYourCountry:
-               return String.Format( StringTable.XGdfynyn9s( 64004 ),
+               return String.Format( StringTable.GetString( 64004 ),
                   AlnoZa.YouTubeResources.Strings.TryProxyFromOtherCountries,
                   AlnoZa.YouTubeResources.Strings.ConfigureProxyServer );
             case VssErrCodes.VideoIsPrivate:
                return AlnoZa.YouTubeResources.Strings.ThisVideoIsPrivate;
             case VssErrCodes.AgeRestrictedContent:
-               return AlnoZa.YouTubeResources.Strings.VerifyAgeAndRedownloadLink.Replace( StringTable.XGdfynyn9s( 64022 ), StringTable.XGdfynyn9s( 64030 ) );
+               return AlnoZa.YouTubeResources.Strings.VerifyAgeAndRedownloadLink.Replace( StringTable.GetString( 64022 ), StringTable.GetString( 64030 ) );
             case VssErrCodes.EnterVerificationCode:
                return AlnoZa.YouTubeResources.Strings.VerificationCodeShallBeEnteredInTheBrowser;
             case VssErrCodes.RtmpNotSupported:
                return AlnoZa.YouTubeResources.Strings.RTMPSupportedInPremium;
             case VssErrCodes.AdobePluginMissed:
-               return StringTable.XGdfynyn9s( 63942 );
+               return StringTable.GetString( 63942 );
             default:
                return null;
          }
@@ -781,7 +781,7 @@ namespace DownloadTools
          {
             if ( id == VssErrCodes.ERROR_HTTP_NOT_FOUND )
             {
-               statusStr = StringTable.XGdfynyn9s( 64036 );
+               statusStr = StringTable.GetString( 64036 );
             }
          }
          else if ( id >= VssErrCodes.WinInetErrorCodeBase )
@@ -815,7 +815,7 @@ namespace DownloadTools
                   statusStr = AlnoZa.YouTubeResources.Strings.RequesetedVideoNotAvailable;
                   break;
                case VssErrCodes.VideoIsPaid:
-                  statusStr = StringTable.XGdfynyn9s( 64156 );
+                  statusStr = StringTable.GetString( 64156 );
                   break;
                case VssErrCodes.NotAvailableInYourCountry:
                   statusStr = AlnoZa.YouTubeResources.Strings.VideoNotAvailableInCountry;
@@ -842,7 +842,7 @@ namespace DownloadTools
                   statusStr = AlnoZa.YouTubeResources.Strings.RTMPSupportedInPremium;
                   break;
                case VssErrCodes.AdobePluginMissed:
-                  statusStr = StringTable.XGdfynyn9s( 64112 );
+                  statusStr = StringTable.GetString( 64112 );
                   break;
                default:
                   diItem.IsFailedFatally = true;
@@ -898,12 +898,12 @@ namespace DownloadTools
          Boolean useGb = sizeGb >= 1d;
          // The number of decimals (0 or 1) is chosen from the value shown. The approximate prefix
          // is added only for a non-zero size.
-         String format = String.Format( StringTable.XGdfynyn9s( 64272 ),
-            approximate && size > 0 ? StringTable.XGdfynyn9s( 64314 ) : "",
+         String format = String.Format( StringTable.GetString( 64272 ),
+            approximate && size > 0 ? StringTable.GetString( 64314 ) : "",
             ( useGb ? sizeGb : sizeMb ) % 1 == 0d ? 0 : 1 );
          return String.Format( format,
             useGb ? sizeGb : sizeMb,
-            useGb ? StringTable.XGdfynyn9s( 64330 ) : StringTable.XGdfynyn9s( 64322 ) );
+            useGb ? StringTable.GetString( 64330 ) : StringTable.GetString( 64322 ) );
       }
 
       /// <summary>
@@ -933,7 +933,7 @@ namespace DownloadTools
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       internal static void OpenForumPage( Object path )
       {
-         String url = DvsUrls.CompanyRootUrl + DvsUrls.ForumsUrlPart + StringTable.XGdfynyn9s( 64338 );
+         String url = DvsUrls.CompanyRootUrl + DvsUrls.ForumsUrlPart + StringTable.GetString( 64338 );
          List<String> parts = ExtractVersionParts( path );
          int count = 0;
          foreach( String part in parts )
@@ -941,7 +941,7 @@ namespace DownloadTools
             url += part;
             if( ++count < parts.Count )
             {
-               url += StringTable.XGdfynyn9s( 64368 );
+               url += StringTable.GetString( 64368 );
             }
          }
          NetUtils.OpenUrlInBrowser( url );
@@ -950,7 +950,7 @@ namespace DownloadTools
       [MethodImplAttribute(MethodImplOptions.NoInlining)]
       private static List<String> ExtractVersionParts( Object version )
       {
-         String splitter = StringTable.XGdfynyn9s( 64374 );
+         String splitter = StringTable.GetString( 64374 );
          return new List<String>( ( version as String ).Split( splitter.ToCharArray(), StringSplitOptions.RemoveEmptyEntries ) );
       }
 
@@ -1027,7 +1027,7 @@ namespace DownloadTools
 
          String category = p.Category.ToLower();
 
-         if( category.Contains( StringTable.XGdfynyn9s( 64406 ) ) )
+         if( category.Contains( StringTable.GetString( 64406 ) ) )
          {
             switch ( p.VideoHeight )
             {
@@ -1044,7 +1044,7 @@ namespace DownloadTools
             }
          }
 
-         if( category.Contains( StringTable.XGdfynyn9s( 64416 ) ) )
+         if( category.Contains( StringTable.GetString( 64416 ) ) )
          {
             switch ( p.VideoHeight )
             {
@@ -1057,7 +1057,7 @@ namespace DownloadTools
             }
          }
 
-         if( category.Contains( StringTable.XGdfynyn9s( 64426 ) ) )
+         if( category.Contains( StringTable.GetString( 64426 ) ) )
          {
             switch ( p.VideoHeight )
             {

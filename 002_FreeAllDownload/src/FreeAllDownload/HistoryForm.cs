@@ -413,7 +413,7 @@ namespace FreeAllDownload
 			// Detaches itself, and Shown attaches it again on the next display.
 			FormClosing -= new FormClosingEventHandler(HistoryForm_FormClosing);
 			propsProvider.set(Main.SettingKey.HistoryFormHeight.ToString(), Height);
-			propsProvider.set(Main.SettingKey.HistoryFormLocation.ToString(), string.Format(DebugMessages.StringTable.XGdfynyn9s(69986), Left, Top));
+			propsProvider.set(Main.SettingKey.HistoryFormLocation.ToString(), string.Format(DebugMessages.StringTable.GetString(69986), Left, Top));
 			// Closing is cancelled and the form hidden, so the same instance is shown again by
 			// ShowHistory.
 			e.Cancel = true;

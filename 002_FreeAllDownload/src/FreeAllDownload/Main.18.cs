@@ -79,7 +79,7 @@ namespace FreeAllDownload
 
 				CheckedMessageBox messageBox = new CheckedMessageBox(this);
 				messageBox.Show(Rsrc.THIRD_PARTY_WARNING_TITLE,
-					Rsrc.THIRD_PARTY_WARNING_TEXT.Replace(DebugMessages.StringTable.XGdfynyn9s(13614), DebugMessages.StringTable.XGdfynyn9s(13622)),
+					Rsrc.THIRD_PARTY_WARNING_TEXT.Replace(DebugMessages.StringTable.GetString(13614), DebugMessages.StringTable.GetString(13622)),
 					Rsrc.DO_NOT_SHOW_AGAIN, ref dontShowWarning, CheckedMessageBox.BtnsMode.SingleBtn);
 
 				GetProvider().set(SettingKey.DontShow3rdPartyWarning.ToString(), dontShowWarning);
@@ -104,7 +104,7 @@ namespace FreeAllDownload
 				}
 
 				((IPropsSaveToHelper) GetProvider()).addStorableValue(SettingKey.HistoryFormLocation.ToString(),
-					string.Format(DebugMessages.StringTable.XGdfynyn9s(13628), this.Left + 50, this.Top + 120));
+					string.Format(DebugMessages.StringTable.GetString(13628), this.Left + 50, this.Top + 120));
 			}
 			catch
 			{
@@ -135,7 +135,7 @@ namespace FreeAllDownload
 			siteLabel.Text = string.Format(Rsrc.DOWNLOAD_FROM_SITE_FORMAT, isFreeDailymotionDownload ? dailymotionTitle : (isNicoVideoDownload ? nicoVideoTitle : (isInstagramDownload ? instagramTitle : (isCoubDownload ? coubTitle : defaultTitle))));
 
 			if (isNicoVideoDownload)
-				accountLinkLabel.Text = DebugMessages.StringTable.XGdfynyn9s(13646);
+				accountLinkLabel.Text = DebugMessages.StringTable.GetString(13646);
 
 			accountLinkLabel.Visible = !isGenericDownload && !isInstagramDownload && !isCoubDownload;
 			infoLinkLabel.Visible = isGenericDownload;
@@ -146,8 +146,8 @@ namespace FreeAllDownload
 			if (!isGenericDownload && !isCoubDownload && !isInstagramDownload)
 				contentPanel2.Top = accountLinkLabel.Top + accountLinkLabel.Height + 20;
 
-			if (isInstagramDownload && locMgr.CurrentCulture == DebugMessages.StringTable.XGdfynyn9s(13680))
-				siteLabel.Text = siteLabel.Text.Replace(DebugMessages.StringTable.XGdfynyn9s(13694), DebugMessages.StringTable.XGdfynyn9s(13704));
+			if (isInstagramDownload && locMgr.CurrentCulture == DebugMessages.StringTable.GetString(13680))
+				siteLabel.Text = siteLabel.Text.Replace(DebugMessages.StringTable.GetString(13694), DebugMessages.StringTable.GetString(13704));
 		}
 
 		private void OnMainFormShown(object sender, System.EventArgs e)

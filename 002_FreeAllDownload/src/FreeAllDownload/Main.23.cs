@@ -75,7 +75,7 @@ namespace FreeAllDownload
                     else if (pli.Category == AlnoZa.Utils.MediaFormatHelper.PopularListCategory.Latest)
                         tooltipFormat = Res.GetString(PM_JR.ydhCNtlGUcFNaowbwLQ);
                     else
-                        tooltipFormat = DebugMessages.StringTable.XGdfynyn9s(16884);
+                        tooltipFormat = DebugMessages.StringTable.GetString(16884);
                     // Each format takes the item title as its single argument.
                     item.ToolTipText = string.Format(tooltipFormat, pli.Title);
                 }

@@ -15,7 +15,7 @@ namespace FreeAllDownload
         {
             if (Log.IsDebugEnabled)
             {
-                Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17624));
+                Log.Debug(DebugMessages.StringTable.GetString(17624));
             }
             DliItemInfo itemInfo;
             if (!DownloadHelpers.TryGetInfo(item, out itemInfo))
@@ -61,7 +61,7 @@ namespace FreeAllDownload
         {
             if (Log.IsDebugEnabled)
             {
-                Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17660));
+                Log.Debug(DebugMessages.StringTable.GetString(17660));
             }
             // The download task is removed first so it cannot write again to the files deleted
             // below.
@@ -127,7 +127,7 @@ namespace FreeAllDownload
         {
             if (Log.IsDebugEnabled)
             {
-                Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17710));
+                Log.Debug(DebugMessages.StringTable.GetString(17710));
             }
             DliItemInfo itemInfo = null;
             if (!DownloadHelpers.TryGetInfo(item, out itemInfo))
@@ -181,7 +181,7 @@ namespace FreeAllDownload
                 }
                 catch (Exception ex)
                 {
-                    Log.Error(string.Concat(new string[]{DebugMessages.StringTable.XGdfynyn9s(17762), ex.ToString(), DebugMessages.StringTable.XGdfynyn9s(17804), versionText, DebugMessages.StringTable.XGdfynyn9s(17812)}));
+                    Log.Error(string.Concat(new string[]{DebugMessages.StringTable.GetString(17762), ex.ToString(), DebugMessages.StringTable.GetString(17804), versionText, DebugMessages.StringTable.GetString(17812)}));
                 }
             }
             // Null when both attempts fail; callers must handle a null version.
@@ -194,7 +194,7 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]private int MoveFileReplacing(string sourcePath, string destinationPath, bool showSupportOnAccessDenied = true)
         {
             MethodInvoker supportInvoker = null;
-            Log.Debug(DebugMessages.StringTable.XGdfynyn9s(17818));
+            Log.Debug(DebugMessages.StringTable.GetString(17818));
             if (!File.Exists(sourcePath))
             {
                 return 1;
@@ -221,12 +221,12 @@ namespace FreeAllDownload
                     // worker thread.
                     Invoke(supportInvoker);
                 }
-                Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17856), accessException.ToString()));
+                Log.Error(string.Concat(DebugMessages.StringTable.GetString(17856), accessException.ToString()));
                 return 2;
             }
             catch (Exception ex)
             {
-                Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17898), ex.ToString()));
+                Log.Error(string.Concat(DebugMessages.StringTable.GetString(17898), ex.ToString()));
                 return 3;
             }
             return 0;
@@ -244,7 +244,7 @@ namespace FreeAllDownload
                     {
                         SetWebClientProxy(webClient, proxy);
                     }
-                    result = (string)DownloadString2(webClient, string.Concat(BrareniaUrls.UpdateDirectoryUrl, DebugMessages.StringTable.XGdfynyn9s(17938)));
+                    result = (string)DownloadString2(webClient, string.Concat(BrareniaUrls.UpdateDirectoryUrl, DebugMessages.StringTable.GetString(17938)));
                 }
                 finally
                 {
@@ -259,7 +259,7 @@ namespace FreeAllDownload
                 // Log may not exist yet when this runs, so it is checked before use.
                 if (Log != null)
                 {
-                    Log.Error(string.Concat(DebugMessages.StringTable.XGdfynyn9s(17958), ex.ToString()));
+                    Log.Error(string.Concat(DebugMessages.StringTable.GetString(17958), ex.ToString()));
                 }
                 // Any download or proxy failure yields null instead of throwing.
                 result = null;

@@ -71,7 +71,7 @@ namespace FreeAllDownload
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private IList<ConversionInfo> CollectConversionInfos(IList<DliItem> convItems, out TagsFormStateData stateData)
 		{
-			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.XGdfynyn9s(20524));
+			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(20524));
 			List<ConversionInfo> infos = new List<ConversionInfo>();
 
 			stateData = null;
@@ -119,7 +119,7 @@ namespace FreeAllDownload
 
 		private void AssignConversionInfos(IList<ConversionInfo> infos, TagsFormStateData stateData = null)
 		{
-			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.XGdfynyn9s(20576));
+			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(20576));
 			int infosIdx = 0;
 
 			// Reads infos[0] without a count check, so the list must hold at least one element.
@@ -202,7 +202,7 @@ namespace FreeAllDownload
 
 		private DownloadStatistics ComputeDownloadStatistics()
 		{
-			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.XGdfynyn9s(20628));
+			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(20628));
 			int singleItems = 0;
 			int selectedSingleItems = 0;
 			int multiItems = 0;
@@ -235,7 +235,7 @@ namespace FreeAllDownload
 
 		private void PrepareOutputFolder(DliItem item, string appFolderPath)
 		{
-			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.XGdfynyn9s(20678));
+			if (Log.IsDebugEnabled) Log.Debug(DebugMessages.StringTable.GetString(20678));
 			// Only items in the Ready state get an output folder.
 			if (item.State != DliItem.ItemState.Ready)
 				return;
@@ -244,7 +244,7 @@ namespace FreeAllDownload
 				return;
 
 			string playlistFolderName = FileUtils.MakeSafeName(item.Title);
-			playlistFolderName = (string)TrimEndChars(playlistFolderName, DebugMessages.StringTable.XGdfynyn9s(20730).ToCharArray());
+			playlistFolderName = (string)TrimEndChars(playlistFolderName, DebugMessages.StringTable.GetString(20730).ToCharArray());
 
 			string outputFolder = appFolderPath;
 			// A playlist gets its own subfolder only when CreateFolderForPlaylist is on. Single

@@ -56,11 +56,11 @@ namespace FreeAllDownload
                 case VssErrCodes.ERROR_INTERNET_LOGIN_FAILURE:
                 case VssErrCodes.ERROR_INTERNET_CONNECTION_ABORTED:
                 case 103006:
-                    serverResponseNamespace = (string)GetInternetConnectionErrorText() + DebugMessages.StringTable.XGdfynyn9s(42796);
+                    serverResponseNamespace = (string)GetInternetConnectionErrorText() + DebugMessages.StringTable.GetString(42796);
                     break;
                 case VssErrCodes.ERROR_INTERNET_TIMEOUT:
                 case 103007:
-                    serverResponseNamespace = (string)GetNetworkConnectionRefusedText() + DebugMessages.StringTable.XGdfynyn9s(42790);
+                    serverResponseNamespace = (string)GetNetworkConnectionRefusedText() + DebugMessages.StringTable.GetString(42790);
                     break;
             }
 
@@ -78,7 +78,7 @@ namespace FreeAllDownload
 
             textLabel.AutoSize = true;
             textLabel.Location = new Point(12, 15);
-            textLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42802);
+            textLabel.Name = DebugMessages.StringTable.GetString(42802);
             textLabel.Size = new Size(126, 13);
             textLabel.TabIndex = 0;
             textLabel.Text = serverResponseNamespace;
@@ -86,15 +86,15 @@ namespace FreeAllDownload
 
             reportProblemInfoLabel.AutoSize = true;
             reportProblemInfoLabel.Location = new Point(12, 41);
-            reportProblemInfoLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42822);
+            reportProblemInfoLabel.Name = DebugMessages.StringTable.GetString(42822);
             reportProblemInfoLabel.Size = new Size(278, 13);
             reportProblemInfoLabel.TabIndex = 1;
-            reportProblemInfoLabel.Text = (string)GetDescriptionText() + DebugMessages.StringTable.XGdfynyn9s(42854) + serverResponseDescription;
+            reportProblemInfoLabel.Text = (string)GetDescriptionText() + DebugMessages.StringTable.GetString(42854) + serverResponseDescription;
             controls.Add(reportProblemInfoLabel);
 
             reportProblemInfoResponseLabel.AutoSize = true;
             reportProblemInfoResponseLabel.Location = new Point(12, 80);
-            reportProblemInfoResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42860);
+            reportProblemInfoResponseLabel.Name = DebugMessages.StringTable.GetString(42860);
             reportProblemInfoResponseLabel.Size = new Size(60, 13);
             reportProblemInfoResponseLabel.TabIndex = 2;
             reportProblemInfoResponseLabel.Text = (string)GetResolutionText();
@@ -105,11 +105,11 @@ namespace FreeAllDownload
             // characters before the inserted text for the link to line up with it.
             reportProblemToEmailLinkLabel.LinkArea = new LinkArea(3, ((string)GetTryYTDownloaderLiteText()).Length);
             reportProblemToEmailLinkLabel.Location = new Point(12, 96);
-            reportProblemToEmailLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42890);
+            reportProblemToEmailLinkLabel.Name = DebugMessages.StringTable.GetString(42890);
             reportProblemToEmailLinkLabel.Size = new Size(353, 17);
             reportProblemToEmailLinkLabel.TabIndex = 3;
             reportProblemToEmailLinkLabel.TabStop = true;
-            reportProblemToEmailLinkLabel.Text = DebugMessages.StringTable.XGdfynyn9s(42946) + (string)GetTryYTDownloaderLiteText() + DebugMessages.StringTable.XGdfynyn9s(42956) + (string)GetToDownloadSingleLinkText();
+            reportProblemToEmailLinkLabel.Text = DebugMessages.StringTable.GetString(42946) + (string)GetTryYTDownloaderLiteText() + DebugMessages.StringTable.GetString(42956) + (string)GetToDownloadSingleLinkText();
             reportProblemToEmailLinkLabel.UseCompatibleTextRendering = true;
             reportProblemToEmailLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(OnOpenFolderLinkClicked);
             controls.Add(reportProblemToEmailLinkLabel);
@@ -121,11 +121,11 @@ namespace FreeAllDownload
 
             reportProblemToEmailResponseLinkLabel.AutoSize = true;
             reportProblemToEmailResponseLinkLabel.Location = new Point(12, 122);
-            reportProblemToEmailResponseLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(42962);
+            reportProblemToEmailResponseLinkLabel.Name = DebugMessages.StringTable.GetString(42962);
             reportProblemToEmailResponseLinkLabel.Size = new Size(389, 17);
             reportProblemToEmailResponseLinkLabel.TabIndex = 4;
             reportProblemToEmailResponseLinkLabel.TabStop = true;
-            reportProblemToEmailResponseLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43022), (string)GetMakeSureYouCanText(), DebugMessages.StringTable.XGdfynyn9s(43032), (string)GetAccessVideoWithBrowserText(), DebugMessages.StringTable.XGdfynyn9s(43038) });
+            reportProblemToEmailResponseLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.GetString(43022), (string)GetMakeSureYouCanText(), DebugMessages.StringTable.GetString(43032), (string)GetAccessVideoWithBrowserText(), DebugMessages.StringTable.GetString(43038) });
             reportProblemToEmailResponseLinkLabel.UseCompatibleTextRendering = true;
             // The link starts after the fixed-width prefix and the first inserted text, 4
             // characters plus its length, so it covers only the second inserted text; it carries
@@ -141,10 +141,10 @@ namespace FreeAllDownload
 
             reportProblemToEmailTextResponseLabel.AutoSize = true;
             reportProblemToEmailTextResponseLabel.Location = new Point(12, 148);
-            reportProblemToEmailTextResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43048);
+            reportProblemToEmailTextResponseLabel.Name = DebugMessages.StringTable.GetString(43048);
             reportProblemToEmailTextResponseLabel.Size = new Size(388, 13);
             reportProblemToEmailTextResponseLabel.TabIndex = 5;
-            reportProblemToEmailTextResponseLabel.Text = DebugMessages.StringTable.XGdfynyn9s(43088) + (string)GetTemporarilyDisableSoftwareText();
+            reportProblemToEmailTextResponseLabel.Text = DebugMessages.StringTable.GetString(43088) + (string)GetTemporarilyDisableSoftwareText();
             SizeF hintSize = this.GetGraphics().MeasureString(reportProblemToEmailTextResponseLabel.Text, reportProblemToEmailTextResponseLabel.Font);
             width = hintSize.Width;
             if (width > maxWidth)
@@ -157,11 +157,11 @@ namespace FreeAllDownload
             // exact layout of the concatenated text.
             proxySettingsLinkLabel.LinkArea = new LinkArea(4 + ((string)GetIfNetworkBehindProxyText()).Length, ((string)GetConfigureOurSoftwareText()).Length);
             proxySettingsLinkLabel.Location = new Point(12, 174);
-            proxySettingsLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43098);
+            proxySettingsLinkLabel.Name = DebugMessages.StringTable.GetString(43098);
             proxySettingsLinkLabel.Size = new Size(420, 17);
             proxySettingsLinkLabel.TabIndex = 6;
             proxySettingsLinkLabel.TabStop = true;
-            proxySettingsLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.XGdfynyn9s(43150), (string)GetIfNetworkBehindProxyText(), DebugMessages.StringTable.XGdfynyn9s(43160), (string)GetConfigureOurSoftwareText(), DebugMessages.StringTable.XGdfynyn9s(43166), (string)GetToUseProxyText() });
+            proxySettingsLinkLabel.Text = string.Concat(new string[] { DebugMessages.StringTable.GetString(43150), (string)GetIfNetworkBehindProxyText(), DebugMessages.StringTable.GetString(43160), (string)GetConfigureOurSoftwareText(), DebugMessages.StringTable.GetString(43166), (string)GetToUseProxyText() });
             SizeF proxySettingsSize = this.GetGraphics().MeasureString(proxySettingsLinkLabel.Text, proxySettingsLinkLabel.Font);
             width = proxySettingsSize.Width;
             if (width > maxWidth)
@@ -175,11 +175,11 @@ namespace FreeAllDownload
             // appended after it stays plain.
             troublshootingLinkLabel.LinkArea = new LinkArea(0, ((string)GetContactSupportTeamText()).Length);
             troublshootingLinkLabel.Location = new Point(12, 200);
-            troublshootingLinkLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43172);
+            troublshootingLinkLabel.Name = DebugMessages.StringTable.GetString(43172);
             troublshootingLinkLabel.Size = new Size(265, 17);
             troublshootingLinkLabel.TabIndex = 8;
             troublshootingLinkLabel.TabStop = true;
-            troublshootingLinkLabel.Text = (string)GetContactSupportTeamText() + DebugMessages.StringTable.XGdfynyn9s(43218) + (string)GetDescribeProblemText();
+            troublshootingLinkLabel.Text = (string)GetContactSupportTeamText() + DebugMessages.StringTable.GetString(43218) + (string)GetDescribeProblemText();
             troublshootingLinkLabel.UseCompatibleTextRendering = true;
             troublshootingLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(OnSupportLinkClicked);
             controls.Add(troublshootingLinkLabel);
@@ -188,7 +188,7 @@ namespace FreeAllDownload
             // its height of 28 leaves room for wrapped text. It must be built last, after maxWidth
             // is known.
             reportProblemToEmailStepTwoResponseLabel.Location = new Point(12, 226);
-            reportProblemToEmailStepTwoResponseLabel.Name = DebugMessages.StringTable.XGdfynyn9s(43224);
+            reportProblemToEmailStepTwoResponseLabel.Name = DebugMessages.StringTable.GetString(43224);
             reportProblemToEmailStepTwoResponseLabel.Size = new Size((int)maxWidth, 28);
             reportProblemToEmailStepTwoResponseLabel.TabIndex = 7;
             reportProblemToEmailStepTwoResponseLabel.Text = (string)GetContactInternetProviderText();
@@ -209,13 +209,13 @@ namespace FreeAllDownload
             // RemoveItems(null) is called before the support page opens, a step the update page
             // does not share.
             RemoveItems(null);
-            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.XGdfynyn9s(43280), DebugMessages.StringTable.XGdfynyn9s(43502));
+            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.GetString(43280), DebugMessages.StringTable.GetString(43502));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OpenUpdatePage()
         {
-            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.XGdfynyn9s(43536), DebugMessages.StringTable.XGdfynyn9s(43774));
+            ShowMessageBoxWithOwner(this, DebugMessages.StringTable.GetString(43536), DebugMessages.StringTable.GetString(43774));
         }
     }
 }

@@ -85,7 +85,7 @@ namespace FreeAllDownload
                 }
                 // The given text is removed from the major part before parsing. If nothing is
                 // left, both fields stay 0.
-                string part = (string)ReplaceText(SubstringRange(versionText, 0, dotIndex), DebugMessages.StringTable.XGdfynyn9s(44026), "");
+                string part = (string)ReplaceText(SubstringRange(versionText, 0, dotIndex), DebugMessages.StringTable.GetString(44026), "");
                 if (IsNullOrEmptyText(part))
                 {
                     return;
@@ -111,14 +111,14 @@ namespace FreeAllDownload
             /// </summary>
             public bool TryParseVersion(string versionText)
             {
-                int separatorIndex = IndexOfText(versionText, DebugMessages.StringTable.XGdfynyn9s(44032));
+                int separatorIndex = IndexOfText(versionText, DebugMessages.StringTable.GetString(44032));
                 if (separatorIndex == -1)
                 {
                     return false;
                 }
                 // A second separator after the first one rejects the text, so "1.2.3"-style input
                 // returns false.
-                if (IndexOfTextFrom(versionText, DebugMessages.StringTable.XGdfynyn9s(44038), separatorIndex + 1) != -1)
+                if (IndexOfTextFrom(versionText, DebugMessages.StringTable.GetString(44038), separatorIndex + 1) != -1)
                 {
                     return false;
                 }

@@ -145,7 +145,7 @@ namespace FreeAllDownload {
 				if (this.mainForm.downloadView.Items.Count <= 0 || silent)
 					return;
 
-				MessageBox.Show (this.mainForm, AlnoZa.YouTubeResources.Strings.DynUpdateApplied, DebugMessages.StringTable.XGdfynyn9s (75808));
+				MessageBox.Show (this.mainForm, AlnoZa.YouTubeResources.Strings.DynUpdateApplied, DebugMessages.StringTable.GetString (75808));
 			}
 		}
 
@@ -159,8 +159,8 @@ namespace FreeAllDownload {
 				// Any return code other than 2 shows the notice first; the program exits in every
 				// case.
 				if (2 != retCode) {
-					string txt = DebugMessages.StringTable.XGdfynyn9s (75842);
-					string cap = DebugMessages.StringTable.XGdfynyn9s (75964);
+					string txt = DebugMessages.StringTable.GetString (75842);
+					string cap = DebugMessages.StringTable.GetString (75964);
 					MessageBox.Show (notifier.mainForm, txt, cap);
 				}
 

@@ -33,11 +33,11 @@ namespace FreeAllDownload
 
           if (Log.IsDebugEnabled)
           {
-            Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6462));
+            Log.Debug(DebugMessages.StringTable.GetString(6462));
           }
 
           Log.Debug("AlnoZa.VideoUtils.iTunesHelper.IsITtunesInstalled: " + iTunesHelper.IsITtunesInstalled.ToString());
-          Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6542) + GetProvider().getBool(Defs.PN.CreateITunesPlaylist.ToString()));
+          Log.Debug(DebugMessages.StringTable.GetString(6542) + GetProvider().getBool(Defs.PN.CreateITunesPlaylist.ToString()));
 
           // Start queued conversions once all downloads are done
           if (CreateDownloadHelper().IsFinished && _CanStartConversion())
@@ -116,7 +116,7 @@ namespace FreeAllDownload
 
             int sleepResult = SysUtils.ActivateSystemSleep();
 
-            Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6622) + sleepResult);
+            Log.Debug(DebugMessages.StringTable.GetString(6622) + sleepResult);
 
             ShowShutdownWarning();
             processingItems.Clear();
@@ -195,8 +195,8 @@ namespace FreeAllDownload
               {
                 DialogResult dlgResult = MessageBox.Show(this,
                                  String.Format(CultureInfo.CurrentCulture,
-                                   DebugMessages.StringTable.XGdfynyn9s(6686),
-                                   DebugMessages.StringTable.XGdfynyn9s(6694)),
+                                   DebugMessages.StringTable.GetString(6686),
+                                   DebugMessages.StringTable.GetString(6694)),
                                  Application.ProductName,
                                  MessageBoxButtons.YesNo,
                                  MessageBoxIcon.Asterisk);
@@ -252,7 +252,7 @@ namespace FreeAllDownload
             // The item is removed before its URL is added again, so the list never holds the old
             // and the new entry at once.
             if (newItem.IsMultiItem &&
-                newItem.Url.Contains(DebugMessages.StringTable.XGdfynyn9s(6700)) &&
+                newItem.Url.Contains(DebugMessages.StringTable.GetString(6700)) &&
                 itemInfo.UrlType != -5)
             {
               if (!useCookies)
@@ -335,7 +335,7 @@ namespace FreeAllDownload
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowWaitDialog()
         {
-          Log.Debug(DebugMessages.StringTable.XGdfynyn9s(6718));
+          Log.Debug(DebugMessages.StringTable.GetString(6718));
 
           if (waitForm == null)
           {

@@ -133,7 +133,7 @@ namespace FreeAllDownload
       {
         return;
       }
-      LogDownloadProgress(StringTable.XGdfynyn9s(8376) + j + StringTable.XGdfynyn9s(8456) + i.ToString() + StringTable.XGdfynyn9s(8462), StringTable.XGdfynyn9s(8470), "", (float)progress);
+      LogDownloadProgress(StringTable.GetString(8376) + j + StringTable.GetString(8456) + i.ToString() + StringTable.GetString(8462), StringTable.GetString(8470), "", (float)progress);
       loggedProgress[key] = percent;
     }
 
@@ -147,19 +147,19 @@ namespace FreeAllDownload
         return;
       }
       sb = new StringBuilder(message);
-      sb.AppendFormat(StringTable.XGdfynyn9s(8694), source);
+      sb.AppendFormat(StringTable.GetString(8694), source);
       if (string.IsNullOrWhiteSpace(detail))
       {
-        sb.Append(StringTable.XGdfynyn9s(8722));
+        sb.Append(StringTable.GetString(8722));
       }
       else
       {
-        sb.AppendFormat(StringTable.XGdfynyn9s(8708), detail);
+        sb.AppendFormat(StringTable.GetString(8708), detail);
       }
       // Zero and negative values are left out of the message.
       if (value > 0f)
       {
-        sb.AppendFormat(StringTable.XGdfynyn9s(8728), value);
+        sb.AppendFormat(StringTable.GetString(8728), value);
       }
       Log.Debug(sb.ToString());
     }
@@ -172,19 +172,19 @@ namespace FreeAllDownload
       // A null culture gets the same result as an unmatched culture.
       if (culture == null)
       {
-        dctVer = StringTable.XGdfynyn9s(7044);
+        dctVer = StringTable.GetString(7044);
       }
-      else if (culture.Equals(StringTable.XGdfynyn9s(6764)))
+      else if (culture.Equals(StringTable.GetString(6764)))
       {
-        dctVer = StringTable.XGdfynyn9s(6792);
+        dctVer = StringTable.GetString(6792);
       }
-      else if (culture.Equals(StringTable.XGdfynyn9s(6778)))
+      else if (culture.Equals(StringTable.GetString(6778)))
       {
-        dctVer = StringTable.XGdfynyn9s(6904);
+        dctVer = StringTable.GetString(6904);
       }
       else
       {
-        dctVer = StringTable.XGdfynyn9s(7044);
+        dctVer = StringTable.GetString(7044);
       }
       return dctVer;
     }
@@ -196,19 +196,19 @@ namespace FreeAllDownload
       culture = locMgr.CurrentCulture;
       if (culture == null)
       {
-        dctVer = StringTable.XGdfynyn9s(7904);
+        dctVer = StringTable.GetString(7904);
       }
-      else if (culture.Equals(StringTable.XGdfynyn9s(7180)))
+      else if (culture.Equals(StringTable.GetString(7180)))
       {
-        dctVer = StringTable.XGdfynyn9s(7208);
+        dctVer = StringTable.GetString(7208);
       }
-      else if (culture.Equals(StringTable.XGdfynyn9s(7194)))
+      else if (culture.Equals(StringTable.GetString(7194)))
       {
-        dctVer = StringTable.XGdfynyn9s(7506);
+        dctVer = StringTable.GetString(7506);
       }
       else
       {
-        dctVer = StringTable.XGdfynyn9s(7904);
+        dctVer = StringTable.GetString(7904);
       }
       return dctVer;
     }
@@ -224,11 +224,11 @@ namespace FreeAllDownload
       {
         return false;
       }
-      btnUrl = StringTable.XGdfynyn9s(8214);
+      btnUrl = StringTable.GetString(8214);
       // A nonzero result is logged, but the second prompt is still shown.
       if (AlnoZa.Utils.NetUtils.OpenUrlInBrowser(btnUrl) != 0)
       {
-        DvsMain.Log.Error(StringTable.XGdfynyn9s(8300));
+        DvsMain.Log.Error(StringTable.GetString(8300));
       }
       if (DvsMessageBox.Show(this, buyMsg, AlnoZa.Resources.Res.ProductFullName, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) != System.Windows.Forms.DialogResult.OK)
       {
@@ -305,7 +305,7 @@ namespace FreeAllDownload
       {
         folder = FileUtils.GetClipboardDir();
       }
-      ret = AlnoZa.Utils.FileUtils.GetTempFileName(item.Title, folder, StringTable.XGdfynyn9s(8520) + item.Title) + StringTable.XGdfynyn9s(8544);
+      ret = AlnoZa.Utils.FileUtils.GetTempFileName(item.Title, folder, StringTable.GetString(8520) + item.Title) + StringTable.GetString(8544);
       try
       {
         item.Thumbnail.Save(ret);

@@ -31,7 +31,7 @@ namespace FreeAllDownload
             bool bInfoOnly = false;
             LinkedMessageBox myMessageBox = new LinkedMessageBox(this);
 
-            Log.Debug(String.Format(DebugMessages.StringTable.XGdfynyn9s(16206), nErrorCode));
+            Log.Debug(String.Format(DebugMessages.StringTable.GetString(16206), nErrorCode));
 
             DliItemInfo itemInfo = null;
             // Without item info, itemInfo stays null and the checks below read the code 1.
@@ -50,11 +50,11 @@ namespace FreeAllDownload
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start(DebugMessages.StringTable.XGdfynyn9s(16226), DownloadHelpers.TempExtension);
+                        System.Diagnostics.Process.Start(DebugMessages.StringTable.GetString(16226), DownloadHelpers.TempExtension);
                     }
                     catch (Exception ex)
                     {
-                        Log.Debug(DebugMessages.StringTable.XGdfynyn9s(16254) + ex.Message);
+                        Log.Debug(DebugMessages.StringTable.GetString(16254) + ex.Message);
                     }
                 }
                 return;
@@ -82,9 +82,9 @@ namespace FreeAllDownload
                 retryTimer.Start();
                 sendDvsAnalyticsEvent(new List<string>()
                 {
-                    DebugMessages.StringTable.XGdfynyn9s(16302),
-                    DebugMessages.StringTable.XGdfynyn9s(16320),
-                    DebugMessages.StringTable.XGdfynyn9s(16332)
+                    DebugMessages.StringTable.GetString(16302),
+                    DebugMessages.StringTable.GetString(16320),
+                    DebugMessages.StringTable.GetString(16332)
                 });
                 return;
             }
@@ -92,24 +92,24 @@ namespace FreeAllDownload
             // A few UI languages are folded into one site language before the help URL is built.
             string sLang = CultureUtils.ApplicationUILanguage().LangID.ToString();
             if (sLang != null
-                && (sLang == DebugMessages.StringTable.XGdfynyn9s(16354)
-                    || sLang == DebugMessages.StringTable.XGdfynyn9s(16368)
-                    || sLang == DebugMessages.StringTable.XGdfynyn9s(16382)))
+                && (sLang == DebugMessages.StringTable.GetString(16354)
+                    || sLang == DebugMessages.StringTable.GetString(16368)
+                    || sLang == DebugMessages.StringTable.GetString(16382)))
             {
-                sLang = DebugMessages.StringTable.XGdfynyn9s(16396);
+                sLang = DebugMessages.StringTable.GetString(16396);
             }
 
             string sSiteUrl = LocaleUtils.FormatDvsStringWithCultureName(DvsUrls.CompanyWwwRootUrlLangTemplate, sLang, false, 0);
             // Ensures exactly one separator comes before the FAQ path is appended.
-            if (!sSiteUrl.EndsWith(DebugMessages.StringTable.XGdfynyn9s(16410)))
+            if (!sSiteUrl.EndsWith(DebugMessages.StringTable.GetString(16410)))
             {
-                sSiteUrl += DebugMessages.StringTable.XGdfynyn9s(16416);
+                sSiteUrl += DebugMessages.StringTable.GetString(16416);
             }
             String sErrorUrl = sSiteUrl + DvsUrls.FaqErrDldPart;
 
             if (nErrorCode == VssErrCodes.ProbablyMustBeLoggedInToGetRtmpVideo)
             {
-                MessageBox.Show(this, DebugMessages.StringTable.XGdfynyn9s(16422), lcres.lc.Error, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, DebugMessages.StringTable.GetString(16422), lcres.lc.Error, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
@@ -120,7 +120,7 @@ namespace FreeAllDownload
                     string sPageUrl = item.Url;
                     if (NetUtils.OpenUrlInBrowser(sPageUrl) != 0)
                     {
-                        Log.Error(DebugMessages.StringTable.XGdfynyn9s(16560) + sPageUrl + DebugMessages.StringTable.XGdfynyn9s(16602));
+                        Log.Error(DebugMessages.StringTable.GetString(16560) + sPageUrl + DebugMessages.StringTable.GetString(16602));
                     }
                 }
                 return;

@@ -68,15 +68,15 @@ namespace FreeAllDownload
             SystemHelper.ETranscoderAvailability eTranscoderAvailability = (SystemHelper.ETranscoderAvailability)provider.get<int>(PN.TranscoderAvailability.ToString(), -1);
             EGpuTranscoder eAvailableType = (EGpuTranscoder)provider.get<int>(PN.TranscoderAvailableType.ToString(), 0);
 
-            string imageName = DebugMessages.StringTable.XGdfynyn9s(49744);
+            string imageName = DebugMessages.StringTable.GetString(49744);
             switch (eAvailableType)
             { 
                 case EGpuTranscoder.kGpu_CUDA:
-                    imageName += DebugMessages.StringTable.XGdfynyn9s(49814);
+                    imageName += DebugMessages.StringTable.GetString(49814);
                     break;
 
                 case EGpuTranscoder.kGpu_ATI:
-                    imageName += DebugMessages.StringTable.XGdfynyn9s(49838);
+                    imageName += DebugMessages.StringTable.GetString(49838);
                     break;
 
                 default:
@@ -96,8 +96,8 @@ namespace FreeAllDownload
                 // otherwise, so the available and unavailable cases load different images.
                 GpuStatusPictureBox.Image = ImageOrBlank(typeof(CommonData).Assembly.GetManifestResourceStream(
                     string.Format(imageName,
-                        (eTranscoderAvailability == default(SystemHelper.ETranscoderAvailability)) ? "" : DebugMessages.StringTable.XGdfynyn9s(49856),
-                        DebugMessages.StringTable.XGdfynyn9s(49870))));
+                        (eTranscoderAvailability == default(SystemHelper.ETranscoderAvailability)) ? "" : DebugMessages.StringTable.GetString(49856),
+                        DebugMessages.StringTable.GetString(49870))));
             }
 
             switch (eAvailableType)
@@ -112,7 +112,7 @@ namespace FreeAllDownload
 
                 default:
                     AccelerateEncodingCheckBox.Text = LocalizedStringsHelper.get<string>(3095 ).Replace(
-                        DebugMessages.StringTable.XGdfynyn9s(49918), DebugMessages.StringTable.XGdfynyn9s(49926));
+                        DebugMessages.StringTable.GetString(49918), DebugMessages.StringTable.GetString(49926));
                     break;
             }
         }
@@ -125,9 +125,9 @@ namespace FreeAllDownload
         {
             TranscoderIconBox.SizeMode = PictureBoxSizeMode.AutoSize;
             TranscoderIconBox.Image = ImageOrBlank(typeof(CommonData).Assembly.GetManifestResourceStream(
-                string.Format(DebugMessages.StringTable.XGdfynyn9s(49932),
-                    bEnabled ? "" : DebugMessages.StringTable.XGdfynyn9s(50044),
-                    DebugMessages.StringTable.XGdfynyn9s(50058))));
+                string.Format(DebugMessages.StringTable.GetString(49932),
+                    bEnabled ? "" : DebugMessages.StringTable.GetString(50044),
+                    DebugMessages.StringTable.GetString(50058))));
         }
 
         /// <summary>

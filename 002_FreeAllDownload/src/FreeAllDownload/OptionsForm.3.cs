@@ -55,8 +55,8 @@ namespace FreeAllDownload
             isActivating = true;
             activationKeyTextBox.Enabled = false;
             activateButton.Enabled = false;
-            string buildVersion = StringTable.XGdfynyn9s(50700);
-            string osVersion = StringTable.XGdfynyn9s(50708);
+            string buildVersion = StringTable.GetString(50700);
+            string osVersion = StringTable.GetString(50708);
             // The disk serial of the volume holding the system folder is sent along with the key.
             string mValCode = SysUtils.GetDiskSerialNumber(Environment.GetFolderPath(Environment.SpecialFolder.System)).ToString();
 
@@ -72,7 +72,7 @@ namespace FreeAllDownload
             if (!(obj is ActivationData))
                 return;
 
-            OptionsLog.Debug(StringTable.XGdfynyn9s(50716));
+            OptionsLog.Debug(StringTable.GetString(50716));
             ActivationData data = obj as ActivationData;
             ActivationResult result = new ActivationResult();
             try
@@ -86,7 +86,7 @@ namespace FreeAllDownload
                 result = new ActivationResult();
                 result.ErrorCode = ex.SystemError;
                 result.ExtendedErrorCode = ex.CustomError;
-                OptionsLog.Debug(StringTable.XGdfynyn9s(50786) + ex.SystemError + StringTable.XGdfynyn9s(50868) + ex.CustomError + StringTable.XGdfynyn9s(50910) + ex.ToString());
+                OptionsLog.Debug(StringTable.GetString(50786) + ex.SystemError + StringTable.GetString(50868) + ex.CustomError + StringTable.GetString(50910) + ex.ToString());
             }
             catch (Exception ex)
             {
@@ -96,7 +96,7 @@ namespace FreeAllDownload
                 result.ErrorCode = 100001;
                 result.ExtendedErrorCode = 100001;
 
-                OptionsLog.Debug(StringTable.XGdfynyn9s(50916) + ex.ToString());
+                OptionsLog.Debug(StringTable.GetString(50916) + ex.ToString());
             }
             // Cleared before the callback so a retry is allowed again once the result is shown.
             isActivating = false;
@@ -105,7 +105,7 @@ namespace FreeAllDownload
             // to a form without a window handle.
             if (IsHandleCreated)
                 AfterPerformRegistration(result);
-            OptionsLog.Debug(StringTable.XGdfynyn9s(50992));
+            OptionsLog.Debug(StringTable.GetString(50992));
         }
 
         private void OnResetOutputFolder(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace FreeAllDownload
             if (transcoder == EGpuTranscoder.kGpu_ATI)
                 url = DvsUrls.AboutAti;
             if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
-                OptionsLog.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
+                OptionsLog.Error(StringTable.GetString(51064) + url + StringTable.GetString(51106));
         }
 
         private void OnLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -144,7 +144,7 @@ namespace FreeAllDownload
             {
                 if (NetUtils.OpenStoreUrl() != NetUtils.ErrorCodes.NO_ERROR)
                 {
-                    OptionsLog.Error(StringTable.XGdfynyn9s(51134));
+                    OptionsLog.Error(StringTable.GetString(51134));
                 }
             }
             else if (linkType == LinkType.InstallToolbar)
@@ -250,19 +250,19 @@ namespace FreeAllDownload
             switch (format)
             {
                 case WebMediaFormatType.MEDIA_FORMAT_TYPE_WEBM:
-                    ext = StringTable.XGdfynyn9s(51216);
+                    ext = StringTable.GetString(51216);
                     break;
                 case WebMediaFormatType.MEDIA_FORMAT_TYPE_FLV:
-                    ext = StringTable.XGdfynyn9s(51228);
+                    ext = StringTable.GetString(51228);
                     break;
                 case WebMediaFormatType.MEDIA_FORMAT_TYPE_MP4:
-                    ext = StringTable.XGdfynyn9s(51206);
+                    ext = StringTable.GetString(51206);
                     break;
                 case WebMediaFormatType.MEDIA_FORMAT_TYPE_3GP:
-                    ext = StringTable.XGdfynyn9s(51238);
+                    ext = StringTable.GetString(51238);
                     break;
                 default:
-                    ext = StringTable.XGdfynyn9s(51248);
+                    ext = StringTable.GetString(51248);
                     break;
             }
 
@@ -373,7 +373,7 @@ namespace FreeAllDownload
         private void OpenPage(string url)
         {
             if (NetUtils.OpenUrlInBrowser(url) != NetUtils.ErrorCodes.NO_ERROR)
-                OptionsLog.Error(StringTable.XGdfynyn9s(51064) + url + StringTable.XGdfynyn9s(51106));
+                OptionsLog.Error(StringTable.GetString(51064) + url + StringTable.GetString(51106));
         }
 
         private void OnFooterLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -223,7 +223,7 @@ namespace FreeAllDownload
         private static readonly System.Collections.Specialized.OrderedDictionary separatorLabels = new System.Collections.Specialized.OrderedDictionary();
 
         /// <summary>Separator of the part ids in the NameFormatOrder setting (the one DownloadHelpers splits by).</summary>
-        private static readonly string NamePartsSeparator = DebugMessages.StringTable.XGdfynyn9s(62850);
+        private static readonly string NamePartsSeparator = DebugMessages.StringTable.GetString(62850);
 
         private static readonly string[] LogLevelNames = { "Trace", "Debug", "Info", "Warning", "Error" };
         private static readonly string[] ConversionPriorityNames = { "Low", "Normal", "High" };
