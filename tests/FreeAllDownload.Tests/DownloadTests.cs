@@ -88,7 +88,7 @@ namespace FreeAllDownload.Tests
 
         /// <summary>
         /// With the default settings a link that fails, at detection or at download, is retried
-        /// three times at most (Main.5.cs), then stays Failed; its attempts leave no empty file, and
+        /// three times at most (Main.FinishAndFailure.cs), then stays Failed; its attempts leave no empty file, and
         /// another item's file stays.
         /// </summary>
         [Fact]
