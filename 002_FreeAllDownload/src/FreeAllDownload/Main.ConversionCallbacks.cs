@@ -300,7 +300,7 @@ namespace FreeAllDownload
                 // fails.
                 if (SubItemIndex != itemInfo.CheckedSubItems.Count - 1)
                 {
-                    if (IsActive)
+                    if (CollectStatistics)
                         statistics_onConvertMediaItemFailed(errorCode);
 
                     if (AllItemsFinished())
@@ -346,7 +346,7 @@ namespace FreeAllDownload
                 WriteTestLog(item, testResult, true);
             }
 
-            if (IsActive)
+            if (CollectStatistics)
                 statistics_onConvertMediaItemFailed(errorCode);
 
             if (AllItemsFinished())

@@ -166,9 +166,9 @@ namespace FreeAllDownload
 			}
 			// Only single items that are not pending are reported as added; playlist items never
 			// are from here.
-			if (IsActive && !pendingItems.Contains(item) && !item.IsMultiItem)
+			if (CollectStatistics && !pendingItems.Contains(item) && !item.IsMultiItem)
 			{
-				if (IsRunning)
+				if (CollectStatisticsExtMethod)
 				{
 					ReportMediaItemAddedWithName(info.UrlType, info.OriginalUrl);
 				}
@@ -296,9 +296,9 @@ namespace FreeAllDownload
 			info.ItemsReadyToDownload = true;
 			DownloadHelpers.UpdateEstimatedSize(item, true);
 			// This block never runs, since items that are not multi items already returned above.
-			if (IsActive && !pendingItems.Contains(item) && !item.IsMultiItem)
+			if (CollectStatistics && !pendingItems.Contains(item) && !item.IsMultiItem)
 			{
-				if (IsRunning)
+				if (CollectStatisticsExtMethod)
 				{
 					ReportMediaItemAddedWithName(info.UrlType, info.OriginalUrl);
 				}

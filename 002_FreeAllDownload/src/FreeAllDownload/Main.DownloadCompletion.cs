@@ -143,7 +143,7 @@ namespace FreeAllDownload
 
                 processedCount++;
 
-                if (IsActive)
+                if (CollectStatistics)
                 {
                     ReportMediaItemDownloadedState(downloadSubItem.Duration > MaxItemDuration);
                 }
@@ -220,7 +220,7 @@ namespace FreeAllDownload
 
                 itemInfo.DownloadSpeed = 0;
 
-                if (IsActive)
+                if (CollectStatistics)
                 {
                     ReportMediaItemDownloadedState(downloadItem.Duration > MaxItemDuration);
                 }
@@ -323,19 +323,19 @@ namespace FreeAllDownload
                 }
             }
 
-            // Usage statistics are sent only while IsActive is set.
-            if (!IsActive)
+            // Usage statistics are sent only while CollectStatistics is set.
+            if (!CollectStatistics)
             {
                 return;
             }
 
-            // A playlist reports per sub-item, with size. While IsRunning is set the original URL
+            // A playlist reports per sub-item, with size. While CollectStatisticsExtMethod is set the original URL
             // is included as well.
             if (downloadItem.IsMultiItem)
             {
                 subItemInfo = downloadSubItem.UserData as DliItemInfo;
 
-                if (IsRunning)
+                if (CollectStatisticsExtMethod)
                 {
                     ReportMediaItemDownloadedDetailed(subItemInfo.UrlType, (long)subItemInfo.TotalSize, subItemInfo.OriginalUrl);
                 }

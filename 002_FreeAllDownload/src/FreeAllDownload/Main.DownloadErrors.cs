@@ -173,8 +173,8 @@ namespace FreeAllDownload
                 }
             }
 
-            // Failure statistics are sent only while IsActive is set; multi-items send no URL.
-            if (IsActive)
+            // Failure statistics are sent only while CollectStatistics is set; multi-items send no URL.
+            if (CollectStatistics)
             {
                 if (!item.IsMultiItem)
                     statistics_onDownloadMediaItemFailed(errorCode, info.OriginalUrl);

@@ -47,7 +47,7 @@ namespace FreeAllDownload
             UpdateItemView(item);
 
             // Completion or failure is reported only while the main form is active.
-            if (!IsActive)
+            if (!CollectStatistics)
                 return;
 
             if (item.State == DliItem.ItemState.Completed)

@@ -189,11 +189,11 @@ namespace FreeAllDownload
 
             // The add report is skipped while the window is inactive or while the item is still
             // pending.
-            if(!IsActive)
+            if(!CollectStatistics)
                 return;
             if(pendingItems.Contains(di))
                 return;
-            if(IsRunning)
+            if(CollectStatisticsExtMethod)
                 ReportMediaItemAddedWithName(di_info.UrlType, di_info.OriginalUrl);
             else
                 ReportMediaItemAdded(di_info.UrlType);

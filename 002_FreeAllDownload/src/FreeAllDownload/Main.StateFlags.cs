@@ -25,7 +25,7 @@ namespace FreeAllDownload
         /// Read and written under stateLock so the background update thread and the UI thread see a
         /// consistent flag; CanReportStats reads it before every statistics call.
         /// </summary>
-        private bool IsActive
+        private bool CollectStatistics
         {
           get
           {
@@ -34,7 +34,7 @@ namespace FreeAllDownload
             Monitor.Enter(lockMeObj);
             try
             {
-              returnValue = isActiveValue;
+              returnValue = collectStatisticsValue;
             }
             finally
             {
@@ -48,7 +48,7 @@ namespace FreeAllDownload
             Monitor.Enter(lockMeObj);
             try
             {
-              isActiveValue = value;
+              collectStatisticsValue = value;
             }
             finally
             {
@@ -58,10 +58,10 @@ namespace FreeAllDownload
         }
 
     	/// <summary>
-    	/// Guarded by the same stateLock as IsActive, so both flags share one lock and one is never
+    	/// Guarded by the same stateLock as CollectStatistics, so both flags share one lock and one is never
     	/// held while waiting on the other.
     	/// </summary>
-    	private bool IsRunning
+    	private bool CollectStatisticsExtMethod
         {
           get
           {
@@ -70,7 +70,7 @@ namespace FreeAllDownload
             Monitor.Enter(lockMeObj);
             try
             {
-              returnValue = isRunningValue;
+              returnValue = collectStatisticsExtMethodValue;
             }
             finally
             {
@@ -84,7 +84,7 @@ namespace FreeAllDownload
             Monitor.Enter(lockMeObj);
             try
             {
-              isRunningValue = value;
+              collectStatisticsExtMethodValue = value;
             }
             finally
             {
@@ -141,8 +141,8 @@ namespace FreeAllDownload
         }
 
         readonly object stateLock = new object();
-        bool isActiveValue;
-        bool isRunningValue;
+        bool collectStatisticsValue;
+        bool collectStatisticsExtMethodValue;
         /// <summary>The update check running in the background.</summary>
         Thread backgroundThread;
     }

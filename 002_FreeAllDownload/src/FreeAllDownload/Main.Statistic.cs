@@ -138,7 +138,7 @@ namespace FreeAllDownload
         #endregion // Statistic_added
 
         /// <summary>
-        /// All three must hold: a manager exists, it has been initialized, and IsActive is set.
+        /// All three must hold: a manager exists, it has been initialized, and CollectStatistics is set.
         /// With any of them missing, every Report method becomes a no-op.
         /// </summary>
         private bool CanReportStats()
@@ -153,7 +153,7 @@ namespace FreeAllDownload
                 return false;
             }
 
-            if (!IsActive)
+            if (!CollectStatistics)
             {
                 return false;
             }

@@ -148,8 +148,8 @@ namespace FreeAllDownload
             // alone.
             storer.addStorableValue(Defs.PN.FormSize.ToString(), DebugMessages.StringTable.GetString(1818) + GetDefaultFormSize().ToString());
             storer.addStorableValue(SettingKey.HistoryFormHeight.ToString(), -1);
-            storer.addStorableValue(SettingKey.CollectStatisticsExtMethod.ToString(), IsRunning);
-            storer.addStorableValue(SettingKey.CollectStatistics.ToString(), IsActive);
+            storer.addStorableValue(SettingKey.CollectStatisticsExtMethod.ToString(), CollectStatisticsExtMethod);
+            storer.addStorableValue(SettingKey.CollectStatistics.ToString(), CollectStatistics);
         }
 
         #endregion Init
