@@ -69,7 +69,7 @@ namespace FreeAllDownload.Tests
             finally
             {
                 Ui.Run(() => second.Close());
-                Directory.Delete(Path.GetDirectoryName(store.ActiveFilePath), true);
+                Directory.Delete(Path.GetDirectoryName(store.PopularFilePath), true);
             }
         }
 

@@ -134,10 +134,10 @@ namespace FreeAllDownload.Tests
             return Ui.Run(() => rows.Items.Select(i => i.Url).Where(u => u.StartsWith(site.Url)).ToArray());
         }
 
-        /// <summary>Actions → history (its field is named moveUpMenuItem).</summary>
+        /// <summary>Actions → history.</summary>
         static HistoryForm OpenHistory(Main main)
         {
-            Ui.Run(() => Drive.Click(main, "moveUpMenuItem"));
+            Ui.Run(() => Drive.Click(main, "historyMenuItem"));
             return Drive.WaitForm<HistoryForm>();
         }
     }

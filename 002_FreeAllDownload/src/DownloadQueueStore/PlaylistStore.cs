@@ -232,7 +232,7 @@ namespace DownloadQueueStore
 			_hasChanges = value;
 		}
 
-		public string ActiveFilePath
+		public string PopularFilePath
 		{
 			get
 			{
@@ -338,7 +338,7 @@ namespace DownloadQueueStore
 			}
 		}
 
-		public void LoadActiveFile()
+		public void LoadPopularList()
 		{
 			if (log.IsDebugEnabled)
 			{
@@ -368,7 +368,7 @@ namespace DownloadQueueStore
 					PopularItems.Clear();
 					ReadDeclaration();
 					// The suggestion file uses the same element name for the root and for each
-					// entry; SavePlaylist writes it the same way.
+					// entry; SavePopularList writes it the same way.
 					ReadStartElement(ItemElementName);
 					while (_reader.Read())
 					{
@@ -935,7 +935,7 @@ namespace DownloadQueueStore
 			}
 		}
 
-		public void SavePlaylist()
+		public void SavePopularList()
 		{
 			if (log.IsInfoEnabled)
 			{
@@ -1236,7 +1236,7 @@ namespace DownloadQueueStore
 		{
 			LoadPlaylistFile();
 			LoadBackup();
-			LoadActiveFile();
+			LoadPopularList();
 			if (PopularItems.Count == 0)
 			{
 				PopularItems = null;
@@ -1249,7 +1249,7 @@ namespace DownloadQueueStore
 			SaveItems();
 			if (PopularItems != null)
 			{
-				SavePlaylist();
+				SavePopularList();
 			}
 		}
 
@@ -1287,7 +1287,7 @@ namespace DownloadQueueStore
 		}
 
 		/// <summary>True when there is history to show (the history menu item).</summary>
-		public bool CanMoveUp
+		public bool CanShowHistory
 		{
 			get
 			{
@@ -1296,11 +1296,11 @@ namespace DownloadQueueStore
 		}
 
 		/// <summary>True when there is history to clear (the clear-history menu item).</summary>
-		public bool CanMoveDown
+		public bool CanClearHistory
 		{
 			get
 			{
-				return CanMoveUp;
+				return CanShowHistory;
 			}
 		}
 

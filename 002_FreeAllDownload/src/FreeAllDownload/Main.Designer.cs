@@ -103,8 +103,8 @@ namespace FreeAllDownload
             this.removeSelectedMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.selectAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.actionsSeparator3 = new System.Windows.Forms.ToolStripSeparator();
-            this.moveUpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.moveDownMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.historyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.clearHistoryMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.actionsSeparator4 = new System.Windows.Forms.ToolStripSeparator();
             this.extraActionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.editTagsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -732,8 +732,8 @@ namespace FreeAllDownload
             this.removeSelectedMenuItem,
             this.selectAllMenuItem,
             this.actionsSeparator3,
-            this.moveUpMenuItem,
-            this.moveDownMenuItem,
+            this.historyMenuItem,
+            this.clearHistoryMenuItem,
             this.actionsSeparator4,
             this.extraActionsMenuItem,
             this.editTagsMenuItem,
@@ -794,17 +794,17 @@ namespace FreeAllDownload
             this.actionsSeparator3.Name = "UrDd4NUlVr";
             resources.ApplyResources(this.actionsSeparator3, "UrDd4NUlVr");
             // 
-            // moveUpMenuItem
+            // historyMenuItem
             // 
-            this.moveUpMenuItem.Name = DebugMessages.StringTable.GetString(36380);
-            resources.ApplyResources(this.moveUpMenuItem, DebugMessages.StringTable.GetString(36404));
-            this.moveUpMenuItem.Click += new System.EventHandler(this.ShowDownloadHistory);
+            this.historyMenuItem.Name = DebugMessages.StringTable.GetString(36380);
+            resources.ApplyResources(this.historyMenuItem, DebugMessages.StringTable.GetString(36404));
+            this.historyMenuItem.Click += new System.EventHandler(this.ShowDownloadHistory);
             // 
-            // moveDownMenuItem
+            // clearHistoryMenuItem
             // 
-            this.moveDownMenuItem.Name = DebugMessages.StringTable.GetString(36428);
-            resources.ApplyResources(this.moveDownMenuItem, DebugMessages.StringTable.GetString(36464));
-            this.moveDownMenuItem.Click += new System.EventHandler(this.OnClearHistoryClicked);
+            this.clearHistoryMenuItem.Name = DebugMessages.StringTable.GetString(36428);
+            resources.ApplyResources(this.clearHistoryMenuItem, DebugMessages.StringTable.GetString(36464));
+            this.clearHistoryMenuItem.Click += new System.EventHandler(this.OnClearHistoryClicked);
             // 
             // actionsSeparator4
             // 
@@ -1543,8 +1543,8 @@ namespace FreeAllDownload
         private System.Windows.Forms.ToolStripMenuItem removeSelectedMenuItem;
         private System.Windows.Forms.ToolStripMenuItem selectAllMenuItem;
         private System.Windows.Forms.ToolStripSeparator actionsSeparator3;
-        private System.Windows.Forms.ToolStripMenuItem moveUpMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem moveDownMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem historyMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem clearHistoryMenuItem;
         private System.Windows.Forms.ToolStripSeparator actionsSeparator4;
         private System.Windows.Forms.ToolStripMenuItem extraActionsMenuItem;
         private System.Windows.Forms.ToolStripMenuItem editTagsMenuItem;

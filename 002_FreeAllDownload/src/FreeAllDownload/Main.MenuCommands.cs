@@ -299,17 +299,17 @@ namespace FreeAllDownload
 
         private void UpdateActionMenuState(Object e, EventArgs m)
         {
-            // The selection state has to be recomputed before the move items read CanMoveUp and
-            // CanMoveDown.
+            // The selection state has to be recomputed before the history items read CanShowHistory
+            // and CanClearHistory.
             SyncSelectionState(selectionState);
 
             selectAllMenuItem.Enabled = HasPendingItems();
 
             removeSelectedMenuItem.Enabled = (downloadView.SelectedItems.Count > 0);
 
-            moveDownMenuItem.Enabled = selectionState.CanMoveDown;
+            clearHistoryMenuItem.Enabled = selectionState.CanClearHistory;
 
-            moveUpMenuItem.Enabled = selectionState.CanMoveUp;
+            historyMenuItem.Enabled = selectionState.CanShowHistory;
         }
 
         private void OnDropDownClosing(Object e, ToolStripDropDownClosingEventArgs m)

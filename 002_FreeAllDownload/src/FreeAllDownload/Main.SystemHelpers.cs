@@ -97,17 +97,14 @@ namespace FreeAllDownload
             ((Thread)thread).Start();
         }
 
-        /// <summary>
-        /// This only asks the store to load its active file; it starts no thread.
-        /// </summary>
-        internal static void StartWorker(object store)
+        internal static void LoadPopularList(object store)
         {
-            ((PlaylistStore)store).LoadActiveFile();
+            ((PlaylistStore)store).LoadPopularList();
         }
 
-        internal static object GetWorkerState(object store)
+        internal static object GetPopularFilePath(object store)
         {
-            return ((PlaylistStore)store).ActiveFilePath;
+            return ((PlaylistStore)store).PopularFilePath;
         }
 
         internal static bool FocusControl(object control)
@@ -139,10 +136,7 @@ namespace FreeAllDownload
             ((Thread)thread).Abort();
         }
 
-        /// <summary>
-        /// This only deletes the store's backup file.
-        /// </summary>
-        internal static void StopWorker(object store)
+        internal static void DeleteBackupFile(object store)
         {
             ((PlaylistStore)store).DeleteBackupFile();
         }
@@ -240,12 +234,12 @@ namespace FreeAllDownload
             return CommonData.InternetExplorerHasToBeClosed;
         }
 
-        internal static object GetWorkerResult(object store)
+        internal static object JoinUrls(object store)
         {
             return ((PlaylistStore)store).JoinUrls();
         }
 
-        internal static void ResetWorker(object store)
+        internal static void ClearStorageDirectory(object store)
         {
             ((PlaylistStore)store).ClearStorageDirectory();
         }
@@ -290,13 +284,13 @@ namespace FreeAllDownload
             return ((string)text).Remove(startIndex, count);
         }
 
-        internal static bool IsWorkerIdle(object store)
+        internal static bool HasChanges(object store)
         {
             // The result is the store's HasChanges value.
             return ((PlaylistStore)store).HasChanges;
         }
 
-        internal static bool IsWorkerActive(object store)
+        internal static bool AllItemsCompleted(object store)
         {
             // The result is the store's AllItemsCompleted value.
             return ((PlaylistStore)store).AllItemsCompleted;
@@ -351,12 +345,9 @@ namespace FreeAllDownload
             return ((ToolStripItemCollection)items).IndexOf((ToolStripItem)item);
         }
 
-        /// <summary>
-        /// This only saves the playlist; no window is shown here.
-        /// </summary>
-        internal static void ShowWorkerWindow(object store)
+        internal static void SavePopularList(object store)
         {
-            ((PlaylistStore)store).SavePlaylist();
+            ((PlaylistStore)store).SavePopularList();
         }
 
         internal static object GetDragData(object args)

@@ -165,7 +165,7 @@ namespace FreeAllDownload
             return ((WaitHandle)handle).WaitOne(timeout);
         }
 
-        internal static void ReleaseSharedResource(object item)
+        internal static void LoadThumbnail(object item)
         {
             // Calls DownloadHelpers.LoadThumbnail.
             DownloadHelpers.LoadThumbnail(item);
@@ -228,20 +228,20 @@ namespace FreeAllDownload
             return Directory.GetDirectoryRoot((string)path);
         }
 
-        internal static void HandleSharedItem(object item)
+        internal static void DeleteItemFiles(object item)
         {
             // Calls DownloadHelpers.DeleteItemFiles.
             DownloadHelpers.DeleteItemFiles(item);
         }
 
-        internal static void AddDownloadItem(object store, object item)
+        internal static void SetCurrentItem(object store, object item)
         {
             ((PlaylistStore)store).CurrentItem = (DliItem)item;
         }
 
-        internal static object GetDownloadItems(object store)
+        internal static object GetCurrentItem(object store)
         {
-            // The getter pairs with the setter used by AddDownloadItem.
+            // The getter pairs with the setter used by SetCurrentItem.
             return ((PlaylistStore)store).CurrentItem;
         }
 
