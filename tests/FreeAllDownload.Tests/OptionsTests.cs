@@ -38,7 +38,7 @@ namespace FreeAllDownload.Tests
                         int author = parts.Items.Cast<ListViewItem>().ToList().FindIndex(r => (OptionsForm.NamePart)r.Tag == OptionsForm.NamePart.Author);
                         parts.Items[author].Selected = true;
                         for (int i = 0; i < author; i++)
-                            Drive.Call(Drive.Get<Control>(dialog, "refreshPresetsButton"), "OnClick", EventArgs.Empty);
+                            Drive.Call(Drive.Get<Control>(dialog, "movePresetUpButton"), "OnClick", EventArgs.Empty);
                         Drive.Get<Button>(dialog, "okButton").PerformClick();
                     });
                     Drive.WaitClosed(dialog);

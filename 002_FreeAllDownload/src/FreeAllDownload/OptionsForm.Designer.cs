@@ -75,8 +75,8 @@ namespace FreeAllDownload
             this.presetsTabPage = new TabPage();
             this.presetComboBox = new ComboBox();
             this.presetLabel1 = new Label();
-            this.movePresetButton = new IconButton();
-            this.refreshPresetsButton = new IconButton();
+            this.movePresetDownButton = new IconButton();
+            this.movePresetUpButton = new IconButton();
             this.presetHeaderLabel1 = new Label();
             this.presetHeaderLabel2 = new Label();
             this.presetHeaderLabel3 = new Label();
@@ -138,14 +138,14 @@ namespace FreeAllDownload
             this.accelerationPanel = new Panel();
             this.updateCheckComboBox = new ComboBox();
             this.updateCheckLabel = new Label();
-            this.qualityOverrideCheckBox = new CheckBox();
+            this.acceleratedDownloadCheckBox = new CheckBox();
             this.accelerationHeaderLabel = new Label();
             this.AccelerateEncodingCheckBox = new CheckBox();
             this.GpuStatusPictureBox = new PictureBox();
             this.HelpLinkLabel = new LinkLabel();
             this.TranscoderIconBox = new PictureBox();
             this.ConnectionsUpDown = new NumericUpDown();
-            this.qualityLabel = new Label();
+            this.connectionsLabel = new Label();
             this.activateButton = new Button();
             this.activationKeyTextBox = new TextBox();
             this.activationKeyLabel = new Label();
@@ -276,7 +276,7 @@ namespace FreeAllDownload
             this.proxyTypeComboBox.FormattingEnabled = true;
             resources.ApplyResources(this.proxyTypeComboBox, DebugMessages.StringTable.GetString(52398));
             this.proxyTypeComboBox.Name = DebugMessages.StringTable.GetString(52418);
-            this.proxyTypeComboBox.SelectedIndexChanged += new EventHandler(this.OnRefreshRequested);
+            this.proxyTypeComboBox.SelectedIndexChanged += new EventHandler(this.OnProxyTypeChanged);
 
             this.proxyHelpLinkLabel.ActiveLinkColor = Color.FromArgb(17, 88, 206);
             resources.ApplyResources(this.proxyHelpLinkLabel, DebugMessages.StringTable.GetString(52438));
@@ -473,8 +473,8 @@ namespace FreeAllDownload
 
             this.presetsTabPage.Controls.Add(this.presetComboBox);
             this.presetsTabPage.Controls.Add(this.presetLabel1);
-            this.presetsTabPage.Controls.Add(this.movePresetButton);
-            this.presetsTabPage.Controls.Add(this.refreshPresetsButton);
+            this.presetsTabPage.Controls.Add(this.movePresetDownButton);
+            this.presetsTabPage.Controls.Add(this.movePresetUpButton);
             this.presetsTabPage.Controls.Add(this.presetHeaderLabel1);
             this.presetsTabPage.Controls.Add(this.presetHeaderLabel2);
             this.presetsTabPage.Controls.Add(this.presetHeaderLabel3);
@@ -506,27 +506,27 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetLabel1, DebugMessages.StringTable.GetString(55074));
             this.presetLabel1.Name = DebugMessages.StringTable.GetString(55104);
 
-            this.movePresetButton.AlternateState = false;
-            this.movePresetButton.BackColor = Color.Transparent;
-            this.movePresetButton.DrawFocusOnPressed = true;
-            this.movePresetButton.Highlighted = false;
-            this.movePresetButton.HoverColor = Color.Empty;
-            this.movePresetButton.ImageSize = new Size(25, 22);
-            resources.ApplyResources(this.movePresetButton, DebugMessages.StringTable.GetString(55134));
-            this.movePresetButton.Name = DebugMessages.StringTable.GetString(55154);
-            this.movePresetButton.TextHighlightColor = Color.Empty;
-            this.movePresetButton.Click += new EventHandler(this.OnMovePresetClick);
+            this.movePresetDownButton.AlternateState = false;
+            this.movePresetDownButton.BackColor = Color.Transparent;
+            this.movePresetDownButton.DrawFocusOnPressed = true;
+            this.movePresetDownButton.Highlighted = false;
+            this.movePresetDownButton.HoverColor = Color.Empty;
+            this.movePresetDownButton.ImageSize = new Size(25, 22);
+            resources.ApplyResources(this.movePresetDownButton, DebugMessages.StringTable.GetString(55134));
+            this.movePresetDownButton.Name = DebugMessages.StringTable.GetString(55154);
+            this.movePresetDownButton.TextHighlightColor = Color.Empty;
+            this.movePresetDownButton.Click += new EventHandler(this.OnMovePresetDownClick);
 
-            this.refreshPresetsButton.AlternateState = false;
-            this.refreshPresetsButton.BackColor = Color.Transparent;
-            this.refreshPresetsButton.DrawFocusOnPressed = true;
-            this.refreshPresetsButton.Highlighted = false;
-            this.refreshPresetsButton.HoverColor = Color.Empty;
-            this.refreshPresetsButton.ImageSize = new Size(25, 22);
-            resources.ApplyResources(this.refreshPresetsButton, DebugMessages.StringTable.GetString(55174));
-            this.refreshPresetsButton.Name = DebugMessages.StringTable.GetString(55190);
-            this.refreshPresetsButton.TextHighlightColor = Color.Empty;
-            this.refreshPresetsButton.Click += new EventHandler(this.RebuildPresetList);
+            this.movePresetUpButton.AlternateState = false;
+            this.movePresetUpButton.BackColor = Color.Transparent;
+            this.movePresetUpButton.DrawFocusOnPressed = true;
+            this.movePresetUpButton.Highlighted = false;
+            this.movePresetUpButton.HoverColor = Color.Empty;
+            this.movePresetUpButton.ImageSize = new Size(25, 22);
+            resources.ApplyResources(this.movePresetUpButton, DebugMessages.StringTable.GetString(55174));
+            this.movePresetUpButton.Name = DebugMessages.StringTable.GetString(55190);
+            this.movePresetUpButton.TextHighlightColor = Color.Empty;
+            this.movePresetUpButton.Click += new EventHandler(this.OnMovePresetUpClick);
 
             this.presetHeaderLabel1.BackColor = Color.FromArgb(226, 227, 234);
             resources.ApplyResources(this.presetHeaderLabel1, DebugMessages.StringTable.GetString(55206));
@@ -803,7 +803,7 @@ namespace FreeAllDownload
             resources.ApplyResources(this.parentOptionCheckBox, DebugMessages.StringTable.GetString(59406));
             this.parentOptionCheckBox.Name = DebugMessages.StringTable.GetString(59458);
             this.parentOptionCheckBox.UseVisualStyleBackColor = true;
-            this.parentOptionCheckBox.Click += new EventHandler(this.UpdateSubOptionsEnabled);
+            this.parentOptionCheckBox.Click += new EventHandler(this.UpdateSubOptions);
 
             resources.ApplyResources(this.generalCheckBox11, DebugMessages.StringTable.GetString(59510));
             this.generalCheckBox11.Name = DebugMessages.StringTable.GetString(59552);
@@ -832,14 +832,14 @@ namespace FreeAllDownload
 
             this.accelerationPanel.Controls.Add(this.updateCheckComboBox);
             this.accelerationPanel.Controls.Add(this.updateCheckLabel);
-            this.accelerationPanel.Controls.Add(this.qualityOverrideCheckBox);
+            this.accelerationPanel.Controls.Add(this.acceleratedDownloadCheckBox);
             this.accelerationPanel.Controls.Add(this.accelerationHeaderLabel);
             this.accelerationPanel.Controls.Add(this.AccelerateEncodingCheckBox);
             this.accelerationPanel.Controls.Add(this.GpuStatusPictureBox);
             this.accelerationPanel.Controls.Add(this.HelpLinkLabel);
             this.accelerationPanel.Controls.Add(this.TranscoderIconBox);
             this.accelerationPanel.Controls.Add(this.ConnectionsUpDown);
-            this.accelerationPanel.Controls.Add(this.qualityLabel);
+            this.accelerationPanel.Controls.Add(this.connectionsLabel);
             resources.ApplyResources(this.accelerationPanel, DebugMessages.StringTable.GetString(59806));
             this.accelerationPanel.Name = DebugMessages.StringTable.GetString(59840);
 
@@ -852,12 +852,12 @@ namespace FreeAllDownload
             resources.ApplyResources(this.updateCheckLabel, DebugMessages.StringTable.GetString(59922));
             this.updateCheckLabel.Name = DebugMessages.StringTable.GetString(59946);
 
-            resources.ApplyResources(this.qualityOverrideCheckBox, DebugMessages.StringTable.GetString(59970));
-            this.qualityOverrideCheckBox.Checked = true;
-            this.qualityOverrideCheckBox.CheckState = CheckState.Checked;
-            this.qualityOverrideCheckBox.Name = DebugMessages.StringTable.GetString(60012);
-            this.qualityOverrideCheckBox.UseVisualStyleBackColor = true;
-            this.qualityOverrideCheckBox.CheckedChanged += new EventHandler(this.UpdateQualityControls);
+            resources.ApplyResources(this.acceleratedDownloadCheckBox, DebugMessages.StringTable.GetString(59970));
+            this.acceleratedDownloadCheckBox.Checked = true;
+            this.acceleratedDownloadCheckBox.CheckState = CheckState.Checked;
+            this.acceleratedDownloadCheckBox.Name = DebugMessages.StringTable.GetString(60012);
+            this.acceleratedDownloadCheckBox.UseVisualStyleBackColor = true;
+            this.acceleratedDownloadCheckBox.CheckedChanged += new EventHandler(this.UpdateAccelerationControls);
 
             this.accelerationHeaderLabel.BackColor = SystemColors.Window;
             this.accelerationHeaderLabel.ForeColor = SystemColors.HotTrack;
@@ -894,8 +894,8 @@ namespace FreeAllDownload
             this.ConnectionsUpDown.Value = new decimal(new int[] { 1, 0, 0, 0 });
             this.ConnectionsUpDown.ValueChanged += new EventHandler(this.OnConnectionsChanged);
 
-            resources.ApplyResources(this.qualityLabel, DebugMessages.StringTable.GetString(60474));
-            this.qualityLabel.Name = DebugMessages.StringTable.GetString(60522);
+            resources.ApplyResources(this.connectionsLabel, DebugMessages.StringTable.GetString(60474));
+            this.connectionsLabel.Name = DebugMessages.StringTable.GetString(60522);
 
             resources.ApplyResources(this.activateButton, DebugMessages.StringTable.GetString(60570));
             this.activateButton.Name = DebugMessages.StringTable.GetString(60618);
@@ -1033,7 +1033,7 @@ namespace FreeAllDownload
         private Panel accelerationPanel;
         private Button okButton, cancelButton, activateButton, proxyButton, advancedButton1, advancedButton2, advancedButton3, advancedButton4;
         private SplitButton browseOutputButton;
-        private IconButton linkIconButton, movePresetButton, refreshPresetsButton;
+        private IconButton linkIconButton, movePresetDownButton, movePresetUpButton;
         private LinkLabel footerLinkLabel, proxyHelpLinkLabel, HelpLinkLabel, activationLinkLabel;
         private PictureBox GpuStatusPictureBox, TranscoderIconBox;
         private ListView presetListView;
@@ -1051,12 +1051,12 @@ namespace FreeAllDownload
             outputCheckBox8, outputCheckBox9, formatEnabledCheckBox,
             generalCheckBox1, generalCheckBox2, generalCheckBox3, generalCheckBox4, generalCheckBox5, generalCheckBox6, generalCheckBox7,
             generalCheckBox8, generalCheckBox9, generalCheckBox10, generalCheckBox11, subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
-            qualityOverrideCheckBox, AccelerateEncodingCheckBox, cookiesCheckBox;
+            acceleratedDownloadCheckBox, AccelerateEncodingCheckBox, cookiesCheckBox;
         private Label footerLabel, proxyConnectionsLabel, proxyHostLabel, proxyPortLabel, proxyUserLabel, proxyPasswordLabel,
             clearHistoryLabel, advancedLabel, advancedHeaderLabel1, advancedHeaderLabel2, advancedHeaderLabel3, logLevelLabel, behaviorLabel,
             presetLabel1, presetLabel2, presetLabel3, presetLabel4, presetLabel5, presetLabel6, presetLabel7,
             presetHeaderLabel1, presetHeaderLabel2, presetHeaderLabel3, presetSeparatorLabel, presetTitleLabel,
             outputFolderLabel, outputHeaderLabel, outputLabel, generalUpDownLabel, activationUpDownLabel, updateCheckLabel,
-            accelerationHeaderLabel, qualityLabel, activationKeyLabel, activationLabel, cookiesLabel1, cookiesLabel2, cookiesLabel3;
+            accelerationHeaderLabel, connectionsLabel, activationKeyLabel, activationLabel, cookiesLabel1, cookiesLabel2, cookiesLabel3;
     }
 }

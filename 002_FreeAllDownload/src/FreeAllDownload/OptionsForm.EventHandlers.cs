@@ -113,13 +113,13 @@ namespace FreeAllDownload
             outputFolderTextBox.Text = ((Main)parent).GetDefaultOutputFolder();
         }
 
-        private void UpdateQualityControls(object sender, EventArgs e)
+        private void UpdateAccelerationControls(object sender, EventArgs e)
         {
-            ConnectionsUpDown.Enabled = qualityOverrideCheckBox.Checked;
-            qualityLabel.Enabled = qualityOverrideCheckBox.Checked;
+            ConnectionsUpDown.Enabled = acceleratedDownloadCheckBox.Checked;
+            connectionsLabel.Enabled = acceleratedDownloadCheckBox.Checked;
         }
 
-        private void OnRefreshRequested(object sender, EventArgs e)
+        private void OnProxyTypeChanged(object sender, EventArgs e)
         {
             UpdateProxyControls();
         }
@@ -158,7 +158,7 @@ namespace FreeAllDownload
         /// The parent checkbox sets both sub-options, and any checked sub-option checks the parent;
         /// the handlers run on Click, so setting Checked here does not call the other one.
         /// </summary>
-        private void UpdateSubOptionsEnabled(object sender, EventArgs e)
+        private void UpdateSubOptions(object sender, EventArgs e)
         {
             subOptionOneCheckBox.Checked = parentOptionCheckBox.Checked;
             subOptionTwoCheckBox.Checked = parentOptionCheckBox.Checked;
@@ -179,7 +179,7 @@ namespace FreeAllDownload
             }
         }
 
-        private void RebuildPresetList(object sender, EventArgs e)
+        private void OnMovePresetUpClick(object sender, EventArgs e)
         {
             // Only the first selected index is checked, so a selection starting at row 0 blocks
             // the whole move.
@@ -209,7 +209,7 @@ namespace FreeAllDownload
             OnPresetSettingChanged(sender, e);
         }
 
-        private void OnMovePresetClick(object sender, EventArgs e)
+        private void OnMovePresetDownClick(object sender, EventArgs e)
         {
             int count = presetListView.SelectedIndices.Count;
             // Only the last selected index is checked; a selection reaching the final row blocks

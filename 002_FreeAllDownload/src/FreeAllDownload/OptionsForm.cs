@@ -308,7 +308,7 @@ namespace FreeAllDownload
             BindCheckBox(generalCheckBox11, Main.SettingKey.NotifyAboutRunningAvg, true);
             BindCheckBox(subOptionOneCheckBox, Main.SettingKey.AddToIECtxMenu, true);
             BindCheckBox(subOptionTwoCheckBox, Main.SettingKey.AddToFFCtxMenu, true);
-            BindCheckBox(qualityOverrideCheckBox, Main.SettingKey.EnableAcceleratedDownload, true);
+            BindCheckBox(acceleratedDownloadCheckBox, Main.SettingKey.EnableAcceleratedDownload, true);
             BindCheckBox(formatEnabledCheckBox, Main.SettingKey.PreferMP4, true);
             BindCheckBox(outputCheckBox1, Main.SettingKey.CreateFolderForPlaylist, true);
             BindCheckBox(outputCheckBox2, Main.SettingKey.OverrideExistingFiles, false);
@@ -400,7 +400,7 @@ namespace FreeAllDownload
             SetUpDownValue(ConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnections.ToString(), (int)ConnectionsUpDown.Value));
             SetUpDownValue(AccelerationConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnectionsThroughProxy.ToString(), Main.DEFAULT_NR_OF_CONNECTIONS_THROUGH_PROXY));
             SetUpDownValue(activationUpDown, provider.get<int>(Main.SettingKey.MaxVideoCountForPlaylist.ToString(), (int)activationUpDown.Value));
-            UpdateQualityControls(this, EventArgs.Empty);
+            UpdateAccelerationControls(this, EventArgs.Empty);
             updateCheckComboBox.SelectedIndex = -1;
             LoadUpdateSettings();
 
@@ -488,7 +488,7 @@ namespace FreeAllDownload
         private void UpdateControlValues()
         {
             LoadUpdateSettings();
-            qualityOverrideCheckBox.Checked = provider.get<bool>(Main.SettingKey.EnableAcceleratedDownload.ToString(), qualityOverrideCheckBox.Checked);
+            acceleratedDownloadCheckBox.Checked = provider.get<bool>(Main.SettingKey.EnableAcceleratedDownload.ToString(), acceleratedDownloadCheckBox.Checked);
             SetUpDownValue(AccelerationConnectionsUpDown, provider.get<int>(Main.SettingKey.NumberOfConnectionsThroughProxy.ToString(), (int)AccelerationConnectionsUpDown.Value));
         }
 
