@@ -59,7 +59,7 @@ namespace FreeAllDownload.Tests
                 first.Close();
             });
             Main second = MainWindowTests.Open();
-            PlaylistStore store = Drive.Get<PlaylistStore>(second, "selectionState");
+            PlaylistStore store = Drive.Get<PlaylistStore>(second, "playlistStore");
             try
             {
                 List<DliItem> history = Ui.Run(() => new List<DliItem>(store.PendingItems));

@@ -212,7 +212,7 @@ namespace FreeAllDownload
                 DvsMain.Log.Error(DebugMessages.StringTable.Get(14814) + adress + DebugMessages.StringTable.Get(14856));
         }
 
-        private void OnFormLoad(object sender, EventArgs e)
+        private void OnPresetComboSelectedIndexChanged(object sender, EventArgs e)
         {
             // Skipped while IsInitialized is set: the window is being built and its format list
             // is not filled yet.

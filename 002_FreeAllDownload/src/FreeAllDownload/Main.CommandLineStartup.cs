@@ -171,12 +171,12 @@ namespace FreeAllDownload
 			adsThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
 			adsThread.Start();
 
-			selectionState.Load();
-			if (selectionState.PopularItems == null)
+			playlistStore.Load();
+			if (playlistStore.PopularItems == null)
 			{
-				selectionState.PopularItems = CreateTopsList();
+				playlistStore.PopularItems = CreateTopsList();
 			}
-			PopulatePopularMenu(selectionState.PopularItems);
+			PopulatePopularMenu(playlistStore.PopularItems);
 
 			downloadView.Refresh();
 

@@ -85,9 +85,9 @@ namespace FreeAllDownload
 				Log.Trace("SetActionComboItems: bgn");
 			}
 
-			// Removing the handler before adding it back means repeated calls leave OnFormLoad
+			// Removing the handler before adding it back means repeated calls leave OnPresetComboSelectedIndexChanged
 			// attached exactly once.
-			presetComboBox.SelectedIndexChanged -= OnFormLoad;
+			presetComboBox.SelectedIndexChanged -= OnPresetComboSelectedIndexChanged;
 
 			ResourceManager resManager = new ResourceManager("AlnoZa.Resources.CommonData", typeof(AlnoZa.Resources.CommonData).Assembly);
 
@@ -107,7 +107,7 @@ namespace FreeAllDownload
 				string locStr = resManager.GetString(key);
 				presetComboBox.Items.Add(new AlnoZa.Utils.ComboBoxItem<Preset>(p, string.IsNullOrEmpty(locStr) ? def : locStr));
 			}
-			presetComboBox.SelectedIndexChanged += OnFormLoad;
+			presetComboBox.SelectedIndexChanged += OnPresetComboSelectedIndexChanged;
 			if (Log.IsTraceEnabled)
 			{
 				Log.Trace("SetActionComboItems: end");

@@ -211,7 +211,7 @@ namespace FreeAllDownload
 			{
 				// Items in the selection are counted only in the selected totals, so the two
 				// groups never overlap.
-				if (selectionState.Items.Contains(item))
+				if (playlistStore.Items.Contains(item))
 					continue;
 				if (item.IsMultiItem)
 					multiItems++;
@@ -219,7 +219,7 @@ namespace FreeAllDownload
 					singleItems++;
 			}
 
-			foreach (DliItem checkedItem in selectionState.Items)
+			foreach (DliItem checkedItem in playlistStore.Items)
 			{
 				if (checkedItem.IsMultiItem)
 				{

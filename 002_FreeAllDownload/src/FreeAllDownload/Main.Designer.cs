@@ -240,7 +240,7 @@ namespace FreeAllDownload
             // 
             this.addPresetItem.Name = DebugMessages.StringTable.GetString(31062);
             resources.ApplyResources(this.addPresetItem, DebugMessages.StringTable.GetString(31088));
-            this.addPresetItem.Click += new System.EventHandler(this.OpenOutputFolder2);
+            this.addPresetItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // itemSeparator1
             // 
@@ -251,7 +251,7 @@ namespace FreeAllDownload
             // 
             this.openFolderItem.Name = "knFohb1sxa";
             resources.ApplyResources(this.openFolderItem, "knFohb1sxa");
-            this.openFolderItem.Click += new System.EventHandler(this.OnCopyUrlsClicked);
+            this.openFolderItem.Click += new System.EventHandler(this.OnAddUrlsAgainClicked);
             // 
             // retryItem
             // 
@@ -570,7 +570,7 @@ namespace FreeAllDownload
             this.infoLinkLabel.LinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(17)))), ((int)(((byte)(88)))), ((int)(((byte)(206)))));
             this.infoLinkLabel.Name = "zQSdxYy3rP";
             this.infoLinkLabel.TabStop = true;
-            this.infoLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnHelpLinkClicked2);
+            this.infoLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnGuideLinkClicked);
             // 
             // siteLabel
             // 
@@ -619,7 +619,7 @@ namespace FreeAllDownload
             resources.ApplyResources(this.cancelButton, "MxhdWKWY9H");
             this.cancelButton.Name = "MxhdWKWY9H";
             this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += new System.EventHandler(this.OpenOutputFolder2);
+            this.cancelButton.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // mainMenu
             // 
@@ -656,7 +656,7 @@ namespace FreeAllDownload
             // 
             this.openOutputFolderMenuItem.Name = "UredH2ZjOK";
             resources.ApplyResources(this.openOutputFolderMenuItem, "UredH2ZjOK");
-            this.openOutputFolderMenuItem.Click += new System.EventHandler(this.OpenOutputFolder2);
+            this.openOutputFolderMenuItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // feedbackMenuItem
             // 
@@ -718,7 +718,7 @@ namespace FreeAllDownload
             // 
             this.resetMenuItem.Name = "wPjdi186RJ";
             resources.ApplyResources(this.resetMenuItem, "wPjdi186RJ");
-            this.resetMenuItem.Click += new System.EventHandler(this.ResetRefreshState);
+            this.resetMenuItem.Click += new System.EventHandler(this.OnExitClick);
             // 
             // actionsMenu
             // 
@@ -1276,7 +1276,7 @@ namespace FreeAllDownload
             this.presetComboBox.Name = DebugMessages.StringTable.GetString(41990);
             this.presetComboBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.OnDrawPresetItem);
             this.presetComboBox.MeasureItem += new System.Windows.Forms.MeasureItemEventHandler(this.OnMeasurePresetItem);
-            this.presetComboBox.SelectedIndexChanged += new System.EventHandler(this.OnFormLoad);
+            this.presetComboBox.SelectedIndexChanged += new System.EventHandler(this.OnPresetComboSelectedIndexChanged);
             // 
             // actionButton
             // 

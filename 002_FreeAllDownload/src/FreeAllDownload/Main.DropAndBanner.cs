@@ -200,11 +200,11 @@ namespace FreeAllDownload
         #endregion Ads_support
 
         /// <summary>
-        /// Passes any event straight to ResetRefreshState with the same sender and arguments.
+        /// Passes any event straight to OnExitClick with the same sender and arguments.
         /// </summary>
         private void ForwardEvent(object sender, EventArgs e)
         {
-            ResetRefreshState(sender, e);
+            OnExitClick(sender, e);
         }
 
         /// <summary>Banner refreshes in a row that gave no banner.</summary>

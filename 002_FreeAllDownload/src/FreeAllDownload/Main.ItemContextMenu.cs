@@ -61,7 +61,7 @@ namespace FreeAllDownload
             this.formatsMenu.Visible = showFormats;
             this.copyUrlItem.Enabled = this.HasStartableItems();
             // Presets menu is enabled only when no selected item is active and at least one
-            // selected item is not in selectionState.Items.
+            // selected item is not in playlistStore.Items.
             this.presetsMenu.Enabled = this.HasItemOutsideSelection();
             if (this.presetsMenu.Enabled)
             {
@@ -124,7 +124,7 @@ namespace FreeAllDownload
                     // other selected items qualify.
                     return false;
                 }
-                if (!this.selectionState.Items.Contains(dmItem))
+                if (!this.playlistStore.Items.Contains(dmItem))
                 {
                     ret = true;
                 }

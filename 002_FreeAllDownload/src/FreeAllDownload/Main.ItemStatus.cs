@@ -19,7 +19,7 @@ namespace FreeAllDownload
     public partial class Main : DvsMain
     {
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        private void RemoveItemFromView(object arg)
+        private void FinishSubItems(object arg)
         {
             Log.Debug(DebugMessages.StringTable.GetString(12884));
 
@@ -255,8 +255,8 @@ namespace FreeAllDownload
 
             foreach (DliItem item in this.downloadView.SelectedItems)
             {
-                // Items already in the selection state are skipped and do not affect the answer.
-                if (selectionState.Items.Contains(item))
+                // Items already in the playlist store are skipped and do not affect the answer.
+                if (playlistStore.Items.Contains(item))
                 {
                     continue;
                 }

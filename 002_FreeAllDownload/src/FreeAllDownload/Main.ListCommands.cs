@@ -28,9 +28,9 @@ namespace FreeAllDownload
 		{
 			if(Log.IsInfoEnabled)
 				Log.Info(DebugMessages.StringTable.GetString(13438));
-			// Selection state is synchronized before the reload so ReloadViewItems sees the
+			// The playlist store is synchronized before the reload so ReloadViewItems sees the
 			// current selection.
-			SyncSelectionState(selectionState);
+			SyncSelectionState(playlistStore);
 			downloadView.RefreshUpdateOnItemCountChanged = false;
 			if(reloadItems)
 				ReloadViewItems();
@@ -54,7 +54,7 @@ namespace FreeAllDownload
 			// Every selected item is detached first. Items no longer in the view skip the release
 			// and removal steps, which avoids releasing an item twice.
 			DliItem item = default(DliItem);
-			using(List<DliItem>.Enumerator it = selectionState.Items.GetEnumerator())
+			using(List<DliItem>.Enumerator it = playlistStore.Items.GetEnumerator())
 			{
 				while(it.MoveNext())
 				{
@@ -70,9 +70,9 @@ namespace FreeAllDownload
 			}
 			// Store items are cleared only after the loop has removed each item from the view,
 			// downloadItems and processingItems.
-			ClearStoreItems(selectionState);
+			ClearStoreItems(playlistStore);
 			// Pending items are detached too, but they are not removed from the view here.
-			using(List<DliItem>.Enumerator it = selectionState.PendingItems.GetEnumerator())
+			using(List<DliItem>.Enumerator it = playlistStore.PendingItems.GetEnumerator())
 			{
 				while(it.MoveNext())
 				{
@@ -84,8 +84,8 @@ namespace FreeAllDownload
 			GetProvider().set(SettingKey.LastClearHistoryTme.ToString(), DateTime.Now.Ticks);
 			ConfigureHistoryTimer();
 			downloadView.Refresh();
-			ResetStore(selectionState);
-			selectionState.SaveItems(true);
+			ResetStore(playlistStore);
+			playlistStore.SaveItems(true);
 			UpdateMainDownloadControlButtons();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -102,7 +102,7 @@ namespace FreeAllDownload
 			ShowSettingsDialog();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void OnCopyUrlsClicked(Object sender, System.EventArgs e)
+		void OnAddUrlsAgainClicked(Object sender, System.EventArgs e)
 		{
 			if(0 == downloadView.SelectedItems.Count)
 			{
@@ -122,8 +122,6 @@ namespace FreeAllDownload
 					urls += it.Current.Url;
 				}
 			}
-			// Despite the handler's name, the joined URLs go to ProcessUrls, not to
-			// the clipboard.
 			ProcessUrls(urls, false, false, false, false, false);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -386,7 +384,7 @@ namespace FreeAllDownload
 		/// <summary>Reads the saved list again and adds its links.</summary>
 		void ReloadDownloadList()
 		{
-			selectionState.Load();
+			playlistStore.Load();
 			ReloadViewItems();
 		}
 
@@ -397,7 +395,7 @@ namespace FreeAllDownload
 		/// </summary>
 		void ReloadViewItems()
 		{
-			IList<string> urls = selectionState.GetReadyUrls();
+			IList<string> urls = playlistStore.GetReadyUrls();
 			if (urls.Count > 0)
 				ProcessUrls(string.Join(Environment.NewLine, urls), true, false, false, false, false);
 		}

@@ -243,7 +243,7 @@ namespace FreeAllDownload
             this.ProcessUrls("showAbout.html", false, false, false, false, false);
         }
 
-        private void ResetRefreshState(Object e, EventArgs m)
+        private void OnExitClick(Object e, EventArgs m)
         {
             MinimizeToTray = false;
 
@@ -299,17 +299,17 @@ namespace FreeAllDownload
 
         private void UpdateActionMenuState(Object e, EventArgs m)
         {
-            // The selection state has to be recomputed before the history items read CanShowHistory
+            // The playlist store has to be synchronized before the history items read CanShowHistory
             // and CanClearHistory.
-            SyncSelectionState(selectionState);
+            SyncSelectionState(playlistStore);
 
             selectAllMenuItem.Enabled = HasPendingItems();
 
             removeSelectedMenuItem.Enabled = (downloadView.SelectedItems.Count > 0);
 
-            clearHistoryMenuItem.Enabled = selectionState.CanClearHistory;
+            clearHistoryMenuItem.Enabled = playlistStore.CanClearHistory;
 
-            historyMenuItem.Enabled = selectionState.CanShowHistory;
+            historyMenuItem.Enabled = playlistStore.CanShowHistory;
         }
 
         private void OnDropDownClosing(Object e, ToolStripDropDownClosingEventArgs m)

@@ -19,7 +19,7 @@ namespace FreeAllDownload
 		{
 			// Sync the playlist store first so that PendingItems reflects the current selection
 			// before it is copied.
-			SyncSelectionState(selectionState);
+			SyncSelectionState(playlistStore);
 			// The form gets a new list, not the live collections, so later changes to
 			// downloadItems or PendingItems do not alter the history it is showing.
 			IList<DliItem> history = new List<DliItem>();
@@ -29,7 +29,7 @@ namespace FreeAllDownload
 			{
 				history.Add(item);
 			}
-			foreach (DliItem item in selectionState.PendingItems)
+			foreach (DliItem item in playlistStore.PendingItems)
 			{
 				history.Add(item);
 			}

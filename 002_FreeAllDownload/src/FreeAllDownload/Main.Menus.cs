@@ -22,11 +22,11 @@ namespace FreeAllDownload
       if (this.saveFileDialog.ShowDialog(this) == DialogResult.OK)
       {
         StringBuilder builder = new StringBuilder();
-        foreach (string url in this.selectionState.GetUrls())
+        foreach (string url in this.playlistStore.GetUrls())
         {
           builder.AppendFormat(DebugMessages.StringTable.Get(25538), url);
         }
-        foreach (DliItem item in this.selectionState.Items)
+        foreach (DliItem item in this.playlistStore.Items)
         {
           builder.AppendFormat(DebugMessages.StringTable.Get(25552), item.Url);
         }
@@ -42,7 +42,7 @@ namespace FreeAllDownload
       // Each flag is combined with its current value, so this can only disable an item that
       // earlier handlers left enabled, never enable one.
       this.removeSelectedMenuItem.Enabled = this.removeSelectedMenuItem.Enabled && (this.downloadView.SelectedItems.Count > 0);
-      this.convertMenuItem.Enabled = this.convertMenuItem.Enabled && (this.selectionState.Items.Count > 0) && this.selectionState.HasConvertibleItems();
+      this.convertMenuItem.Enabled = this.convertMenuItem.Enabled && (this.playlistStore.Items.Count > 0) && this.playlistStore.HasConvertibleItems();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -191,8 +191,8 @@ namespace FreeAllDownload
       // that to be a List.
       popList = this.configurePopularListForm.ShowModal(popList);
       this.PopulatePopularMenu(popList);
-      this.selectionState.PopularItems = (List<MediaFormatHelper.PopularListItem>) popList;
-      this.selectionState.Save();
+      this.playlistStore.PopularItems = (List<MediaFormatHelper.PopularListItem>) popList;
+      this.playlistStore.Save();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -257,7 +257,7 @@ namespace FreeAllDownload
         }
       }
       // Runs even when the state is not an item list, in which case list is null.
-      this.CleanConversionItems(list);
+      this.SaveItemsConversionMetadata(list);
       DvsMain.Log.Debug(DebugMessages.StringTable.Get(25886));
     }
 

@@ -137,7 +137,7 @@ namespace FreeAllDownload
             Application.Exit();
         }
 
-        private void RefreshAfterAction(object sender, EventArgs e)
+        private void ShutdownAndExit(object sender, EventArgs e)
         {
             ShutdownDownloads();
             Application.Exit();

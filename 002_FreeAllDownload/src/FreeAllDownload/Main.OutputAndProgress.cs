@@ -27,7 +27,7 @@ namespace FreeAllDownload
         /// Runs on a worker thread started from OnEditTagsClick; the argument has to be an
         /// IList&lt;DliItem&gt;. Any other value leaves items null, and the foreach then throws.
         /// </summary>
-        private void CleanConversionItems(object arg)
+        private void SaveItemsConversionMetadata(object arg)
         {
             IList<DliItem> items = arg as IList<DliItem>;
             Log.Debug("ConvertDownloadedItems: started");
@@ -90,7 +90,7 @@ namespace FreeAllDownload
             if (GetTagEditor().ShowModal(this, convInfos, out newState, lastState, true))
             {
                 AssignConversionInfos(convInfos, newState);
-                Thread thrd = new Thread(new ParameterizedThreadStart(CleanConversionItems));
+                Thread thrd = new Thread(new ParameterizedThreadStart(SaveItemsConversionMetadata));
                 // The selected-items list is handed to the worker thread as it is. The thread
                 // reads it after this handler has returned, while the UI can still change the
                 // selection.
@@ -213,7 +213,7 @@ namespace FreeAllDownload
             e.ItemHeight = 21;
         }
 
-        private void OnHelpLinkClicked2(object sender, LinkLabelLinkClickedEventArgs e)
+        private void OnGuideLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             OpenOnlineGuide();
         }

@@ -436,7 +436,7 @@ namespace FreeAllDownload
         }
 
         /// <summary>
-        /// Returns true when no list item has exactly this URL. Items found in selectionState are
+        /// Returns true when no list item has exactly this URL. Items found in playlistStore are
         /// skipped. For the first other match the user is asked, and the PasteAddedUrls setting
         /// decides the result.
         /// </summary>
@@ -452,7 +452,7 @@ namespace FreeAllDownload
                 {
                     continue;
                 }
-                if (selectionState.Items.IndexOf(item) >= 0)
+                if (playlistStore.Items.IndexOf(item) >= 0)
                 {
                     continue;
                 }

@@ -174,7 +174,7 @@ namespace FreeAllDownload {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ResumeItem2(DliItem item) {
+        private void ResumeSingleItem(DliItem item) {
             if (Log.IsDebugEnabled) {
                 Log.Debug(DebugMessages.StringTable.GetString(17396));
             }
@@ -196,16 +196,16 @@ namespace FreeAllDownload {
                 DliItem subItem;
                 if (DownloadHelpers.FindItemById(itemId, info.SubItems, out subItem)
                     && subItem.State == DliItem.ItemState.Paused) {
-                    // Set to Downloading before ResumeItem2, so StartItem sees Downloading and
+                    // Set to Downloading before ResumeSingleItem, so StartItem sees Downloading and
                     // leaves a single item's state unchanged.
                     subItem.State = DliItem.ItemState.Downloading;
-                    ResumeItem2(subItem);
+                    ResumeSingleItem(subItem);
                 }
                 return;
             }
             if (item.State == DliItem.ItemState.Paused) {
                 item.State = DliItem.ItemState.Downloading;
-                ResumeItem2(item);
+                ResumeSingleItem(item);
             }
         }
 

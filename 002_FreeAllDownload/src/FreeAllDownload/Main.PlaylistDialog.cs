@@ -109,7 +109,7 @@ namespace FreeAllDownload
 
 				// The clean-up runs on a separate thread so the UI stays responsive. The items
 				// list is passed to that thread as its start argument.
-				System.Threading.Thread convWorkThread = new System.Threading.Thread(CleanConversionItems);
+				System.Threading.Thread convWorkThread = new System.Threading.Thread(SaveItemsConversionMetadata);
 				convWorkThread.Start(items);
 			}
 		}

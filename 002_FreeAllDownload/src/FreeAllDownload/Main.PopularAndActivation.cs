@@ -341,10 +341,10 @@ namespace FreeAllDownload
             if (backgroundThread != null && backgroundThread.IsAlive)
                 backgroundThread.Abort();
 
-            // Selection state is saved before it is disposed, together with the queue state.
-            selectionState.Save();
+            // The playlist store is saved before it is disposed, together with the queue state.
+            playlistStore.Save();
             SaveQueueState();
-            selectionState.Dispose();
+            playlistStore.Dispose();
 
             // Log and temp files are removed from the configured output folder during shutdown.
             DownloadHelpers.DeleteLogFiles(GetProvider().getString(Defs.PN.OutputFolder.ToString()), true);

@@ -48,13 +48,13 @@ namespace FreeAllDownload
                 {
                     if (i.State == DliItem.ItemState.Paused)
                     {
-                        ResumeItem2(i);
+                        ResumeSingleItem(i);
                     }
                 }
             }
             else if (item.State == DliItem.ItemState.Paused)
             {
-                ResumeItem2(item);
+                ResumeSingleItem(item);
             }
 
             _UpdateSleepMode();
@@ -169,15 +169,15 @@ namespace FreeAllDownload
             downloadView.Items.Remove(item, isMulti);
             downloadView.Refresh(true);
 
-            selectionState.Items.Remove(item);
-            selectionState.PendingItems.Remove(item);
+            playlistStore.Items.Remove(item);
+            playlistStore.PendingItems.Remove(item);
 
-            // The current item becomes the last entry in selectionState.Items, or null when that
+            // The current item becomes the last entry in playlistStore.Items, or null when that
             // list is empty. It is then cleared if the view no longer holds it.
-            selectionState.CurrentItem = selectionState.Items.Count == 0 ? null : selectionState.Items[selectionState.Items.Count - 1];
-            if (!downloadView.Items.Contains(selectionState.CurrentItem))
+            playlistStore.CurrentItem = playlistStore.Items.Count == 0 ? null : playlistStore.Items[playlistStore.Items.Count - 1];
+            if (!downloadView.Items.Contains(playlistStore.CurrentItem))
             {
-                selectionState.CurrentItem = null;
+                playlistStore.CurrentItem = null;
             }
 
             readyItems.Remove(item);
@@ -216,13 +216,13 @@ namespace FreeAllDownload
                     EnsureMediaConverter().removeAllTasks();
                 }
 
-                // With null input, every item in the view that is not in selectionState.Items is
+                // With null input, every item in the view that is not in playlistStore.Items is
                 // removed.
                 itemsToRemove = new List<DliItem>();
 
                 foreach (DliItem i in downloadView.Items)
                 {
-                    if (!selectionState.Items.Contains(i))
+                    if (!playlistStore.Items.Contains(i))
                     {
                         itemsToRemove.Add(i);
                     }
@@ -284,7 +284,7 @@ namespace FreeAllDownload
                 Log.Debug(DebugMessages.StringTable.GetString(12704) + _sleepResult);
             }
 
-            _UpdateAudioConverterVisibility();
+            _UpdateConvertMenuEnabled();
             UpdateMenuState(this, EventArgs.Empty);
 
             // The refresh timer is enabled only once the list is empty.
@@ -326,7 +326,7 @@ namespace FreeAllDownload
             // touched here.
             downloadView.Items.Remove(_item, false);
 
-            _UpdateAudioConverterVisibility();
+            _UpdateConvertMenuEnabled();
         }
 
         private void ApplyConversionSettings(DliItem item)
@@ -447,9 +447,9 @@ namespace FreeAllDownload
             item.Duration = (int)_info.SelectedVideosDuration;
             (item.UserData as DliItemInfo).ItemsReadyToDownload = false;
 
-            // The parent is handed to RemoveItemFromView on a separate thread, so this method goes
+            // The parent is handed to FinishSubItems on a separate thread, so this method goes
             // on without waiting for it.
-            Thread _removeThread = new Thread(new ParameterizedThreadStart(RemoveItemFromView));
+            Thread _removeThread = new Thread(new ParameterizedThreadStart(FinishSubItems));
             _removeThread.Start(item);
 
             // In fast test-log mode, sub-items are not queued for detection. Only the test result
@@ -497,7 +497,7 @@ namespace FreeAllDownload
         #endregion
 
         /// <summary>The download list as kept on disk: restored at start, saved on exit.</summary>
-        PlaylistStore selectionState;
+        PlaylistStore playlistStore;
         readonly List<DliItem> readyItems = new List<DliItem>();
 
         /// <summary>Queued conversions may start only while the converter is idle.</summary>
@@ -542,7 +542,7 @@ namespace FreeAllDownload
         }
 
         /// <summary>Converting (tag lookup) is offered while the list holds a completed item.</summary>
-        private void _UpdateAudioConverterVisibility()
+        private void _UpdateConvertMenuEnabled()
         {
             bool completed = false;
             foreach (DliItem item in downloadView.Items)

@@ -271,7 +271,7 @@ namespace FreeAllDownload
             StartDownload(null);
         }
 
-        private void OpenOutputFolder2(object sender, EventArgs e)
+        private void PasteUrlsFromClipboard(object sender, EventArgs e)
         {
             if (!cancelButton.Enabled)
             {

@@ -281,7 +281,7 @@ namespace FreeAllDownload
             }
             else
             {
-                this.productLabel.Text = "" + Programs.GetHumanName(this.legacyDvsProgId);
+                this.productLabel.Text = "" + Programs.GetHumanName(this.ProgramId);
 
                 this.helpLinkLabel.Visible = true;
                 this.helpLinkLabel.Location = new Point(this.productLabel.Left + this.productLabel.Width, this.productLabel.Top - 1);
@@ -326,7 +326,7 @@ namespace FreeAllDownload
                         int mbResult = 0;
                         try
                         {
-                            mbResult = dlforms.showUpdateAvailable(this.updateChecker.sWhatsNew, Programs.GetHumanName(legacyDvsProgId));
+                            mbResult = dlforms.showUpdateAvailable(this.updateChecker.sWhatsNew, Programs.GetHumanName(ProgramId));
                         }
                         catch (Exception ex1)
                         {
@@ -338,7 +338,7 @@ namespace FreeAllDownload
                         // through to showing the update banner.
                         if (mbResult == 3)
                         {
-                            ResetRefreshState(this, null);
+                            OnExitClick(this, null);
                             return;
                         }
 
@@ -356,7 +356,7 @@ namespace FreeAllDownload
                     // silently.
                     if (this.IsInAppMode)
                     {
-                        MessageBox.Show((string)GetVersionUpToDateMessage(), Programs.GetHumanName(legacyDvsProgId),
+                        MessageBox.Show((string)GetVersionUpToDateMessage(), Programs.GetHumanName(ProgramId),
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     break;
@@ -384,7 +384,7 @@ namespace FreeAllDownload
         {
             if (this.installHelper == null)
             {
-                this.installHelper = new DownloadInstallHelper(DvsMain.Log, this.legacyDvsProgId);
+                this.installHelper = new DownloadInstallHelper(DvsMain.Log, this.ProgramId);
                 this.installHelper.progressEventHandler = new DownloadInstallHelper.OnProgressEventHandler(OnDownloadProgress);
                 this.installHelper.completedEventHandler = new DownloadInstallHelper.OnCompletedEventHandler(Main_OnDownloadInstallHelperCompleted);
                 this.installHelper.errorEventHandler = new DownloadInstallHelper.OnErrorEventHandler(HideModalBanner);
@@ -417,7 +417,7 @@ namespace FreeAllDownload
         }
 
         /// <summary>The program id this build runs as.</summary>
-        private Programs.ID legacyDvsProgId
+        private Programs.ID ProgramId
         {
             get { return Programs.GetProgramID(Id); }
         }
@@ -442,7 +442,7 @@ namespace FreeAllDownload
                 return;
             }
             UpdateLayout(false);
-            ResetRefreshState(this, EventArgs.Empty);
+            OnExitClick(this, EventArgs.Empty);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace FreeAllDownload
 			// and only when it has not been suppressed. The splash is closed and the window
 			// restored first so the dialog does not open hidden behind them.
 			bool dontShowWarning = GetProvider().getBool(SettingKey.DontShow3rdPartyWarning.ToString());
-			if (legacyDvsProgId == Programs.ID.FreeYTVDownloader && !dontShowWarning && ProcUtils.Is3rdPartyRunning())
+			if (ProgramId == Programs.ID.FreeYTVDownloader && !dontShowWarning && ProcUtils.Is3rdPartyRunning())
 			{
 				CloseSplash();
 				RestoreWindow();

@@ -273,7 +273,7 @@ namespace FreeAllDownload
             IsInitialized = true;
             InitializeComponent();
             this_ = this;
-            selectionState = new PlaylistStore(downloadView.Items, FileUtils.GetBrareniaPath(FileUtils.BrareniaFolderType.AppData));
+            playlistStore = new PlaylistStore(downloadView.Items, FileUtils.GetBrareniaPath(FileUtils.BrareniaFolderType.AppData));
             // Settings stored by an earlier run hold the last preset index; a first run has none.
             m_bRunningFirstTimeAfterInstallation = !GetProvider().containsKey(Defs.PN.LastPresetIndex.ToString());
             layoutSettings = new DpiLayoutAdjuster(this);
