@@ -117,9 +117,9 @@ namespace FreeAllDownload.Tests
             Main main = Open();
             try
             {
-                // Start all on the empty list does nothing; a paste without a valid link is refused,
+                // A verification retry on the empty list does nothing; a paste without a valid link is refused,
                 // and the list goes on following its count.
-                Ui.Run(() => Drive.Call(main, "OnStartAllClicked", null, EventArgs.Empty));
+                Ui.Run(() => Drive.Call(main, "OnRetryAfterVerificationClicked", null, EventArgs.Empty));
                 Paste(main, "see http://nodots");
                 Drive.AnswerMessageBox(DialogResult.OK);
                 Assert.True(Ui.WaitFor(() => Drive.View(main).RefreshUpdateOnItemCountChanged));

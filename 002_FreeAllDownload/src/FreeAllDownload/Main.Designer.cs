@@ -20,38 +20,38 @@ namespace FreeAllDownload
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Main));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle = new System.Windows.Forms.DataGridViewCellStyle();
             this.itemContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.addPresetItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.pasteItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            this.openFolderItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.addAgainItem = new System.Windows.Forms.ToolStripMenuItem();
             this.retryItem = new System.Windows.Forms.ToolStripMenuItem();
             this.sharedCommandItem = new System.Windows.Forms.ToolStripMenuItem();
             this.sharedCommandItem2 = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.removeItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.stopItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.deletePresetItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.moveUpItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.copyTitlesItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.editTitleItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.copyLinksItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.openInBrowserItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.moveSelectedUpItem = new System.Windows.Forms.ToolStripMenuItem();
             this.moveSelectedDownItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator4 = new System.Windows.Forms.ToolStripSeparator();
-            this.editPresetItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.playItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.removeSelectedItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.clearListItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator5 = new System.Windows.Forms.ToolStripSeparator();
-            this.startItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.redetectItem = new System.Windows.Forms.ToolStripMenuItem();
             this.presetsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator6 = new System.Windows.Forms.ToolStripSeparator();
             this.editTagsItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openOutputItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.formatsMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.playDownloadedItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator7 = new System.Windows.Forms.ToolStripSeparator();
             this.noOpItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextCommandItem = new System.Windows.Forms.ToolStripMenuItem();
             this.itemSeparator8 = new System.Windows.Forms.ToolStripSeparator();
-            this.copyUrlItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.chooseFolderItem = new System.Windows.Forms.ToolStripMenuItem();
             this.refreshItem = new System.Windows.Forms.ToolStripMenuItem();
             this.reloadItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.startAllItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.retryAfterVerificationItem = new System.Windows.Forms.ToolStripMenuItem();
             this.spareMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
@@ -199,59 +199,59 @@ namespace FreeAllDownload
             // itemContextMenu
             // 
             this.itemContextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.addPresetItem,
+            this.pasteItem,
             this.itemSeparator1,
-            this.openFolderItem,
+            this.addAgainItem,
             this.retryItem,
             this.sharedCommandItem,
             this.sharedCommandItem2,
             this.itemSeparator2,
-            this.removeItem,
-            this.stopItem,
-            this.deletePresetItem,
-            this.moveUpItem,
+            this.copyTitlesItem,
+            this.editTitleItem,
+            this.copyLinksItem,
+            this.openInBrowserItem,
             this.itemSeparator3,
             this.moveSelectedUpItem,
             this.moveSelectedDownItem,
             this.itemSeparator4,
-            this.editPresetItem,
-            this.playItem,
+            this.removeSelectedItem,
+            this.clearListItem,
             this.itemSeparator5,
-            this.startItem,
+            this.redetectItem,
             this.presetsMenu,
             this.itemSeparator6,
             this.editTagsItem,
             this.openOutputItem,
-            this.formatsMenu,
+            this.playDownloadedItem,
             this.itemSeparator7,
             this.noOpItem,
             this.contextCommandItem,
             this.itemSeparator8,
-            this.copyUrlItem,
+            this.chooseFolderItem,
             this.refreshItem,
             this.reloadItem,
-            this.startAllItem});
+            this.retryAfterVerificationItem});
             this.itemContextMenu.Name = DebugMessages.StringTable.GetString(31004);
             resources.ApplyResources(this.itemContextMenu, DebugMessages.StringTable.GetString(31034));
             this.itemContextMenu.Opening += new System.ComponentModel.CancelEventHandler(this.OnItemContextMenuOpening);
             this.itemContextMenu.Opened += new System.EventHandler(this.OnSettingsClicked);
             // 
-            // addPresetItem
+            // pasteItem
             // 
-            this.addPresetItem.Name = DebugMessages.StringTable.GetString(31062);
-            resources.ApplyResources(this.addPresetItem, DebugMessages.StringTable.GetString(31088));
-            this.addPresetItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
+            this.pasteItem.Name = DebugMessages.StringTable.GetString(31062);
+            resources.ApplyResources(this.pasteItem, DebugMessages.StringTable.GetString(31088));
+            this.pasteItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // itemSeparator1
             // 
             this.itemSeparator1.Name = DebugMessages.StringTable.GetString(31114);
             resources.ApplyResources(this.itemSeparator1, DebugMessages.StringTable.GetString(31144));
             // 
-            // openFolderItem
+            // addAgainItem
             // 
-            this.openFolderItem.Name = "knFohb1sxa";
-            resources.ApplyResources(this.openFolderItem, "knFohb1sxa");
-            this.openFolderItem.Click += new System.EventHandler(this.OnAddUrlsAgainClicked);
+            this.addAgainItem.Name = "knFohb1sxa";
+            resources.ApplyResources(this.addAgainItem, "knFohb1sxa");
+            this.addAgainItem.Click += new System.EventHandler(this.OnAddUrlsAgainClicked);
             // 
             // retryItem
             // 
@@ -276,29 +276,29 @@ namespace FreeAllDownload
             this.itemSeparator2.Name = DebugMessages.StringTable.GetString(31442);
             resources.ApplyResources(this.itemSeparator2, DebugMessages.StringTable.GetString(31472));
             // 
-            // removeItem
+            // copyTitlesItem
             // 
-            this.removeItem.Name = "s4noFGg7Gl";
-            resources.ApplyResources(this.removeItem, "s4noFGg7Gl");
-            this.removeItem.Click += new System.EventHandler(this.OnCopyTitlesClicked);
+            this.copyTitlesItem.Name = "s4noFGg7Gl";
+            resources.ApplyResources(this.copyTitlesItem, "s4noFGg7Gl");
+            this.copyTitlesItem.Click += new System.EventHandler(this.OnCopyTitlesClicked);
             // 
-            // stopItem
+            // editTitleItem
             // 
-            this.stopItem.Name = DebugMessages.StringTable.GetString(31558);
-            resources.ApplyResources(this.stopItem, DebugMessages.StringTable.GetString(31586));
-            this.stopItem.Click += new System.EventHandler(this.EditSelectedTitle);
+            this.editTitleItem.Name = DebugMessages.StringTable.GetString(31558);
+            resources.ApplyResources(this.editTitleItem, DebugMessages.StringTable.GetString(31586));
+            this.editTitleItem.Click += new System.EventHandler(this.EditSelectedTitle);
             // 
-            // deletePresetItem
+            // copyLinksItem
             // 
-            this.deletePresetItem.Name = "yLAojZg311";
-            resources.ApplyResources(this.deletePresetItem, "yLAojZg311");
-            this.deletePresetItem.Click += new System.EventHandler(this.OnCopyLinksClicked);
+            this.copyLinksItem.Name = "yLAojZg311";
+            resources.ApplyResources(this.copyLinksItem, "yLAojZg311");
+            this.copyLinksItem.Click += new System.EventHandler(this.OnCopyLinksClicked);
             // 
-            // moveUpItem
+            // openInBrowserItem
             // 
-            this.moveUpItem.Name = "LtuoNmC7na";
-            resources.ApplyResources(this.moveUpItem, "LtuoNmC7na");
-            this.moveUpItem.Click += new System.EventHandler(this.OnOpenInBrowserClicked);
+            this.openInBrowserItem.Name = "LtuoNmC7na";
+            resources.ApplyResources(this.openInBrowserItem, "LtuoNmC7na");
+            this.openInBrowserItem.Click += new System.EventHandler(this.OnOpenInBrowserClicked);
             // 
             // itemSeparator3
             // 
@@ -322,28 +322,28 @@ namespace FreeAllDownload
             this.itemSeparator4.Name = DebugMessages.StringTable.GetString(31890);
             resources.ApplyResources(this.itemSeparator4, DebugMessages.StringTable.GetString(31920));
             // 
-            // editPresetItem
+            // removeSelectedItem
             // 
-            this.editPresetItem.Name = DebugMessages.StringTable.GetString(31950);
-            resources.ApplyResources(this.editPresetItem, DebugMessages.StringTable.GetString(31972));
-            this.editPresetItem.Click += new System.EventHandler(this.OnListKeyAction);
+            this.removeSelectedItem.Name = DebugMessages.StringTable.GetString(31950);
+            resources.ApplyResources(this.removeSelectedItem, DebugMessages.StringTable.GetString(31972));
+            this.removeSelectedItem.Click += new System.EventHandler(this.OnListKeyAction);
             // 
-            // playItem
+            // clearListItem
             // 
-            this.playItem.Name = DebugMessages.StringTable.GetString(31994);
-            resources.ApplyResources(this.playItem, DebugMessages.StringTable.GetString(32022));
-            this.playItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
+            this.clearListItem.Name = DebugMessages.StringTable.GetString(31994);
+            resources.ApplyResources(this.clearListItem, DebugMessages.StringTable.GetString(32022));
+            this.clearListItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
             // 
             // itemSeparator5
             // 
             this.itemSeparator5.Name = "DJ7oaaKpQY";
             resources.ApplyResources(this.itemSeparator5, "DJ7oaaKpQY");
             // 
-            // startItem
+            // redetectItem
             // 
-            this.startItem.Name = DebugMessages.StringTable.GetString(32110);
-            resources.ApplyResources(this.startItem, DebugMessages.StringTable.GetString(32148));
-            this.startItem.Click += new System.EventHandler(this.RedetectSelected);
+            this.redetectItem.Name = DebugMessages.StringTable.GetString(32110);
+            resources.ApplyResources(this.redetectItem, DebugMessages.StringTable.GetString(32148));
+            this.redetectItem.Click += new System.EventHandler(this.RedetectSelected);
             // 
             // presetsMenu
             // 
@@ -367,11 +367,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.openOutputItem, DebugMessages.StringTable.GetString(32380));
             this.openOutputItem.Click += new System.EventHandler(this.OnOpenOutputClick);
             // 
-            // formatsMenu
+            // playDownloadedItem
             // 
-            this.formatsMenu.Name = "E0Jd0KVGoC";
-            resources.ApplyResources(this.formatsMenu, "E0Jd0KVGoC");
-            this.formatsMenu.Click += new System.EventHandler(this.OnOpenDownloadedFileClicked);
+            this.playDownloadedItem.Name = "E0Jd0KVGoC";
+            resources.ApplyResources(this.playDownloadedItem, "E0Jd0KVGoC");
+            this.playDownloadedItem.Click += new System.EventHandler(this.OnOpenDownloadedFileClicked);
             // 
             // itemSeparator7
             // 
@@ -395,11 +395,11 @@ namespace FreeAllDownload
             this.itemSeparator8.Name = DebugMessages.StringTable.GetString(32710);
             resources.ApplyResources(this.itemSeparator8, DebugMessages.StringTable.GetString(32740));
             // 
-            // copyUrlItem
+            // chooseFolderItem
             // 
-            this.copyUrlItem.Name = DebugMessages.StringTable.GetString(32770);
-            resources.ApplyResources(this.copyUrlItem, DebugMessages.StringTable.GetString(32836));
-            this.copyUrlItem.Click += new System.EventHandler(this.OnChooseFolderClick);
+            this.chooseFolderItem.Name = DebugMessages.StringTable.GetString(32770);
+            resources.ApplyResources(this.chooseFolderItem, DebugMessages.StringTable.GetString(32836));
+            this.chooseFolderItem.Click += new System.EventHandler(this.OnChooseFolderClick);
             // 
             // refreshItem
             // 
@@ -413,11 +413,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.reloadItem, "k9ro6P7C4f");
             this.reloadItem.Click += new System.EventHandler(this.OnReloadRequested);
             // 
-            // startAllItem
+            // retryAfterVerificationItem
             // 
-            this.startAllItem.Name = DebugMessages.StringTable.GetString(33030);
-            resources.ApplyResources(this.startAllItem, DebugMessages.StringTable.GetString(33118));
-            this.startAllItem.Click += new System.EventHandler(this.OnStartAllClicked);
+            this.retryAfterVerificationItem.Name = DebugMessages.StringTable.GetString(33030);
+            resources.ApplyResources(this.retryAfterVerificationItem, DebugMessages.StringTable.GetString(33118));
+            this.retryAfterVerificationItem.Click += new System.EventHandler(this.OnRetryAfterVerificationClicked);
             // 
             // spareMenuItem
             // 
@@ -1460,38 +1460,38 @@ namespace FreeAllDownload
 
         private System.ComponentModel.Container components;
         private System.Windows.Forms.ContextMenuStrip itemContextMenu;
-        private System.Windows.Forms.ToolStripMenuItem addPresetItem;
+        private System.Windows.Forms.ToolStripMenuItem pasteItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator1;
-        private System.Windows.Forms.ToolStripMenuItem openFolderItem;
+        private System.Windows.Forms.ToolStripMenuItem addAgainItem;
         private System.Windows.Forms.ToolStripMenuItem retryItem;
         private System.Windows.Forms.ToolStripMenuItem sharedCommandItem;
         private System.Windows.Forms.ToolStripMenuItem sharedCommandItem2;
         private System.Windows.Forms.ToolStripSeparator itemSeparator2;
-        private System.Windows.Forms.ToolStripMenuItem removeItem;
-        private System.Windows.Forms.ToolStripMenuItem stopItem;
-        private System.Windows.Forms.ToolStripMenuItem deletePresetItem;
-        private System.Windows.Forms.ToolStripMenuItem moveUpItem;
+        private System.Windows.Forms.ToolStripMenuItem copyTitlesItem;
+        private System.Windows.Forms.ToolStripMenuItem editTitleItem;
+        private System.Windows.Forms.ToolStripMenuItem copyLinksItem;
+        private System.Windows.Forms.ToolStripMenuItem openInBrowserItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator3;
         private System.Windows.Forms.ToolStripMenuItem moveSelectedUpItem;
         private System.Windows.Forms.ToolStripMenuItem moveSelectedDownItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator4;
-        private System.Windows.Forms.ToolStripMenuItem editPresetItem;
-        private System.Windows.Forms.ToolStripMenuItem playItem;
+        private System.Windows.Forms.ToolStripMenuItem removeSelectedItem;
+        private System.Windows.Forms.ToolStripMenuItem clearListItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator5;
-        private System.Windows.Forms.ToolStripMenuItem startItem;
+        private System.Windows.Forms.ToolStripMenuItem redetectItem;
         private System.Windows.Forms.ToolStripMenuItem presetsMenu;
         private System.Windows.Forms.ToolStripSeparator itemSeparator6;
         private System.Windows.Forms.ToolStripMenuItem editTagsItem;
         private System.Windows.Forms.ToolStripMenuItem openOutputItem;
-        private System.Windows.Forms.ToolStripMenuItem formatsMenu;
+        private System.Windows.Forms.ToolStripMenuItem playDownloadedItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator7;
         private System.Windows.Forms.ToolStripMenuItem noOpItem;
         private System.Windows.Forms.ToolStripMenuItem contextCommandItem;
         private System.Windows.Forms.ToolStripSeparator itemSeparator8;
-        private System.Windows.Forms.ToolStripMenuItem copyUrlItem;
+        private System.Windows.Forms.ToolStripMenuItem chooseFolderItem;
         private System.Windows.Forms.ToolStripMenuItem refreshItem;
         private System.Windows.Forms.ToolStripMenuItem reloadItem;
-        private System.Windows.Forms.ToolStripMenuItem startAllItem;
+        private System.Windows.Forms.ToolStripMenuItem retryAfterVerificationItem;
         private System.Windows.Forms.ToolStripMenuItem spareMenuItem;
         private System.Windows.Forms.SaveFileDialog saveFileDialog;
         private System.Windows.Forms.OpenFileDialog openFileDialog;

@@ -27,39 +27,39 @@ namespace FreeAllDownload
         private void UpdateItemMenus()
         {
             int countSelected = this.downloadView.SelectedItems.Count;
-            this.addPresetItem.Enabled = this.cancelButton.Enabled;
-            this.playItem.Enabled = this.HasPendingItems();
-            this.editPresetItem.Enabled = countSelected > 0;
-            this.openFolderItem.Enabled = countSelected > 0;
+            this.pasteItem.Enabled = this.cancelButton.Enabled;
+            this.clearListItem.Enabled = this.HasPendingItems();
+            this.removeSelectedItem.Enabled = countSelected > 0;
+            this.addAgainItem.Enabled = countSelected > 0;
             this.retryItem.Enabled = this.HasFailedItems() && !this.finishPending;
-            this.removeItem.Enabled = countSelected > 0;
-            this.deletePresetItem.Enabled = countSelected > 0;
-            this.moveUpItem.Enabled = countSelected > 0;
-            this.stopItem.Enabled = countSelected > 0;
+            this.copyTitlesItem.Enabled = countSelected > 0;
+            this.copyLinksItem.Enabled = countSelected > 0;
+            this.openInBrowserItem.Enabled = countSelected > 0;
+            this.editTitleItem.Enabled = countSelected > 0;
             this.editTagsItem.Enabled = this.editTagsItem.Visible && countSelected > 0;
-            bool showFormats = false;
+            bool showPlayItem = false;
             if (countSelected == 1)
             {
                 Dvs.Utils.DliItemInfo itemInfo = this.downloadView.SelectedItems[0].UserData as Dvs.Utils.DliItemInfo;
                 if (itemInfo != null && !string.IsNullOrEmpty(Path.GetExtension(itemInfo.OutputFileNameAfterDownloading)))
                 {
-                    showFormats = this.downloadView.SelectedItems[0].State == Dvs.Utils.DliItem.ItemState.Completed;
-                    // The submenu caption follows the output file's kind: video formats for a
-                    // video file, audio formats otherwise.
+                    showPlayItem = this.downloadView.SelectedItems[0].State == Dvs.Utils.DliItem.ItemState.Completed;
+                    // The item's caption follows the output file's kind: play video for a
+                    // video file, play audio otherwise.
                     if (Dvs.Utils.VideoDefs.IsVideoFormat(itemInfo.OutputFileNameAfterDownloading))
                     {
-                        this.formatsMenu.Text = (string)GetPlayDownloadedVideoText();
+                        this.playDownloadedItem.Text = (string)GetPlayDownloadedVideoText();
                     }
                     else
                     {
-                        this.formatsMenu.Text = (string)GetPlayDownloadedAudioText();
+                        this.playDownloadedItem.Text = (string)GetPlayDownloadedAudioText();
                     }
                 }
             }
-            // Formats submenu is shown only when exactly one item is selected, it has completed,
+            // The play item is shown only when exactly one item is selected, it has completed,
             // and its output name has an extension; any other selection hides it.
-            this.formatsMenu.Visible = showFormats;
-            this.copyUrlItem.Enabled = this.HasStartableItems();
+            this.playDownloadedItem.Visible = showPlayItem;
+            this.chooseFolderItem.Enabled = this.HasStartableItems();
             // Presets menu is enabled only when no selected item is active and at least one
             // selected item is not in playlistStore.Items.
             this.presetsMenu.Enabled = this.HasItemOutsideSelection();
@@ -69,10 +69,10 @@ namespace FreeAllDownload
                 // Enabled state is final only after this call.
                 this.RebuildPresetMenu();
             }
-            this.startItem.Enabled = this.HasReadySingleItems();
+            this.redetectItem.Enabled = this.HasReadySingleItems();
         }
         /// <summary>
-        /// Multi-items are ignored; only a single item in the Ready state enables Start.
+        /// Multi-items are ignored; only a single item in the Ready state enables Redetect.
         /// </summary>
         private bool HasReadySingleItems()
         {

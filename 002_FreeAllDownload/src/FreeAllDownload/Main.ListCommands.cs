@@ -329,9 +329,9 @@ namespace FreeAllDownload
 			ReloadDownloadList();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void OnStartAllClicked(object sender, System.EventArgs e)
+		void OnRetryAfterVerificationClicked(object sender, System.EventArgs e)
 		{
-			// An empty list has no first row to start.
+			// An empty list has no first row to retry.
 			if(downloadView.Items.Count == 0)
 			{
 				return;
