@@ -280,7 +280,7 @@ namespace FreeAllDownload.Tests
             return Ui.Run(() =>
             {
                 Clipboard.SetText(string.Join("\n", links));
-                Drive.Get<Button>(main, "cancelButton").PerformClick();
+                Drive.Get<Button>(main, "pasteButton").PerformClick();
                 return Drive.View(main).Items.First(i => i.Url == links[0]);
             });
         }
@@ -288,7 +288,7 @@ namespace FreeAllDownload.Tests
         /// <summary>Removes every row, as the list's Clear command does.</summary>
         public static void Clear(Main main)
         {
-            typeof(Main).GetMethod("OnClearSelectionRequested", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
+            typeof(Main).GetMethod("OnClearListClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, EventArgs.Empty });
         }
 
         /// <summary>Clears the list (the next window starts empty), closes the window and puts the settings back (the helper's speed too).</summary>

@@ -41,7 +41,7 @@ namespace FreeAllDownload.Tests
         {
             // A question that a failed test left open goes first, so that the window can close.
             Ui.Run(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToArray()) f.Close(); });
-            Ui.Run(() => { Drive.Get<ToolStripItem>(main, "selectAllMenuItem").PerformClick(); main.Close(); });
+            Ui.Run(() => { Drive.Get<ToolStripItem>(main, "clearListMenuItem").PerformClick(); main.Close(); });
         }
 
         internal static string[] Urls(Main main) => Ui.Run(() => Drive.View(main).Items.Select(i => i.Url).ToArray());
@@ -52,7 +52,7 @@ namespace FreeAllDownload.Tests
             return Ui.Run(() =>
             {
                 Clipboard.SetText(text);
-                return main.BeginInvoke(new MethodInvoker(Drive.Get<Button>(main, "cancelButton").PerformClick));
+                return main.BeginInvoke(new MethodInvoker(Drive.Get<Button>(main, "pasteButton").PerformClick));
             });
         }
 
@@ -180,7 +180,7 @@ namespace FreeAllDownload.Tests
                 Assert.Equal(new[] { site.Url + "b.mp4", site.Url + "a.mp4" }, Urls(main));
 
                 // The line format is a hidden string (s13600), so only its count per row shows.
-                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Drive.Get<ToolStripItem>(main, "clearAllMenuItem").PerformClick)));
+                Ui.Run(() => main.BeginInvoke(new MethodInvoker(Drive.Get<ToolStripItem>(main, "exportListMenuItem").PerformClick)));
                 AnswerFileDialog(export, "Save");
                 Assert.True(Ui.WaitFor(() => File.Exists(export)));
                 Assert.Equal(2, Regex.Matches(File.ReadAllText(export), "s13600").Count);

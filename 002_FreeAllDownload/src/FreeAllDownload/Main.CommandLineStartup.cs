@@ -161,7 +161,7 @@ namespace FreeAllDownload
 
 		private void ProcessCommandLine()
 		{
-			cancelButton.Enabled = false;
+			pasteButton.Enabled = false;
 			actionButton.Enabled = false;
 			SysUtils.DisableClickSounds();
 
@@ -227,8 +227,8 @@ namespace FreeAllDownload
 				ApplyRefreshState(string.IsNullOrEmpty(CommandLineHelper.Urls) && string.IsNullOrEmpty(CommandLineHelper.UrlsFilePath));
 			}
 
-			cancelButton.Enabled = true;
-			cancelButton.Focus();
+			pasteButton.Enabled = true;
+			pasteButton.Focus();
 			UpdateEmptyState();
 			ApplySavedSettings();
 

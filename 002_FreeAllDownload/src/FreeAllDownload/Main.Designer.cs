@@ -78,21 +78,21 @@ namespace FreeAllDownload
             this.statusLabel = new System.Windows.Forms.Label();
             this.hintLabel = new System.Windows.Forms.Label();
             this.companyLink = new System.Windows.Forms.LinkLabel();
-            this.cancelButton = new System.Windows.Forms.Button();
+            this.pasteButton = new System.Windows.Forms.Button();
             this.mainMenu = new System.Windows.Forms.MenuStrip();
             this.fileMenu = new System.Windows.Forms.ToolStripMenuItem();
-            this.openOutputFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.pasteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.feedbackMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.fileSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.openFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.fileSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.importListMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.clearAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportListMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.fileSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.activationMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.activateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.fileSeparator4 = new System.Windows.Forms.ToolStripSeparator();
-            this.resetMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.exitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.actionsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.startMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.stopMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -101,7 +101,7 @@ namespace FreeAllDownload
             this.sharedCommandMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
             this.actionsSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.removeSelectedMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.selectAllMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.clearListMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.actionsSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.historyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.clearHistoryMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -142,7 +142,7 @@ namespace FreeAllDownload
             this.siteMenuItem21 = new System.Windows.Forms.ToolStripMenuItem();
             this.siteMenuItem22 = new System.Windows.Forms.ToolStripMenuItem();
             this.menuSeparator = new System.Windows.Forms.ToolStripSeparator();
-            this.emptyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.configurePopularListMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.optionsMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.settingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.optionsSeparator1 = new System.Windows.Forms.ToolStripSeparator();
@@ -332,7 +332,7 @@ namespace FreeAllDownload
             // 
             this.clearListItem.Name = DebugMessages.StringTable.GetString(31994);
             resources.ApplyResources(this.clearListItem, DebugMessages.StringTable.GetString(32022));
-            this.clearListItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
+            this.clearListItem.Click += new System.EventHandler(this.OnClearListClicked);
             // 
             // itemSeparator5
             // 
@@ -614,12 +614,12 @@ namespace FreeAllDownload
             this.companyLink.TabStop = true;
             this.companyLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnWebsiteLinkClicked);
             // 
-            // cancelButton
+            // pasteButton
             // 
-            resources.ApplyResources(this.cancelButton, "MxhdWKWY9H");
-            this.cancelButton.Name = "MxhdWKWY9H";
-            this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
+            resources.ApplyResources(this.pasteButton, "MxhdWKWY9H");
+            this.pasteButton.Name = "MxhdWKWY9H";
+            this.pasteButton.UseVisualStyleBackColor = true;
+            this.pasteButton.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // mainMenu
             // 
@@ -636,27 +636,27 @@ namespace FreeAllDownload
             // fileMenu
             // 
             this.fileMenu.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.openOutputFolderMenuItem,
+            this.pasteMenuItem,
             this.feedbackMenuItem,
             this.fileSeparator1,
             this.openFolderMenuItem,
             this.fileSeparator2,
             this.importListMenuItem,
-            this.clearAllMenuItem,
+            this.exportListMenuItem,
             this.fileSeparator3,
             this.activationMenuItem,
             this.activateMenuItem,
             this.fileSeparator4,
-            this.resetMenuItem});
+            this.exitMenuItem});
             this.fileMenu.Name = DebugMessages.StringTable.GetString(34892);
             resources.ApplyResources(this.fileMenu, DebugMessages.StringTable.GetString(34910));
             this.fileMenu.DropDownOpening += new System.EventHandler(this.UpdateMenuState);
             // 
-            // openOutputFolderMenuItem
+            // pasteMenuItem
             // 
-            this.openOutputFolderMenuItem.Name = "UredH2ZjOK";
-            resources.ApplyResources(this.openOutputFolderMenuItem, "UredH2ZjOK");
-            this.openOutputFolderMenuItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
+            this.pasteMenuItem.Name = "UredH2ZjOK";
+            resources.ApplyResources(this.pasteMenuItem, "UredH2ZjOK");
+            this.pasteMenuItem.Click += new System.EventHandler(this.PasteUrlsFromClipboard);
             // 
             // feedbackMenuItem
             // 
@@ -686,11 +686,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.importListMenuItem, "W0ropHWYPS");
             this.importListMenuItem.Click += new System.EventHandler(this.OnImportListClicked);
             // 
-            // clearAllMenuItem
+            // exportListMenuItem
             // 
-            this.clearAllMenuItem.Name = "fejdXxSIpx";
-            resources.ApplyResources(this.clearAllMenuItem, "fejdXxSIpx");
-            this.clearAllMenuItem.Click += new System.EventHandler(this.OnExportListClicked);
+            this.exportListMenuItem.Name = "fejdXxSIpx";
+            resources.ApplyResources(this.exportListMenuItem, "fejdXxSIpx");
+            this.exportListMenuItem.Click += new System.EventHandler(this.OnExportListClicked);
             // 
             // fileSeparator3
             // 
@@ -714,11 +714,11 @@ namespace FreeAllDownload
             this.fileSeparator4.Name = "v8JdAF446Z";
             resources.ApplyResources(this.fileSeparator4, "v8JdAF446Z");
             // 
-            // resetMenuItem
+            // exitMenuItem
             // 
-            this.resetMenuItem.Name = "wPjdi186RJ";
-            resources.ApplyResources(this.resetMenuItem, "wPjdi186RJ");
-            this.resetMenuItem.Click += new System.EventHandler(this.OnExitClick);
+            this.exitMenuItem.Name = "wPjdi186RJ";
+            resources.ApplyResources(this.exitMenuItem, "wPjdi186RJ");
+            this.exitMenuItem.Click += new System.EventHandler(this.OnExitClick);
             // 
             // actionsMenu
             // 
@@ -730,7 +730,7 @@ namespace FreeAllDownload
             this.sharedCommandMenuItem2,
             this.actionsSeparator2,
             this.removeSelectedMenuItem,
-            this.selectAllMenuItem,
+            this.clearListMenuItem,
             this.actionsSeparator3,
             this.historyMenuItem,
             this.clearHistoryMenuItem,
@@ -783,11 +783,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.removeSelectedMenuItem, "ji8dd2kScx");
             this.removeSelectedMenuItem.Click += new System.EventHandler(this.OnListKeyAction);
             // 
-            // selectAllMenuItem
+            // clearListMenuItem
             // 
-            this.selectAllMenuItem.Name = "dWmozxrjdc";
-            resources.ApplyResources(this.selectAllMenuItem, "dWmozxrjdc");
-            this.selectAllMenuItem.Click += new System.EventHandler(this.OnClearSelectionRequested);
+            this.clearListMenuItem.Name = "dWmozxrjdc";
+            resources.ApplyResources(this.clearListMenuItem, "dWmozxrjdc");
+            this.clearListMenuItem.Click += new System.EventHandler(this.OnClearListClicked);
             // 
             // actionsSeparator3
             // 
@@ -826,7 +826,7 @@ namespace FreeAllDownload
             // 
             this.convertMenuItem.Name = DebugMessages.StringTable.GetString(36736);
             resources.ApplyResources(this.convertMenuItem, DebugMessages.StringTable.GetString(36766));
-            this.convertMenuItem.Click += new System.EventHandler(this.AnalyzeSelectedItems);
+            this.convertMenuItem.Click += new System.EventHandler(this.AnalyzeCompletedItems);
             // 
             // sitesMenu
             // 
@@ -863,7 +863,7 @@ namespace FreeAllDownload
             this.siteMenuItem21,
             this.siteMenuItem22,
             this.menuSeparator,
-            this.emptyMenuItem});
+            this.configurePopularListMenuItem});
             this.sitesMenu.Name = DebugMessages.StringTable.GetString(36796);
             resources.ApplyResources(this.sitesMenu, DebugMessages.StringTable.GetString(36820));
             // 
@@ -1076,11 +1076,11 @@ namespace FreeAllDownload
             this.menuSeparator.Name = "IGbrNUv3Ka";
             resources.ApplyResources(this.menuSeparator, "IGbrNUv3Ka");
             // 
-            // emptyMenuItem
+            // configurePopularListMenuItem
             // 
-            this.emptyMenuItem.Name = DebugMessages.StringTable.GetString(39744);
-            resources.ApplyResources(this.emptyMenuItem, DebugMessages.StringTable.GetString(39772));
-            this.emptyMenuItem.Click += new System.EventHandler(this.ConfigurePopularList);
+            this.configurePopularListMenuItem.Name = DebugMessages.StringTable.GetString(39744);
+            resources.ApplyResources(this.configurePopularListMenuItem, DebugMessages.StringTable.GetString(39772));
+            this.configurePopularListMenuItem.Click += new System.EventHandler(this.ConfigurePopularList);
             // 
             // optionsMenu
             // 
@@ -1427,7 +1427,7 @@ namespace FreeAllDownload
             this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.hintLabel);
             this.Controls.Add(this.companyLink);
-            this.Controls.Add(this.cancelButton);
+            this.Controls.Add(this.pasteButton);
             this.Controls.Add(this.mainMenu);
             this.Controls.Add(this.presetComboBox);
             this.Controls.Add(this.actionButton);
@@ -1518,21 +1518,21 @@ namespace FreeAllDownload
         private System.Windows.Forms.Label statusLabel;
         private System.Windows.Forms.Label hintLabel;
         private System.Windows.Forms.LinkLabel companyLink;
-        private System.Windows.Forms.Button cancelButton;
+        private System.Windows.Forms.Button pasteButton;
         private System.Windows.Forms.MenuStrip mainMenu;
         private System.Windows.Forms.ToolStripMenuItem fileMenu;
-        private System.Windows.Forms.ToolStripMenuItem openOutputFolderMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pasteMenuItem;
         private System.Windows.Forms.ToolStripMenuItem feedbackMenuItem;
         private System.Windows.Forms.ToolStripSeparator fileSeparator1;
         private System.Windows.Forms.ToolStripMenuItem openFolderMenuItem;
         private System.Windows.Forms.ToolStripSeparator fileSeparator2;
         private System.Windows.Forms.ToolStripMenuItem importListMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem clearAllMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportListMenuItem;
         private System.Windows.Forms.ToolStripSeparator fileSeparator3;
         private System.Windows.Forms.ToolStripMenuItem activationMenuItem;
         private System.Windows.Forms.ToolStripMenuItem activateMenuItem;
         private System.Windows.Forms.ToolStripSeparator fileSeparator4;
-        private System.Windows.Forms.ToolStripMenuItem resetMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exitMenuItem;
         private System.Windows.Forms.ToolStripMenuItem actionsMenu;
         private System.Windows.Forms.ToolStripMenuItem startMenuItem;
         private System.Windows.Forms.ToolStripMenuItem stopMenuItem;
@@ -1541,7 +1541,7 @@ namespace FreeAllDownload
         private System.Windows.Forms.ToolStripMenuItem sharedCommandMenuItem2;
         private System.Windows.Forms.ToolStripSeparator actionsSeparator2;
         private System.Windows.Forms.ToolStripMenuItem removeSelectedMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem selectAllMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem clearListMenuItem;
         private System.Windows.Forms.ToolStripSeparator actionsSeparator3;
         private System.Windows.Forms.ToolStripMenuItem historyMenuItem;
         private System.Windows.Forms.ToolStripMenuItem clearHistoryMenuItem;
@@ -1582,7 +1582,7 @@ namespace FreeAllDownload
         private System.Windows.Forms.ToolStripMenuItem siteMenuItem21;
         private System.Windows.Forms.ToolStripMenuItem siteMenuItem22;
         private System.Windows.Forms.ToolStripSeparator menuSeparator;
-        private System.Windows.Forms.ToolStripMenuItem emptyMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem configurePopularListMenuItem;
         private System.Windows.Forms.ToolStripMenuItem optionsMenu;
         private System.Windows.Forms.ToolStripMenuItem settingsMenuItem;
         private System.Windows.Forms.ToolStripSeparator optionsSeparator1;

@@ -27,7 +27,7 @@ namespace FreeAllDownload
         private void UpdateItemMenus()
         {
             int countSelected = this.downloadView.SelectedItems.Count;
-            this.pasteItem.Enabled = this.cancelButton.Enabled;
+            this.pasteItem.Enabled = this.pasteButton.Enabled;
             this.clearListItem.Enabled = this.HasPendingItems();
             this.removeSelectedItem.Enabled = countSelected > 0;
             this.addAgainItem.Enabled = countSelected > 0;

@@ -255,7 +255,7 @@ namespace FreeAllDownload
 			UpdateMainDownloadControlButtons();
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void OnClearSelectionRequested(Object sender, System.EventArgs e)
+		void OnClearListClicked(Object sender, System.EventArgs e)
 		{
 			RemoveItems(null);
 		}

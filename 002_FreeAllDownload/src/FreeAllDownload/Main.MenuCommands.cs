@@ -263,8 +263,8 @@ namespace FreeAllDownload
 
             activateMenuItem.Visible = !m_bActivated;
 
-            // Clear all is offered only while the queue holds at least one item.
-            clearAllMenuItem.Enabled = (downloadView.Items.Count > 0);
+            // Export is offered only while the list holds at least one item.
+            exportListMenuItem.Enabled = (downloadView.Items.Count > 0);
         }
 
         private void StartSelectedItems(Object e, EventArgs m)
@@ -303,7 +303,7 @@ namespace FreeAllDownload
             // and CanClearHistory.
             SyncSelectionState(playlistStore);
 
-            selectAllMenuItem.Enabled = HasPendingItems();
+            clearListMenuItem.Enabled = HasPendingItems();
 
             removeSelectedMenuItem.Enabled = (downloadView.SelectedItems.Count > 0);
 

@@ -146,7 +146,7 @@ namespace FreeAllDownload
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void AnalyzeSelectedItems(object sender, EventArgs e)
+    private void AnalyzeCompletedItems(object sender, EventArgs e)
     {
       IList<DliItem> dliItems = new List<DliItem>();
       foreach (DliItem item in this.downloadView.Items)

@@ -113,10 +113,10 @@ namespace FreeAllDownload
         private void PopulatePopularMenu(IList<MediaFormatHelper.PopularListItem> items)
         {
             sitesMenu.DropDownItems.Clear();
-            // A null or empty list leaves only the placeholder item in the menu.
+            // A null or empty list leaves only the configure item in the menu.
             if (items == null || items.Count == 0)
             {
-                sitesMenu.DropDownItems.Add(emptyMenuItem);
+                sitesMenu.DropDownItems.Add(configurePopularListMenuItem);
                 return;
             }
 
@@ -159,10 +159,10 @@ namespace FreeAllDownload
             {
             }
 
-            // The footer separator and placeholder are appended after the list, even if building
+            // The footer separator and configure item are appended after the list, even if building
             // an item threw partway through.
             sitesMenu.DropDownItems.Add(menuSeparator);
-            sitesMenu.DropDownItems.Add(emptyMenuItem);
+            sitesMenu.DropDownItems.Add(configurePopularListMenuItem);
         }
 
         private void OnPopularItemClick(object sender, EventArgs e)

@@ -273,7 +273,7 @@ namespace FreeAllDownload
 
         private void PasteUrlsFromClipboard(object sender, EventArgs e)
         {
-            if (!cancelButton.Enabled)
+            if (!pasteButton.Enabled)
             {
                 return;
             }

@@ -103,7 +103,7 @@ namespace FreeAllDownload {
 					return;
 
 				((Main) owner).presetComboBox.Location = new Point (upperOriginLocation.X, upperOriginLocation.Y - 1);
-				((Main) owner).cancelButton.Location = new Point (lowerOriginLocation.X, lowerOriginLocation.Y + 1);
+				((Main) owner).pasteButton.Location = new Point (lowerOriginLocation.X, lowerOriginLocation.Y + 1);
 			}
 
 			/// <summary>

@@ -210,7 +210,7 @@ namespace FreeAllDownload
                 base.Init(form);
                 originalFont = GetControlFont(((Main)owner).contentPanel2);
                 upperOriginLocation = GetControlLocation(((Main)owner).presetComboBox);
-                lowerOriginLocation = GetControlLocation(((Main)owner).cancelButton);
+                lowerOriginLocation = GetControlLocation(((Main)owner).pasteButton);
             }
 
             public override void Adjust(bool cultureChanged, bool dpiChanged)
