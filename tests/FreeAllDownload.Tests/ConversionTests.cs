@@ -111,7 +111,7 @@ namespace FreeAllDownload.Tests
             Ui.Run(() => Window.ChoosePreset(main, preset));
             DliItem[] items = links.Select(l => Window.Paste(main, l)).ToArray();
             Assert.True(Ui.WaitFor(() => items.All(i => i.State == DliItem.ItemState.Ready)));
-            Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+            Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
             Assert.True(Ui.WaitFor(() => items.All(i => i.State == DliItem.ItemState.Completed || i.State == DliItem.ItemState.Failed), 60000));
             return items;
         }

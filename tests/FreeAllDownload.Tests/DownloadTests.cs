@@ -24,7 +24,7 @@ namespace FreeAllDownload.Tests
                     DliItem item = Window.Paste(main, site.Put("clip.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready), item.State.ToString());
                     Assert.Equal("clip", item.Title);
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                     Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(site.Folder, "out", "s63560")));
                 }
@@ -51,7 +51,7 @@ namespace FreeAllDownload.Tests
                     DliItem item = Window.Paste(main, ConversionTests.Tone(site, "tone.wav"));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
                     Assert.Equal(DliItem.ItemState.Opening, page.State);
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Completed), item.State.ToString());
                 }
                 finally
@@ -112,19 +112,19 @@ namespace FreeAllDownload.Tests
                     Window.Paste(main, site.Url + "none1.mp4", site.Url + "none2.mp4");
                     DliItem[] none = Ui.Run(() => Drive.View(main).Items.Where(i => i.Url.Contains("/none")).ToArray());
                     Assert.True(Ui.WaitFor(() => none.All(i => i.State == DliItem.ItemState.Failed)));
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     foreach (string name in new[] { "none1.mp4", "none2.mp4" })
                         Assert.InRange(Heard(site, name), 1, 1 + (1 + 3) * 2);
                     Ui.Run(() => Window.Clear(main));
 
                     DliItem first = Window.Paste(main, site.Put("done.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Ready));
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => first.State == DliItem.ItemState.Completed), first.State.ToString());
                     DliItem gone = Window.Paste(main, site.Put("gone.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => gone.State == DliItem.ItemState.Ready));
                     File.Delete(Path.Combine(site.Folder, "gone.mp4"));
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.InRange(Heard(site, "gone.mp4"), 4, 2 + (1 + 3) * 2);
 
                     foreach (DliItem item in none.Concat(new[] { gone, missing }))
@@ -168,13 +168,13 @@ namespace FreeAllDownload.Tests
                 {
                     DliItem item = Window.Paste(main, site.Put("long.mp4", bytes));
                     Assert.True(Ui.WaitFor(() => item.State == DliItem.ItemState.Ready));
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
                     // Cancel all deletes the file and resets the row, which Download takes again.
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton3").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "cancelAllButton").PerformClick());
                     Assert.False(File.Exists(file));
-                    Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                    Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                     Assert.True(Ui.WaitFor(() => item.Progress > 10));
 
                     // The Actions menu's "Stop" pauses the selected item (jobs.md 16).

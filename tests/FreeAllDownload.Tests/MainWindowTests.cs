@@ -207,7 +207,7 @@ namespace FreeAllDownload.Tests
                 Paste(main, site.Url + "a.mp4");
                 Assert.True(Detected(main, 1));
                 DliItem row = Ui.Run(() => Drive.View(main).Items[0]);
-                Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                 Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Completed));
                 Ui.Run(() =>
                 {
@@ -255,7 +255,7 @@ namespace FreeAllDownload.Tests
             {
                 DliItem row = Window.Paste(main, site.Put("long.mp4", 2000000));
                 Assert.True(Ui.WaitFor(() => row.State == DliItem.ItemState.Ready));
-                Ui.Run(() => Drive.Get<Button>(main, "actionButton").PerformClick());
+                Ui.Run(() => Drive.Get<Button>(main, "downloadButton").PerformClick());
                 Assert.True(Ui.WaitFor(() => row.Progress > 5));
                 Ui.Run(() =>
                 {

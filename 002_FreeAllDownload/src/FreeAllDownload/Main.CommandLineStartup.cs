@@ -162,7 +162,7 @@ namespace FreeAllDownload
 		private void ProcessCommandLine()
 		{
 			pasteButton.Enabled = false;
-			actionButton.Enabled = false;
+			downloadButton.Enabled = false;
 			SysUtils.DisableClickSounds();
 
 			UpdateProxySettings();

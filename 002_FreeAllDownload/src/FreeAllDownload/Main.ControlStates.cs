@@ -158,7 +158,7 @@ namespace FreeAllDownload
 
 			lock (lockObject)
 			{
-				bool cancelWasVisible = actionButton3.Visible;
+				bool cancelWasVisible = cancelAllButton.Visible;
 				bool canStart = false, downloading = false, opening = false;
 
 				foreach (DliItem item in downloadView.Items)
@@ -187,21 +187,21 @@ namespace FreeAllDownload
 				// download is on.
 				bool busy = downloading || opening && autoDownloadEnabled;
 				if (busy) {
-					actionButton3.Visible = true;
-					actionButton.Visible = false;
+					cancelAllButton.Visible = true;
+					downloadButton.Visible = false;
 				} else {
-					actionButton.Visible = true;
-					actionButton3.Visible = false;
+					downloadButton.Visible = true;
+					cancelAllButton.Visible = false;
 				}
-				actionButton.Enabled = canStart;
+				downloadButton.Enabled = canStart;
 				// Showing the start button ends any auto-download run and drops its pending items.
-				if (actionButton.Visible) {
+				if (downloadButton.Visible) {
 					autoDownloadEnabled = false;
 				}
-				if (actionButton.Visible) {
+				if (downloadButton.Visible) {
 					pendingItems.Clear();
 				}
-				SetPresetComboEnabled(!actionButton3.Visible);
+				SetPresetComboEnabled(!cancelAllButton.Visible);
 				appExtender.DoAction(Defs.ACT.UpdateSize, this, EstimateTotalSize(), null, null);
 				// The earlier visibility is passed so that a change in the cancel button can be
 				// detected.
@@ -210,7 +210,7 @@ namespace FreeAllDownload
 		}
 
 		/// <summary>
-		/// Enable the action button if any item can be started or is being opened with a known title.
+		/// Enable the download button if any item can be started or is being opened with a known title.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshOpeningItemsState()
@@ -227,7 +227,7 @@ namespace FreeAllDownload
 			}
 
 			// While the start button is hidden, its enabled state is left as it is.
-			if (!actionButton.Visible)
+			if (!downloadButton.Visible)
 			{
 				return;
 			}
@@ -237,11 +237,11 @@ namespace FreeAllDownload
 				if (CanStartItem(item, false)
 					|| (item.State == DliItem.ItemState.Opening && !string.IsNullOrEmpty(item.Title)))
 				{
-					actionButton.Enabled = true;
+					downloadButton.Enabled = true;
 					return;
 				}
 			}
-			actionButton.Enabled = false;
+			downloadButton.Enabled = false;
 		}
 
 		/// <summary>
@@ -352,7 +352,7 @@ namespace FreeAllDownload
 		/// </summary>
 		private void UpdateCancelButtonState(bool cancelWasVisible)
 		{
-			if (!cancelWasVisible || actionButton3.Visible)
+			if (!cancelWasVisible || cancelAllButton.Visible)
 				return;
 			RefreshTotalProgress(true);
 			_UpdateSleepMode();

@@ -70,9 +70,9 @@ namespace FreeAllDownload
                 return;
             }
 
-            // While the action button is visible, incoming progress is dropped and no item state
+            // While the download button is visible, incoming progress is dropped and no item state
             // is changed.
-            if (actionButton.Visible)
+            if (downloadButton.Visible)
                 return;
 
             // Only values in the range above 0 up to 100 are shown; zero, negative and larger

@@ -67,14 +67,14 @@ namespace FreeAllDownload
             this.pollTimer = new System.Windows.Forms.Timer(this.components);
             this.historyTimer = new System.Windows.Forms.Timer(this.components);
             this.refreshTimer2 = new System.Windows.Forms.Timer(this.components);
-            this.statsIconButton = new AlnoZa.Controls.IconButton();
-            this.folderIconButton = new AlnoZa.Controls.IconButton();
-            this.infoIconButton = new AlnoZa.Controls.IconButton();
+            this.googlePlusButton = new AlnoZa.Controls.IconButton();
+            this.twitterButton = new AlnoZa.Controls.IconButton();
+            this.facebookButton = new AlnoZa.Controls.IconButton();
             this.contentPanel2 = new System.Windows.Forms.Panel();
             this.accountLinkLabel = new System.Windows.Forms.LinkLabel();
             this.infoLinkLabel = new System.Windows.Forms.LinkLabel();
             this.siteLabel = new System.Windows.Forms.Label();
-            this.actionButton2 = new AlnoZa.Controls.IconButton();
+            this.donateButton = new AlnoZa.Controls.IconButton();
             this.statusLabel = new System.Windows.Forms.Label();
             this.hintLabel = new System.Windows.Forms.Label();
             this.companyLink = new System.Windows.Forms.LinkLabel();
@@ -171,8 +171,8 @@ namespace FreeAllDownload
             this.sysReportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpNavigateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.presetComboBox = new System.Windows.Forms.ComboBox();
-            this.actionButton = new System.Windows.Forms.Button();
-            this.actionButton3 = new System.Windows.Forms.Button();
+            this.downloadButton = new System.Windows.Forms.Button();
+            this.cancelAllButton = new System.Windows.Forms.Button();
             this.downloadView = new AlnoZa.Controls.Dl2View();
             this.bannerTimer = new System.Windows.Forms.Timer(this.components);
             this.TrayIcon = new System.Windows.Forms.NotifyIcon(this.components);
@@ -500,47 +500,47 @@ namespace FreeAllDownload
             // 
             this.refreshTimer2.Tick += new System.EventHandler(this.StartBackgroundThread);
             // 
-            // statsIconButton
+            // googlePlusButton
             // 
-            this.statsIconButton.AlternateState = false;
-            this.statsIconButton.BackColor = System.Drawing.SystemColors.Control;
-            this.statsIconButton.BorderColor = System.Drawing.Color.DarkGray;
-            this.statsIconButton.DrawFocusOnPressed = false;
-            this.statsIconButton.Highlighted = false;
-            this.statsIconButton.HoverColor = System.Drawing.Color.Empty;
-            this.statsIconButton.ImageSize = new System.Drawing.Size(16, 16);
-            resources.ApplyResources(this.statsIconButton, "zIIrJYwonk");
-            this.statsIconButton.Name = "zIIrJYwonk";
-            this.statsIconButton.TextHighlightColor = System.Drawing.Color.Empty;
-            this.statsIconButton.Click += new System.EventHandler(this.OnGooglePlusClick);
+            this.googlePlusButton.AlternateState = false;
+            this.googlePlusButton.BackColor = System.Drawing.SystemColors.Control;
+            this.googlePlusButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.googlePlusButton.DrawFocusOnPressed = false;
+            this.googlePlusButton.Highlighted = false;
+            this.googlePlusButton.HoverColor = System.Drawing.Color.Empty;
+            this.googlePlusButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.googlePlusButton, "zIIrJYwonk");
+            this.googlePlusButton.Name = "zIIrJYwonk";
+            this.googlePlusButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.googlePlusButton.Click += new System.EventHandler(this.OnGooglePlusClick);
             // 
-            // folderIconButton
+            // twitterButton
             // 
-            this.folderIconButton.AlternateState = false;
-            this.folderIconButton.BackColor = System.Drawing.SystemColors.Control;
-            this.folderIconButton.BorderColor = System.Drawing.Color.DarkGray;
-            this.folderIconButton.DrawFocusOnPressed = false;
-            this.folderIconButton.Highlighted = false;
-            this.folderIconButton.HoverColor = System.Drawing.Color.Empty;
-            this.folderIconButton.ImageSize = new System.Drawing.Size(16, 16);
-            resources.ApplyResources(this.folderIconButton, "zCPrvgr1mE");
-            this.folderIconButton.Name = "zCPrvgr1mE";
-            this.folderIconButton.TextHighlightColor = System.Drawing.Color.Empty;
-            this.folderIconButton.Click += new System.EventHandler(this.OnTwitterClick);
+            this.twitterButton.AlternateState = false;
+            this.twitterButton.BackColor = System.Drawing.SystemColors.Control;
+            this.twitterButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.twitterButton.DrawFocusOnPressed = false;
+            this.twitterButton.Highlighted = false;
+            this.twitterButton.HoverColor = System.Drawing.Color.Empty;
+            this.twitterButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.twitterButton, "zCPrvgr1mE");
+            this.twitterButton.Name = "zCPrvgr1mE";
+            this.twitterButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.twitterButton.Click += new System.EventHandler(this.OnTwitterClick);
             // 
-            // infoIconButton
+            // facebookButton
             // 
-            this.infoIconButton.AlternateState = false;
-            this.infoIconButton.BackColor = System.Drawing.SystemColors.Control;
-            this.infoIconButton.BorderColor = System.Drawing.Color.DarkGray;
-            this.infoIconButton.DrawFocusOnPressed = false;
-            this.infoIconButton.Highlighted = false;
-            this.infoIconButton.HoverColor = System.Drawing.Color.Empty;
-            this.infoIconButton.ImageSize = new System.Drawing.Size(16, 16);
-            resources.ApplyResources(this.infoIconButton, "GdwrbBrqG4");
-            this.infoIconButton.Name = "GdwrbBrqG4";
-            this.infoIconButton.TextHighlightColor = System.Drawing.Color.Empty;
-            this.infoIconButton.Click += new System.EventHandler(this.OnFacebookClick);
+            this.facebookButton.AlternateState = false;
+            this.facebookButton.BackColor = System.Drawing.SystemColors.Control;
+            this.facebookButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.facebookButton.DrawFocusOnPressed = false;
+            this.facebookButton.Highlighted = false;
+            this.facebookButton.HoverColor = System.Drawing.Color.Empty;
+            this.facebookButton.ImageSize = new System.Drawing.Size(16, 16);
+            resources.ApplyResources(this.facebookButton, "GdwrbBrqG4");
+            this.facebookButton.Name = "GdwrbBrqG4";
+            this.facebookButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.facebookButton.Click += new System.EventHandler(this.OnFacebookClick);
             // 
             // contentPanel2
             // 
@@ -548,7 +548,7 @@ namespace FreeAllDownload
             this.contentPanel2.Controls.Add(this.accountLinkLabel);
             this.contentPanel2.Controls.Add(this.infoLinkLabel);
             this.contentPanel2.Controls.Add(this.siteLabel);
-            this.contentPanel2.Controls.Add(this.actionButton2);
+            this.contentPanel2.Controls.Add(this.donateButton);
             resources.ApplyResources(this.contentPanel2, DebugMessages.StringTable.GetString(34320));
             this.contentPanel2.Name = DebugMessages.StringTable.GetString(34342);
             this.contentPanel2.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnDragDrop);
@@ -578,19 +578,19 @@ namespace FreeAllDownload
             this.siteLabel.ForeColor = System.Drawing.Color.Black;
             this.siteLabel.Name = "SivdkYYIFu";
             // 
-            // actionButton2
+            // donateButton
             // 
-            this.actionButton2.AlternateState = false;
-            this.actionButton2.BackColor = System.Drawing.SystemColors.Control;
-            this.actionButton2.BorderColor = System.Drawing.Color.DarkGray;
-            this.actionButton2.DrawFocusOnPressed = false;
-            this.actionButton2.Highlighted = false;
-            this.actionButton2.HoverColor = System.Drawing.Color.Empty;
-            this.actionButton2.ImageSize = new System.Drawing.Size(80, 27);
-            resources.ApplyResources(this.actionButton2, "jlDrmUTQOo");
-            this.actionButton2.Name = "jlDrmUTQOo";
-            this.actionButton2.TextHighlightColor = System.Drawing.Color.Empty;
-            this.actionButton2.Click += new System.EventHandler(this.OnDonateClick);
+            this.donateButton.AlternateState = false;
+            this.donateButton.BackColor = System.Drawing.SystemColors.Control;
+            this.donateButton.BorderColor = System.Drawing.Color.DarkGray;
+            this.donateButton.DrawFocusOnPressed = false;
+            this.donateButton.Highlighted = false;
+            this.donateButton.HoverColor = System.Drawing.Color.Empty;
+            this.donateButton.ImageSize = new System.Drawing.Size(80, 27);
+            resources.ApplyResources(this.donateButton, "jlDrmUTQOo");
+            this.donateButton.Name = "jlDrmUTQOo";
+            this.donateButton.TextHighlightColor = System.Drawing.Color.Empty;
+            this.donateButton.Click += new System.EventHandler(this.OnDonateClick);
             // 
             // statusLabel
             // 
@@ -1278,21 +1278,21 @@ namespace FreeAllDownload
             this.presetComboBox.MeasureItem += new System.Windows.Forms.MeasureItemEventHandler(this.OnMeasurePresetItem);
             this.presetComboBox.SelectedIndexChanged += new System.EventHandler(this.OnPresetComboSelectedIndexChanged);
             // 
-            // actionButton
+            // downloadButton
             // 
-            resources.ApplyResources(this.actionButton, "Kpbo1weDXL");
-            this.actionButton.BackColor = System.Drawing.Color.Transparent;
-            this.actionButton.Name = "Kpbo1weDXL";
-            this.actionButton.UseVisualStyleBackColor = false;
-            this.actionButton.Click += new System.EventHandler(this.HandleParserStopped);
+            resources.ApplyResources(this.downloadButton, "Kpbo1weDXL");
+            this.downloadButton.BackColor = System.Drawing.Color.Transparent;
+            this.downloadButton.Name = "Kpbo1weDXL";
+            this.downloadButton.UseVisualStyleBackColor = false;
+            this.downloadButton.Click += new System.EventHandler(this.OnDownloadClicked);
             // 
-            // actionButton3
+            // cancelAllButton
             // 
-            resources.ApplyResources(this.actionButton3, DebugMessages.StringTable.GetString(42076));
-            this.actionButton3.BackColor = System.Drawing.Color.Transparent;
-            this.actionButton3.Name = DebugMessages.StringTable.GetString(42100);
-            this.actionButton3.UseVisualStyleBackColor = false;
-            this.actionButton3.Click += new System.EventHandler(this.ResetProgressState);
+            resources.ApplyResources(this.cancelAllButton, DebugMessages.StringTable.GetString(42076));
+            this.cancelAllButton.BackColor = System.Drawing.Color.Transparent;
+            this.cancelAllButton.Name = DebugMessages.StringTable.GetString(42100);
+            this.cancelAllButton.UseVisualStyleBackColor = false;
+            this.cancelAllButton.Click += new System.EventHandler(this.OnCancelAllClicked);
             // 
             // downloadView
             // 
@@ -1375,7 +1375,7 @@ namespace FreeAllDownload
             resources.ApplyResources(this.logoBox, "BUsrhNDwIY");
             this.logoBox.Name = "BUsrhNDwIY";
             this.logoBox.TabStop = false;
-            this.logoBox.Click += new System.EventHandler(this.OnRefreshTick);
+            this.logoBox.Click += new System.EventHandler(this.OnCloseBannerClick);
             // 
             // productLabel
             // 
@@ -1420,9 +1420,9 @@ namespace FreeAllDownload
             resources.ApplyResources(this, "$this");
             this.Controls.Add(this.updateStatusLabel);
             this.Controls.Add(this.contentPanel);
-            this.Controls.Add(this.statsIconButton);
-            this.Controls.Add(this.folderIconButton);
-            this.Controls.Add(this.infoIconButton);
+            this.Controls.Add(this.googlePlusButton);
+            this.Controls.Add(this.twitterButton);
+            this.Controls.Add(this.facebookButton);
             this.Controls.Add(this.contentPanel2);
             this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.hintLabel);
@@ -1430,8 +1430,8 @@ namespace FreeAllDownload
             this.Controls.Add(this.pasteButton);
             this.Controls.Add(this.mainMenu);
             this.Controls.Add(this.presetComboBox);
-            this.Controls.Add(this.actionButton);
-            this.Controls.Add(this.actionButton3);
+            this.Controls.Add(this.downloadButton);
+            this.Controls.Add(this.cancelAllButton);
             this.Controls.Add(this.downloadView);
             this.ForeColor = System.Drawing.Color.Black;
             this.Name = "Main";
@@ -1507,14 +1507,14 @@ namespace FreeAllDownload
         private System.Windows.Forms.Timer pollTimer;
         private System.Windows.Forms.Timer historyTimer;
         private System.Windows.Forms.Timer refreshTimer2;
-        private AlnoZa.Controls.IconButton statsIconButton;
-        private AlnoZa.Controls.IconButton folderIconButton;
-        private AlnoZa.Controls.IconButton infoIconButton;
+        private AlnoZa.Controls.IconButton googlePlusButton;
+        private AlnoZa.Controls.IconButton twitterButton;
+        private AlnoZa.Controls.IconButton facebookButton;
         private System.Windows.Forms.Panel contentPanel2;
         private System.Windows.Forms.LinkLabel accountLinkLabel;
         private System.Windows.Forms.LinkLabel infoLinkLabel;
         private System.Windows.Forms.Label siteLabel;
-        private AlnoZa.Controls.IconButton actionButton2;
+        private AlnoZa.Controls.IconButton donateButton;
         private System.Windows.Forms.Label statusLabel;
         private System.Windows.Forms.Label hintLabel;
         private System.Windows.Forms.LinkLabel companyLink;
@@ -1611,8 +1611,8 @@ namespace FreeAllDownload
         private System.Windows.Forms.ToolStripMenuItem sysReportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem helpNavigateMenuItem;
         private System.Windows.Forms.ComboBox presetComboBox;
-        private System.Windows.Forms.Button actionButton;
-        private System.Windows.Forms.Button actionButton3;
+        private System.Windows.Forms.Button downloadButton;
+        private System.Windows.Forms.Button cancelAllButton;
         private AlnoZa.Controls.Dl2View downloadView;
         private System.Windows.Forms.Timer bannerTimer;
         private System.Windows.Forms.NotifyIcon TrayIcon;

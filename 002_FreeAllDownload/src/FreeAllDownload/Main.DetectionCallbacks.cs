@@ -210,7 +210,7 @@ namespace FreeAllDownload
 				return;
 			}
 			// Updates that arrive after the window's controls are disposed are dropped.
-			if (actionButton.IsDisposed)
+			if (downloadButton.IsDisposed)
 			{
 				return;
 			}

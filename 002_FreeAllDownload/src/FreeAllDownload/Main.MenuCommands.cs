@@ -358,7 +358,7 @@ namespace FreeAllDownload
         /// <summary>The update panel's menu closes the panel, as a click on its logo does.</summary>
         private void OnBannerMenuItemClick(Object e, EventArgs m)
         {
-            OnRefreshTick(e, m);
+            OnCloseBannerClick(e, m);
         }
 
         private void OnHelpLabelLinkClicked(Object e, LinkLabelLinkClickedEventArgs m)

@@ -224,7 +224,7 @@ namespace FreeAllDownload
 
             // When the button is hidden, no progress is shown at all, whatever the computed value
             // is.
-            if (!actionButton3.Visible)
+            if (!cancelAllButton.Visible)
             {
                 changeProgressState(UIProgressState.NoProgress);
                 return;
@@ -327,14 +327,14 @@ namespace FreeAllDownload
             {
                 appExtender.DoAction(AlnoZa.AppFxApi.Defs.ACT.OnPresetChanged, this, presets, null, null);
             }
-            actionButton3.Size = actionButton.Size;
+            cancelAllButton.Size = downloadButton.Size;
             // Icons are laid out right to left from the window edge: a 17-pixel margin, then 17
-            // pixels before the stats icon, then 6 pixels between the remaining icons. For
+            // pixels before the Google+ icon, then 6 pixels between the remaining icons. For
             // example, a 600-pixel client width and an 80-pixel link give a link Left of 503.
             companyLink.Left = ClientSize.Width - companyLink.Width - 17;
-            statsIconButton.Left = companyLink.Left - statsIconButton.Width - 17;
-            folderIconButton.Left = statsIconButton.Left - folderIconButton.Width - 6;
-            infoIconButton.Left = folderIconButton.Left - infoIconButton.Width - 6;
+            googlePlusButton.Left = companyLink.Left - googlePlusButton.Width - 17;
+            twitterButton.Left = googlePlusButton.Left - twitterButton.Width - 6;
+            facebookButton.Left = twitterButton.Left - facebookButton.Width - 6;
             accountLinkLabel.Location = infoLinkLabel.Location;
         }
 

@@ -275,9 +275,9 @@ namespace FreeAllDownload
 
             UpdateControlStates();
 
-            // finishPending follows whether actionButton3 is visible. System sleep is re-enabled
+            // finishPending follows whether cancelAllButton is visible. System sleep is re-enabled
             // only when nothing is pending.
-            finishPending = actionButton3.Visible;
+            finishPending = cancelAllButton.Visible;
             if (!finishPending)
             {
                 int _sleepResult = SysUtils.ActivateSystemSleep();

@@ -89,16 +89,16 @@ namespace FreeAllDownload
                         return;
                     }
                 case ListItemActionType.StartButtonClicked:
-                    // For FreeYouTubeToDVDConverter with actionButton3 disabled, start goes
-                    // through HandleParserStopped, which also honours the cancel state and starts
+                    // For FreeYouTubeToDVDConverter with cancelAllButton disabled, start goes
+                    // through OnDownloadClicked, which also honours the cancel state and starts
                     // with no specific item.
-                    if (Programs.GetProgramID(Id) == Programs.ID.FreeYouTubeToDVDConverter && !actionButton3.Enabled)
+                    if (Programs.GetProgramID(Id) == Programs.ID.FreeYouTubeToDVDConverter && !cancelAllButton.Enabled)
                     {
-                        HandleParserStopped(sender, null);
+                        OnDownloadClicked(sender, null);
                         return;
                     }
                     // The banner is requested before the download starts, the same way
-                    // HandleParserStopped does it.
+                    // OnDownloadClicked does it.
                     getBannerParamsAndShowBannerInThread(100);
                     StartDownload(e.Item);
                     return;
@@ -252,7 +252,7 @@ namespace FreeAllDownload
             SelectFormat(dliItemInfo, id);
         }
 
-        private void HandleParserStopped(object sender, EventArgs e)
+        private void OnDownloadClicked(object sender, EventArgs e)
         {
             if (Log.IsDebugEnabled)
             {
@@ -287,7 +287,7 @@ namespace FreeAllDownload
             ProcessUrls(text, false, false, true, false, false);
         }
 
-        private void ResetProgressState(object sender, EventArgs e)
+        private void OnCancelAllClicked(object sender, EventArgs e)
         {
             if (Log.IsDebugEnabled)
             {

@@ -346,8 +346,8 @@ namespace FreeAllDownload
 
             // This must come after UpdateControlStates, because finishPending is taken from the button
             // state that call sets.
-            finishPending = actionButton3.Enabled;
-            SetPresetComboEnabled(!actionButton3.Enabled);
+            finishPending = cancelAllButton.Enabled;
+            SetPresetComboEnabled(!cancelAllButton.Enabled);
 
             if (!finishPending)
             {

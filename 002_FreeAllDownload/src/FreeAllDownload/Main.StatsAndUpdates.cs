@@ -239,7 +239,7 @@ namespace FreeAllDownload
         /// installer download.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnRefreshTick(object sender, EventArgs e)
+        private void OnCloseBannerClick(object sender, EventArgs e)
         {
             this.contentPanel.Visible = false;
             this.updateStatusLabel.Visible = false;

@@ -234,8 +234,8 @@ namespace FreeAllDownload
                     (GetControlWidth(((Main)owner).contentPanel2) - GetControlWidth(((Main)owner).accountLinkLabel)) / 2);
                 SetControlLeft(((Main)owner).siteLabel,
                     (GetControlWidth(((Main)owner).contentPanel2) - GetControlWidth(((Main)owner).siteLabel)) / 2);
-                SetControlLeft(((Main)owner).actionButton2,
-                    (GetControlWidth(((Main)owner).contentPanel2) - GetControlWidth(((Main)owner).actionButton2)) / 2);
+                SetControlLeft(((Main)owner).donateButton,
+                    (GetControlWidth(((Main)owner).contentPanel2) - GetControlWidth(((Main)owner).donateButton)) / 2);
             }
 
             public override void AdjustOnDpiChange()

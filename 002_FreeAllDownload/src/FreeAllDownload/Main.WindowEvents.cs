@@ -139,7 +139,7 @@ namespace FreeAllDownload
 
 			accountLinkLabel.Visible = !isGenericDownload && !isInstagramDownload && !isCoubDownload;
 			infoLinkLabel.Visible = isGenericDownload;
-			actionButton2.Visible = isGenericDownload && !m_bActivated;
+			donateButton.Visible = isGenericDownload && !m_bActivated;
 
 			// The panel is pushed 20 pixels below the account link only for the site variants that
 			// show that link.

@@ -89,10 +89,10 @@ namespace FreeAllDownload
 			// pass messages on and to unhook later.
 			nextClipboardViewer = WinApi.SetClipboardViewer(Handle);
 
-			infoIconButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2010));
-			statsIconButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2030));
-			folderIconButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2046));
-			actionButton2.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2064));
+			facebookButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2010));
+			googlePlusButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2030));
+			twitterButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2046));
+			donateButton.ImageNorm = (Image)GetResource(DebugMessages.StringTable.Get(2064));
 			logoBox.Image = (Image)GetResource(DebugMessages.StringTable.Get(2086));
 
 			if (legacyBrareniaProgId == Programs.ID.FreeDailymotionDownload
