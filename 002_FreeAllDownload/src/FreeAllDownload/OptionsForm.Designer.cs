@@ -40,38 +40,38 @@ namespace FreeAllDownload
             this.proxyUserLabel = new Label();
             this.proxyPasswordLabel = new Label();
             this.advancedTabPage = new TabPage();
-            this.advancedCheckBox1 = new CheckBox();
-            this.advancedCheckBox2 = new CheckBox();
+            this.askToPastePlaylistCheckBox = new CheckBox();
+            this.askToPasteAddedUrlsCheckBox = new CheckBox();
             this.clearHistoryComboBox = new ComboBox();
             this.clearHistoryLabel = new Label();
-            this.advancedCheckBox3 = new CheckBox();
-            this.advancedCheckBox4 = new CheckBox();
-            this.advancedCheckBox5 = new CheckBox();
+            this.pasteVideoAsPlaylistCheckBox = new CheckBox();
+            this.show3DFormatsCheckBox = new CheckBox();
+            this.simplifiedPlaylistCheckBox = new CheckBox();
             this.advancedComboBox = new ComboBox();
             this.advancedLabel = new Label();
             this.advancedHeaderLabel3 = new Label();
             this.advancedButton1 = new Button();
-            this.advancedCheckBox6 = new CheckBox();
+            this.fifoProcessingCheckBox = new CheckBox();
             this.advancedButton2 = new Button();
             this.advancedButton3 = new Button();
-            this.advancedCheckBox7 = new CheckBox();
+            this.parseDMPlaylistsCheckBox = new CheckBox();
             this.advancedButton4 = new Button();
             this.advancedHeaderLabel1 = new Label();
             this.advancedHeaderLabel2 = new Label();
             this.logLevelComboBox = new ComboBox();
             this.logLevelLabel = new Label();
             this.logEnabledCheckBox = new CheckBox();
-            this.advancedCheckBox8 = new CheckBox();
-            this.advancedCheckBox9 = new CheckBox();
-            this.advancedCheckBox10 = new CheckBox();
+            this.limitDownloadTo3ThreadsCheckBox = new CheckBox();
+            this.autoRedownloadFailedVideosCheckBox = new CheckBox();
+            this.createM3UPlaylistCheckBox = new CheckBox();
             this.behaviorTabPage = new TabPage();
             this.behaviorTextBox = new TextBox();
             this.behaviorLabel = new Label();
-            this.behaviorCheckBox1 = new CheckBox();
-            this.behaviorCheckBox2 = new CheckBox();
-            this.behaviorCheckBox3 = new CheckBox();
-            this.behaviorCheckBox4 = new CheckBox();
-            this.behaviorCheckBox5 = new CheckBox();
+            this.autoNumberTracksCheckBox = new CheckBox();
+            this.autoCompleteTagsCheckBox = new CheckBox();
+            this.writeCurrentYearToTagsCheckBox = new CheckBox();
+            this.addArtworkCheckBox = new CheckBox();
+            this.useYTTitleCheckBox = new CheckBox();
             this.presetsTabPage = new TabPage();
             this.presetComboBox = new ComboBox();
             this.presetLabel1 = new Label();
@@ -87,9 +87,9 @@ namespace FreeAllDownload
             this.presetTextBox1 = new TextBox();
             this.presetTextBox2 = new TextBox();
             this.presetLabel2 = new Label();
-            this.presetCheckBox1 = new CheckBox();
-            this.presetCheckBox2 = new CheckBox();
-            this.presetCheckBox3 = new CheckBox();
+            this.replaceUmlautsCheckBox = new CheckBox();
+            this.separateEnumerationCheckBox = new CheckBox();
+            this.reverseEnumerationCheckBox = new CheckBox();
             this.presetLabel3 = new Label();
             this.presetLabel4 = new Label();
             this.presetComboBox2 = new ComboBox();
@@ -97,41 +97,41 @@ namespace FreeAllDownload
             this.presetLabel6 = new Label();
             this.presetLabel7 = new Label();
             this.outputTabPage = new TabPage();
-            this.outputCheckBox1 = new CheckBox();
-            this.outputCheckBox2 = new CheckBox();
-            this.outputCheckBox3 = new CheckBox();
+            this.createFolderForPlaylistCheckBox = new CheckBox();
+            this.overrideExistingFilesCheckBox = new CheckBox();
+            this.saveOriginalFilesCheckBox = new CheckBox();
             this.outputComboBox = new ComboBox();
             this.outputUpDown = new NumericUpDown();
-            this.outputCheckBox4 = new CheckBox();
+            this.limitTitleSizeCheckBox = new CheckBox();
             this.formatEnabledCheckBox = new CheckBox();
-            this.outputCheckBox5 = new CheckBox();
+            this.downloadSubtitlesCheckBox = new CheckBox();
             this.formatComboBox = new ComboBox();
-            this.outputCheckBox6 = new CheckBox();
-            this.outputCheckBox7 = new CheckBox();
+            this.conversionAfterDownloadCheckBox = new CheckBox();
+            this.saveCoverCheckBox = new CheckBox();
             this.outputFolderTextBox = new TextBox();
             this.outputFolderLabel = new Label();
-            this.outputCheckBox8 = new CheckBox();
-            this.outputCheckBox9 = new CheckBox();
+            this.createITunesPlaylistCheckBox = new CheckBox();
+            this.askAboutItunesUnsupportedFilesCheckBox = new CheckBox();
             this.outputHeaderLabel = new Label();
             this.outputLabel = new Label();
             this.browseOutputButton = new SplitButton();
             this.generalTabPage = new TabPage();
-            this.generalCheckBox1 = new CheckBox();
-            this.generalCheckBox2 = new CheckBox();
-            this.generalCheckBox3 = new CheckBox();
-            this.generalCheckBox4 = new CheckBox();
-            this.generalCheckBox5 = new CheckBox();
-            this.generalCheckBox6 = new CheckBox();
+            this.autoPasteUrlCheckBox = new CheckBox();
+            this.autoDownloadCheckBox = new CheckBox();
+            this.autoStartCheckBox = new CheckBox();
+            this.minimizeToSystemTrayCheckBox = new CheckBox();
+            this.enableSoundsCheckBox = new CheckBox();
+            this.limitDownloadSpeedCheckBox = new CheckBox();
             this.generalUpDown = new NumericUpDown();
             this.generalUpDownLabel = new Label();
-            this.generalCheckBox7 = new CheckBox();
-            this.generalCheckBox8 = new CheckBox();
-            this.generalCheckBox9 = new CheckBox();
-            this.generalCheckBox10 = new CheckBox();
+            this.showPopularMenuCheckBox = new CheckBox();
+            this.nonVisualAccessSupportCheckBox = new CheckBox();
+            this.saveDownloadListCheckBox = new CheckBox();
+            this.saveHistoryCheckBox = new CheckBox();
             this.subOptionTwoCheckBox = new CheckBox();
             this.subOptionOneCheckBox = new CheckBox();
             this.parentOptionCheckBox = new CheckBox();
-            this.generalCheckBox11 = new CheckBox();
+            this.notifyAboutRunningAvgCheckBox = new CheckBox();
             this.activationTabPage = new TabPage();
             this.activationUpDown = new NumericUpDown();
             this.activationUpDownLabel = new Label();
@@ -298,41 +298,41 @@ namespace FreeAllDownload
             resources.ApplyResources(this.proxyPasswordLabel, DebugMessages.StringTable.GetString(52650));
             this.proxyPasswordLabel.Name = DebugMessages.StringTable.GetString(52668);
 
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox1);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox2);
+            this.advancedTabPage.Controls.Add(this.askToPastePlaylistCheckBox);
+            this.advancedTabPage.Controls.Add(this.askToPasteAddedUrlsCheckBox);
             this.advancedTabPage.Controls.Add(this.clearHistoryComboBox);
             this.advancedTabPage.Controls.Add(this.clearHistoryLabel);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox3);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox4);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox5);
+            this.advancedTabPage.Controls.Add(this.pasteVideoAsPlaylistCheckBox);
+            this.advancedTabPage.Controls.Add(this.show3DFormatsCheckBox);
+            this.advancedTabPage.Controls.Add(this.simplifiedPlaylistCheckBox);
             this.advancedTabPage.Controls.Add(this.advancedComboBox);
             this.advancedTabPage.Controls.Add(this.advancedLabel);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel3);
             this.advancedTabPage.Controls.Add(this.advancedButton1);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox6);
+            this.advancedTabPage.Controls.Add(this.fifoProcessingCheckBox);
             this.advancedTabPage.Controls.Add(this.advancedButton2);
             this.advancedTabPage.Controls.Add(this.advancedButton3);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox7);
+            this.advancedTabPage.Controls.Add(this.parseDMPlaylistsCheckBox);
             this.advancedTabPage.Controls.Add(this.advancedButton4);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel1);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel2);
             this.advancedTabPage.Controls.Add(this.logLevelComboBox);
             this.advancedTabPage.Controls.Add(this.logLevelLabel);
             this.advancedTabPage.Controls.Add(this.logEnabledCheckBox);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox8);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox9);
-            this.advancedTabPage.Controls.Add(this.advancedCheckBox10);
+            this.advancedTabPage.Controls.Add(this.limitDownloadTo3ThreadsCheckBox);
+            this.advancedTabPage.Controls.Add(this.autoRedownloadFailedVideosCheckBox);
+            this.advancedTabPage.Controls.Add(this.createM3UPlaylistCheckBox);
             resources.ApplyResources(this.advancedTabPage, DebugMessages.StringTable.GetString(52686));
             this.advancedTabPage.Name = DebugMessages.StringTable.GetString(52712);
             this.advancedTabPage.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox1, DebugMessages.StringTable.GetString(52738));
-            this.advancedCheckBox1.Name = DebugMessages.StringTable.GetString(52800);
-            this.advancedCheckBox1.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.askToPastePlaylistCheckBox, DebugMessages.StringTable.GetString(52738));
+            this.askToPastePlaylistCheckBox.Name = DebugMessages.StringTable.GetString(52800);
+            this.askToPastePlaylistCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox2, DebugMessages.StringTable.GetString(52862));
-            this.advancedCheckBox2.Name = DebugMessages.StringTable.GetString(52904);
-            this.advancedCheckBox2.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.askToPasteAddedUrlsCheckBox, DebugMessages.StringTable.GetString(52862));
+            this.askToPasteAddedUrlsCheckBox.Name = DebugMessages.StringTable.GetString(52904);
+            this.askToPasteAddedUrlsCheckBox.UseVisualStyleBackColor = true;
 
             this.clearHistoryComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             this.clearHistoryComboBox.FormattingEnabled = true;
@@ -342,17 +342,17 @@ namespace FreeAllDownload
             resources.ApplyResources(this.clearHistoryLabel, DebugMessages.StringTable.GetString(53014));
             this.clearHistoryLabel.Name = DebugMessages.StringTable.GetString(53048);
 
-            resources.ApplyResources(this.advancedCheckBox3, DebugMessages.StringTable.GetString(53082));
-            this.advancedCheckBox3.Name = DebugMessages.StringTable.GetString(53100);
-            this.advancedCheckBox3.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.pasteVideoAsPlaylistCheckBox, DebugMessages.StringTable.GetString(53082));
+            this.pasteVideoAsPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(53100);
+            this.pasteVideoAsPlaylistCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox4, DebugMessages.StringTable.GetString(53118));
-            this.advancedCheckBox4.Name = DebugMessages.StringTable.GetString(53156);
-            this.advancedCheckBox4.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.show3DFormatsCheckBox, DebugMessages.StringTable.GetString(53118));
+            this.show3DFormatsCheckBox.Name = DebugMessages.StringTable.GetString(53156);
+            this.show3DFormatsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox5, DebugMessages.StringTable.GetString(53194));
-            this.advancedCheckBox5.Name = DebugMessages.StringTable.GetString(53216);
-            this.advancedCheckBox5.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.simplifiedPlaylistCheckBox, DebugMessages.StringTable.GetString(53194));
+            this.simplifiedPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(53216);
+            this.simplifiedPlaylistCheckBox.UseVisualStyleBackColor = true;
 
             this.advancedComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             resources.ApplyResources(this.advancedComboBox, DebugMessages.StringTable.GetString(53238));
@@ -370,9 +370,9 @@ namespace FreeAllDownload
             this.advancedButton1.Name = DebugMessages.StringTable.GetString(53448);
             this.advancedButton1.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox6, DebugMessages.StringTable.GetString(53482));
-            this.advancedCheckBox6.Name = DebugMessages.StringTable.GetString(53524);
-            this.advancedCheckBox6.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.fifoProcessingCheckBox, DebugMessages.StringTable.GetString(53482));
+            this.fifoProcessingCheckBox.Name = DebugMessages.StringTable.GetString(53524);
+            this.fifoProcessingCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.advancedButton2, DebugMessages.StringTable.GetString(53566));
             this.advancedButton2.Name = DebugMessages.StringTable.GetString(53606);
@@ -384,9 +384,9 @@ namespace FreeAllDownload
             this.advancedButton3.UseVisualStyleBackColor = true;
             this.advancedButton3.Click += new EventHandler(this.OnAdvancedButton3Click);
 
-            resources.ApplyResources(this.advancedCheckBox7, DebugMessages.StringTable.GetString(53718));
-            this.advancedCheckBox7.Name = DebugMessages.StringTable.GetString(53776);
-            this.advancedCheckBox7.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.parseDMPlaylistsCheckBox, DebugMessages.StringTable.GetString(53718));
+            this.parseDMPlaylistsCheckBox.Name = DebugMessages.StringTable.GetString(53776);
+            this.parseDMPlaylistsCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.advancedButton4, DebugMessages.StringTable.GetString(53834));
             this.advancedButton4.Name = DebugMessages.StringTable.GetString(53870);
@@ -416,25 +416,25 @@ namespace FreeAllDownload
             this.logEnabledCheckBox.UseVisualStyleBackColor = true;
             this.logEnabledCheckBox.CheckedChanged += new EventHandler(this.UpdateLogControls);
 
-            resources.ApplyResources(this.advancedCheckBox8, DebugMessages.StringTable.GetString(54202));
-            this.advancedCheckBox8.Name = DebugMessages.StringTable.GetString(54264);
-            this.advancedCheckBox8.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.limitDownloadTo3ThreadsCheckBox, DebugMessages.StringTable.GetString(54202));
+            this.limitDownloadTo3ThreadsCheckBox.Name = DebugMessages.StringTable.GetString(54264);
+            this.limitDownloadTo3ThreadsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox9, DebugMessages.StringTable.GetString(54326));
-            this.advancedCheckBox9.Name = DebugMessages.StringTable.GetString(54370);
-            this.advancedCheckBox9.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoRedownloadFailedVideosCheckBox, DebugMessages.StringTable.GetString(54326));
+            this.autoRedownloadFailedVideosCheckBox.Name = DebugMessages.StringTable.GetString(54370);
+            this.autoRedownloadFailedVideosCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedCheckBox10, DebugMessages.StringTable.GetString(54414));
-            this.advancedCheckBox10.Name = DebugMessages.StringTable.GetString(54458);
-            this.advancedCheckBox10.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.createM3UPlaylistCheckBox, DebugMessages.StringTable.GetString(54414));
+            this.createM3UPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(54458);
+            this.createM3UPlaylistCheckBox.UseVisualStyleBackColor = true;
 
             this.behaviorTabPage.Controls.Add(this.behaviorTextBox);
             this.behaviorTabPage.Controls.Add(this.behaviorLabel);
-            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox1);
-            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox2);
-            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox3);
-            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox4);
-            this.behaviorTabPage.Controls.Add(this.behaviorCheckBox5);
+            this.behaviorTabPage.Controls.Add(this.autoNumberTracksCheckBox);
+            this.behaviorTabPage.Controls.Add(this.autoCompleteTagsCheckBox);
+            this.behaviorTabPage.Controls.Add(this.writeCurrentYearToTagsCheckBox);
+            this.behaviorTabPage.Controls.Add(this.addArtworkCheckBox);
+            this.behaviorTabPage.Controls.Add(this.useYTTitleCheckBox);
             resources.ApplyResources(this.behaviorTabPage, DebugMessages.StringTable.GetString(54502));
             this.behaviorTabPage.Name = DebugMessages.StringTable.GetString(54520);
             this.behaviorTabPage.UseVisualStyleBackColor = true;
@@ -445,31 +445,31 @@ namespace FreeAllDownload
             resources.ApplyResources(this.behaviorLabel, DebugMessages.StringTable.GetString(54582));
             this.behaviorLabel.Name = DebugMessages.StringTable.GetString(54620);
 
-            resources.ApplyResources(this.behaviorCheckBox1, DebugMessages.StringTable.GetString(54658));
-            this.behaviorCheckBox1.Checked = true;
-            this.behaviorCheckBox1.CheckState = CheckState.Checked;
-            this.behaviorCheckBox1.Name = DebugMessages.StringTable.GetString(54686);
-            this.behaviorCheckBox1.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoNumberTracksCheckBox, DebugMessages.StringTable.GetString(54658));
+            this.autoNumberTracksCheckBox.Checked = true;
+            this.autoNumberTracksCheckBox.CheckState = CheckState.Checked;
+            this.autoNumberTracksCheckBox.Name = DebugMessages.StringTable.GetString(54686);
+            this.autoNumberTracksCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.behaviorCheckBox2, DebugMessages.StringTable.GetString(54714));
-            this.behaviorCheckBox2.Name = DebugMessages.StringTable.GetString(54746);
-            this.behaviorCheckBox2.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoCompleteTagsCheckBox, DebugMessages.StringTable.GetString(54714));
+            this.autoCompleteTagsCheckBox.Name = DebugMessages.StringTable.GetString(54746);
+            this.autoCompleteTagsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.behaviorCheckBox3, DebugMessages.StringTable.GetString(54778));
-            this.behaviorCheckBox3.Name = DebugMessages.StringTable.GetString(54810);
-            this.behaviorCheckBox3.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.writeCurrentYearToTagsCheckBox, DebugMessages.StringTable.GetString(54778));
+            this.writeCurrentYearToTagsCheckBox.Name = DebugMessages.StringTable.GetString(54810);
+            this.writeCurrentYearToTagsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.behaviorCheckBox4, DebugMessages.StringTable.GetString(54842));
-            this.behaviorCheckBox4.Checked = true;
-            this.behaviorCheckBox4.CheckState = CheckState.Checked;
-            this.behaviorCheckBox4.Name = DebugMessages.StringTable.GetString(54870);
-            this.behaviorCheckBox4.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.addArtworkCheckBox, DebugMessages.StringTable.GetString(54842));
+            this.addArtworkCheckBox.Checked = true;
+            this.addArtworkCheckBox.CheckState = CheckState.Checked;
+            this.addArtworkCheckBox.Name = DebugMessages.StringTable.GetString(54870);
+            this.addArtworkCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.behaviorCheckBox5, DebugMessages.StringTable.GetString(54898));
-            this.behaviorCheckBox5.Checked = true;
-            this.behaviorCheckBox5.CheckState = CheckState.Checked;
-            this.behaviorCheckBox5.Name = DebugMessages.StringTable.GetString(54926);
-            this.behaviorCheckBox5.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.useYTTitleCheckBox, DebugMessages.StringTable.GetString(54898));
+            this.useYTTitleCheckBox.Checked = true;
+            this.useYTTitleCheckBox.CheckState = CheckState.Checked;
+            this.useYTTitleCheckBox.Name = DebugMessages.StringTable.GetString(54926);
+            this.useYTTitleCheckBox.UseVisualStyleBackColor = true;
 
             this.presetsTabPage.Controls.Add(this.presetComboBox);
             this.presetsTabPage.Controls.Add(this.presetLabel1);
@@ -484,9 +484,9 @@ namespace FreeAllDownload
             this.presetsTabPage.Controls.Add(this.presetTextBox1);
             this.presetsTabPage.Controls.Add(this.presetTextBox2);
             this.presetsTabPage.Controls.Add(this.presetLabel2);
-            this.presetsTabPage.Controls.Add(this.presetCheckBox1);
-            this.presetsTabPage.Controls.Add(this.presetCheckBox2);
-            this.presetsTabPage.Controls.Add(this.presetCheckBox3);
+            this.presetsTabPage.Controls.Add(this.replaceUmlautsCheckBox);
+            this.presetsTabPage.Controls.Add(this.separateEnumerationCheckBox);
+            this.presetsTabPage.Controls.Add(this.reverseEnumerationCheckBox);
             this.presetsTabPage.Controls.Add(this.presetLabel3);
             this.presetsTabPage.Controls.Add(this.presetLabel4);
             this.presetsTabPage.Controls.Add(this.presetComboBox2);
@@ -579,18 +579,18 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetLabel2, DebugMessages.StringTable.GetString(55894));
             this.presetLabel2.Name = DebugMessages.StringTable.GetString(55910);
 
-            resources.ApplyResources(this.presetCheckBox1, DebugMessages.StringTable.GetString(55926));
-            this.presetCheckBox1.Name = DebugMessages.StringTable.GetString(55964);
-            this.presetCheckBox1.UseVisualStyleBackColor = true;
-            this.presetCheckBox1.CheckedChanged += new EventHandler(this.OnPresetSettingChanged);
+            resources.ApplyResources(this.replaceUmlautsCheckBox, DebugMessages.StringTable.GetString(55926));
+            this.replaceUmlautsCheckBox.Name = DebugMessages.StringTable.GetString(55964);
+            this.replaceUmlautsCheckBox.UseVisualStyleBackColor = true;
+            this.replaceUmlautsCheckBox.CheckedChanged += new EventHandler(this.OnPresetSettingChanged);
 
-            resources.ApplyResources(this.presetCheckBox2, DebugMessages.StringTable.GetString(56002));
-            this.presetCheckBox2.Name = DebugMessages.StringTable.GetString(56042);
-            this.presetCheckBox2.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.separateEnumerationCheckBox, DebugMessages.StringTable.GetString(56002));
+            this.separateEnumerationCheckBox.Name = DebugMessages.StringTable.GetString(56042);
+            this.separateEnumerationCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.presetCheckBox3, DebugMessages.StringTable.GetString(56082));
-            this.presetCheckBox3.Name = DebugMessages.StringTable.GetString(56118);
-            this.presetCheckBox3.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.reverseEnumerationCheckBox, DebugMessages.StringTable.GetString(56082));
+            this.reverseEnumerationCheckBox.Name = DebugMessages.StringTable.GetString(56118);
+            this.reverseEnumerationCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.presetLabel3, DebugMessages.StringTable.GetString(56154));
             this.presetLabel3.Name = DebugMessages.StringTable.GetString(56180);
@@ -613,21 +613,21 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetLabel7, DebugMessages.StringTable.GetString(56518));
             this.presetLabel7.Name = DebugMessages.StringTable.GetString(56558);
 
-            this.outputTabPage.Controls.Add(this.outputCheckBox1);
-            this.outputTabPage.Controls.Add(this.outputCheckBox2);
-            this.outputTabPage.Controls.Add(this.outputCheckBox3);
+            this.outputTabPage.Controls.Add(this.createFolderForPlaylistCheckBox);
+            this.outputTabPage.Controls.Add(this.overrideExistingFilesCheckBox);
+            this.outputTabPage.Controls.Add(this.saveOriginalFilesCheckBox);
             this.outputTabPage.Controls.Add(this.outputComboBox);
             this.outputTabPage.Controls.Add(this.outputUpDown);
-            this.outputTabPage.Controls.Add(this.outputCheckBox4);
+            this.outputTabPage.Controls.Add(this.limitTitleSizeCheckBox);
             this.outputTabPage.Controls.Add(this.formatEnabledCheckBox);
-            this.outputTabPage.Controls.Add(this.outputCheckBox5);
+            this.outputTabPage.Controls.Add(this.downloadSubtitlesCheckBox);
             this.outputTabPage.Controls.Add(this.formatComboBox);
-            this.outputTabPage.Controls.Add(this.outputCheckBox6);
-            this.outputTabPage.Controls.Add(this.outputCheckBox7);
+            this.outputTabPage.Controls.Add(this.conversionAfterDownloadCheckBox);
+            this.outputTabPage.Controls.Add(this.saveCoverCheckBox);
             this.outputTabPage.Controls.Add(this.outputFolderTextBox);
             this.outputTabPage.Controls.Add(this.outputFolderLabel);
-            this.outputTabPage.Controls.Add(this.outputCheckBox8);
-            this.outputTabPage.Controls.Add(this.outputCheckBox9);
+            this.outputTabPage.Controls.Add(this.createITunesPlaylistCheckBox);
+            this.outputTabPage.Controls.Add(this.askAboutItunesUnsupportedFilesCheckBox);
             this.outputTabPage.Controls.Add(this.outputHeaderLabel);
             this.outputTabPage.Controls.Add(this.outputLabel);
             this.outputTabPage.Controls.Add(this.browseOutputButton);
@@ -635,17 +635,17 @@ namespace FreeAllDownload
             this.outputTabPage.Name = DebugMessages.StringTable.GetString(56620);
             this.outputTabPage.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.outputCheckBox1, DebugMessages.StringTable.GetString(56642));
-            this.outputCheckBox1.Name = DebugMessages.StringTable.GetString(56670);
-            this.outputCheckBox1.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.createFolderForPlaylistCheckBox, DebugMessages.StringTable.GetString(56642));
+            this.createFolderForPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(56670);
+            this.createFolderForPlaylistCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.outputCheckBox2, DebugMessages.StringTable.GetString(56698));
-            this.outputCheckBox2.Name = DebugMessages.StringTable.GetString(56742);
-            this.outputCheckBox2.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.overrideExistingFilesCheckBox, DebugMessages.StringTable.GetString(56698));
+            this.overrideExistingFilesCheckBox.Name = DebugMessages.StringTable.GetString(56742);
+            this.overrideExistingFilesCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.outputCheckBox3, DebugMessages.StringTable.GetString(56786));
-            this.outputCheckBox3.Name = DebugMessages.StringTable.GetString(56842);
-            this.outputCheckBox3.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.saveOriginalFilesCheckBox, DebugMessages.StringTable.GetString(56786));
+            this.saveOriginalFilesCheckBox.Name = DebugMessages.StringTable.GetString(56842);
+            this.saveOriginalFilesCheckBox.UseVisualStyleBackColor = true;
 
             this.outputComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             resources.ApplyResources(this.outputComboBox, DebugMessages.StringTable.GetString(56898));
@@ -658,18 +658,18 @@ namespace FreeAllDownload
             this.outputUpDown.Name = DebugMessages.StringTable.GetString(57016);
             this.outputUpDown.Value = new decimal(new int[] { 64, 0, 0, 0 });
 
-            resources.ApplyResources(this.outputCheckBox4, DebugMessages.StringTable.GetString(57050));
-            this.outputCheckBox4.Name = DebugMessages.StringTable.GetString(57088);
-            this.outputCheckBox4.UseVisualStyleBackColor = true;
-            this.outputCheckBox4.CheckedChanged += new EventHandler(this.OnOutputCheckBox4Changed);
+            resources.ApplyResources(this.limitTitleSizeCheckBox, DebugMessages.StringTable.GetString(57050));
+            this.limitTitleSizeCheckBox.Name = DebugMessages.StringTable.GetString(57088);
+            this.limitTitleSizeCheckBox.UseVisualStyleBackColor = true;
+            this.limitTitleSizeCheckBox.CheckedChanged += new EventHandler(this.OnLimitTitleSizeChanged);
 
             resources.ApplyResources(this.formatEnabledCheckBox, DebugMessages.StringTable.GetString(57126));
             this.formatEnabledCheckBox.Name = DebugMessages.StringTable.GetString(57154);
             this.formatEnabledCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.outputCheckBox5, DebugMessages.StringTable.GetString(57182));
-            this.outputCheckBox5.Name = DebugMessages.StringTable.GetString(57218);
-            this.outputCheckBox5.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.downloadSubtitlesCheckBox, DebugMessages.StringTable.GetString(57182));
+            this.downloadSubtitlesCheckBox.Name = DebugMessages.StringTable.GetString(57218);
+            this.downloadSubtitlesCheckBox.UseVisualStyleBackColor = true;
 
             this.formatComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             resources.ApplyResources(this.formatComboBox, DebugMessages.StringTable.GetString(57254));
@@ -677,14 +677,14 @@ namespace FreeAllDownload
             this.formatComboBox.Name = DebugMessages.StringTable.GetString(57312);
             this.formatComboBox.SelectedIndexChanged += new EventHandler(this.UpdateFormatSupport);
 
-            resources.ApplyResources(this.outputCheckBox6, DebugMessages.StringTable.GetString(57370));
-            this.outputCheckBox6.Name = DebugMessages.StringTable.GetString(57406);
-            this.outputCheckBox6.UseVisualStyleBackColor = true;
-            this.outputCheckBox6.CheckedChanged += new EventHandler(this.OnOutputCheckBox6Changed);
+            resources.ApplyResources(this.conversionAfterDownloadCheckBox, DebugMessages.StringTable.GetString(57370));
+            this.conversionAfterDownloadCheckBox.Name = DebugMessages.StringTable.GetString(57406);
+            this.conversionAfterDownloadCheckBox.UseVisualStyleBackColor = true;
+            this.conversionAfterDownloadCheckBox.CheckedChanged += new EventHandler(this.OnConversionAfterDownloadChanged);
 
-            resources.ApplyResources(this.outputCheckBox7, DebugMessages.StringTable.GetString(57442));
-            this.outputCheckBox7.Name = DebugMessages.StringTable.GetString(57496);
-            this.outputCheckBox7.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.saveCoverCheckBox, DebugMessages.StringTable.GetString(57442));
+            this.saveCoverCheckBox.Name = DebugMessages.StringTable.GetString(57496);
+            this.saveCoverCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.outputFolderTextBox, DebugMessages.StringTable.GetString(57550));
             this.outputFolderTextBox.Name = DebugMessages.StringTable.GetString(57584);
@@ -692,14 +692,14 @@ namespace FreeAllDownload
             resources.ApplyResources(this.outputFolderLabel, DebugMessages.StringTable.GetString(57618));
             this.outputFolderLabel.Name = DebugMessages.StringTable.GetString(57656);
 
-            resources.ApplyResources(this.outputCheckBox8, DebugMessages.StringTable.GetString(57694));
-            this.outputCheckBox8.Name = DebugMessages.StringTable.GetString(57744);
-            this.outputCheckBox8.UseVisualStyleBackColor = true;
-            this.outputCheckBox8.CheckedChanged += new EventHandler(this.OnOutputCheckBox8Changed);
+            resources.ApplyResources(this.createITunesPlaylistCheckBox, DebugMessages.StringTable.GetString(57694));
+            this.createITunesPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(57744);
+            this.createITunesPlaylistCheckBox.UseVisualStyleBackColor = true;
+            this.createITunesPlaylistCheckBox.CheckedChanged += new EventHandler(this.OnCreateITunesPlaylistChanged);
 
-            resources.ApplyResources(this.outputCheckBox9, DebugMessages.StringTable.GetString(57794));
-            this.outputCheckBox9.Name = DebugMessages.StringTable.GetString(57826);
-            this.outputCheckBox9.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.askAboutItunesUnsupportedFilesCheckBox, DebugMessages.StringTable.GetString(57794));
+            this.askAboutItunesUnsupportedFilesCheckBox.Name = DebugMessages.StringTable.GetString(57826);
+            this.askAboutItunesUnsupportedFilesCheckBox.UseVisualStyleBackColor = true;
 
             this.outputHeaderLabel.BackColor = SystemColors.Window;
             this.outputHeaderLabel.ForeColor = SystemColors.HotTrack;
@@ -717,49 +717,49 @@ namespace FreeAllDownload
             this.browseOutputButton.Click += new EventHandler(this.OnBrowseOutputClick);
 
             this.generalTabPage.BackColor = Color.Transparent;
-            this.generalTabPage.Controls.Add(this.generalCheckBox1);
-            this.generalTabPage.Controls.Add(this.generalCheckBox2);
-            this.generalTabPage.Controls.Add(this.generalCheckBox3);
-            this.generalTabPage.Controls.Add(this.generalCheckBox4);
-            this.generalTabPage.Controls.Add(this.generalCheckBox5);
-            this.generalTabPage.Controls.Add(this.generalCheckBox6);
+            this.generalTabPage.Controls.Add(this.autoPasteUrlCheckBox);
+            this.generalTabPage.Controls.Add(this.autoDownloadCheckBox);
+            this.generalTabPage.Controls.Add(this.autoStartCheckBox);
+            this.generalTabPage.Controls.Add(this.minimizeToSystemTrayCheckBox);
+            this.generalTabPage.Controls.Add(this.enableSoundsCheckBox);
+            this.generalTabPage.Controls.Add(this.limitDownloadSpeedCheckBox);
             this.generalTabPage.Controls.Add(this.generalUpDown);
             this.generalTabPage.Controls.Add(this.generalUpDownLabel);
-            this.generalTabPage.Controls.Add(this.generalCheckBox7);
-            this.generalTabPage.Controls.Add(this.generalCheckBox8);
-            this.generalTabPage.Controls.Add(this.generalCheckBox9);
-            this.generalTabPage.Controls.Add(this.generalCheckBox10);
+            this.generalTabPage.Controls.Add(this.showPopularMenuCheckBox);
+            this.generalTabPage.Controls.Add(this.nonVisualAccessSupportCheckBox);
+            this.generalTabPage.Controls.Add(this.saveDownloadListCheckBox);
+            this.generalTabPage.Controls.Add(this.saveHistoryCheckBox);
             this.generalTabPage.Controls.Add(this.subOptionTwoCheckBox);
             this.generalTabPage.Controls.Add(this.subOptionOneCheckBox);
             this.generalTabPage.Controls.Add(this.parentOptionCheckBox);
-            this.generalTabPage.Controls.Add(this.generalCheckBox11);
+            this.generalTabPage.Controls.Add(this.notifyAboutRunningAvgCheckBox);
             resources.ApplyResources(this.generalTabPage, DebugMessages.StringTable.GetString(58062));
             this.generalTabPage.Name = DebugMessages.StringTable.GetString(58086);
             this.generalTabPage.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox1, DebugMessages.StringTable.GetString(58110));
-            this.generalCheckBox1.Name = DebugMessages.StringTable.GetString(58144);
-            this.generalCheckBox1.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoPasteUrlCheckBox, DebugMessages.StringTable.GetString(58110));
+            this.autoPasteUrlCheckBox.Name = DebugMessages.StringTable.GetString(58144);
+            this.autoPasteUrlCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox2, DebugMessages.StringTable.GetString(58178));
-            this.generalCheckBox2.Name = DebugMessages.StringTable.GetString(58234);
-            this.generalCheckBox2.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoDownloadCheckBox, DebugMessages.StringTable.GetString(58178));
+            this.autoDownloadCheckBox.Name = DebugMessages.StringTable.GetString(58234);
+            this.autoDownloadCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox3, DebugMessages.StringTable.GetString(58290));
-            this.generalCheckBox3.Name = DebugMessages.StringTable.GetString(58316);
-            this.generalCheckBox3.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.autoStartCheckBox, DebugMessages.StringTable.GetString(58290));
+            this.autoStartCheckBox.Name = DebugMessages.StringTable.GetString(58316);
+            this.autoStartCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox4, DebugMessages.StringTable.GetString(58342));
-            this.generalCheckBox4.Name = DebugMessages.StringTable.GetString(58384);
-            this.generalCheckBox4.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.minimizeToSystemTrayCheckBox, DebugMessages.StringTable.GetString(58342));
+            this.minimizeToSystemTrayCheckBox.Name = DebugMessages.StringTable.GetString(58384);
+            this.minimizeToSystemTrayCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox5, DebugMessages.StringTable.GetString(58426));
-            this.generalCheckBox5.Name = DebugMessages.StringTable.GetString(58482);
-            this.generalCheckBox5.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.enableSoundsCheckBox, DebugMessages.StringTable.GetString(58426));
+            this.enableSoundsCheckBox.Name = DebugMessages.StringTable.GetString(58482);
+            this.enableSoundsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox6, DebugMessages.StringTable.GetString(58538));
-            this.generalCheckBox6.Name = DebugMessages.StringTable.GetString(58576);
-            this.generalCheckBox6.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.limitDownloadSpeedCheckBox, DebugMessages.StringTable.GetString(58538));
+            this.limitDownloadSpeedCheckBox.Name = DebugMessages.StringTable.GetString(58576);
+            this.limitDownloadSpeedCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.generalUpDown, DebugMessages.StringTable.GetString(58614));
             this.generalUpDown.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
@@ -770,21 +770,21 @@ namespace FreeAllDownload
             resources.ApplyResources(this.generalUpDownLabel, DebugMessages.StringTable.GetString(58730));
             this.generalUpDownLabel.Name = DebugMessages.StringTable.GetString(58788);
 
-            resources.ApplyResources(this.generalCheckBox7, DebugMessages.StringTable.GetString(58846));
-            this.generalCheckBox7.Name = DebugMessages.StringTable.GetString(58916);
-            this.generalCheckBox7.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.showPopularMenuCheckBox, DebugMessages.StringTable.GetString(58846));
+            this.showPopularMenuCheckBox.Name = DebugMessages.StringTable.GetString(58916);
+            this.showPopularMenuCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox8, DebugMessages.StringTable.GetString(58986));
-            this.generalCheckBox8.Name = DebugMessages.StringTable.GetString(59020);
-            this.generalCheckBox8.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.nonVisualAccessSupportCheckBox, DebugMessages.StringTable.GetString(58986));
+            this.nonVisualAccessSupportCheckBox.Name = DebugMessages.StringTable.GetString(59020);
+            this.nonVisualAccessSupportCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox9, DebugMessages.StringTable.GetString(59054));
-            this.generalCheckBox9.Name = DebugMessages.StringTable.GetString(59130);
-            this.generalCheckBox9.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.saveDownloadListCheckBox, DebugMessages.StringTable.GetString(59054));
+            this.saveDownloadListCheckBox.Name = DebugMessages.StringTable.GetString(59130);
+            this.saveDownloadListCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalCheckBox10, DebugMessages.StringTable.GetString(59206));
-            this.generalCheckBox10.Name = DebugMessages.StringTable.GetString(59268);
-            this.generalCheckBox10.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.saveHistoryCheckBox, DebugMessages.StringTable.GetString(59206));
+            this.saveHistoryCheckBox.Name = DebugMessages.StringTable.GetString(59268);
+            this.saveHistoryCheckBox.UseVisualStyleBackColor = true;
 
             resources.ApplyResources(this.subOptionTwoCheckBox, DebugMessages.StringTable.GetString(59330));
             this.subOptionTwoCheckBox.Checked = true;
@@ -805,9 +805,9 @@ namespace FreeAllDownload
             this.parentOptionCheckBox.UseVisualStyleBackColor = true;
             this.parentOptionCheckBox.Click += new EventHandler(this.UpdateSubOptions);
 
-            resources.ApplyResources(this.generalCheckBox11, DebugMessages.StringTable.GetString(59510));
-            this.generalCheckBox11.Name = DebugMessages.StringTable.GetString(59552);
-            this.generalCheckBox11.UseVisualStyleBackColor = true;
+            resources.ApplyResources(this.notifyAboutRunningAvgCheckBox, DebugMessages.StringTable.GetString(59510));
+            this.notifyAboutRunningAvgCheckBox.Name = DebugMessages.StringTable.GetString(59552);
+            this.notifyAboutRunningAvgCheckBox.UseVisualStyleBackColor = true;
 
             this.activationTabPage.BackColor = Color.Transparent;
             this.activationTabPage.Controls.Add(this.activationUpDown);
@@ -1043,14 +1043,14 @@ namespace FreeAllDownload
             outputComboBox, formatComboBox, updateCheckComboBox, cookiePolicyComboBox, cookiesComboBox;
         private TextBox proxyHostTextBox, proxyPortTextBox, proxyUserTextBox, proxyPasswordTextBox, behaviorTextBox, presetTextBox1, presetTextBox2,
             outputFolderTextBox, activationKeyTextBox, cookiesTextBox1, cookiesTextBox2;
-        private CheckBox advancedCheckBox1, advancedCheckBox2, advancedCheckBox3, advancedCheckBox4, advancedCheckBox5, advancedCheckBox6,
-            advancedCheckBox7, advancedCheckBox8, advancedCheckBox9, advancedCheckBox10, logEnabledCheckBox,
-            behaviorCheckBox1, behaviorCheckBox2, behaviorCheckBox3, behaviorCheckBox4, behaviorCheckBox5,
-            presetCheckBox1, presetCheckBox2, presetCheckBox3,
-            outputCheckBox1, outputCheckBox2, outputCheckBox3, outputCheckBox4, outputCheckBox5, outputCheckBox6, outputCheckBox7,
-            outputCheckBox8, outputCheckBox9, formatEnabledCheckBox,
-            generalCheckBox1, generalCheckBox2, generalCheckBox3, generalCheckBox4, generalCheckBox5, generalCheckBox6, generalCheckBox7,
-            generalCheckBox8, generalCheckBox9, generalCheckBox10, generalCheckBox11, subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
+        private CheckBox askToPastePlaylistCheckBox, askToPasteAddedUrlsCheckBox, pasteVideoAsPlaylistCheckBox, show3DFormatsCheckBox, simplifiedPlaylistCheckBox, fifoProcessingCheckBox,
+            parseDMPlaylistsCheckBox, limitDownloadTo3ThreadsCheckBox, autoRedownloadFailedVideosCheckBox, createM3UPlaylistCheckBox, logEnabledCheckBox,
+            autoNumberTracksCheckBox, autoCompleteTagsCheckBox, writeCurrentYearToTagsCheckBox, addArtworkCheckBox, useYTTitleCheckBox,
+            replaceUmlautsCheckBox, separateEnumerationCheckBox, reverseEnumerationCheckBox,
+            createFolderForPlaylistCheckBox, overrideExistingFilesCheckBox, saveOriginalFilesCheckBox, limitTitleSizeCheckBox, downloadSubtitlesCheckBox, conversionAfterDownloadCheckBox, saveCoverCheckBox,
+            createITunesPlaylistCheckBox, askAboutItunesUnsupportedFilesCheckBox, formatEnabledCheckBox,
+            autoPasteUrlCheckBox, autoDownloadCheckBox, autoStartCheckBox, minimizeToSystemTrayCheckBox, enableSoundsCheckBox, limitDownloadSpeedCheckBox, showPopularMenuCheckBox,
+            nonVisualAccessSupportCheckBox, saveDownloadListCheckBox, saveHistoryCheckBox, notifyAboutRunningAvgCheckBox, subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
             acceleratedDownloadCheckBox, AccelerateEncodingCheckBox, cookiesCheckBox;
         private Label footerLabel, proxyConnectionsLabel, proxyHostLabel, proxyPortLabel, proxyUserLabel, proxyPasswordLabel,
             clearHistoryLabel, advancedLabel, advancedHeaderLabel1, advancedHeaderLabel2, advancedHeaderLabel3, logLevelLabel, behaviorLabel,

@@ -309,21 +309,21 @@ namespace FreeAllDownload
         }
 
         /// <summary>The title length applies only while titles are limited.</summary>
-        private void OnOutputCheckBox4Changed(object sender, EventArgs e)
+        private void OnLimitTitleSizeChanged(object sender, EventArgs e)
         {
-            outputUpDown.Enabled = outputCheckBox4.Checked;
+            outputUpDown.Enabled = limitTitleSizeCheckBox.Checked;
         }
 
         /// <summary>The conversion priority applies only while files are converted after the download.</summary>
-        private void OnOutputCheckBox6Changed(object sender, EventArgs e)
+        private void OnConversionAfterDownloadChanged(object sender, EventArgs e)
         {
-            outputComboBox.Enabled = outputCheckBox6.Checked;
+            outputComboBox.Enabled = conversionAfterDownloadCheckBox.Checked;
         }
 
         /// <summary>The question about files iTunes cannot take applies only while an iTunes playlist is made.</summary>
-        private void OnOutputCheckBox8Changed(object sender, EventArgs e)
+        private void OnCreateITunesPlaylistChanged(object sender, EventArgs e)
         {
-            outputCheckBox9.Enabled = outputCheckBox8.Enabled && outputCheckBox8.Checked;
+            askAboutItunesUnsupportedFilesCheckBox.Enabled = createITunesPlaylistCheckBox.Enabled && createITunesPlaylistCheckBox.Checked;
         }
 
         private void OnPresetSelected(object sender, EventArgs e)
@@ -419,9 +419,9 @@ namespace FreeAllDownload
         /// <summary>Turns every question the user switched off ("don't ask again") on again; OK stores it.</summary>
         private void OnAdvancedButton4Click(object sender, EventArgs e)
         {
-            advancedCheckBox1.Checked = advancedCheckBox2.Checked = generalCheckBox11.Checked = true;
-            if (outputCheckBox9.Enabled)
-                outputCheckBox9.Checked = true;
+            askToPastePlaylistCheckBox.Checked = askToPasteAddedUrlsCheckBox.Checked = notifyAboutRunningAvgCheckBox.Checked = true;
+            if (askAboutItunesUnsupportedFilesCheckBox.Enabled)
+                askAboutItunesUnsupportedFilesCheckBox.Checked = true;
             restorePrompts = true;
         }
     }

@@ -296,47 +296,47 @@ namespace FreeAllDownload
             outputComboBox.Items.AddRange(ConversionPriorityNames);
             advancedComboBox.Items.AddRange(ExtraDebugLogNames);
 
-            BindCheckBox(generalCheckBox1, PN.AutoPasteUrl, false);
-            BindCheckBox(generalCheckBox2, Main.SettingKey.AutoDownload, false);
-            BindCheckBox(generalCheckBox3, PN.AutoStart, false);
-            BindCheckBox(generalCheckBox4, Main.SettingKey.MinimizeToSystemTray, false);
-            BindCheckBox(generalCheckBox5, PN.EnableSounds, true);
-            BindCheckBox(generalCheckBox7, Main.SettingKey.ShowPopularMenu, true);
-            BindCheckBox(generalCheckBox8, Main.SettingKey.NonVisualAccessSupport, false);
-            BindCheckBox(generalCheckBox9, Main.SettingKey.SaveDownloadList, false);
-            BindCheckBox(generalCheckBox10, Main.SettingKey.SaveHistory, true);
-            BindCheckBox(generalCheckBox11, Main.SettingKey.NotifyAboutRunningAvg, true);
+            BindCheckBox(autoPasteUrlCheckBox, PN.AutoPasteUrl, false);
+            BindCheckBox(autoDownloadCheckBox, Main.SettingKey.AutoDownload, false);
+            BindCheckBox(autoStartCheckBox, PN.AutoStart, false);
+            BindCheckBox(minimizeToSystemTrayCheckBox, Main.SettingKey.MinimizeToSystemTray, false);
+            BindCheckBox(enableSoundsCheckBox, PN.EnableSounds, true);
+            BindCheckBox(showPopularMenuCheckBox, Main.SettingKey.ShowPopularMenu, true);
+            BindCheckBox(nonVisualAccessSupportCheckBox, Main.SettingKey.NonVisualAccessSupport, false);
+            BindCheckBox(saveDownloadListCheckBox, Main.SettingKey.SaveDownloadList, false);
+            BindCheckBox(saveHistoryCheckBox, Main.SettingKey.SaveHistory, true);
+            BindCheckBox(notifyAboutRunningAvgCheckBox, Main.SettingKey.NotifyAboutRunningAvg, true);
             BindCheckBox(subOptionOneCheckBox, Main.SettingKey.AddToIECtxMenu, true);
             BindCheckBox(subOptionTwoCheckBox, Main.SettingKey.AddToFFCtxMenu, true);
             BindCheckBox(acceleratedDownloadCheckBox, Main.SettingKey.EnableAcceleratedDownload, true);
             BindCheckBox(formatEnabledCheckBox, Main.SettingKey.PreferMP4, true);
-            BindCheckBox(outputCheckBox1, Main.SettingKey.CreateFolderForPlaylist, true);
-            BindCheckBox(outputCheckBox2, Main.SettingKey.OverrideExistingFiles, false);
-            BindCheckBox(outputCheckBox3, PN.SaveOriginalFiles, false);
-            BindCheckBox(outputCheckBox4, Main.SettingKey.LimitTitleSize, false);
-            BindCheckBox(outputCheckBox5, Main.SettingKey.DownloadSubtitles, false);
-            BindCheckBox(outputCheckBox6, Main.SettingKey.ConversionAfterDownload, false);
-            BindCheckBox(outputCheckBox7, Main.SettingKey.SaveCover, false);
-            BindCheckBox(outputCheckBox8, PN.CreateITunesPlaylist, true);
-            BindCheckBox(outputCheckBox9, Main.SettingKey.AskAboutItunesUnsupportedFiles, true);
-            BindCheckBox(presetCheckBox1, Main.SettingKey.ReplaceUmlauts, false);
-            BindCheckBox(presetCheckBox2, Main.SettingKey.SeparateEnumeration, false);
-            BindCheckBox(presetCheckBox3, Main.SettingKey.ReverseEnumeration, false);
-            BindCheckBox(behaviorCheckBox1, PN.AutoNumberTracks, true);
-            BindCheckBox(behaviorCheckBox2, PN.AutoCompleteTags, false);
-            BindCheckBox(behaviorCheckBox3, PN.WriteCurrentYearToTags, false);
-            BindCheckBox(behaviorCheckBox4, PN.AddArtwork, true);
-            BindCheckBox(behaviorCheckBox5, Main.SettingKey.UseYTTitle, true);
-            BindCheckBox(advancedCheckBox1, Main.SettingKey.AskToPastePlaylist, true);
-            BindCheckBox(advancedCheckBox2, Main.SettingKey.AskToPasteAddedUrls, true);
-            BindCheckBox(advancedCheckBox3, Main.SettingKey.PasteVideoAsPlaylist, false);
-            BindCheckBox(advancedCheckBox4, Main.SettingKey.Show3DFormats, false);
-            BindCheckBox(advancedCheckBox5, Main.SettingKey.SimplifiedPlaylist, false);
-            BindCheckBox(advancedCheckBox6, Main.SettingKey.FIFOProcessing, false);
-            BindCheckBox(advancedCheckBox7, Main.SettingKey.ParseDMPlaylists, true);
-            BindCheckBox(advancedCheckBox8, Main.SettingKey.LimitDownloadTo3threads, true);
-            BindCheckBox(advancedCheckBox9, Main.SettingKey.AutoRedownloadFailedVideos, true);
-            BindCheckBox(advancedCheckBox10, PN.CreateM3UPlaylist, false);
+            BindCheckBox(createFolderForPlaylistCheckBox, Main.SettingKey.CreateFolderForPlaylist, true);
+            BindCheckBox(overrideExistingFilesCheckBox, Main.SettingKey.OverrideExistingFiles, false);
+            BindCheckBox(saveOriginalFilesCheckBox, PN.SaveOriginalFiles, false);
+            BindCheckBox(limitTitleSizeCheckBox, Main.SettingKey.LimitTitleSize, false);
+            BindCheckBox(downloadSubtitlesCheckBox, Main.SettingKey.DownloadSubtitles, false);
+            BindCheckBox(conversionAfterDownloadCheckBox, Main.SettingKey.ConversionAfterDownload, false);
+            BindCheckBox(saveCoverCheckBox, Main.SettingKey.SaveCover, false);
+            BindCheckBox(createITunesPlaylistCheckBox, PN.CreateITunesPlaylist, true);
+            BindCheckBox(askAboutItunesUnsupportedFilesCheckBox, Main.SettingKey.AskAboutItunesUnsupportedFiles, true);
+            BindCheckBox(replaceUmlautsCheckBox, Main.SettingKey.ReplaceUmlauts, false);
+            BindCheckBox(separateEnumerationCheckBox, Main.SettingKey.SeparateEnumeration, false);
+            BindCheckBox(reverseEnumerationCheckBox, Main.SettingKey.ReverseEnumeration, false);
+            BindCheckBox(autoNumberTracksCheckBox, PN.AutoNumberTracks, true);
+            BindCheckBox(autoCompleteTagsCheckBox, PN.AutoCompleteTags, false);
+            BindCheckBox(writeCurrentYearToTagsCheckBox, PN.WriteCurrentYearToTags, false);
+            BindCheckBox(addArtworkCheckBox, PN.AddArtwork, true);
+            BindCheckBox(useYTTitleCheckBox, Main.SettingKey.UseYTTitle, true);
+            BindCheckBox(askToPastePlaylistCheckBox, Main.SettingKey.AskToPastePlaylist, true);
+            BindCheckBox(askToPasteAddedUrlsCheckBox, Main.SettingKey.AskToPasteAddedUrls, true);
+            BindCheckBox(pasteVideoAsPlaylistCheckBox, Main.SettingKey.PasteVideoAsPlaylist, false);
+            BindCheckBox(show3DFormatsCheckBox, Main.SettingKey.Show3DFormats, false);
+            BindCheckBox(simplifiedPlaylistCheckBox, Main.SettingKey.SimplifiedPlaylist, false);
+            BindCheckBox(fifoProcessingCheckBox, Main.SettingKey.FIFOProcessing, false);
+            BindCheckBox(parseDMPlaylistsCheckBox, Main.SettingKey.ParseDMPlaylists, true);
+            BindCheckBox(limitDownloadTo3ThreadsCheckBox, Main.SettingKey.LimitDownloadTo3threads, true);
+            BindCheckBox(autoRedownloadFailedVideosCheckBox, Main.SettingKey.AutoRedownloadFailedVideos, true);
+            BindCheckBox(createM3UPlaylistCheckBox, PN.CreateM3UPlaylist, false);
             BindCheckBox(cookiesCheckBox, CommonPN.UseCookies, true);
         }
 
@@ -406,7 +406,7 @@ namespace FreeAllDownload
 
             // General: a download speed limit of 0 means none.
             int maxSpeed = provider.get<int>(Main.SettingKey.DownloadMaxSpeed.ToString(), 0);
-            generalCheckBox6.Checked = maxSpeed > 0;
+            limitDownloadSpeedCheckBox.Checked = maxSpeed > 0;
             if (maxSpeed > 0)
                 SetUpDownValue(generalUpDown, maxSpeed);
 
@@ -418,10 +418,10 @@ namespace FreeAllDownload
                 formatComboBox.SelectedIndex = Clamp(provider.getInt(PN.DesiredVideoQuality.ToString()), formatComboBox.Items.Count);
             SetUpDownValue(outputUpDown, provider.get<int>(Main.SettingKey.MaxTitleLength.ToString(), (int)outputUpDown.Value));
             outputComboBox.SelectedIndex = Clamp(provider.get<int>(Main.SettingKey.ConversionPriority.ToString(), 1), outputComboBox.Items.Count);
-            outputCheckBox8.Enabled = !provider.getBool(PN.ForbidITunesOption.ToString());
-            OnOutputCheckBox4Changed(this, EventArgs.Empty);
-            OnOutputCheckBox6Changed(this, EventArgs.Empty);
-            OnOutputCheckBox8Changed(this, EventArgs.Empty);
+            createITunesPlaylistCheckBox.Enabled = !provider.getBool(PN.ForbidITunesOption.ToString());
+            OnLimitTitleSizeChanged(this, EventArgs.Empty);
+            OnConversionAfterDownloadChanged(this, EventArgs.Empty);
+            OnCreateITunesPlaylistChanged(this, EventArgs.Empty);
 
             // File naming: the parts in the stored order, then any part the order lacks. Moving a
             // part replaces its row with a copy, so the rows are taken from the list as it is.
@@ -457,7 +457,7 @@ namespace FreeAllDownload
             clearHistoryComboBox.SelectedIndex = -1;
             LoadClearHistorySettings();
             advancedComboBox.SelectedIndex = Clamp(provider.getInt(Main.SettingKey.EnableExtraDebugLogs.ToString()), advancedComboBox.Items.Count);
-            advancedCheckBox10.Enabled = provider.getBool(PN.EnableM3UOption.ToString());
+            createM3UPlaylistCheckBox.Enabled = provider.getBool(PN.EnableM3UOption.ToString());
             logLevelComboBox.SelectedIndex = -1;
             logEnabledCheckBox.Checked = logLevel > 0;
             UpdateLogControls(this, EventArgs.Empty);
@@ -529,7 +529,7 @@ namespace FreeAllDownload
                 provider.set(PN.AccelerateEncoding.ToString(), AccelerateEncodingCheckBox.Checked);
 
             // General and output.
-            provider.set(Main.SettingKey.DownloadMaxSpeed.ToString(), generalCheckBox6.Checked ? (int)generalUpDown.Value : 0);
+            provider.set(Main.SettingKey.DownloadMaxSpeed.ToString(), limitDownloadSpeedCheckBox.Checked ? (int)generalUpDown.Value : 0);
             provider.set(PN.OutputFolder.ToString(), folder);
             if (formatComboBox.SelectedIndex >= 0)
                 provider.set(PN.DesiredVideoQuality.ToString(), formatComboBox.SelectedIndex);
