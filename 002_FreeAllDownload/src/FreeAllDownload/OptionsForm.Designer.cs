@@ -47,15 +47,15 @@ namespace FreeAllDownload
             this.pasteVideoAsPlaylistCheckBox = new CheckBox();
             this.show3DFormatsCheckBox = new CheckBox();
             this.simplifiedPlaylistCheckBox = new CheckBox();
-            this.advancedComboBox = new ComboBox();
+            this.extraDebugLogsComboBox = new ComboBox();
             this.advancedLabel = new Label();
             this.advancedHeaderLabel3 = new Label();
             this.advancedButton1 = new Button();
             this.fifoProcessingCheckBox = new CheckBox();
-            this.advancedButton2 = new Button();
-            this.advancedButton3 = new Button();
+            this.openLogFolderButton = new Button();
+            this.logReportButton = new Button();
             this.parseDMPlaylistsCheckBox = new CheckBox();
-            this.advancedButton4 = new Button();
+            this.restorePromptsButton = new Button();
             this.advancedHeaderLabel1 = new Label();
             this.advancedHeaderLabel2 = new Label();
             this.logLevelComboBox = new ComboBox();
@@ -65,7 +65,7 @@ namespace FreeAllDownload
             this.autoRedownloadFailedVideosCheckBox = new CheckBox();
             this.createM3UPlaylistCheckBox = new CheckBox();
             this.behaviorTabPage = new TabPage();
-            this.behaviorTextBox = new TextBox();
+            this.defaultCommentTextBox = new TextBox();
             this.behaviorLabel = new Label();
             this.autoNumberTracksCheckBox = new CheckBox();
             this.autoCompleteTagsCheckBox = new CheckBox();
@@ -84,24 +84,24 @@ namespace FreeAllDownload
             this.presetColumnHeader = new ColumnHeader();
             this.presetSeparatorLabel = new Label();
             this.presetTitleLabel = new Label();
-            this.presetTextBox1 = new TextBox();
-            this.presetTextBox2 = new TextBox();
+            this.namePrefixTextBox = new TextBox();
+            this.namePostfixTextBox = new TextBox();
             this.presetLabel2 = new Label();
             this.replaceUmlautsCheckBox = new CheckBox();
             this.separateEnumerationCheckBox = new CheckBox();
             this.reverseEnumerationCheckBox = new CheckBox();
             this.presetLabel3 = new Label();
             this.presetLabel4 = new Label();
-            this.presetComboBox2 = new ComboBox();
+            this.dateFormatComboBox = new ComboBox();
             this.presetLabel5 = new Label();
             this.presetLabel6 = new Label();
-            this.presetLabel7 = new Label();
+            this.namePreviewLabel = new Label();
             this.outputTabPage = new TabPage();
             this.createFolderForPlaylistCheckBox = new CheckBox();
             this.overrideExistingFilesCheckBox = new CheckBox();
             this.saveOriginalFilesCheckBox = new CheckBox();
-            this.outputComboBox = new ComboBox();
-            this.outputUpDown = new NumericUpDown();
+            this.conversionPriorityComboBox = new ComboBox();
+            this.maxTitleLengthUpDown = new NumericUpDown();
             this.limitTitleSizeCheckBox = new CheckBox();
             this.formatEnabledCheckBox = new CheckBox();
             this.downloadSubtitlesCheckBox = new CheckBox();
@@ -122,8 +122,8 @@ namespace FreeAllDownload
             this.minimizeToSystemTrayCheckBox = new CheckBox();
             this.enableSoundsCheckBox = new CheckBox();
             this.limitDownloadSpeedCheckBox = new CheckBox();
-            this.generalUpDown = new NumericUpDown();
-            this.generalUpDownLabel = new Label();
+            this.maxDownloadSpeedUpDown = new NumericUpDown();
+            this.maxDownloadSpeedLabel = new Label();
             this.showPopularMenuCheckBox = new CheckBox();
             this.nonVisualAccessSupportCheckBox = new CheckBox();
             this.saveDownloadListCheckBox = new CheckBox();
@@ -157,8 +157,8 @@ namespace FreeAllDownload
             this.cookiesCheckBox = new CheckBox();
             this.cookiesComboBox = new ComboBox();
             this.cookiesLabel1 = new Label();
-            this.cookiesTextBox1 = new TextBox();
-            this.cookiesTextBox2 = new TextBox();
+            this.nicoVideoLoginTextBox = new TextBox();
+            this.nicoVideoPasswordTextBox = new TextBox();
             this.cookiesLabel2 = new Label();
             this.cookiesLabel3 = new Label();
             this.folderBrowserDialog = new FolderBrowserDialog();
@@ -169,9 +169,9 @@ namespace FreeAllDownload
             this.behaviorTabPage.SuspendLayout();
             this.presetsTabPage.SuspendLayout();
             this.outputTabPage.SuspendLayout();
-            ((ISupportInitialize)this.outputUpDown).BeginInit();
+            ((ISupportInitialize)this.maxTitleLengthUpDown).BeginInit();
             this.generalTabPage.SuspendLayout();
-            ((ISupportInitialize)this.generalUpDown).BeginInit();
+            ((ISupportInitialize)this.maxDownloadSpeedUpDown).BeginInit();
             this.activationTabPage.SuspendLayout();
             ((ISupportInitialize)this.activationUpDown).BeginInit();
             this.accelerationPanel.SuspendLayout();
@@ -305,15 +305,15 @@ namespace FreeAllDownload
             this.advancedTabPage.Controls.Add(this.pasteVideoAsPlaylistCheckBox);
             this.advancedTabPage.Controls.Add(this.show3DFormatsCheckBox);
             this.advancedTabPage.Controls.Add(this.simplifiedPlaylistCheckBox);
-            this.advancedTabPage.Controls.Add(this.advancedComboBox);
+            this.advancedTabPage.Controls.Add(this.extraDebugLogsComboBox);
             this.advancedTabPage.Controls.Add(this.advancedLabel);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel3);
             this.advancedTabPage.Controls.Add(this.advancedButton1);
             this.advancedTabPage.Controls.Add(this.fifoProcessingCheckBox);
-            this.advancedTabPage.Controls.Add(this.advancedButton2);
-            this.advancedTabPage.Controls.Add(this.advancedButton3);
+            this.advancedTabPage.Controls.Add(this.openLogFolderButton);
+            this.advancedTabPage.Controls.Add(this.logReportButton);
             this.advancedTabPage.Controls.Add(this.parseDMPlaylistsCheckBox);
-            this.advancedTabPage.Controls.Add(this.advancedButton4);
+            this.advancedTabPage.Controls.Add(this.restorePromptsButton);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel1);
             this.advancedTabPage.Controls.Add(this.advancedHeaderLabel2);
             this.advancedTabPage.Controls.Add(this.logLevelComboBox);
@@ -354,10 +354,10 @@ namespace FreeAllDownload
             this.simplifiedPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(53216);
             this.simplifiedPlaylistCheckBox.UseVisualStyleBackColor = true;
 
-            this.advancedComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            resources.ApplyResources(this.advancedComboBox, DebugMessages.StringTable.GetString(53238));
-            this.advancedComboBox.FormattingEnabled = true;
-            this.advancedComboBox.Name = DebugMessages.StringTable.GetString(53264);
+            this.extraDebugLogsComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.extraDebugLogsComboBox, DebugMessages.StringTable.GetString(53238));
+            this.extraDebugLogsComboBox.FormattingEnabled = true;
+            this.extraDebugLogsComboBox.Name = DebugMessages.StringTable.GetString(53264);
 
             resources.ApplyResources(this.advancedLabel, DebugMessages.StringTable.GetString(53290));
             this.advancedLabel.Name = DebugMessages.StringTable.GetString(53320);
@@ -374,24 +374,24 @@ namespace FreeAllDownload
             this.fifoProcessingCheckBox.Name = DebugMessages.StringTable.GetString(53524);
             this.fifoProcessingCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedButton2, DebugMessages.StringTable.GetString(53566));
-            this.advancedButton2.Name = DebugMessages.StringTable.GetString(53606);
-            this.advancedButton2.UseVisualStyleBackColor = true;
-            this.advancedButton2.Click += new EventHandler(this.OnAdvancedButton2Click);
+            resources.ApplyResources(this.openLogFolderButton, DebugMessages.StringTable.GetString(53566));
+            this.openLogFolderButton.Name = DebugMessages.StringTable.GetString(53606);
+            this.openLogFolderButton.UseVisualStyleBackColor = true;
+            this.openLogFolderButton.Click += new EventHandler(this.OnOpenLogFolderClick);
 
-            resources.ApplyResources(this.advancedButton3, DebugMessages.StringTable.GetString(53646));
-            this.advancedButton3.Name = DebugMessages.StringTable.GetString(53682);
-            this.advancedButton3.UseVisualStyleBackColor = true;
-            this.advancedButton3.Click += new EventHandler(this.OnAdvancedButton3Click);
+            resources.ApplyResources(this.logReportButton, DebugMessages.StringTable.GetString(53646));
+            this.logReportButton.Name = DebugMessages.StringTable.GetString(53682);
+            this.logReportButton.UseVisualStyleBackColor = true;
+            this.logReportButton.Click += new EventHandler(this.OnLogReportClick);
 
             resources.ApplyResources(this.parseDMPlaylistsCheckBox, DebugMessages.StringTable.GetString(53718));
             this.parseDMPlaylistsCheckBox.Name = DebugMessages.StringTable.GetString(53776);
             this.parseDMPlaylistsCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.advancedButton4, DebugMessages.StringTable.GetString(53834));
-            this.advancedButton4.Name = DebugMessages.StringTable.GetString(53870);
-            this.advancedButton4.UseVisualStyleBackColor = true;
-            this.advancedButton4.Click += new EventHandler(this.OnAdvancedButton4Click);
+            resources.ApplyResources(this.restorePromptsButton, DebugMessages.StringTable.GetString(53834));
+            this.restorePromptsButton.Name = DebugMessages.StringTable.GetString(53870);
+            this.restorePromptsButton.UseVisualStyleBackColor = true;
+            this.restorePromptsButton.Click += new EventHandler(this.OnRestorePromptsClick);
 
             this.advancedHeaderLabel1.BackColor = SystemColors.Window;
             resources.ApplyResources(this.advancedHeaderLabel1, DebugMessages.StringTable.GetString(53906));
@@ -428,7 +428,7 @@ namespace FreeAllDownload
             this.createM3UPlaylistCheckBox.Name = DebugMessages.StringTable.GetString(54458);
             this.createM3UPlaylistCheckBox.UseVisualStyleBackColor = true;
 
-            this.behaviorTabPage.Controls.Add(this.behaviorTextBox);
+            this.behaviorTabPage.Controls.Add(this.defaultCommentTextBox);
             this.behaviorTabPage.Controls.Add(this.behaviorLabel);
             this.behaviorTabPage.Controls.Add(this.autoNumberTracksCheckBox);
             this.behaviorTabPage.Controls.Add(this.autoCompleteTagsCheckBox);
@@ -439,8 +439,8 @@ namespace FreeAllDownload
             this.behaviorTabPage.Name = DebugMessages.StringTable.GetString(54520);
             this.behaviorTabPage.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.behaviorTextBox, DebugMessages.StringTable.GetString(54538));
-            this.behaviorTextBox.Name = DebugMessages.StringTable.GetString(54560);
+            resources.ApplyResources(this.defaultCommentTextBox, DebugMessages.StringTable.GetString(54538));
+            this.defaultCommentTextBox.Name = DebugMessages.StringTable.GetString(54560);
 
             resources.ApplyResources(this.behaviorLabel, DebugMessages.StringTable.GetString(54582));
             this.behaviorLabel.Name = DebugMessages.StringTable.GetString(54620);
@@ -481,18 +481,18 @@ namespace FreeAllDownload
             this.presetsTabPage.Controls.Add(this.presetListView);
             this.presetsTabPage.Controls.Add(this.presetSeparatorLabel);
             this.presetsTabPage.Controls.Add(this.presetTitleLabel);
-            this.presetsTabPage.Controls.Add(this.presetTextBox1);
-            this.presetsTabPage.Controls.Add(this.presetTextBox2);
+            this.presetsTabPage.Controls.Add(this.namePrefixTextBox);
+            this.presetsTabPage.Controls.Add(this.namePostfixTextBox);
             this.presetsTabPage.Controls.Add(this.presetLabel2);
             this.presetsTabPage.Controls.Add(this.replaceUmlautsCheckBox);
             this.presetsTabPage.Controls.Add(this.separateEnumerationCheckBox);
             this.presetsTabPage.Controls.Add(this.reverseEnumerationCheckBox);
             this.presetsTabPage.Controls.Add(this.presetLabel3);
             this.presetsTabPage.Controls.Add(this.presetLabel4);
-            this.presetsTabPage.Controls.Add(this.presetComboBox2);
+            this.presetsTabPage.Controls.Add(this.dateFormatComboBox);
             this.presetsTabPage.Controls.Add(this.presetLabel5);
             this.presetsTabPage.Controls.Add(this.presetLabel6);
-            this.presetsTabPage.Controls.Add(this.presetLabel7);
+            this.presetsTabPage.Controls.Add(this.namePreviewLabel);
             resources.ApplyResources(this.presetsTabPage, DebugMessages.StringTable.GetString(54954));
             this.presetsTabPage.Name = DebugMessages.StringTable.GetString(54980);
             this.presetsTabPage.UseVisualStyleBackColor = true;
@@ -568,13 +568,13 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetTitleLabel, DebugMessages.StringTable.GetString(55730));
             this.presetTitleLabel.Name = DebugMessages.StringTable.GetString(55746);
 
-            resources.ApplyResources(this.presetTextBox1, DebugMessages.StringTable.GetString(55762));
-            this.presetTextBox1.Name = DebugMessages.StringTable.GetString(55796);
-            this.presetTextBox1.TextChanged += new EventHandler(this.OnPresetSettingChanged);
+            resources.ApplyResources(this.namePrefixTextBox, DebugMessages.StringTable.GetString(55762));
+            this.namePrefixTextBox.Name = DebugMessages.StringTable.GetString(55796);
+            this.namePrefixTextBox.TextChanged += new EventHandler(this.OnPresetSettingChanged);
 
-            resources.ApplyResources(this.presetTextBox2, DebugMessages.StringTable.GetString(55830));
-            this.presetTextBox2.Name = DebugMessages.StringTable.GetString(55862);
-            this.presetTextBox2.TextChanged += new EventHandler(this.OnPresetSettingChanged);
+            resources.ApplyResources(this.namePostfixTextBox, DebugMessages.StringTable.GetString(55830));
+            this.namePostfixTextBox.Name = DebugMessages.StringTable.GetString(55862);
+            this.namePostfixTextBox.TextChanged += new EventHandler(this.OnPresetSettingChanged);
 
             resources.ApplyResources(this.presetLabel2, DebugMessages.StringTable.GetString(55894));
             this.presetLabel2.Name = DebugMessages.StringTable.GetString(55910);
@@ -598,11 +598,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetLabel4, DebugMessages.StringTable.GetString(56206));
             this.presetLabel4.Name = DebugMessages.StringTable.GetString(56252);
 
-            this.presetComboBox2.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.presetComboBox2.FormattingEnabled = true;
-            resources.ApplyResources(this.presetComboBox2, DebugMessages.StringTable.GetString(56298));
-            this.presetComboBox2.Name = DebugMessages.StringTable.GetString(56338);
-            this.presetComboBox2.SelectedIndexChanged += new EventHandler(this.OnPresetSettingChanged);
+            this.dateFormatComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.dateFormatComboBox.FormattingEnabled = true;
+            resources.ApplyResources(this.dateFormatComboBox, DebugMessages.StringTable.GetString(56298));
+            this.dateFormatComboBox.Name = DebugMessages.StringTable.GetString(56338);
+            this.dateFormatComboBox.SelectedIndexChanged += new EventHandler(this.OnPresetSettingChanged);
 
             resources.ApplyResources(this.presetLabel5, DebugMessages.StringTable.GetString(56378));
             this.presetLabel5.Name = DebugMessages.StringTable.GetString(56414);
@@ -610,14 +610,14 @@ namespace FreeAllDownload
             resources.ApplyResources(this.presetLabel6, DebugMessages.StringTable.GetString(56450));
             this.presetLabel6.Name = DebugMessages.StringTable.GetString(56484);
 
-            resources.ApplyResources(this.presetLabel7, DebugMessages.StringTable.GetString(56518));
-            this.presetLabel7.Name = DebugMessages.StringTable.GetString(56558);
+            resources.ApplyResources(this.namePreviewLabel, DebugMessages.StringTable.GetString(56518));
+            this.namePreviewLabel.Name = DebugMessages.StringTable.GetString(56558);
 
             this.outputTabPage.Controls.Add(this.createFolderForPlaylistCheckBox);
             this.outputTabPage.Controls.Add(this.overrideExistingFilesCheckBox);
             this.outputTabPage.Controls.Add(this.saveOriginalFilesCheckBox);
-            this.outputTabPage.Controls.Add(this.outputComboBox);
-            this.outputTabPage.Controls.Add(this.outputUpDown);
+            this.outputTabPage.Controls.Add(this.conversionPriorityComboBox);
+            this.outputTabPage.Controls.Add(this.maxTitleLengthUpDown);
             this.outputTabPage.Controls.Add(this.limitTitleSizeCheckBox);
             this.outputTabPage.Controls.Add(this.formatEnabledCheckBox);
             this.outputTabPage.Controls.Add(this.downloadSubtitlesCheckBox);
@@ -647,16 +647,16 @@ namespace FreeAllDownload
             this.saveOriginalFilesCheckBox.Name = DebugMessages.StringTable.GetString(56842);
             this.saveOriginalFilesCheckBox.UseVisualStyleBackColor = true;
 
-            this.outputComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            resources.ApplyResources(this.outputComboBox, DebugMessages.StringTable.GetString(56898));
-            this.outputComboBox.FormattingEnabled = true;
-            this.outputComboBox.Name = DebugMessages.StringTable.GetString(56940);
-            this.outputComboBox.SelectedIndexChanged += new EventHandler(this.OnOutputComboBoxChanged);
+            this.conversionPriorityComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            resources.ApplyResources(this.conversionPriorityComboBox, DebugMessages.StringTable.GetString(56898));
+            this.conversionPriorityComboBox.FormattingEnabled = true;
+            this.conversionPriorityComboBox.Name = DebugMessages.StringTable.GetString(56940);
+            this.conversionPriorityComboBox.SelectedIndexChanged += new EventHandler(this.OnConversionPriorityChanged);
 
-            resources.ApplyResources(this.outputUpDown, DebugMessages.StringTable.GetString(56982));
-            this.outputUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-            this.outputUpDown.Name = DebugMessages.StringTable.GetString(57016);
-            this.outputUpDown.Value = new decimal(new int[] { 64, 0, 0, 0 });
+            resources.ApplyResources(this.maxTitleLengthUpDown, DebugMessages.StringTable.GetString(56982));
+            this.maxTitleLengthUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.maxTitleLengthUpDown.Name = DebugMessages.StringTable.GetString(57016);
+            this.maxTitleLengthUpDown.Value = new decimal(new int[] { 64, 0, 0, 0 });
 
             resources.ApplyResources(this.limitTitleSizeCheckBox, DebugMessages.StringTable.GetString(57050));
             this.limitTitleSizeCheckBox.Name = DebugMessages.StringTable.GetString(57088);
@@ -723,8 +723,8 @@ namespace FreeAllDownload
             this.generalTabPage.Controls.Add(this.minimizeToSystemTrayCheckBox);
             this.generalTabPage.Controls.Add(this.enableSoundsCheckBox);
             this.generalTabPage.Controls.Add(this.limitDownloadSpeedCheckBox);
-            this.generalTabPage.Controls.Add(this.generalUpDown);
-            this.generalTabPage.Controls.Add(this.generalUpDownLabel);
+            this.generalTabPage.Controls.Add(this.maxDownloadSpeedUpDown);
+            this.generalTabPage.Controls.Add(this.maxDownloadSpeedLabel);
             this.generalTabPage.Controls.Add(this.showPopularMenuCheckBox);
             this.generalTabPage.Controls.Add(this.nonVisualAccessSupportCheckBox);
             this.generalTabPage.Controls.Add(this.saveDownloadListCheckBox);
@@ -761,14 +761,14 @@ namespace FreeAllDownload
             this.limitDownloadSpeedCheckBox.Name = DebugMessages.StringTable.GetString(58576);
             this.limitDownloadSpeedCheckBox.UseVisualStyleBackColor = true;
 
-            resources.ApplyResources(this.generalUpDown, DebugMessages.StringTable.GetString(58614));
-            this.generalUpDown.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
-            this.generalUpDown.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
-            this.generalUpDown.Name = DebugMessages.StringTable.GetString(58672);
-            this.generalUpDown.Value = new decimal(new int[] { 3000, 0, 0, 0 });
+            resources.ApplyResources(this.maxDownloadSpeedUpDown, DebugMessages.StringTable.GetString(58614));
+            this.maxDownloadSpeedUpDown.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+            this.maxDownloadSpeedUpDown.Minimum = new decimal(new int[] { 100, 0, 0, 0 });
+            this.maxDownloadSpeedUpDown.Name = DebugMessages.StringTable.GetString(58672);
+            this.maxDownloadSpeedUpDown.Value = new decimal(new int[] { 3000, 0, 0, 0 });
 
-            resources.ApplyResources(this.generalUpDownLabel, DebugMessages.StringTable.GetString(58730));
-            this.generalUpDownLabel.Name = DebugMessages.StringTable.GetString(58788);
+            resources.ApplyResources(this.maxDownloadSpeedLabel, DebugMessages.StringTable.GetString(58730));
+            this.maxDownloadSpeedLabel.Name = DebugMessages.StringTable.GetString(58788);
 
             resources.ApplyResources(this.showPopularMenuCheckBox, DebugMessages.StringTable.GetString(58846));
             this.showPopularMenuCheckBox.Name = DebugMessages.StringTable.GetString(58916);
@@ -936,8 +936,8 @@ namespace FreeAllDownload
             this.cookiesTabPage.Controls.Add(this.cookiesCheckBox);
             this.cookiesTabPage.Controls.Add(this.cookiesComboBox);
             this.cookiesTabPage.Controls.Add(this.cookiesLabel1);
-            this.cookiesTabPage.Controls.Add(this.cookiesTextBox1);
-            this.cookiesTabPage.Controls.Add(this.cookiesTextBox2);
+            this.cookiesTabPage.Controls.Add(this.nicoVideoLoginTextBox);
+            this.cookiesTabPage.Controls.Add(this.nicoVideoPasswordTextBox);
             this.cookiesTabPage.Controls.Add(this.cookiesLabel2);
             this.cookiesTabPage.Controls.Add(this.cookiesLabel3);
             resources.ApplyResources(this.cookiesTabPage, DebugMessages.StringTable.GetString(61062));
@@ -961,11 +961,11 @@ namespace FreeAllDownload
             resources.ApplyResources(this.cookiesLabel1, DebugMessages.StringTable.GetString(61274));
             this.cookiesLabel1.Name = DebugMessages.StringTable.GetString(61310);
 
-            resources.ApplyResources(this.cookiesTextBox1, DebugMessages.StringTable.GetString(61346));
-            this.cookiesTextBox1.Name = DebugMessages.StringTable.GetString(61382);
+            resources.ApplyResources(this.nicoVideoLoginTextBox, DebugMessages.StringTable.GetString(61346));
+            this.nicoVideoLoginTextBox.Name = DebugMessages.StringTable.GetString(61382);
 
-            resources.ApplyResources(this.cookiesTextBox2, DebugMessages.StringTable.GetString(61418));
-            this.cookiesTextBox2.Name = DebugMessages.StringTable.GetString(61458);
+            resources.ApplyResources(this.nicoVideoPasswordTextBox, DebugMessages.StringTable.GetString(61418));
+            this.nicoVideoPasswordTextBox.Name = DebugMessages.StringTable.GetString(61458);
 
             resources.ApplyResources(this.cookiesLabel2, DebugMessages.StringTable.GetString(61498));
             this.cookiesLabel2.Name = DebugMessages.StringTable.GetString(61534);
@@ -1004,10 +1004,10 @@ namespace FreeAllDownload
             this.presetsTabPage.PerformLayout();
             this.outputTabPage.ResumeLayout(false);
             this.outputTabPage.PerformLayout();
-            ((ISupportInitialize)this.outputUpDown).EndInit();
+            ((ISupportInitialize)this.maxTitleLengthUpDown).EndInit();
             this.generalTabPage.ResumeLayout(false);
             this.generalTabPage.PerformLayout();
-            ((ISupportInitialize)this.generalUpDown).EndInit();
+            ((ISupportInitialize)this.maxDownloadSpeedUpDown).EndInit();
             this.activationTabPage.ResumeLayout(false);
             this.activationTabPage.PerformLayout();
             ((ISupportInitialize)this.activationUpDown).EndInit();
@@ -1031,32 +1031,37 @@ namespace FreeAllDownload
         private TabControl optionsTabControl;
         private TabPage activationTabPage, generalTabPage, outputTabPage, presetsTabPage, behaviorTabPage, advancedTabPage, proxyTabPage, cookiesTabPage;
         private Panel accelerationPanel;
-        private Button okButton, cancelButton, activateButton, proxyButton, advancedButton1, advancedButton2, advancedButton3, advancedButton4;
+        private Button okButton, cancelButton, activateButton, proxyButton, advancedButton1, openLogFolderButton, logReportButton, restorePromptsButton;
         private SplitButton browseOutputButton;
         private IconButton linkIconButton, movePresetDownButton, movePresetUpButton;
         private LinkLabel footerLinkLabel, proxyHelpLinkLabel, HelpLinkLabel, activationLinkLabel;
         private PictureBox GpuStatusPictureBox, TranscoderIconBox;
         private ListView presetListView;
         private ColumnHeader presetColumnHeader;
-        private NumericUpDown AccelerationConnectionsUpDown, outputUpDown, generalUpDown, activationUpDown, ConnectionsUpDown;
-        private ComboBox proxyTypeComboBox, clearHistoryComboBox, advancedComboBox, logLevelComboBox, presetComboBox, presetComboBox2,
-            outputComboBox, formatComboBox, updateCheckComboBox, cookiePolicyComboBox, cookiesComboBox;
-        private TextBox proxyHostTextBox, proxyPortTextBox, proxyUserTextBox, proxyPasswordTextBox, behaviorTextBox, presetTextBox1, presetTextBox2,
-            outputFolderTextBox, activationKeyTextBox, cookiesTextBox1, cookiesTextBox2;
-        private CheckBox askToPastePlaylistCheckBox, askToPasteAddedUrlsCheckBox, pasteVideoAsPlaylistCheckBox, show3DFormatsCheckBox, simplifiedPlaylistCheckBox, fifoProcessingCheckBox,
-            parseDMPlaylistsCheckBox, limitDownloadTo3ThreadsCheckBox, autoRedownloadFailedVideosCheckBox, createM3UPlaylistCheckBox, logEnabledCheckBox,
+        private NumericUpDown AccelerationConnectionsUpDown, maxTitleLengthUpDown, maxDownloadSpeedUpDown, activationUpDown, ConnectionsUpDown;
+        private ComboBox proxyTypeComboBox, clearHistoryComboBox, extraDebugLogsComboBox, logLevelComboBox, presetComboBox, dateFormatComboBox,
+            conversionPriorityComboBox, formatComboBox, updateCheckComboBox, cookiePolicyComboBox, cookiesComboBox;
+        private TextBox proxyHostTextBox, proxyPortTextBox, proxyUserTextBox, proxyPasswordTextBox, defaultCommentTextBox, namePrefixTextBox, namePostfixTextBox,
+            outputFolderTextBox, activationKeyTextBox, nicoVideoLoginTextBox, nicoVideoPasswordTextBox;
+        private CheckBox askToPastePlaylistCheckBox, askToPasteAddedUrlsCheckBox, pasteVideoAsPlaylistCheckBox, show3DFormatsCheckBox,
+            simplifiedPlaylistCheckBox, fifoProcessingCheckBox,
+            parseDMPlaylistsCheckBox, limitDownloadTo3ThreadsCheckBox, autoRedownloadFailedVideosCheckBox, createM3UPlaylistCheckBox,
+            logEnabledCheckBox,
             autoNumberTracksCheckBox, autoCompleteTagsCheckBox, writeCurrentYearToTagsCheckBox, addArtworkCheckBox, useYTTitleCheckBox,
             replaceUmlautsCheckBox, separateEnumerationCheckBox, reverseEnumerationCheckBox,
-            createFolderForPlaylistCheckBox, overrideExistingFilesCheckBox, saveOriginalFilesCheckBox, limitTitleSizeCheckBox, downloadSubtitlesCheckBox, conversionAfterDownloadCheckBox, saveCoverCheckBox,
+            createFolderForPlaylistCheckBox, overrideExistingFilesCheckBox, saveOriginalFilesCheckBox, limitTitleSizeCheckBox,
+            downloadSubtitlesCheckBox, conversionAfterDownloadCheckBox, saveCoverCheckBox,
             createITunesPlaylistCheckBox, askAboutItunesUnsupportedFilesCheckBox, formatEnabledCheckBox,
-            autoPasteUrlCheckBox, autoDownloadCheckBox, autoStartCheckBox, minimizeToSystemTrayCheckBox, enableSoundsCheckBox, limitDownloadSpeedCheckBox, showPopularMenuCheckBox,
-            nonVisualAccessSupportCheckBox, saveDownloadListCheckBox, saveHistoryCheckBox, notifyAboutRunningAvgCheckBox, subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
+            autoPasteUrlCheckBox, autoDownloadCheckBox, autoStartCheckBox, minimizeToSystemTrayCheckBox, enableSoundsCheckBox,
+            limitDownloadSpeedCheckBox, showPopularMenuCheckBox,
+            nonVisualAccessSupportCheckBox, saveDownloadListCheckBox, saveHistoryCheckBox, notifyAboutRunningAvgCheckBox,
+            subOptionOneCheckBox, subOptionTwoCheckBox, parentOptionCheckBox,
             acceleratedDownloadCheckBox, AccelerateEncodingCheckBox, cookiesCheckBox;
         private Label footerLabel, proxyConnectionsLabel, proxyHostLabel, proxyPortLabel, proxyUserLabel, proxyPasswordLabel,
             clearHistoryLabel, advancedLabel, advancedHeaderLabel1, advancedHeaderLabel2, advancedHeaderLabel3, logLevelLabel, behaviorLabel,
-            presetLabel1, presetLabel2, presetLabel3, presetLabel4, presetLabel5, presetLabel6, presetLabel7,
+            presetLabel1, presetLabel2, presetLabel3, presetLabel4, presetLabel5, presetLabel6, namePreviewLabel,
             presetHeaderLabel1, presetHeaderLabel2, presetHeaderLabel3, presetSeparatorLabel, presetTitleLabel,
-            outputFolderLabel, outputHeaderLabel, outputLabel, generalUpDownLabel, activationUpDownLabel, updateCheckLabel,
+            outputFolderLabel, outputHeaderLabel, outputLabel, maxDownloadSpeedLabel, activationUpDownLabel, updateCheckLabel,
             accelerationHeaderLabel, connectionsLabel, activationKeyLabel, activationLabel, cookiesLabel1, cookiesLabel2, cookiesLabel3;
     }
 }

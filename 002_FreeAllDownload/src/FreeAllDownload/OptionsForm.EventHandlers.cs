@@ -303,21 +303,21 @@ namespace FreeAllDownload
             toolTip.SetToolTip(updateCheckComboBox, updateCheckComboBox.Text);
         }
 
-        private void OnOutputComboBoxChanged(object sender, EventArgs e)
+        private void OnConversionPriorityChanged(object sender, EventArgs e)
         {
-            toolTip.SetToolTip(outputComboBox, outputComboBox.Text);
+            toolTip.SetToolTip(conversionPriorityComboBox, conversionPriorityComboBox.Text);
         }
 
         /// <summary>The title length applies only while titles are limited.</summary>
         private void OnLimitTitleSizeChanged(object sender, EventArgs e)
         {
-            outputUpDown.Enabled = limitTitleSizeCheckBox.Checked;
+            maxTitleLengthUpDown.Enabled = limitTitleSizeCheckBox.Checked;
         }
 
         /// <summary>The conversion priority applies only while files are converted after the download.</summary>
         private void OnConversionAfterDownloadChanged(object sender, EventArgs e)
         {
-            outputComboBox.Enabled = conversionAfterDownloadCheckBox.Checked;
+            conversionPriorityComboBox.Enabled = conversionAfterDownloadCheckBox.Checked;
         }
 
         /// <summary>The question about files iTunes cannot take applies only while an iTunes playlist is made.</summary>
@@ -345,8 +345,8 @@ namespace FreeAllDownload
         private void UpdateNamePreview()
         {
             System.Collections.Generic.List<string> parts = new System.Collections.Generic.List<string>();
-            if (presetTextBox1.Text.Length > 0)
-                parts.Add(presetTextBox1.Text);
+            if (namePrefixTextBox.Text.Length > 0)
+                parts.Add(namePrefixTextBox.Text);
             foreach (ListViewItem row in presetListView.Items)
             {
                 if (!row.Checked || !(row.Tag is NamePart))
@@ -358,16 +358,16 @@ namespace FreeAllDownload
                         break;
                     case NamePart.DownloadDate:
                     case NamePart.UploadDate:
-                        parts.Add(DateTime.Now.ToString(presetComboBox2.Text.Length > 0 ? presetComboBox2.Text : Main.DEFAULT_DATE_FORMAT));
+                        parts.Add(DateTime.Now.ToString(dateFormatComboBox.Text.Length > 0 ? dateFormatComboBox.Text : Main.DEFAULT_DATE_FORMAT));
                         break;
                     default:
                         parts.Add(row.Text);
                         break;
                 }
             }
-            if (presetTextBox2.Text.Length > 0)
-                parts.Add(presetTextBox2.Text);
-            presetLabel7.Text = string.Join(GetSeparatorChar(presetComboBox.SelectedIndex), parts);
+            if (namePostfixTextBox.Text.Length > 0)
+                parts.Add(namePostfixTextBox.Text);
+            namePreviewLabel.Text = string.Join(GetSeparatorChar(presetComboBox.SelectedIndex), parts);
         }
 
         private void OpenPage(string url)
@@ -398,7 +398,7 @@ namespace FreeAllDownload
         }
 
         /// <summary>Opens the folder that holds the program's log.</summary>
-        private void OnAdvancedButton2Click(object sender, EventArgs e)
+        private void OnOpenLogFolderClick(object sender, EventArgs e)
         {
             try
             {
@@ -411,13 +411,13 @@ namespace FreeAllDownload
         }
 
         /// <summary>Starts the report tool, which sends the log and the system's details.</summary>
-        private void OnAdvancedButton3Click(object sender, EventArgs e)
+        private void OnLogReportClick(object sender, EventArgs e)
         {
             Functions.RunLogReport();
         }
 
         /// <summary>Turns every question the user switched off ("don't ask again") on again; OK stores it.</summary>
-        private void OnAdvancedButton4Click(object sender, EventArgs e)
+        private void OnRestorePromptsClick(object sender, EventArgs e)
         {
             askToPastePlaylistCheckBox.Checked = askToPasteAddedUrlsCheckBox.Checked = notifyAboutRunningAvgCheckBox.Checked = true;
             if (askAboutItunesUnsupportedFilesCheckBox.Enabled)

@@ -276,7 +276,7 @@ namespace FreeAllDownload
             layoutSettings = new DpiLayoutAdjuster { OwnerForm = this };
             activationKeyTextBox.KeyPress += new KeyPressEventHandler(OnKeyPressFilter);
             proxyPasswordTextBox.UseSystemPasswordChar = true;
-            cookiesTextBox2.UseSystemPasswordChar = true;
+            nicoVideoPasswordTextBox.UseSystemPasswordChar = true;
             activationLinkLabel.Links.Clear();
             activationLinkLabel.Links.Add(0, activationLinkLabel.Text.Length, LinkType.BuySubscription);
 
@@ -291,10 +291,10 @@ namespace FreeAllDownload
                 foreach (DictionaryEntry separator in separatorLabels)
                     presetComboBox.Items.Add(separator.Value);
             }
-            presetComboBox2.Items.AddRange(DateFormats);
+            dateFormatComboBox.Items.AddRange(DateFormats);
             logLevelComboBox.Items.AddRange(LogLevelNames);
-            outputComboBox.Items.AddRange(ConversionPriorityNames);
-            advancedComboBox.Items.AddRange(ExtraDebugLogNames);
+            conversionPriorityComboBox.Items.AddRange(ConversionPriorityNames);
+            extraDebugLogsComboBox.Items.AddRange(ExtraDebugLogNames);
 
             BindCheckBox(autoPasteUrlCheckBox, PN.AutoPasteUrl, false);
             BindCheckBox(autoDownloadCheckBox, Main.SettingKey.AutoDownload, false);
@@ -408,7 +408,7 @@ namespace FreeAllDownload
             int maxSpeed = provider.get<int>(Main.SettingKey.DownloadMaxSpeed.ToString(), 0);
             limitDownloadSpeedCheckBox.Checked = maxSpeed > 0;
             if (maxSpeed > 0)
-                SetUpDownValue(generalUpDown, maxSpeed);
+                SetUpDownValue(maxDownloadSpeedUpDown, maxSpeed);
 
             // Output.
             outputFolderTextBox.Text = provider.getString(PN.OutputFolder.ToString());
@@ -416,8 +416,8 @@ namespace FreeAllDownload
                 OnResetOutputFolder(this, EventArgs.Empty);
             if (formatComboBox.Items.Count > 0)
                 formatComboBox.SelectedIndex = Clamp(provider.getInt(PN.DesiredVideoQuality.ToString()), formatComboBox.Items.Count);
-            SetUpDownValue(outputUpDown, provider.get<int>(Main.SettingKey.MaxTitleLength.ToString(), (int)outputUpDown.Value));
-            outputComboBox.SelectedIndex = Clamp(provider.get<int>(Main.SettingKey.ConversionPriority.ToString(), 1), outputComboBox.Items.Count);
+            SetUpDownValue(maxTitleLengthUpDown, provider.get<int>(Main.SettingKey.MaxTitleLength.ToString(), (int)maxTitleLengthUpDown.Value));
+            conversionPriorityComboBox.SelectedIndex = Clamp(provider.get<int>(Main.SettingKey.ConversionPriority.ToString(), 1), conversionPriorityComboBox.Items.Count);
             createITunesPlaylistCheckBox.Enabled = !provider.getBool(PN.ForbidITunesOption.ToString());
             OnLimitTitleSizeChanged(this, EventArgs.Empty);
             OnConversionAfterDownloadChanged(this, EventArgs.Empty);
@@ -443,20 +443,20 @@ namespace FreeAllDownload
                 row.Checked = provider.getBool(namePartSettings[(NamePart)row.Tag]);
             }
             presetComboBox.SelectedIndex = Clamp(provider.getInt(PN.SeparatorIndex.ToString()), presetComboBox.Items.Count);
-            presetTextBox1.Text = provider.getString(PN.NamePrefix.ToString()) ?? "";
-            presetTextBox2.Text = provider.getString(PN.NamePostfix.ToString()) ?? "";
+            namePrefixTextBox.Text = provider.getString(PN.NamePrefix.ToString()) ?? "";
+            namePostfixTextBox.Text = provider.getString(PN.NamePostfix.ToString()) ?? "";
             string dateFormat = provider.get<string>(Main.SettingKey.DateFormat.ToString(), Main.DEFAULT_DATE_FORMAT);
-            if (!presetComboBox2.Items.Contains(dateFormat))
-                presetComboBox2.Items.Add(dateFormat);
-            presetComboBox2.SelectedItem = dateFormat;
+            if (!dateFormatComboBox.Items.Contains(dateFormat))
+                dateFormatComboBox.Items.Add(dateFormat);
+            dateFormatComboBox.SelectedItem = dateFormat;
 
             // Tags.
-            behaviorTextBox.Text = provider.getString(PN.DefaultComment.ToString()) ?? "";
+            defaultCommentTextBox.Text = provider.getString(PN.DefaultComment.ToString()) ?? "";
 
             // Advanced.
             clearHistoryComboBox.SelectedIndex = -1;
             LoadClearHistorySettings();
-            advancedComboBox.SelectedIndex = Clamp(provider.getInt(Main.SettingKey.EnableExtraDebugLogs.ToString()), advancedComboBox.Items.Count);
+            extraDebugLogsComboBox.SelectedIndex = Clamp(provider.getInt(Main.SettingKey.EnableExtraDebugLogs.ToString()), extraDebugLogsComboBox.Items.Count);
             createM3UPlaylistCheckBox.Enabled = provider.getBool(PN.EnableM3UOption.ToString());
             logLevelComboBox.SelectedIndex = -1;
             logEnabledCheckBox.Checked = logLevel > 0;
@@ -468,8 +468,8 @@ namespace FreeAllDownload
             cookiePolicyComboBox.SelectedIndex = -1;
             LoadCookiePolicy();
             LoadCookieSites();
-            cookiesTextBox1.Text = provider.getString(Main.SettingKey.NicoVideoLogin.ToString()) ?? "";
-            cookiesTextBox2.Text = ecdc.make(provider.getString(Main.SettingKey.NicoVideoPasswd.ToString()), Main.SettingKey.NicoVideoPasswd.ToString(), false) ?? "";
+            nicoVideoLoginTextBox.Text = provider.getString(Main.SettingKey.NicoVideoLogin.ToString()) ?? "";
+            nicoVideoPasswordTextBox.Text = ecdc.make(provider.getString(Main.SettingKey.NicoVideoPasswd.ToString()), Main.SettingKey.NicoVideoPasswd.ToString(), false) ?? "";
             UpdateNamePreview();
         }
 
@@ -529,12 +529,12 @@ namespace FreeAllDownload
                 provider.set(PN.AccelerateEncoding.ToString(), AccelerateEncodingCheckBox.Checked);
 
             // General and output.
-            provider.set(Main.SettingKey.DownloadMaxSpeed.ToString(), limitDownloadSpeedCheckBox.Checked ? (int)generalUpDown.Value : 0);
+            provider.set(Main.SettingKey.DownloadMaxSpeed.ToString(), limitDownloadSpeedCheckBox.Checked ? (int)maxDownloadSpeedUpDown.Value : 0);
             provider.set(PN.OutputFolder.ToString(), folder);
             if (formatComboBox.SelectedIndex >= 0)
                 provider.set(PN.DesiredVideoQuality.ToString(), formatComboBox.SelectedIndex);
-            provider.set(Main.SettingKey.MaxTitleLength.ToString(), (int)outputUpDown.Value);
-            provider.set(Main.SettingKey.ConversionPriority.ToString(), outputComboBox.SelectedIndex);
+            provider.set(Main.SettingKey.MaxTitleLength.ToString(), (int)maxTitleLengthUpDown.Value);
+            provider.set(Main.SettingKey.ConversionPriority.ToString(), conversionPriorityComboBox.SelectedIndex);
 
             // File naming.
             List<string> order = new List<string>();
@@ -545,14 +545,14 @@ namespace FreeAllDownload
             }
             provider.set(Main.SettingKey.NameFormatOrder.ToString(), string.Join(NamePartsSeparator, order));
             provider.set(PN.SeparatorIndex.ToString(), presetComboBox.SelectedIndex);
-            provider.set(PN.NamePrefix.ToString(), presetTextBox1.Text);
-            provider.set(PN.NamePostfix.ToString(), presetTextBox2.Text);
-            provider.set(Main.SettingKey.DateFormat.ToString(), presetComboBox2.Text);
+            provider.set(PN.NamePrefix.ToString(), namePrefixTextBox.Text);
+            provider.set(PN.NamePostfix.ToString(), namePostfixTextBox.Text);
+            provider.set(Main.SettingKey.DateFormat.ToString(), dateFormatComboBox.Text);
 
             // Tags and advanced.
-            provider.set(PN.DefaultComment.ToString(), behaviorTextBox.Text);
+            provider.set(PN.DefaultComment.ToString(), defaultCommentTextBox.Text);
             provider.set(Main.SettingKey.ClearHistoryIndex.ToString(), clearHistoryComboBox.SelectedIndex);
-            provider.set(Main.SettingKey.EnableExtraDebugLogs.ToString(), advancedComboBox.SelectedIndex);
+            provider.set(Main.SettingKey.EnableExtraDebugLogs.ToString(), extraDebugLogsComboBox.SelectedIndex);
             // Level 0 turns the log off; the levels of the list start at 1.
             int level = logEnabledCheckBox.Checked ? logLevelComboBox.SelectedIndex + 1 : 0;
             provider.set(PN.LogLevel.ToString(), level);
@@ -567,8 +567,8 @@ namespace FreeAllDownload
             provider.set(PN.ProxyUserName.ToString(), proxyUserTextBox.Text.Trim());
             provider.set(PN.ProxyPassword.ToString(), proxyPasswordTextBox.Text);
             provider.set(CommonPN.CookiePolicy.ToString(), CookiePolicies[Clamp(cookiePolicyComboBox.SelectedIndex, CookiePolicies.Length)]);
-            provider.set(Main.SettingKey.NicoVideoLogin.ToString(), cookiesTextBox1.Text.Trim());
-            provider.set(Main.SettingKey.NicoVideoPasswd.ToString(), ecdc.make(cookiesTextBox2.Text, Main.SettingKey.NicoVideoPasswd.ToString(), true));
+            provider.set(Main.SettingKey.NicoVideoLogin.ToString(), nicoVideoLoginTextBox.Text.Trim());
+            provider.set(Main.SettingKey.NicoVideoPasswd.ToString(), ecdc.make(nicoVideoPasswordTextBox.Text, Main.SettingKey.NicoVideoPasswd.ToString(), true));
 
             DialogResult = DialogResult.OK;
         }
