@@ -77,8 +77,8 @@ namespace FreeAllDownload.Tests
                     {
                         Dl2View rows = Drive.Get<Dl2View>(history, "listView");
                         rows.SelectItem(rows.Items.Single(i => i.Url == link));
-                        // The redownload entry of the row menu (its field is named miOpenFolder).
-                        Drive.Get<ToolStripMenuItem>(history, "miOpenFolder").PerformClick();
+                        // The redownload entry of the row menu.
+                        Drive.Get<ToolStripMenuItem>(history, "miRedownload").PerformClick();
                         history.Close();
                     });
                     Assert.Equal(new[] { link }, Links(Drive.View(main), site));

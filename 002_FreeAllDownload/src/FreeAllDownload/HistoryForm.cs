@@ -27,9 +27,9 @@ namespace FreeAllDownload
 
 		Dl2View listView;
 		ContextMenuStrip listMenu;
-		ToolStripMenuItem miPlay;
+		ToolStripMenuItem miExport;
 		ToolStripSeparator miSeparator2;
-		ToolStripMenuItem miOpenFolder;
+		ToolStripMenuItem miRedownload;
 		ToolStripMenuItem miRemoveFromHistory;
 		Label headerLabel;
 		Panel topLine;
@@ -223,7 +223,7 @@ namespace FreeAllDownload
 			removeItemsFromHistory(selectedItems);
 		}
 
-		private void ButtonExport_Click(object sender, EventArgs e)
+		private void menuItemExport_Click(object sender, EventArgs e)
 		{
 			if (onExportHistory != null)
 				onExportHistory();
@@ -456,8 +456,8 @@ namespace FreeAllDownload
 			this.listView = new AlnoZa.Controls.Dl2View();
 			this.listMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.miRemoveFromHistory = new System.Windows.Forms.ToolStripMenuItem();
-			this.miPlay = new System.Windows.Forms.ToolStripMenuItem();
-			this.miOpenFolder = new System.Windows.Forms.ToolStripMenuItem();
+			this.miExport = new System.Windows.Forms.ToolStripMenuItem();
+			this.miRedownload = new System.Windows.Forms.ToolStripMenuItem();
 			this.miSeparator1 = new System.Windows.Forms.ToolStripSeparator();
 			this.miSeparator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.miClearHistory = new System.Windows.Forms.ToolStripMenuItem();
@@ -474,20 +474,20 @@ namespace FreeAllDownload
 			// 
 			resources.ApplyResources(this.listMenu, "listMenu");
 			this.listMenu.Items.AddRange(new ToolStripItem[] {
-					this.miOpenFolder,
+					this.miRedownload,
 					this.miSeparator2,
 					this.miRemoveFromHistory,
 					this.miClearHistory,
 					this.miSeparator1,
-					this.miPlay});
+					this.miExport});
 			this.listMenu.Name = "listMenu";
 			this.listMenu.Opening += new CancelEventHandler(this.listMenu_Opening);
 			// 
-			// miOpenFolder
+			// miRedownload
 			// 
-			this.miOpenFolder.Name = "miOpenFolder";
-			resources.ApplyResources(this.miOpenFolder, "miOpenFolder");
-			this.miOpenFolder.Click += new EventHandler(this.menuItemRedownload_Click);
+			this.miRedownload.Name = "miRedownload";
+			resources.ApplyResources(this.miRedownload, "miOpenFolder");
+			this.miRedownload.Click += new EventHandler(this.menuItemRedownload_Click);
 			// 
 			// miSeparator2
 			// 
@@ -511,11 +511,11 @@ namespace FreeAllDownload
 			this.miSeparator1.Name = "miSeparator1";
 			resources.ApplyResources(this.miSeparator1, "miSeparator1");
 			// 
-			// miPlay
+			// miExport
 			// 
-			this.miPlay.Name = "miPlay";
-			resources.ApplyResources(this.miPlay, "miPlay");
-			this.miPlay.Click += new EventHandler(this.ButtonExport_Click);
+			this.miExport.Name = "miExport";
+			resources.ApplyResources(this.miExport, "miPlay");
+			this.miExport.Click += new EventHandler(this.menuItemExport_Click);
 			// 
 			// headerLabel
 			// 

@@ -178,7 +178,7 @@ public partial class PlaylistForm : LocalizableForm, IPlaylist
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  private void NotifySelectedUrls(object sender, EventArgs e)
+  private void RedownloadSelectedItems(object sender, EventArgs e)
   {
     foreach (DliItem item in GetSelectedVideoItems())
     {

@@ -33,7 +33,7 @@ namespace FreeAllDownload
 			this.separator2 = new global::System.Windows.Forms.ToolStripSeparator();
 			this.primaryActionMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator3 = new global::System.Windows.Forms.ToolStripSeparator();
-			this.notifyUrlsMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
+			this.redownloadMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.secondaryActionMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.removeMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.resetMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
@@ -79,7 +79,7 @@ namespace FreeAllDownload
 				this.separator2,
 				this.primaryActionMenuItem,
 				this.separator3,
-				this.notifyUrlsMenuItem,
+				this.redownloadMenuItem,
 				this.secondaryActionMenuItem,
 				this.removeMenuItem,
 				this.resetMenuItem,
@@ -147,9 +147,9 @@ namespace FreeAllDownload
 			this.primaryActionMenuItem.Click += new global::System.EventHandler(this.OnPrimaryActionClicked);
 			this.separator3.Name = DebugMessages.StringTable.DecompressString(45468);
 			componentResourceManager.ApplyResources(this.separator3, DebugMessages.StringTable.DecompressString(45510));
-			this.notifyUrlsMenuItem.Name = DebugMessages.StringTable.DecompressString(45552);
-			componentResourceManager.ApplyResources(this.notifyUrlsMenuItem, DebugMessages.StringTable.DecompressString(45582));
-			this.notifyUrlsMenuItem.Click += new global::System.EventHandler(this.NotifySelectedUrls);
+			this.redownloadMenuItem.Name = DebugMessages.StringTable.DecompressString(45552);
+			componentResourceManager.ApplyResources(this.redownloadMenuItem, DebugMessages.StringTable.DecompressString(45582));
+			this.redownloadMenuItem.Click += new global::System.EventHandler(this.RedownloadSelectedItems);
 			this.secondaryActionMenuItem.Name = DebugMessages.StringTable.DecompressString(45612);
 			componentResourceManager.ApplyResources(this.secondaryActionMenuItem, DebugMessages.StringTable.DecompressString(45662));
 			this.secondaryActionMenuItem.Click += new global::System.EventHandler(this.OnSecondaryActionClicked);
@@ -285,7 +285,7 @@ namespace FreeAllDownload
 		private ContextMenuStrip itemContextMenu, dropDownMenu;
 		private ToolStripMenuItem copyTitlesMenuItem, copyUrlsMenuItem, openInBrowserMenuItem, sortMenuItem, sortByIndexMenuItem,
 			sortByTitleMenuItem, sortByDurationMenuItem, sortBySizeMenuItem, sortByUploadDateMenuItem, primaryActionMenuItem,
-			notifyUrlsMenuItem, secondaryActionMenuItem, removeMenuItem, resetMenuItem, openLocationMenuItem, saveUrlsMenuItem,
+			redownloadMenuItem, secondaryActionMenuItem, removeMenuItem, resetMenuItem, openLocationMenuItem, saveUrlsMenuItem,
 			extraActionMenuItem, selectAllMenuItem, checkAllMenuItem, uncheckAllMenuItem, deselectAllMenuItem,
 			selectSelectedMenuItem, deselectSelectedMenuItem, toggleCheckedMenuItem;
 		private ToolStripSeparator separator1, separator2, separator3, separator4, separator5, separator6, separator7, separator8, separator9;
