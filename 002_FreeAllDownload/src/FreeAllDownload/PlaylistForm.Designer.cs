@@ -31,10 +31,10 @@ namespace FreeAllDownload
 			this.sortBySizeMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.sortByUploadDateMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator2 = new global::System.Windows.Forms.ToolStripSeparator();
-			this.primaryActionMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
+			this.downloadSelectedMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator3 = new global::System.Windows.Forms.ToolStripSeparator();
 			this.redownloadMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
-			this.secondaryActionMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
+			this.showAllFormatsOfSelectedMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.removeMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.resetMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator4 = new global::System.Windows.Forms.ToolStripSeparator();
@@ -42,7 +42,7 @@ namespace FreeAllDownload
 			this.separator5 = new global::System.Windows.Forms.ToolStripSeparator();
 			this.saveUrlsMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator6 = new global::System.Windows.Forms.ToolStripSeparator();
-			this.extraActionMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
+			this.editTagsMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.separator7 = new global::System.Windows.Forms.ToolStripSeparator();
 			this.selectAllMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
 			this.checkAllMenuItem = new global::System.Windows.Forms.ToolStripMenuItem();
@@ -77,10 +77,10 @@ namespace FreeAllDownload
 				this.separator1,
 				this.sortMenuItem,
 				this.separator2,
-				this.primaryActionMenuItem,
+				this.downloadSelectedMenuItem,
 				this.separator3,
 				this.redownloadMenuItem,
-				this.secondaryActionMenuItem,
+				this.showAllFormatsOfSelectedMenuItem,
 				this.removeMenuItem,
 				this.resetMenuItem,
 				this.separator4,
@@ -88,7 +88,7 @@ namespace FreeAllDownload
 				this.separator5,
 				this.saveUrlsMenuItem,
 				this.separator6,
-				this.extraActionMenuItem,
+				this.editTagsMenuItem,
 				this.separator7,
 				this.selectAllMenuItem,
 				this.checkAllMenuItem,
@@ -142,17 +142,17 @@ namespace FreeAllDownload
 			this.sortByUploadDateMenuItem.Click += new global::System.EventHandler(this.OnSortByUploadDate);
 			this.separator2.Name = DebugMessages.StringTable.DecompressString(45336);
 			componentResourceManager.ApplyResources(this.separator2, DebugMessages.StringTable.DecompressString(45384));
-			this.primaryActionMenuItem.Name = DebugMessages.StringTable.DecompressString(45432);
-			componentResourceManager.ApplyResources(this.primaryActionMenuItem, DebugMessages.StringTable.DecompressString(45450));
-			this.primaryActionMenuItem.Click += new global::System.EventHandler(this.OnPrimaryActionClicked);
+			this.downloadSelectedMenuItem.Name = DebugMessages.StringTable.DecompressString(45432);
+			componentResourceManager.ApplyResources(this.downloadSelectedMenuItem, DebugMessages.StringTable.DecompressString(45450));
+			this.downloadSelectedMenuItem.Click += new global::System.EventHandler(this.OnDownloadSelectedClicked);
 			this.separator3.Name = DebugMessages.StringTable.DecompressString(45468);
 			componentResourceManager.ApplyResources(this.separator3, DebugMessages.StringTable.DecompressString(45510));
 			this.redownloadMenuItem.Name = DebugMessages.StringTable.DecompressString(45552);
 			componentResourceManager.ApplyResources(this.redownloadMenuItem, DebugMessages.StringTable.DecompressString(45582));
 			this.redownloadMenuItem.Click += new global::System.EventHandler(this.RedownloadSelectedItems);
-			this.secondaryActionMenuItem.Name = DebugMessages.StringTable.DecompressString(45612);
-			componentResourceManager.ApplyResources(this.secondaryActionMenuItem, DebugMessages.StringTable.DecompressString(45662));
-			this.secondaryActionMenuItem.Click += new global::System.EventHandler(this.OnSecondaryActionClicked);
+			this.showAllFormatsOfSelectedMenuItem.Name = DebugMessages.StringTable.DecompressString(45612);
+			componentResourceManager.ApplyResources(this.showAllFormatsOfSelectedMenuItem, DebugMessages.StringTable.DecompressString(45662));
+			this.showAllFormatsOfSelectedMenuItem.Click += new global::System.EventHandler(this.OnShowAllFormatsOfSelectedClicked);
 			componentResourceManager.ApplyResources(this.removeMenuItem, DebugMessages.StringTable.DecompressString(45712));
 			this.removeMenuItem.Name = DebugMessages.StringTable.DecompressString(45734);
 			this.removeMenuItem.Click += new global::System.EventHandler(this.RemoveSelectedItems);
@@ -171,9 +171,9 @@ namespace FreeAllDownload
 			this.saveUrlsMenuItem.Click += new global::System.EventHandler(this.SaveUrlsToFile);
 			this.separator6.Name = DebugMessages.StringTable.DecompressString(46136);
 			componentResourceManager.ApplyResources(this.separator6, DebugMessages.StringTable.DecompressString(46172));
-			this.extraActionMenuItem.Name = DebugMessages.StringTable.DecompressString(46208);
-			componentResourceManager.ApplyResources(this.extraActionMenuItem, DebugMessages.StringTable.DecompressString(46226));
-			this.extraActionMenuItem.Click += new global::System.EventHandler(this.OnExtraActionClicked);
+			this.editTagsMenuItem.Name = DebugMessages.StringTable.DecompressString(46208);
+			componentResourceManager.ApplyResources(this.editTagsMenuItem, DebugMessages.StringTable.DecompressString(46226));
+			this.editTagsMenuItem.Click += new global::System.EventHandler(this.OnEditTagsClicked);
 			this.separator7.Name = DebugMessages.StringTable.DecompressString(46244);
 			componentResourceManager.ApplyResources(this.separator7, DebugMessages.StringTable.DecompressString(46284));
 			this.selectAllMenuItem.Name = DebugMessages.StringTable.DecompressString(46324);
@@ -284,9 +284,9 @@ namespace FreeAllDownload
 		private IContainer components;
 		private ContextMenuStrip itemContextMenu, dropDownMenu;
 		private ToolStripMenuItem copyTitlesMenuItem, copyUrlsMenuItem, openInBrowserMenuItem, sortMenuItem, sortByIndexMenuItem,
-			sortByTitleMenuItem, sortByDurationMenuItem, sortBySizeMenuItem, sortByUploadDateMenuItem, primaryActionMenuItem,
-			redownloadMenuItem, secondaryActionMenuItem, removeMenuItem, resetMenuItem, openLocationMenuItem, saveUrlsMenuItem,
-			extraActionMenuItem, selectAllMenuItem, checkAllMenuItem, uncheckAllMenuItem, deselectAllMenuItem,
+			sortByTitleMenuItem, sortByDurationMenuItem, sortBySizeMenuItem, sortByUploadDateMenuItem, downloadSelectedMenuItem,
+			redownloadMenuItem, showAllFormatsOfSelectedMenuItem, removeMenuItem, resetMenuItem, openLocationMenuItem, saveUrlsMenuItem,
+			editTagsMenuItem, selectAllMenuItem, checkAllMenuItem, uncheckAllMenuItem, deselectAllMenuItem,
 			selectSelectedMenuItem, deselectSelectedMenuItem, toggleCheckedMenuItem;
 		private ToolStripSeparator separator1, separator2, separator3, separator4, separator5, separator6, separator7, separator8, separator9;
 		private Timer updateTimer;

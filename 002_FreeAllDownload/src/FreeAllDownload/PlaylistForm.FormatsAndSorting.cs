@@ -249,7 +249,7 @@ namespace FreeAllDownload
             }
 
             sortByDurationMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
-            primaryActionMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
+            downloadSelectedMenuItem.Enabled = playlistInfo.ItemsReadyToDownload;
         }
         #endregion Sorting
 

@@ -766,14 +766,14 @@ namespace FreeAllDownload
 		}
 
 		/// <summary>Downloads the selected videos: they are checked and the choice is confirmed.</summary>
-		private void OnPrimaryActionClicked(object sender, EventArgs e)
+		private void OnDownloadSelectedClicked(object sender, EventArgs e)
 		{
 			SetItemsChecked(true, true);
 			ConfirmAndClose(sender, e);
 		}
 
 		/// <summary>Detects the selected videos again, with all their formats.</summary>
-		private void OnSecondaryActionClicked(object sender, EventArgs e)
+		private void OnShowAllFormatsOfSelectedClicked(object sender, EventArgs e)
 		{
 			foreach (DliItem item in GetSelectedVideoItems())
 			{
@@ -785,7 +785,7 @@ namespace FreeAllDownload
 		}
 
 		/// <summary>Edits the tags of the selected videos.</summary>
-		private void OnExtraActionClicked(object sender, EventArgs e)
+		private void OnEditTagsClicked(object sender, EventArgs e)
 		{
 			IList<DliItem> items = GetSelectedVideoItems();
 			if (items.Count > 0 && tagsClickHandler != null)
