@@ -7,16 +7,6 @@ internal static class ResourceHost
 	internal static class AppBootstrap
 	{
 		internal static void Initialize() { }
-
-		internal static void kK3el8GzUwS0B() { }
-	}
-}
-
-internal static class PJvaAIJG06fLbvKa3F
-{
-	internal static class U1097BqpoA7GVaj0pB
-	{
-		internal static void fhP8b36zVNa8L() { }
 	}
 }
 
@@ -24,7 +14,7 @@ namespace FreeAllDownload
 {
 	public partial class dlmgr
 	{
-		private static void L4iYCmRku5tU4ekhL8K(object instance) { }
+		private static void RegisterInstance(object instance) { }
 	}
 }
 

@@ -75,7 +75,7 @@ namespace FreeAllDownload
             public AppVersion(string versionText)
             {
                 RunPreparation();
-                reJMDl2WtkaJoQyxYBv(this);
+                RegisterInstance(this);
                 // The last dot splits the text, so everything before it is the major part. Without
                 // a dot, major and minor both stay 0. A null string throws here.
                 int dotIndex = LastIndexOfChar(versionText, '.');
@@ -146,7 +146,7 @@ namespace FreeAllDownload
 
             static void RunPreparation()
             {
-                ResourceHost.AppBootstrap.kK3el8GzUwS0B();
+                ResourceHost.AppBootstrap.Initialize();
             }
 
             static int LastIndexOfChar(object text, char value)
@@ -257,8 +257,8 @@ namespace FreeAllDownload
 
         internal partial class AppVersion
         {
-            /// <summary>The obfuscator's hook on construction (see stubs/ObfuscatorHooks.cs); nothing to do.</summary>
-            static void reJMDl2WtkaJoQyxYBv(object instance)
+            /// <summary>The obfuscator's hook on construction, as in PlaylistStore; nothing to do.</summary>
+            static void RegisterInstance(object instance)
             {
             }
         }

@@ -27,13 +27,13 @@ namespace FreeAllDownload
             {
                 // Runtime initialization runs before this instance is passed to the next call.
                 InitializeRuntime();
-                L4iYCmRku5tU4ekhL8K(this);
+                RegisterInstance(this);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static void InitializeRuntime()
             {
-                PJvaAIJG06fLbvKa3F.U1097BqpoA7GVaj0pB.fhP8b36zVNa8L();
+                ResourceHost.AppBootstrap.Initialize();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
