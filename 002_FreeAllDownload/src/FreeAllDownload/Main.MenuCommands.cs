@@ -50,7 +50,7 @@ namespace FreeAllDownload
         /// top, on the assumption that SelectedItems runs top to bottom. With an empty selection
         /// nothing moves, but the view is still refreshed.
         /// </summary>
-        private void MoveSelectedUp(Object e, EventArgs m)
+        private void MoveSelectedUp(Object sender, EventArgs e)
         {
             int firstIndex = 0;
 
@@ -79,7 +79,7 @@ namespace FreeAllDownload
             downloadView.Refresh(true);
         }
 
-        private void MoveSelectedDown(Object e, EventArgs m)
+        private void MoveSelectedDown(Object sender, EventArgs e)
         {
             int lastIndex = 0;
 
@@ -109,7 +109,7 @@ namespace FreeAllDownload
             downloadView.Refresh(true);
         }
 
-        private void RedetectSelected(Object e, EventArgs m)
+        private void RedetectSelected(Object sender, EventArgs e)
         {
             // Only Ready, single items are queued for re-detection. Other states and multi-items
             // are skipped without notice.
@@ -128,22 +128,22 @@ namespace FreeAllDownload
             }
         }
 
-        private void SaveAutoDownloadSetting(Object e, EventArgs m)
+        private void SaveAutoDownloadSetting(Object sender, EventArgs e)
         {
             GetProvider().set(Main.SettingKey.AutoDownload.ToString(), autoDownloadMenuItem.Checked);
         }
 
-        private void SaveSkipDownloadingSetting(Object e, EventArgs m)
+        private void SaveSkipDownloadingSetting(Object sender, EventArgs e)
         {
             GetProvider().set(Main.SettingKey.SkipDownloading.ToString(), skipDownloadingMenuItem.Checked);
         }
 
-        private void SaveShutDownSetting(Object e, EventArgs m)
+        private void SaveShutDownSetting(Object sender, EventArgs e)
         {
             GetProvider().set(Defs.PN.ShutDown.ToString(), shutDownMenuItem.Checked);
         }
 
-        private void BrowseOutputFolder(Object e, EventArgs m)
+        private void BrowseOutputFolder(Object sender, EventArgs e)
         {
             FolderBrowserDialog folderDialog = new FolderBrowserDialog();
 
@@ -169,7 +169,7 @@ namespace FreeAllDownload
             }
         }
 
-        private void CheckForUpdates(Object e, EventArgs m)
+        private void CheckForUpdates(Object sender, EventArgs e)
         {
             updateChecker.checkForUpdate(true,true);
         }
@@ -208,7 +208,7 @@ namespace FreeAllDownload
             }
         }
 
-        private void OnGuideClicked(Object e, EventArgs m)
+        private void OnGuideClicked(Object sender, EventArgs e)
         {
             OpenOnlineGuide();
         }
@@ -217,7 +217,7 @@ namespace FreeAllDownload
         /// Brings the check marks in line with the stored settings each time the menu opens, so
         /// changes made elsewhere show up.
         /// </summary>
-        private void UpdateMenuChecks(Object e, EventArgs m)
+        private void UpdateMenuChecks(Object sender, EventArgs e)
         {
             autoDownloadMenuItem.Checked = GetProvider().getBool(Main.SettingKey.AutoDownload.ToString());
 
@@ -230,7 +230,7 @@ namespace FreeAllDownload
             skipDownloadingMenuItem.Checked = GetProvider().getBool(Main.SettingKey.SkipDownloading.ToString());
         }
 
-        private void OpenStore(Object e, EventArgs m)
+        private void OpenStore(Object sender, EventArgs e)
         {
             if (NetUtils.OpenStoreUrl() != 0)
             {
@@ -238,24 +238,24 @@ namespace FreeAllDownload
             }
         }
 
-        private void OpenFeedbackPage(Object e, EventArgs m)
+        private void OpenFeedbackPage(Object sender, EventArgs e)
         {
             this.ProcessUrls("showAbout.html", false, false, false, false, false);
         }
 
-        private void OnExitClick(Object e, EventArgs m)
+        private void OnExitClick(Object sender, EventArgs e)
         {
             MinimizeToTray = false;
 
             Application.Exit();
         }
 
-        private void OpenOutputFolder(Object e, EventArgs m)
+        private void OpenOutputFolder(Object sender, EventArgs e)
         {
             AlnoZa.Utils.FileUtils.OpenDirectory(getOutputFolder());
         }
 
-        private void UpdateMenuState(Object e, EventArgs m)
+        private void UpdateMenuState(Object sender, EventArgs e)
         {
             activationMenuItem.Enabled = !m_bActivated;
 
@@ -267,7 +267,7 @@ namespace FreeAllDownload
             exportListMenuItem.Enabled = (downloadView.Items.Count > 0);
         }
 
-        private void StartSelectedItems(Object e, EventArgs m)
+        private void StartSelectedItems(Object sender, EventArgs e)
         {
             foreach (DliItem openItem in downloadView.SelectedItems)
             {
@@ -275,7 +275,7 @@ namespace FreeAllDownload
             }
         }
 
-        private void StopSelectedItems(Object e, EventArgs m)
+        private void StopSelectedItems(Object sender, EventArgs e)
         {
             foreach (DliItem openItem in downloadView.SelectedItems)
             {
@@ -297,7 +297,7 @@ namespace FreeAllDownload
             return false;
         }
 
-        private void UpdateActionMenuState(Object e, EventArgs m)
+        private void UpdateActionMenuState(Object sender, EventArgs e)
         {
             // The playlist store has to be synchronized before the history items read CanShowHistory
             // and CanClearHistory.
@@ -312,7 +312,7 @@ namespace FreeAllDownload
             historyMenuItem.Enabled = playlistStore.CanShowHistory;
         }
 
-        private void OnDropDownClosing(Object e, ToolStripDropDownClosingEventArgs m)
+        private void OnDropDownClosing(Object sender, ToolStripDropDownClosingEventArgs e)
         {
             downloadView.NotifyParentEvent(Dl2View.ParentEvent.Activated);
         }
@@ -331,43 +331,43 @@ namespace FreeAllDownload
             return -1;
         }
 
-        private void SaveFullDetectionSetting(Object e, EventArgs m)
+        private void SaveFullDetectionSetting(Object sender, EventArgs e)
         {
             GetProvider().set(Main.SettingKey.FullDetection.ToString(), fullDetectionMenuItem.Checked);
         }
 
-        private void SaveDownloadSubtitlesSetting(Object e, EventArgs m)
+        private void SaveDownloadSubtitlesSetting(Object sender, EventArgs e)
         {
             GetProvider().set(Main.SettingKey.DownloadSubtitles.ToString(), downloadSubtitlesMenuItem.Checked);
         }
 
         /// <summary>File, Activate: the options open at the Premium tab, where the key is entered.</summary>
-        private void OnActivateClick(Object e, EventArgs m)
+        private void OnActivateClick(Object sender, EventArgs e)
         {
             GetSettingsDialog().SetNecessaryTab(OptionsForm.TabType.Premium);
             ApplySettings(this, EventArgs.Empty);
         }
 
         /// <summary>A click on the update panel offers the new version again.</summary>
-        private void OnBannerClick(Object e, EventArgs m)
+        private void OnBannerClick(Object sender, EventArgs e)
         {
             if (updateChecker != null && updateChecker.Result == UpdateCheckResult.UpdateIsAvailable)
                 OnUpdateCheckerComplete(updateChecker.Result, null);
         }
 
         /// <summary>The update panel's menu closes the panel, as a click on its logo does.</summary>
-        private void OnBannerMenuItemClick(Object e, EventArgs m)
+        private void OnBannerMenuItemClick(Object sender, EventArgs e)
         {
-            OnCloseBannerClick(e, m);
+            OnCloseBannerClick(sender, e);
         }
 
-        private void OnHelpLabelLinkClicked(Object e, LinkLabelLinkClickedEventArgs m)
+        private void OnHelpLabelLinkClicked(Object sender, LinkLabelLinkClickedEventArgs e)
         {
             OpenOnlineGuide();
         }
 
         /// <summary>The row menu's format command: the stream menu of a video, the entries of a playlist.</summary>
-        private void OnContextCommandClick(Object e, EventArgs m)
+        private void OnContextCommandClick(Object sender, EventArgs e)
         {
             if (downloadView.SelectedItems.Count != 1)
                 return;
@@ -382,7 +382,7 @@ namespace FreeAllDownload
         /// Tag 0: the banner closed in a copy that is not activated comes back. Tag 1: the failed
         /// downloads (error 4001) are tried again.
         /// </summary>
-        private void OnRetryTimerTick(Object e, EventArgs m)
+        private void OnRetryTimerTick(Object sender, EventArgs e)
         {
             retryTimer.Stop();
             if (Convert.ToInt32(retryTimer.Tag) == 1)
