@@ -228,7 +228,7 @@ namespace FreeAllDownload
             return Directory.GetDirectoryRoot((string)path);
         }
 
-        internal static void DeleteItemFiles(object item)
+        internal static void DeleteItemFilesOnly(object item)
         {
             // Calls DownloadHelpers.DeleteItemFiles.
             DownloadHelpers.DeleteItemFiles(item);
